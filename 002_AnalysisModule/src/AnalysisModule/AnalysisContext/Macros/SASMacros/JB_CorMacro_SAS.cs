@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using AnalysisModule.Properties;
+using LANTENOR.IDBAnalyzer.Contracts.Enums;
+using LANTENOR.IDBAnalyzer.Contracts.Model;
+using LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SAS;
+using LANTENOR.IDBAnalyzer.Shared.Properties;
+
+namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
+{    
+    public class JB_CorMacro_SAS : AnalyzeMacro
+    {
+        private MissingDataOptionsEnum _missingDataOption;
+        private AnalyzeTypeEnum _analysisType;
+
+        public JB_CorMacro_SAS(
+            IDBMergeFile mfile,
+            bool exludMissings,
+            String outputFile,
+            String workingDirectory,
+            String nbrOfDecimals,
+            MissingDataOptionsEnum missingDataOption,
+            AnalyzeTypeEnum analysisType)
+            : base(
+                mfile, 
+                exludMissings, 
+                outputFile, 
+                workingDirectory, 
+                nbrOfDecimals)
+        {
+            _missingDataOption = missingDataOption;
+            _analysisType = analysisType;
+            _Script = new SasScript();
+            DateTime oNow = DateTime.Now;
+            _Script.Append("*  $Revision: " + LANTENOR.IDBAnalyzer.Shared.Properties.Settings.Default.VersionNumber + " $.\n");
+            _Script.Append("*  DATE AND TIME PREPARED: " + oNow.ToShortDateString() + ", AT: " + oNow.ToShortTimeString() + ".\n");
+
+            //______________________________________________________________________
+            //
+            //  Section 1 -- Program and file identification
+            //______________________________________________________________________
+
+            _Script.Append("*     Program name     : JB_BENCH2.SPS\n");
+            _Script.Append("*     Modules Involved: JB_OPVAR2, JB_DROP2\n");
+
+            //______________________________________________________________________
+            //
+            //  Section 2 -- Set working environment, including all macros and data
+            //  sets we need
+            //______________________________________________________________________
+
+            string sMacroDirectory = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + global::AnalysisModule.Properties.Settings.Default.SASMacroDirectory;
+
+            _Script.Append("options sasautos=macros;\n");
+            _Script.Append("libname macros \"" + sMacroDirectory + "\";\n");
+            _Script.Append("options mautosource;\n");
+            _Script.Append("options fmtsearch=(pcd.pcdfmts);\n");
+            _Script.Append("libname pcd \"" + System.IO.Path.GetDirectoryName(_Infile) + "\";\n");
+            _Script.Append("options mautosource;\n");
+            _Script.Append("options pagesize=max mprint nodate formdlim=' ';\n");
+            _Script.Append("libname wd \"" + _WorkingDirectory + "\";\n");
+            _Script.Append("options mautosource;\n");
+            _Script.Append("ods listing nogtitle;\n");
+            _Script.Append("options mautosource;\n");
+            _Script.Append("proc templatse;\n" +
+                "	 define table Classic;\n" +
+                "	    parent = ISTUDIO.classic;\n" +
+                "	    define column value; noprint; end;\n" +
+                "	 end;\n");
+            _Script.Append("*     Modules Involved: JB_OPVAR2, JB_DROP2\n");
+        }
+
+        protected override void BuildScript()
+        {
+            _Script.Append("%let SECANA=1;\n");
+            _Script.Append("data mergdata;\n");
+            _Script.Append("set pcd." + System.IO.Path.GetFileNameWithoutExtension(_Infile) + ";\n");
+            _Script.Append("run;\n");
+            _Script.Append("%let af=mergdata;\n");
+            _Script.Append("%let bf=mergdata;\n");
+            _Script.Append("%let OUTFILE=" + _OutputFile + ";\n");
+            _Script.Append("%let CVAR=" + _cVar + ";\n");
+            _Script.Append("%let EXCLUSION=" + (_ExcludMissing ? "TRUE" : "FALSE") + ";\n");
+            _Script.Append("%let WEIGHT=" + ProjectManager.Instance.SelectedAnalysisType.Strctry + ";\n");
+            _Script.Append("%let XVAR=" + _xVar + ";\n");
+            _Script.Append("%let METHOD=" + ProjectManager.Instance.SelectedAnalysisType.Method + ";\n");
+            _Script.Append("%let MODEL=" + (_analysisType == AnalyzeTypeEnum.ValueOfChainCorrelation ? "CHAIN" : "BUILD") + ";\n");
+            _Script.Append("%let KFAC=" + ProjectManager.Instance.SelectedAnalysisType.Kfac + ";\n");
+            _Script.Append("%let WGT=" + _weight + ";\n");
+            _Script.Append("%let RWGT=" + ProjectManager.Instance.SelectedAnalysisType.Rwgt + ";\n");
+            _Script.Append("%let NRWGT=" + ProjectManager.Instance.SelectedAnalysisType.Nrwgt + ";\n");
+            _Script.Append("%let JKZONE=" + ProjectManager.Instance.SelectedAnalysisType.Jkzone + ";\n");
+            _Script.Append("%let JKREP=" + ProjectManager.Instance.SelectedAnalysisType.JKrep + ";\n");
+            _Script.Append("%let JKTYPE=" + ProjectManager.Instance.SelectedAnalysisType.Jk2Type + ";\n");
+            _Script.Append("%let JKZONING=" + ProjectManager.Instance.SelectedAnalysisType.Jkzone + ";\n");
+            _Script.Append("%let LISTWISE=" + (_missingDataOption == MissingDataOptionsEnum.Pairwise ? "FALSE" : "TRUE")  + ";\n"); 
+            _Script.Append("%let OPTIMUM=" + "TRUE" + ";\n");
+            _Script.Append("%let DROPCOV=" + "TRUE" + ";\n");
+            _Script.Append("%let CLEAN=" + "TRUE" + ";\n");
+            _Script.Append("%let SRMSE=" + (ProjectManager.Instance.SelectedStudy == "PIAAC" ? "FALSE" : "TRUE") + ";\n");
+            _Script.Append("%let OUTRATE=" + "TRUE" + ";\n");
+            _Script.Append("%let NODIGITS=" + _NbrOfDecimals + ";\n");
+            _Script.Append("%let VIEWCOD=" + ProjectManager.Instance.SelectedAnalysisType.Viewcod + ";\n");
+            _Script.Append("%let SAVEOPT=" + "TRUE" + ";\n");
+            _Script.Append("%let DELETE=" + ProjectManager.Instance.SelectedAnalysisType.Clean + ";\n");
+        }
+
+    }
+}

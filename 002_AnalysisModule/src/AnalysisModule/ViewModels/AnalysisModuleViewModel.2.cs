@@ -1,0 +1,526 @@
+#region
+
+using System;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Threading;
+using Contracts;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Common;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Exceptions;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Model;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Properties;
+using LANTENOR.IDBAnalyzer.Contracts;
+using LANTENOR.IDBAnalyzer.Contracts.Configuration;
+using LANTENOR.IDBAnalyzer.Contracts.Enums;
+using LANTENOR.IDBAnalyzer.Contracts.Exceptions;
+using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
+using LANTENOR.IDBAnalyzer.Contracts.Model;
+using LANTENOR.IDBAnalyzer.Contracts.Model.DataProvider;
+using LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext;
+using LANTENOR.IDBAnalyzer.Contracts.Utils;
+
+#endregion
+
+namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
+{
+    /// <summary>
+    /// This is the main ViewModel class for the Analysis module.
+    /// This class implements the IDataErrorInfo interface so that the view can automatically 
+    /// display validation errors.
+    /// </summary>
+    // ReSharper disable once RedundantExtendsListEntry
+    public partial class AnalysisModuleViewModel : ModelBase, IModule, System.ComponentModel.IDataErrorInfo
+
+    {
+        #region Properties
+
+        public ObservableCollection<StatisticType> StatisticTypes
+        {
+            get
+            {
+                if (_statisticTypes == null)
+                {
+                    _statisticTypes = new ObservableCollection<StatisticType>();
+                    var percentagesAndMeans = new StatisticType(StatisticTypeEnum.PercentagesAndMeans, Resource.StatisticType_PercentagesAndMeans, true);
+                    _statisticTypes.Add(percentagesAndMeans);
+
+                    var percentagesOnly = new StatisticType(StatisticTypeEnum.PercentagesOnly,
+                        Resource.StatisticType_PercentagesOnly, true);
+                    _statisticTypes.Add(percentagesOnly);
+
+                    var regression = new StatisticType(StatisticTypeEnum.Regression, Resource.StatisticType_Regression, true);
+                    _statisticTypes.Add(regression);
+
+                    var correlations = new StatisticType(StatisticTypeEnum.Correlations, Resource.StatisticType_Correlations, true);
+                    _statisticTypes.Add(correlations);
+
+                    var benchmarks = new StatisticType(StatisticTypeEnum.Benchmarks, Resource.StatisticType_Benchmarks, true);
+
+                    if (!HasAchievementScores)
+                    {
+                        benchmarks.IsEnabled = false;
+                    }
+                    _statisticTypes.Add(benchmarks);
+
+                    var percentiles = new StatisticType(StatisticTypeEnum.Percentiles, Resource.StatisticType_Percentiles, true);
+                    _statisticTypes.Add(percentiles);
+
+                    var groupDifferences = new StatisticType(StatisticTypeEnum.GroupDifferences, Resource.StatisticType_GroupDifferencesByPerformance, true);
+                    _statisticTypes.Add(groupDifferences);
+                    groupDifferences.IsEnabled = false;
+
+                    var logRegression = new StatisticType(StatisticTypeEnum.LogisticRegression, Resource.StatisticType_LogisticRegression, true);
+                    _statisticTypes.Add(logRegression);
+
+                    var correlationsSpearman = new StatisticType(StatisticTypeEnum.CorrelationsSpearman, Resource.StatisticType_CorrelationsSpearman, true);
+                    _statisticTypes.Add(correlationsSpearman);
+
+                    if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SamplerCP")
+                    {
+                        logRegression.IsEnabled = false;
+                    }
+
+                    if (SelectedAnalysisType != null && SelectedAnalysisType.Method == "MPlus Mixture")
+                    {
+                        regression.IsEnabled = false;
+                        correlations.IsEnabled = false;
+                        percentiles.IsEnabled = false;
+                        groupDifferences.IsEnabled = false;
+                        logRegression.IsEnabled = false;
+                    }
+
+                    OnPropertyChanged(@"StatisticTypes");
+                }
+                return _statisticTypes;
+            }
+        }
+
+        public bool IsStatisticTypeEnabled => SelectedAnalysisType != null && _analysisTypes != null;
+
+        private bool _doUiUpdates;
+
+        public bool Do_UI_Updates
+        {
+            get
+            {
+                return _doUiUpdates;
+            }
+            set
+            {
+                _doUiUpdates = value;
+                OnPropertyChanged(@"Do_UI_Updates");
+            }
+        }
+
+        private StatisticTypeEnum _statisticTypeIndex;
+
+        public StatisticTypeEnum StatisticTypeIndex
+        {
+            get { return _statisticTypeIndex; }
+            set
+            {
+                _statisticTypeIndex = value;
+                OnPropertyChanged(@"StatisticTypeIndex");
+            }
+        }
+
+        private StatisticTypeEnum _selectedStatisticType;
+
+        public StatisticTypeEnum SelectedStatisticType
+        {
+            get { return _selectedStatisticType; }
+            set
+            {
+                _selectedStatisticType = value;
+                OnPropertyChanged(@"SelectedStatisticType");
+                if (_selectedStatisticType.Equals((StatisticTypeEnum)(-1)))
+                {
+                    Check_Variable_Box();
+                    UnloadModule();
+                    return;
+                }
+                Do_UI_Updates = false;
+
+                if (!_selectedStatisticType.Equals(StatisticTypeEnum.Benchmarks) && HasAchievementScores)
+                {
+                    SelectedPlausibleValueOption = PlausibleValueOptionsEnum.UsePVs;
+                    SelectedBenchmarkOption = (BenchmarkOptionsEnum)(-1);
+                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = false;
+                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = false;
+                }
+                
+                else if (!_selectedStatisticType.Equals(StatisticTypeEnum.Benchmarks) && !HasAchievementScores)
+                {
+                    SelectedPlausibleValueOption = PlausibleValueOptionsEnum.NonePVs;
+                    SelectedBenchmarkOption = (BenchmarkOptionsEnum)(-1);
+                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = false;
+                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = false;
+                }
+                else
+                {
+                    SelectedPlausibleValueOption = PlausibleValueOptionsEnum.UsePVs;
+                    SelectedBenchmarkOption = BenchmarkOptionsEnum.Discrete;
+                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = true;
+                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = true;
+                }
+
+                if (_selectedStatisticType.Equals(StatisticTypeEnum.Correlations) ||
+                    _selectedStatisticType.Equals(StatisticTypeEnum.CorrelationsSpearman) ||
+                    _selectedStatisticType.Equals(StatisticTypeEnum.Regression))
+                {
+                    _selectedGraphOption = null;
+                    OnPropertyChanged("ShowGraphOptionIndex");
+                    SelectedMissingDataOption = MissingDataOptionsEnum.Zero;
+                }
+                else
+                {
+                    SelectedMissingDataOption = (MissingDataOptionsEnum)(-1);
+                }
+                Do_UI_Updates = true;
+                Check_Variable_Box();
+                Clear_Benchmark_Fields();
+                OnPropertyChanged("IsStatisticTypeEnabled");
+                OnPropertyChanged("IsMissingDataOptionsEnabled");
+                OnPropertyChanged("IsPercentileOptionsEnabled");
+                OnPropertyChanged("IsPlausibleValueOptionsEnabled");
+                OnPropertyChanged("IsBenchmarkOptionsEnabled");
+                OnPropertyChanged("IsSubGroupOptionsEnabled");
+                OnPropertyChanged("IsShowGraphOptionsEnabled");
+                OnPropertyChanged("SelectedStatisticType");
+                OnPropertyChanged("SelectedPercentileType");
+                OnPropertyChanged("PVSelectionByVariable");
+                OnPropertyChanged("IsComputePercentsWithinBenchmarksVisible");
+                OnPropertyChanged("EventValueOptionIndex");
+                OnPropertyChanged("IsLogRegSubGroupCheckBoxVisible");
+                IsExcludeMissingChecked = true;
+                IsOnlyTwoGroupsChecked = false;
+                IsReportCasesWithMissingsChecked = false;
+                ShowOrHideVariableGroupCheckBox();
+                HideOrShowVisibilityVariableGroupCheckBox();
+                Benchmarks_Percentiles_CutPoints = string.Empty;
+                LogRegCutPoint = string.Empty;
+                LogRegEvent = string.Empty;
+                UnloadModule();
+                OnPropertyChanged("IsComputePercentsWithinBenchmarksChecked");
+            }
+        }
+
+        public bool IsNotClassifiedCasesChecked
+        {
+            get { return VariableGroups.FirstOrDefault(a => a.Name == "GroupMembership").IsVariableGroupCheckBoxChecked; }
+            set { VariableGroups.FirstOrDefault(a => a.Name == "GroupMembership").IsVariableGroupCheckBoxChecked = value; }
+        }
+
+        public bool IsComputePercentsWithinBenchmarksChecked
+        {
+            get { return VariableGroups.FirstOrDefault(a => a.Name == "BenchmarkCalc").IsVariableGroupCheckBoxChecked; }
+            set { VariableGroups.FirstOrDefault(a => a.Name == "BenchmarkCalc").IsVariableGroupCheckBoxChecked = value; }
+        }
+
+        public bool IsComputePercentsWithinBenchmarksVisible => SelectedStatisticType.Equals(StatisticTypeEnum.Regression);
+
+        private ShowGraphOptionsEnum _showGraphOptionIndex;
+
+        public ShowGraphOptionsEnum ShowGraphOptionIndex
+        {
+            get { return _showGraphOptionIndex; }
+            set
+            {
+                _showGraphOptionIndex = value;
+                OnPropertyChanged(@"ShowGraphOptionIndex");
+            }
+        }
+
+        public ObservableCollection<ShowGraphOption> ShowGraphOptions
+        {
+            get
+            {
+                if (_showGraphOptions == null)
+                {
+                    _showGraphOptions = new ObservableCollection<ShowGraphOption>();
+
+                    var showGraphYes = new ShowGraphOption(ShowGraphOptionsEnum.Yes, Resource.CreateContrastOption_Yes);
+                    _showGraphOptions.Add(showGraphYes);
+
+                    var showGraphNo = new ShowGraphOption(ShowGraphOptionsEnum.No, Resource.CreateContrastOption_No);
+                    _showGraphOptions.Add(showGraphNo);
+                }
+                return _showGraphOptions;
+            }
+        }
+
+        public ShowGraphOptionsEnum SelectedShowGraphOption
+        {
+            get { return _selectedShowGraphOption; }
+            set
+            {
+                _selectedShowGraphOption = value;
+                OnPropertyChanged(@"SelectedShowGraphOption");
+            }
+        }
+        
+        public bool IsPlausibleValueOptionsEnabled =>
+            SelectedStatisticType != StatisticTypeEnum.PercentagesOnly &&
+            SelectedStatisticType != StatisticTypeEnum.Benchmarks &&
+            (int) SelectedStatisticType != -1 && HasAchievementScores;
+
+        private PlausibleValueOptionsEnum _pValueOptionsIndex;
+
+        public PlausibleValueOptionsEnum PlausibleValueOptionIndex
+        {
+            get { return _pValueOptionsIndex; }
+            set
+            {
+                _pValueOptionsIndex = value;
+                OnPropertyChanged(@"PlausibleValueOptionIndex");
+            }
+        }
+
+        public ObservableCollection<PlausibleValueOption> PlausibleValueOptions
+        {
+            get
+            {
+                if (_pValueOptions == null)
+                {
+                    _pValueOptions = new ObservableCollection<PlausibleValueOption>();
+
+                    var pvNone = new PlausibleValueOption(PlausibleValueOptionsEnum.NonePVs, Resource.PVOption_NoneUsed);
+                    _pValueOptions.Add(pvNone);
+
+                    var usePvs = new PlausibleValueOption(PlausibleValueOptionsEnum.UsePVs, Resource.PVOption_UsePVs);
+                    _pValueOptions.Add(usePvs);
+                }
+                return _pValueOptions;
+            }
+        }
+
+        public PlausibleValueOptionsEnum SelectedPlausibleValueOption
+        {
+            get { return _selectedPValueOption; }
+            set
+            {
+                _selectedPValueOption = value;
+                OnPropertyChanged(@"SelectedPlausibleValueOption");
+                OnPropertyChanged(@"IsMissingDataOptionsEnabled");
+                if (SelectedStatisticType == StatisticTypeEnum.LogisticRegression)
+                {
+                    IsLogRegNonPVSelected = true;
+                    IsLogRegPVSelected = false;
+                    LogRegCutPoint = string.Empty;
+                    LogRegEvent = string.Empty;
+                    SelectedLinkValueOption = (LinkOptionsEnum) (-1);
+                    SelectedEventValueOption = (EventOptionsEnum) (-1);
+                    OnPropertyChanged(@"LinkValueOptionIndex");
+                    OnPropertyChanged(@"EventValueOptionIndex");
+                    OnPropertyChanged(@"IsLogRegSubGroupCheckBoxVisible");
+                }
+                    
+                if (_selectedPValueOption.Equals((PlausibleValueOptionsEnum) (-1)))
+                {
+                    return;
+                }
+                if (Do_UI_Updates)
+                {
+                    ShowOrHideVariableGroupCheckBox();
+                    Check_Variable_Box();
+                    HideOrShowVisibilityVariableGroupCheckBox();
+                    Benchmarks_Percentiles_CutPoints = string.Empty;  
+                    LogRegCutPoint = string.Empty;
+                    LogRegEvent = string.Empty;
+                    IsExcludeMissingChecked = true;
+                    IsOnlyTwoGroupsChecked = false;
+                    IsReportCasesWithMissingsChecked = false;
+                    UnloadModule();
+                }
+            }
+        }
+        public LinkOptionsEnum LinkValueOptionIndex
+        {
+            get { return _linkValueOptionIndex; }
+            set
+            {
+                _linkValueOptionIndex = value;
+                OnPropertyChanged(@"LinkValueOptionIndex");
+            }
+        }
+
+        public ObservableCollection<LinkValueOption> LinkValueOptions
+        {
+            get
+            {
+                if (_linkValueOptions == null)
+                {
+                    _linkValueOptions = new ObservableCollection<LinkValueOption>();
+
+                    var linkLogit = new LinkValueOption(LinkOptionsEnum.Logit, Resource.LinkOption_Logit);
+                    _linkValueOptions.Add(linkLogit);
+
+                    var linkCLogLog = new LinkValueOption(LinkOptionsEnum.Cloglog, Resource.LinkOption_Cloglog);
+                    _linkValueOptions.Add(linkCLogLog);
+
+                    var linkGLogit = new LinkValueOption(LinkOptionsEnum.Glogit, Resource.LinkOption_Glogit);
+                    _linkValueOptions.Add(linkGLogit);
+
+                    var linkProbit = new LinkValueOption(LinkOptionsEnum.Probit, Resource.LinkOption_Probit);
+                    _linkValueOptions.Add(linkProbit);
+                }
+                return _linkValueOptions;
+            }
+        }
+
+        public ObservableCollection<EventValueOption> EventValueOptions
+        {
+            get
+            {
+                if (_eventValueOptions == null)
+                {
+                    _eventValueOptions = new ObservableCollection<EventValueOption>();
+
+                    var eventFirst = new EventValueOption(EventOptionsEnum.First, Resource.EventOption_First);
+                    _eventValueOptions.Add(eventFirst);
+
+                    var eventLast = new EventValueOption(EventOptionsEnum.Last, Resource.EventOption_Last);
+                    _eventValueOptions.Add(eventLast);
+                }
+                return _eventValueOptions;
+            }
+        }
+
+        public LinkOptionsEnum SelectedLinkValueOption
+        {
+            get { return _selectedLinkValueOption; }
+            set
+            {
+                _selectedLinkValueOption = value;
+                if (_analysisModuleModel != null)
+                {
+                    _analysisModuleModel.LogRegLink = _selectedLinkValueOption.Equals((LinkOptionsEnum)(-1)) ? string.Empty : LinkValueOptions.FirstOrDefault(x => x.LinkValueOptionIndex == SelectedLinkValueOption).Name;
+                }
+                OnPropertyChanged(@"SelectedLinkValueOption");
+                OnPropertyChanged(@"LogRegLink");
+            }
+        }
+
+        public EventOptionsEnum SelectedEventValueOption
+        {
+            get { return _selectedEventValueOption; }
+            set
+            {
+                _selectedEventValueOption = value;
+                if (_analysisModuleModel != null)
+                {
+                    _analysisModuleModel.LogRegEvent = _selectedEventValueOption.Equals((EventOptionsEnum) (-1)) ? string.Empty : EventValueOptions.FirstOrDefault(x => x.EventValueOptionIndex == SelectedEventValueOption).Name;
+                }
+                OnPropertyChanged(@"SelectedEventValueOption");
+                OnPropertyChanged(@"LogRegEvent");
+            }
+        }
+        public ObservableCollection<BenchmarkSet> BenchmarkSets
+        {
+            get
+            {
+                if (_benchmarkSets == null && LastAnalyzeFilesSurvey != string.Empty)
+                {
+                    _benchmarkSets = new ObservableCollection<BenchmarkSet>();
+
+                    var survey = LastAnalyzeFilesSurvey.Substring(0, 1);
+                    var benchmarkArray = StudyReferenceContext.GetInstance().StudiesReference.FirstOrDefault(s => s.StudyID == 1).CutPoints;
+                    var counter = 0;
+                    if (survey == "T" || survey == "E")
+                    {
+                        if (CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator == @".")
+                        {
+                            for (var i = 0; i < benchmarkArray.Length / 2; i++)
+                            {
+                                var _cutpoint = benchmarkArray[i, 0].Replace(',', '.');
+                                var set = new BenchmarkSet(counter, _cutpoint, benchmarkArray[i, 1]);
+                                _benchmarkSets.Add(set);
+                                counter++;
+                            }
+                        }
+                        else
+                        {
+                            for (var i = 0; i < benchmarkArray.Length / 2; i++)
+                            {
+                                var set = new BenchmarkSet(counter, benchmarkArray[i, 0], benchmarkArray[i, 1]);
+                                _benchmarkSets.Add(set);
+                                counter++;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        for (var i = 0; i < benchmarkArray.Length / 2; i++)
+                        {
+                            var set = new BenchmarkSet(counter, benchmarkArray[i, 0], benchmarkArray[i, 1]);
+                            _benchmarkSets.Add(set);
+                            counter++;
+                        }
+                    }
+                }
+                return _benchmarkSets;
+            }
+            set
+            {
+                _benchmarkSets = value;
+                OnPropertyChanged("BenchmarkSets");
+            }
+        }
+
+        public int? SelectedBenchmarkSetIndex
+        {
+            get { return _selectedBenchmarkSetIndex; }
+            set
+            {
+
+                if (value.HasValue)
+                {
+                    _selectedBenchmarkSetIndex = value;
+                    OnPropertyChanged("SelectedBenchmarkSetIndex");
+
+                    if (_selectedBenchmarkSetIndex != null)
+                    {
+                        Benchmarks_Percentiles_CutPoints = BenchmarkSets.FirstOrDefault(a => a.BenchmarkSetIndex==_selectedBenchmarkSetIndex).Benchmarks;
+                    }
+                }
+            }
+        }
+
+        public bool IsBenchmarkOptionsEnabled =>
+            HasAchievementScores && SelectedStatisticType.Equals(StatisticTypeEnum.Benchmarks);
+
+        public BenchmarkOptionsEnum BenchmarkOptionIndex
+        {
+            get { return _benchmarkOptionIndex; }
+            set
+            {
+                _benchmarkOptionIndex = value;
+                OnPropertyChanged(@"BenchmarkOptionIndex");
+            }
+        }
+
+        public ObservableCollection<BenchmarkOption> BenchmarkOptions
+        {
+            get
+            {
+                if (_benchmarkOptions == null)
+                {
+                    _benchmarkOptions = new ObservableCollection<BenchmarkOption>();
+
+                    var benchmarkDiscrete = new BenchmarkOption(BenchmarkOptionsEnum.Discrete, Resource.BenchmarkOption_Discrete);
+                    _benchmarkOptions.Add(benchmarkDiscrete);
+
+                    var benchmarkDiscreteAndAnalysisVariables = new BenchmarkOption(BenchmarkOptionsEnum.DiscreteWithAnalysisVariables, Resource.BenchmarkOption_DiscreteWithAnalysisVariables);
+                    _benchmarkOptions.Add(benchmarkDiscreteAndAnalysisVariables);
+
+                    var benchmarkCumulativePercentActive = new BenchmarkOption(BenchmarkOptionsEnum.Cumulative, Resource.BenchmarkOption_Cumulative);
+                    _benchmarkOptions.Add(benchmarkCumulativePercentActive);
+                }
+                return _benchmarkOptions;
+            }
+        }
+        #endregion
+    }
+}

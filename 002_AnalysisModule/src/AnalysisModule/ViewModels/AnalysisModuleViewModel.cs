@@ -1,0 +1,496 @@
+using DevExpress.Xpf.Grid;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Model;
+using LANTENOR.IDBAnalyzer.Contracts;
+using LANTENOR.IDBAnalyzer.Contracts.Configuration;
+using LANTENOR.IDBAnalyzer.Contracts.Enums;
+using LANTENOR.IDBAnalyzer.Contracts.Extensions;
+using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
+using LANTENOR.IDBAnalyzer.Contracts.Model;
+using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
+using LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext;
+using LANTENOR.IDBAnalyzer.Contracts.Services;
+using LANTENOR.IDBAnalyzer.Shared.BaseClasses;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Controls;
+
+namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
+{
+    [ModuleExport("AnalysisModuleViewModel", "Analysis Module", "")]
+    public partial class AnalysisModuleViewModel : ModelBase, IModule, IDataErrorInfo
+    {
+       
+        #region Ctor
+        public AnalysisModuleViewModel()
+        {
+
+        }
+
+        #endregion
+
+        #region Public properties
+
+        public bool AnalysisFileHasChanged { get; set; }
+
+        public string AnalysisFile
+        {
+            get => _analysisFile;
+            set
+            {
+                if (_analysisFile != value && value != string.Empty)
+                {
+                    AnalysisFileHasChanged = true;
+                }
+
+                _analysisFile = value;
+                OnPropertyChanged("AnalysisFile");
+                AnalysisFileChanged();
+                OnPropertyChanged("IsLogRegNonPVSelected");
+                OnPropertyChanged("IsLogRegPVSelected");
+                OnPropertyChanged("IsPlausibleValueOptionVisible");
+                OnPropertyChanged("BenchmarkJurisdictionsTooltip");
+                PropChanged();
+                ResetAnalyzeData();
+            }
+        }
+
+        public ObservableCollection<AnalysisType> AnalysisTypes
+        {
+            get
+            {
+
+                if (_analysisTypes == null && LastAnalyzeFilesSurvey != null && LastAnalyzeFilesSurvey != string.Empty)
+                {
+                    ObservableCollection<AnalysisType> filteredTypes;
+                    var references = global::Contracts.Configuration.AnalysisTypeReferenceContext.GetInstance().AnalysisReference;
+                    var studies = StudyReferenceContext.GetInstance().StudiesReference;
+
+                    _analysisTypes = new ObservableCollection<AnalysisType>();
+
+                    var earlyAbbreviation = LastAnalyzeFilesSurvey.Substring(0, 1);
+                    var studyName = studies.Where(study => study.AnalysisTypesAbbreviation == earlyAbbreviation).FirstOrDefault().Name;
+                    if (earlyAbbreviation == Constants.ELS2017 && LastAnalyzeFilesSurvey.Length == 4)
+                    {
+                        studyName = Constants.ELS2017HS;
+                    }
+
+                    if (references.ContainsKey(studyName))
+                    {
+                        references.TryGetValue(studyName, out _analysisTypes);
+                    }
+
+                    filteredTypes = null;
+
+                    switch (earlyAbbreviation)
+                    {
+                        case Constants.NAEP:
+                            var gradeName = LastAnalyzeFilesSurvey.Substring(1, 2);
+                            switch (gradeName)
+                            {
+                                case Constants.NAEP_4:
+                                    filteredTypes = _analysisTypes.Where(analysis =>
+                                        analysis.IsGrade4Visible == true).Select(analysis => analysis).ToObservableCollection();
+                                    break;
+                                case Constants.NAEP_8:
+                                    filteredTypes = _analysisTypes.Where(analysis =>
+                                        analysis.IsGrade8Visible == true).Select(analysis => analysis).ToObservableCollection();
+                                    break;
+                                case Constants.NAEP_12:
+                                    filteredTypes = _analysisTypes.Where(analysis =>
+                                        analysis.IsGrade12Visible == true).Select(analysis => analysis).ToObservableCollection();
+                                    break;
+                                default:
+                                    filteredTypes = _analysisTypes.Where(analysis =>
+                                        analysis.AdditionalInformation == true).Select(analysis => analysis).ToObservableCollection();
+                                    break;
+                            }
+                            break;
+                        case Constants.ELS2017:
+                            var firstTwoStrings = LastAnalyzeFilesSurvey.Substring(1, 2);
+                            if (firstTwoStrings == Constants.ELS2017EIGHTH)
+                            {
+                                filteredTypes = _analysisTypes.Where(analysis =>
+                                    analysis.IsELS2017EighthVisible == true).Select(analysis => analysis).ToObservableCollection();
+                            }
+                            else
+                            {
+                                filteredTypes = _analysisTypes.Where(analysis =>
+                                    analysis.IsELS2017TENTwelvethVisible == true).Select(analysis => analysis).ToObservableCollection();
+                            }
+
+                            break;
+                    }
+
+                    if (filteredTypes != null)
+                    {
+                        _analysisTypes = null;
+                        _analysisTypes = new ObservableCollection<AnalysisType>(filteredTypes);
+                    }
+
+                    SelectedAnalysisType = null;
+                    OnPropertyChanged("AnalysisTypes");
+                }
+
+                return _analysisTypes;
+            }
+        }
+
+        public AnalysisType SelectedAnalysisType
+        {
+            get => _selectedAnalysisType;
+            set
+            {
+                _selectedAnalysisType = value;
+                ProjectManager.Instance.SelectedAnalysisType = value;
+                OnPropertyChanged("AnalysisTypes");
+                Do_UI_Updates = false;
+                StatisticsType = AnalyzeTypeEnum.None;
+                SelectedStatisticType = StatisticTypeEnum.Undefined;
+                OnPropertyChanged("StatisticsType");
+                StatisticTypeIndex = StatisticTypeEnum.Undefined;
+                OnPropertyChanged("StatisticsTypeIndex");
+                SelectedPlausibleValueOption = PlausibleValueOptionsEnum.Undefined;
+                OnPropertyChanged("PlausibleValueOption");
+                PlausibleValueOptionIndex = PlausibleValueOptionsEnum.Undefined;
+                OnPropertyChanged("PlausibleValueOptionIndex");
+                SelectedBenchmarkOption = BenchmarkOptionsEnum.Undefined;
+                OnPropertyChanged("BenchmarkOptionSelected");
+                BenchmarkOptionIndex = BenchmarkOptionsEnum.Undefined;
+                OnPropertyChanged("BenchmarkOptionIndex");
+                SelectedMissingDataOption = MissingDataOptionsEnum.Undefined;
+                OnPropertyChanged("MissingDataOptionSelected");
+                MissingDataOptionIndex = MissingDataOptionsEnum.Undefined;
+                OnPropertyChanged("MissingDataOptionIndex");
+                SelectedNumberOfDecimals = "2";
+                OnPropertyChanged("SelectedNumberOfDecimals");
+                SelectedShowGraphOption = ShowGraphOptionsEnum.Undefined;
+                OnPropertyChanged("ShowGraphOption");
+                _statisticTypes = null;
+                OnPropertyChanged("ShowGraphOptions");
+                Do_UI_Updates = true;
+                OnPropertyChanged("SelectedStatisticType");
+                OnPropertyChanged("IsNumberOfDecimalsVisible");
+                OnPropertyChanged("IsNumberOfCategoriesColumnVisible");
+                OnPropertyChanged("CategoricalNameWidth");
+                OnPropertyChanged("CategoricalContrastWidth");
+                OnPropertyChanged("CategoricalReferenceCategoryWidth");
+                OnPropertyChanged("IsPlausibleValueOptionVisible");
+                OnPropertyChanged("IsBenchmarkOptionVisible");
+                OnPropertyChanged("IsLinkVisible");
+                OnPropertyChanged("IsEventVisible");
+                IsExcludeMissingChecked = true;
+                IsOnlyTwoGroupsChecked = false;
+                IsReportCasesWithMissingsChecked = false;
+                BenchmarkSetsRefreshTable();
+                OnPropertyChanged("LastAnalyzeFilesSurvey");
+                OnPropertyChanged("SelectedShowGraphOption");
+                SyntaxFilename = string.Empty;
+                OnPropertyChanged("SyntaxFilename");
+                tbShowDecPlaces_PreviewTextInput();
+                ResetAnalyzeData();
+            }
+        }
+
+        public string PreviousSelectedAnalysisFile
+        {
+            get => _previousSelectedAnalysisFile;
+            set
+            {
+                _previousSelectedAnalysisFile = value;
+                OnPropertyChanged("PreviousSelectedAnalysisFile");
+            }
+        }
+
+        public bool AnalyisFileChangeCancelled { get; set; }
+
+        public string AnalysisTypesTooltip
+        {
+            get => Properties.Resource.Tooltip_AnalysisTypesTeacherWeights + Environment.NewLine +
+                   Properties.Resource.Tooltip_AnalysisTypesSchoolWeights + Environment.NewLine + Properties.Resource.Tooltip_AnalysisTypesStudentWeights;
+        }
+
+        public bool IsNumberOfDecimalsVisible => SelectedStatisticType != StatisticTypeEnum.Undefined;
+
+        public bool IsAnalysisTypesTooltipVisible => !string.IsNullOrEmpty(LastAnalyzeFilesSurvey) &&
+                                                     LastAnalyzeFilesSurvey.Substring(0, 1) == Constants.NAEP;
+
+        public bool IsNumberOfCategoriesColumnVisible => SelectedStatisticType == StatisticTypeEnum.Frequencies;
+
+        public int CategoricalNameWidth
+        {
+            get
+            {
+                switch (SelectedStatisticType)
+                {
+                    case StatisticTypeEnum.Frequencies:
+                        return 110;
+                    case StatisticTypeEnum.LogisticRegression:
+                        return 92;
+                    default:
+                        return 0;
+                }
+            }
+        }
+
+        public int CategoricalContrastWidth
+        {
+            get
+            {
+                switch (SelectedStatisticType)
+                {
+                    case StatisticTypeEnum.Frequencies:
+                        return 65;
+                    case StatisticTypeEnum.LogisticRegression:
+                        return 40;
+                    default:
+                        return 0;
+                }
+            }
+        }
+
+        public int CategoricalReferenceCategoryWidth
+        {
+            get
+            {
+                switch (SelectedStatisticType)
+                {
+                    case StatisticTypeEnum.Frequencies:
+                        return 50;
+                    case StatisticTypeEnum.LogisticRegression:
+                        return 70;
+                    default:
+                        return 0;
+                }
+            }
+        }
+
+        public bool IsBenchmarkOptionVisible => HasAchievementScores &&
+                                                (SelectedStatisticType ==
+                                                 StatisticTypeEnum.DescriptiveWithPercentiles);
+
+        public bool IsPlausibleValueOptionVisible => HasAchievementScores &&
+                                                     SelectedStatisticType != StatisticTypeEnum.Undefined &&
+                                                     SelectedStatisticType !=
+                                                     StatisticTypeEnum.CrossTabs &&
+                                                     SelectedStatisticType !=
+                                                     StatisticTypeEnum.Percentages;
+
+        public bool IsLinkVisible => (ProjectManager.Instance.SelectedDataProvider.DataProviderName ==
+                                      Constants.AnalysisTypes_PIRLS) &&
+                                     (SelectedStatisticType != StatisticTypeEnum.Undefined) &&
+                                     SelectedStatisticType == StatisticTypeEnum.LogisticRegression;
+
+        public bool IsEventVisible => (ProjectManager.Instance.SelectedDataProvider.DataProviderName ==
+                                       Constants.AnalysisTypes_PIRLS) &&
+                                      (SelectedStatisticType !=
+                                       StatisticTypeEnum.Undefined) &&
+                                      SelectedStatisticType ==
+                                      StatisticTypeEnum.LogisticRegression &&
+                                      (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.Approximation ||
+                                       (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NonPlausibleValue
+                                        && IsLogRegNonPVSelected));
+
+        public bool IsCutpointVisible => (SelectedStatisticType != StatisticTypeEnum.Undefined) &&
+                                         SelectedStatisticType ==
+                                         StatisticTypeEnum.LogisticRegression &&
+                                         (SelectedPlausibleValueOption ==
+                                          PlausibleValueOptionsEnum.NonPlausibleValue) && IsLogRegPVSelected;
+
+        public bool IsLogRegPVSelected
+        {
+            get => _isLogRegPVSelected;
+            set
+            {
+                _isLogRegPVSelected = value;
+                _analysisModuleService.LogRegPVSelected = value;
+                OnPropertyChanged("IsLogRegPVSelected");
+                OnPropertyChanged("IsCutpointVisible");
+                OnPropertyChanged("IsEventVisible");
+                OnPropertyChanged("IsReportCasesWithMissingsVisible");
+            }
+        }
+
+        public bool IsLogRegNonPVSelected
+        {
+            get => _isLogRegNonPVSelected;
+            set
+            {
+                _isLogRegNonPVSelected = value;
+                OnPropertyChanged("IsLogRegNonPVSelected");
+                OnPropertyChanged("IsCutpointVisible");
+                OnPropertyChanged("IsEventVisible");
+                OnPropertyChanged("IsReportCasesWithMissingsVisible");
+            }
+        }
+
+        public bool VariableGroupsRefreshed
+        {
+            get => _variableGroupsRefreshed;
+            set
+            {
+                _variableGroupsRefreshed = value;
+                OnPropertyChanged("VariableGroupsRefreshed");
+            }
+        }
+
+        public bool DragAndDropStartFromVariableGroups
+        {
+            get => _dragAndDropStartFromVariableGroups;
+            set
+            {
+                _dragAndDropStartFromVariableGroups = value;
+                OnPropertyChanged("DragAndDropStartFromVariableGroups");
+            }
+        }
+
+        public string LastAnalyzeFilesSurvey
+        {
+            get => _lastAnalyzeFilesSurvey;
+            set
+            {
+                _lastAnalyzeFilesSurvey = value;
+                OnPropertyChanged("LastAnalyzeFilesSurvey");
+
+                if ((_lastAnalyzeFilesSurvey != null) && (_lastAnalyzeFilesSurvey != string.Empty))
+                {
+                    _analysisTypes = null;
+                    OnPropertyChanged("AnalysisTypes");
+                }
+            }
+        }
+
+        public GridControl AvailableVariablesGrid
+        {
+            get => _availableVariablesGrid;
+            set
+            {
+                _availableVariablesGrid = value;
+                OnPropertyChanged("AvailableVariablesGrid");
+            }
+        }
+
+        public List<GridControl> VariableGroupGrids
+        {
+            get => _variableGroupGrids;
+            set
+            {
+                _variableGroupGrids = value;
+                OnPropertyChanged("VariableGroupGrids");
+            }
+        }
+
+        #endregion
+
+        #region Private members
+
+        private UserControl _view;
+        private IAnalysisModuleService _analysisModuleService;
+        private IApplicationContext _applicationContext;
+        public bool _analysisStarted;
+        private string _analysisFile = string.Empty;
+        private ObservableCollection<AnalysisType> _analysisTypes;
+        private AnalysisType _selectedAnalysisType;
+        private string _previousSelectedAnalysisFile = string.Empty;
+        private bool _isLogRegPVSelected;
+        private bool _isLogRegNonPVSelected = true;
+        private bool _variableGroupsRefreshed;
+        private bool _dragAndDropStartFromVariableGroups;
+        private string _lastAnalyzeFilesSurvey = string.Empty;
+        private GridControl _availableVariablesGrid;
+        private List<GridControl> _variableGroupGrids = new List<GridControl>();
+        private ObservableCollection<StatisticType> _statisticTypes;
+        private bool _isStatisticTypeEnabled = true;
+        private StatisticTypeEnum _indexStatisticType = StatisticTypeEnum.Undefined;
+        private StatisticTypeEnum _selectedStatisticType = StatisticTypeEnum.Undefined;
+        private ShowGraphOptionsEnum _indexShowGraphOption = ShowGraphOptionsEnum.Undefined;
+        private ObservableCollection<ShowGraphOption> _showGraphOptions;
+        private ShowGraphOptionsEnum _selectedShowGraphOption = ShowGraphOptionsEnum.Undefined;
+        private PlausibleValueOptionsEnum _indexPlausibleValueOption = PlausibleValueOptionsEnum.Undefined;
+        private ObservableCollection<PlausibleValueOption> _plausibleValueOptions;
+        private PlausibleValueOptionsEnum _selectedPlausibleValueOption = PlausibleValueOptionsEnum.Undefined;
+        private LinkOptionsEnum _indexLinkOption = LinkOptionsEnum.Undefined;
+        private ObservableCollection<LinkValueOption> _linkValueOptions;
+        private ObservableCollection<EventValueOption> _eventValueOptions;
+        private LinkOptionsEnum _selectedLinkOption = LinkOptionsEnum.Undefined;
+        private EventOptionsEnum _selectedEventOption = EventOptionsEnum.Undefined;
+        private ObservableCollection<BenchmarkSet> _benchmarkSetsContext;
+        private int? _countOfBenchmarkSets = null;
+        private BenchmarkOptionsEnum _indexBenchmarkOption = BenchmarkOptionsEnum.Undefined;
+        private ObservableCollection<BenchmarkOption> _benchmarkValueOptions;
+        private BenchmarkOptionsEnum _selectedBenchmarkOption = BenchmarkOptionsEnum.Undefined;
+        private MissingDataOptionsEnum _indexMissingDataOption = MissingDataOptionsEnum.Undefined;
+        private ObservableCollection<MissingDataOption> _missingDataOptions;
+        private MissingDataOptionsEnum _selectedMissingDataOption = MissingDataOptionsEnum.Undefined;
+        private ObservableCollection<string> _decimalsOptions;
+        private string _selectedNumberOfDecimals = "2";
+
+        private ObservableCollection<VariableGroup> _variableGroups;
+        private VariableGroup _selectedVariableGroup;
+        private List<IParameterType> _analysisParameterTypes;
+        private VariableGroup _selectedBackgroundVariableGroup;
+        private bool _isVariableGroupsEnabled = true;
+        private ObservableCollection<IDBFileVariable> _parameterTypeVariables;
+        private AnalyzeTypeEnum _statisticsType = AnalyzeTypeEnum.None;
+        private bool _isMDIMLoaded;
+        private bool _saveAsMDIM = true;
+        private bool _etsAbilityAsPV = true;
+        private bool _StratumBalancing = true;
+        private bool _SurveyWeight = true;
+        private bool _SoftwareCode = true;
+        private bool _FRLeveraging;
+        private bool _BEBenchmark;
+        private bool _TrendInternational = true;
+        private bool _Con = true;
+        private bool _Rev;
+        private bool _TrendEstimateInfoEnglish = true;
+        private bool _TrendEstimateInfoFrench;
+        private bool _BenchmarkParticipationRates;
+        private bool _onlyValidQuestions;
+        private bool _runAnalyis = true;
+        private bool _continueCommandBuilding;
+        private bool _needsMDIM;
+        private bool _estimate_multipleComparisionBenjaminiAndHochberg;
+        private bool _runIDAApplication = true;
+        private bool _estimate_multipleComparisionBonferroni;
+        private bool _estimate_multipleComparisionBenjaminiAndYekutieli;
+        private bool _isOutputEnabled = true;
+        private bool _isExportEnabled = true;
+        private bool _isAnalysisRunning;
+        private bool _isSyntaxLoaded;
+        private string _fileArchive;
+        private bool _isFileArchiveSelected;
+        private string _decimalComma;
+        private bool _isDecimalCommaSelected;
+        private string _outputFolder;
+        private bool _isOutputFolderSelected;
+        private ObservableCollection<IDBFileVariable> _availableVariables;
+        private ObservableCollection<CategoricalVariable> _categoricalVariables;
+        private ObservableCollection<Interaction> _interactions;
+        private ObservableCollection<InteractionPV> _interactionPVs;
+        private string _lastLoadedSyntaxFile;
+        private bool _isAnalyzeEnabled = true;
+        private DelegateCommand _addCategoricalVariableCommand;
+        private DelegateCommand _calculateGraphDataCommand;
+        private DelegateCommand _addInteractionCommand;
+        private DelegateCommand _addInteractionPVCommand;
+        private DelegateCommand _startAnalysisCommand;
+        private DelegateCommandEx<IList> _removeCategoricalVariablesCommand;
+        private DelegateCommandEx<IList> _removeInteractionsCommand;
+        private DelegateCommandEx<IList> _removeInteractionPVsCommand;
+        private DelegateCommandEx<IList> _addVariableGroupCommand;
+        private DelegateCommand _deleteSelectedGroupCommand;
+        private DelegateCommand _deleteSelectedBackgroundCommand;
+        private DelegateCommand _refreshVariableGroupCommand;
+        private Action _toggleExportSAV;
+        private Action<IList<IDBFileVariable>> _removeVariablesFromVariableGroup;
+        private string _lastSelectedShowGraphOption;
+
+        #endregion
+
+
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Linq;
+using LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider;
+using LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS;
+
+using LANTENOR.IDBAnalyzer.Contracts;
+using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros;
+using LANTENOR.IDBAnalyzer.Shared.Security;
+using LANTENOR.IDBAnalyzer.Shared.Resources;
+using LANTENOR.IDBAnalyzer.Shared.Model.DataAccess;
+using LANTENOR.IDBAnalyzer.Shared.Properties;
+using LANTENOR.IDBAnalyzer.Contracts.Model;
+
+namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
+{
+    public class JB_DifMacro : JB_DifByPerformanceMacro
+    {
+        public JB_DifMacro(IDBMergeFile mfile, bool exludMissings, bool isTwoGroupsChecked, bool isReportCasesWithMissingsChecked, bool showGraphs, string cutpoints, string outputFile, string workingDirectory, string nbrOfDecimals) 
+            : base(mfile, exludMissings, isTwoGroupsChecked, isReportCasesWithMissingsChecked, showGraphs, cutpoints, outputFile, workingDirectory, nbrOfDecimals)
+        {
+            _Script = new SpssScript();
+            DateTime tDateTime = System.DateTime.Now;
+            _Script.Append(String.Format(@"* MELSAREL IDB Analyzer Version {0}", Settings.Default.VersionNumber));
+            _Script.Append(String.Format(@"* Date of creation {0} at {1}", tDateTime.ToShortDateString(), tDateTime.ToShortTimeString())); 
+            _Script.Append("* Produced by IDB Analyzer");
+            _Script.Append(NEW_LINE);
+            String scriptfile = "\\JB_Dif.sps";
+            String executionPath = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory);
+            String macroName = executionPath + global::AnalysisModule.Properties.Settings.Default.SPSSMacroDirectory + scriptfile;
+            this._Script.Append(String.Format(@"INSERT FILE='{0}'.", macroName));
+            _Script.Append(NEW_LINE);
+        }
+
+        protected override void BuildScript()
+        {
+            _Script.Append(@"jb_dif vars=");
+            _Script.Append(String.Format(@"infile= '{0}'", _Infile));
+            _Script.Append(String.Format(@"cvars = {0}", _cVar));
+            _Script.Append(String.Format(@"cutpoints = {0}", SortCutPoints()));
+            _Script.Append(String.Format(@"xvar = {0}", _xVar));
+            _Script.Append(String.Format(@"wgts={0}", _weight));
+            if (_repWeights != null && _repWeights != String.Empty)
+            {
+                _Script.Append(String.Format(@"rwgt='{0}'", ProjectManager.Instance.SelectedAnalysisType.Rwgt));
+                _Script.Append(String.Format(@"kfac={0}", ProjectManager.Instance.SelectedAnalysisType.Kfac));
+            }
+            else
+            {
+                _Script.Append(String.Format(@"jkzone={0}", ProjectManager.Instance.SelectedAnalysisType.Jkzone));
+                _Script.Append(String.Format(@"jkrep={0}", ProjectManager.Instance.SelectedAnalysisType.JKrep));
+            }            
+            _Script.Append(String.Format(@"jktype =""{0}""", ProjectManager.Instance.SelectedAnalysisType.Jk2Type));
+            _Script.Append(String.Format(@"difgrps ={0} ", _difgrps));
+            _Script.Append(String.Format(@"perf={0}", _perfVar));
+            _Script.Append(String.Format(@"twogrps= {0}", (_isTwoGroupsChecked ? @" -100" : @" 100")));
+            _Script.Append(String.Format(@"casereport={0}", (_isReportCasesWithMissingsChecked ? @" -100" : @" 100")));
+            _Script.Append(String.Format(@"graphs= {0}", (_showGraphs ? @" -100" : @" 100")));
+            _Script.Append(String.Format(@"OPTLIST='{0}'", ProjectManager.Instance.SelectedAnalysisType.Nrwgt));
+            _Script.Append(String.Format(@"fm={0}", (_ExcludMissing ? @" -100" : @" 100")));
+            _Script.Append(String.Format(@"method='{0}'", ProjectManager.Instance.SelectedAnalysisType.Method));
+            _Script.Append(String.Format(@"viewcod='{0}'", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
+            _Script.Append(String.Format(@"dec={0}", _NbrOfDecimals));
+            _Script.Append(String.Format(@"noclean={0}", ProjectManager.Instance.SelectedAnalysisType.Clean));
+            _Script.Append(String.Format(@"Strct='{0}'", ProjectManager.Instance.SelectedAnalysisType.Strctry));
+            _Script.Append(String.Format(@"par1orderzero ={0}", @" -100"));
+            _Script.Append(String.Format(@"par2orderzero ={0}", @" -100"));
+            _Script.Append(String.Format(@"difbyfrelbyitem ={0}", @" -100"));
+            _Script.Append(String.Format(@"mh ={0}", @" -100"));
+            _Script.Append(String.Format(@"lr ={0}", @" -100"));
+            _Script.Append(@"/graphgroup difgrps = 'Differential Item Functioning (DIF)'.");
+            _Script.Append(NEW_LINE);
+            _Script.Append(String.Format(@"dataset name {0}.", _WorkingDirectory));
+            _Script.Append(String.Format(@"save outfile = '{0}'.", _OutputFile));
+        }
+
+    }
+}

@@ -1,0 +1,360 @@
+using System;
+using LANTENOR.IDBAnalyzer.Contracts.Data;
+using LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.R;
+using LANTENOR.IDBAnalyzer.Contracts.Exceptions;
+using LANTENOR.IDBAnalyzer.Shared.Properties;
+
+namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
+{
+    using Model = LANTENOR.IDBAnalyzer.Contracts.Model;
+
+    public class JB_PCTMacro_R : AnalyzeMacro
+    {
+
+        #region Private Fields
+
+        private bool _showGraphs;
+
+        #endregion
+
+        #region Public Constructors
+
+        public JB_PCTMacro_R(IDBMergeFile mfile, bool exludMissings, string outputFile,
+            string workingDirectory, string nbrOfDecimals, bool showGraphs)
+            : base(mfile, exludMissings, outputFile, workingDirectory, nbrOfDecimals)
+        {
+            _Script = new RScript();
+            DateTime time = DateTime.Now;
+            _Script.Append("#PCT_Macro");
+
+            _Script.Append("\r\n");
+            _Script.Append("#---------------------------------------------");
+            _Script.Append("\r\n");
+            _Script.Append($"#  IDB ANALYZER Version {Settings.Default.VersionNumber}");
+            _Script.Append($"#  Date - {time.ToShortDateString()}  Time - {time.ToShortTimeString()}");
+            _Script.Append("\r\n");
+            _Script.Append("#---------------------------------------------");
+            _Script.Append("\r\n");
+
+            _Script.Append("\r\n");
+            _Script.Append(".libPaths(\"C:/R/Library\")");
+            _Script.Append("\r\n");
+            _Script.Append("library(\"rend\")\r\n");
+            _Script.Append("library(\"partitions\")\r\n");
+            _Script.Append("library(\"jackknife\")");
+            _Script.Append("\r\n");
+
+            string appDir = String.Concat(System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), global::AnalysisModule.Properties.Settings.Default.RMacroDirectory);
+            _Script.Append($"myRMacroDir <- \"{appDir.Replace('\\', '/')}\"");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"3helpers.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"1pctile.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"0crr.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"0lm.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"2logistic.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"3logit.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"2olr.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"1corr.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"1cra.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"1linreg.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"2lgr.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"3logistic.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"1olr.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+            _Script.Append("source(file=paste(myRMacroDir,\"4partition.r\",sep=\"\"))");
+            _Script.Append("\r\n");
+
+            _Script.Append("\r\n");
+            _Script.Append("###########################################################");
+            _Script.Append("#Defining PCT Macro");
+            _Script.Append("\r\n");
+            _Script.Append("myRMacroPCT <<- function(");
+            _Script.Append("\r\n");
+            _Script.Append("  datain,");
+            _Script.Append("\r\n");
+            _Script.Append("  weightvar,");
+
+
+            _Script.Append("\r\n");
+            _Script.Append("  usejkvar,");
+            _Script.Append("\r\n");
+            _Script.Append("  nrwgtVar,");
+            _Script.Append("\r\n");
+            _Script.Append("  rwgtVar,");
+            _Script.Append("\r\n");
+            _Script.Append("  jkrepvar,");
+            _Script.Append("\r\n");
+            _Script.Append("  jkzonevar,");
+
+            _Script.Append("\r\n");
+            _Script.Append("  missing,");
+            _Script.Append("\r\n");
+            _Script.Append("  methodVar,");
+            _Script.Append("\r\n");
+            _Script.Append("  jkfac,");
+            _Script.Append("\r\n");
+            _Script.Append("  viewcod,");
+            _Script.Append("\r\n");
+            _Script.Append("  npv,");
+            _Script.Append("\r\n");
+            _Script.Append("  nvar,");
+            _Script.Append("\r\n");
+            _Script.Append("  clean,");
+            _Script.Append("\r\n");
+            _Script.Append("  PseudoMLE,");
+            _Script.Append("\r\n");
+            _Script.Append("  rho,");
+            _Script.Append("\r\n");
+            _Script.Append("  Graph,");
+            _Script.Append("\r\n");
+            _Script.Append("  Multiply,");
+            _Script.Append("\r\n");
+            _Script.Append("  jrrIND,");
+            _Script.Append("\r\n");
+            _Script.Append("  pctles,zonevar,rhovar,constant,smeth,wang.constant,");
+            _Script.Append("\r\n");
+            _Script.Append("  Bparam,range,cutpoint,direction,");
+            _Script.Append("\r\n");
+            _Script.Append("  tol,otheriter,MLEstimate,");
+            _Script.Append("\r\n");
+            _Script.Append("  debug,");
+            _Script.Append("\r\n");
+            _Script.Append("  cvar, almvar, nPct, dPct, nGrp, outxls, workingdir")
+                .Append("){");
+
+            _Script.Append("\r\n");
+            _Script.Append("  macout <- myPCTMacroJK2(");
+            _Script.Append("\r\n");
+
+            _Script.Append("\r\n");
+            _Script.Append("    datain=datain,");
+            _Script.Append("\r\n");
+            _Script.Append("    weightvar=weightvar,");
+
+            _Script.Append("\r\n");
+            _Script.Append("    usejkvar = usejkvar,");
+            _Script.Append("\r\n");
+            _Script.Append("    nrwgtvar = nrwgtVar,");
+            _Script.Append("\r\n");
+            _Script.Append("    rwgtVar = rwgtVar,");
+            _Script.Append("\r\n");
+            _Script.Append("    jkrepvar = jkrepvar,");
+            _Script.Append("\r\n");
+            _Script.Append("    jkzonevar = jkzonevar,");
+
+            _Script.Append("\r\n");
+            _Script.Append("    missing=missing,");
+            _Script.Append("\r\n");
+            _Script.Append("    methodvar = methodVar,");
+            _Script.Append("\r\n");
+            _Script.Append("    jkfac = jkfac,");
+            _Script.Append("\r\n");
+            _Script.Append("    viewcod = viewcod,");
+            _Script.Append("\r\n");
+            _Script.Append("    cvar = cvar,");
+            _Script.Append("\r\n");
+            _Script.Append("    almvar = almvar,");
+            _Script.Append("\r\n");
+            _Script.Append("    nPct = nPct,");
+            _Script.Append("\r\n");
+            _Script.Append("    dPct = dPct,");
+            _Script.Append("\r\n");
+            _Script.Append("    nGrp = nGrp,");
+            _Script.Append("\r\n");
+            _Script.Append("    clean = clean,");
+            _Script.Append("\r\n");
+            _Script.Append("    PseudoMLE = PseudoMLE,");
+            _Script.Append("\r\n");
+            _Script.Append("    rho = rho,");
+            _Script.Append("\r\n");
+            _Script.Append("    Graph = Graph,");
+            _Script.Append("\r\n");
+            _Script.Append("    Multiply = Multiply,");
+            _Script.Append("\r\n");
+            _Script.Append("    jrrIND = jrrIND,");
+            _Script.Append("\r\n");
+            _Script.Append("    pctles = pctles,");
+            _Script.Append("\r\n");
+            _Script.Append("    zonevar = zonevar,");
+            _Script.Append("\r\n");
+            _Script.Append("    rhovar = rhovar,");
+            _Script.Append("\r\n");
+            _Script.Append("    constant = constant,");
+            _Script.Append("\r\n");
+            _Script.Append("    smeth= smeth,");
+            _Script.Append("\r\n");
+            _Script.Append("    wang.constant=wang.constant,");
+            _Script.Append("\r\n");
+            _Script.Append("    Bparam = Bparam,");
+            _Script.Append("\r\n");
+            _Script.Append("    range = range,");
+            _Script.Append("\r\n");
+            _Script.Append("    cutpoint = cutpoint,");
+            _Script.Append("\r\n");
+            _Script.Append("    direction = direction,");
+            _Script.Append("\r\n");
+            _Script.Append("    tol = tol,");
+            _Script.Append("\r\n");
+            _Script.Append("    otheriter = otheriter,");
+            _Script.Append("\r\n");
+            _Script.Append("    MLEstimate = MLEstimate,");
+            _Script.Append("\r\n");
+            _Script.Append("    debug = debug");
+            _Script.Append("\r\n");
+            _Script.Append("    );");
+            _Script.Append("\r\n");
+
+            _Script.Append("\r\n");
+            _Script.Append("  pctoutput <- macout;");
+            _Script.Append("\r\n");
+            _Script.Append("  rm(macout); ");
+            _Script.Append("\r\n");
+            _Script.Append("  return(pctoutput);");
+            _Script.Append("\r\n");
+            _Script.Append("}");
+            _Script.Append("\r\n");
+            _Script.Append("###########################################################");
+            _Script.Append("\r\n");
+
+            _showGraphs = showGraphs;
+        }
+
+        #endregion
+
+        #region Protected Methods
+
+        protected override void BuildScript()
+        {
+            _cVar = _cVar.TrimEnd().Replace(" ", ",");
+            _almanacVar = _almanacVar.TrimEnd().Replace(" ", ",");
+
+            _Script.Append("\r\n");
+            _Script.Append("subpctles <- c(\"");
+            _Script.Append("\")");
+            _Script.Append("\r\n");
+            _Script.Append($"datain <- \"{_Infile.Replace('\\', '/')}\"");
+            _Script.Append("\r\n");
+            _Script.Append($"cvar <- unlist(strsplit(\"{_cVar}\", \",\"))");
+            _Script.Append("\r\n");
+
+            _Script.Append(string.IsNullOrEmpty(_almanacVar) ? "almvar <- NULL" : $"almvar <- unlist(strsplit(\"{_almanacVar}\", \",\"))");
+            _Script.Append("\r\n");
+
+            _Script.Append($"weightvar <- \"{_weight}\"");
+            _Script.Append("\r\n");
+            _Script.Append($"nrwgtVar <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Nrwgt}\"");
+            _Script.Append("\r\n");
+
+
+            if (string.IsNullOrEmpty(Model.ProjectManager.Instance.SelectedAnalysisType.Rwgt))
+                _Script.Append("rwgtVar <- NULL");
+            else
+                _Script.Append($"rwgtVar <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Rwgt}\"");
+            _Script.Append("\r\n");
+
+            if (string.IsNullOrEmpty(Model.ProjectManager.Instance.SelectedAnalysisType.Jkzone))
+                _Script.Append("jkzonevar <- NULL");
+            else
+                _Script.Append($"jkzonevar <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Jkzone}\"");
+            _Script.Append("\r\n");
+
+            if (string.IsNullOrEmpty(Model.ProjectManager.Instance.SelectedAnalysisType.JKrep))
+                _Script.Append("jkrepvar <- NULL");
+            else
+                _Script.Append($"jkrepvar <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.JKrep}\"");
+            _Script.Append("\r\n");
+
+            if (string.IsNullOrEmpty(Model.ProjectManager.Instance.SelectedAnalysisType.Jk2Type))
+                _Script.Append("usejkvar <- NULL");
+            else
+                _Script.Append($"usejkvar <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Jk2Type}\"");
+            _Script.Append("\r\n");
+
+            if (string.IsNullOrEmpty(Model.ProjectManager.Instance.SelectedAnalysisType.Jkzone))
+                _Script.Append("zonevar <- NULL");
+            else
+                _Script.Append($"zonevar <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Jkzone}\"");
+            _Script.Append("\r\n");
+
+            //missing
+            _Script.Append($"missing <- {(_ExcludMissing ? "TRUE" : "FALSE")}");
+            _Script.Append("\r\n");
+
+            _Script.Append($"methodVar <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Method}\"");
+            _Script.Append("\r\n");
+
+            _Script.Append($"jkfac <- {(string.IsNullOrEmpty(Model.ProjectManager.Instance.SelectedAnalysisType.Kfac) ? "NULL" : Model.ProjectManager.Instance.SelectedAnalysisType.Kfac)}");
+            _Script.Append("\r\n");
+
+            _Script.Append($"viewcod <- {Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod}");
+            _Script.Append("\r\n");
+
+            _Script.Append($"nvar <- {_NbrOfDecimals}");
+            _Script.Append("\r\n");
+
+            _Script.Append($"clean <- {Model.ProjectManager.Instance.SelectedAnalysisType.Clean}");
+            _Script.Append("\r\n");
+
+            _Script.Append($"PseudoMLE <- {(_File.SelectedAnalysisType.Method == "BRR" || Model.ProjectManager.Instance.SelectedStudy == "TALIS" ? "FALSE" : "TRUE")}");
+            _Script.Append("\r\n");
+
+            _Script.Append($"Graph <- {(!_showGraphs || _File.SelectedAnalysisType.Method == "BRR" ? "FALSE" : "TRUE")}");
+            _Script.Append("\r\n");
+
+            _Script.Append("nGrp <- c(\"gender\",\"TOT\")");
+            _Script.Append("\r\n");
+            _Script.Append(string.Format("dPct <- \"{0}\"", "TRUE"));
+            _Script.Append("\r\n");
+            _Script.Append("nPct <- c(1,5,10,25,50,75,90,95,99)");
+            _Script.Append("\r\n");
+
+            _Script.Append("Multiply <- FALSE");
+            _Script.Append("\r\n");
+            _Script.Append("jrrIND <- FALSE");
+            _Script.Append("\r\n");
+            _Script.Append("rhovar<-NULL");
+            _Script.Append("\r\n");
+            _Script.Append("constant<-\"1\"");
+            _Script.Append("\r\n");
+            _Script.Append("smeth<-1");
+            _Script.Append("\r\n");
+            _Script.Append("wang_constant<-50");
+            _Script.Append("\r\n");
+            _Script.Append("Bparam <- 4.2");
+            _Script.Append("\r\n");
+            _Script.Append("range<-c(0,0)");
+            _Script.Append("\r\n");
+            _Script.Append("cutpoint<-3");
+            _Script.Append("\r\n");
+            _Script.Append("direction<-1");
+            _Script.Append("\r\n");
+            _Script.Append("tol<-0.00001");
+            _Script.Append("\r\n");
+            _Script.Append("otheriter<-1");
+            _Script.Append("\r\n");
+            _Script.Append("MLEstimate<-FALSE");
+            _Script.Append("\r\n");
+            _Script.Append("debug <- FALSE");
+
+            _Script.Append("\r\n");
+            _Script.Append($"workingdir <- \"{_WorkingDirectory.Replace('\\', '/')}\"");
+            _Script.Append("\r\n");
+            _Script.Append($"outxls <- \"{_OutputFile}\"");
+            _Script.Append("\r\n");
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using LANTENOR.IDBAnalyzer.Contracts.Model;
+using LANTENOR.IDBAnalyzer.Contracts.Enums;
+
+namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
+{
+    public class CreateContrastOption : ModelBase
+    {
+        #region Fields
+
+        private bool isSelected;
+        private CreateContrastOptionsEnum type = CreateContrastOptionsEnum.Unknow;
+        private string name = String.Empty;
+
+        #endregion
+
+        #region Ctor
+
+        public CreateContrastOption(CreateContrastOptionsEnum type, string name)
+        {
+            this.type = type;
+            this.name = name;
+        }
+
+        #endregion
+
+        #region Properties
+
+        public CreateContrastOptionsEnum Type
+        {
+            get { return type; }
+        }
+
+        public string Name
+        {
+            get { return name; }
+        }
+
+        public bool IsSelected
+        {
+            get { return isSelected; }
+            set
+            {
+                isSelected = value;
+                OnPropertyChanged("IsSelected");
+            }
+        }
+
+        #endregion
+    }
+}

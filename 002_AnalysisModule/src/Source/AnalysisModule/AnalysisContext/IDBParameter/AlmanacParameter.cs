@@ -1,0 +1,106 @@
+using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.IDBParameter;
+using LANTENOR.IDBAnalyzer.Contracts.Enums;
+using LANTENOR.IDBAnalyzer.Contracts.Exceptions;
+using LANTENOR.IDBAnalyzer.Contracts.Model;
+using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
+using System.Collections.ObjectModel;
+
+
+namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
+{
+    public class AlmanacParameter : ParameterType
+    {
+
+        public AlmanacParameter(EnParameterTypeEnum type, AnalyzeTypeEnum analyzeType)
+            : base(type, analyzeType)
+        {
+            
+        }
+
+        protected override void CreateDefaultValues()
+        {
+            
+        }
+
+        public override bool IsValidVariable(IDBFileVariable var)
+        {
+            return true;
+        }
+
+        protected override int GetMinimumCapacity()
+        {
+            switch (AnalyzeType)
+            { 
+                case AnalyzeTypeEnum.Almanac:
+                case AnalyzeTypeEnum.Almanac2:
+                case AnalyzeTypeEnum.GetSets:
+                    return 0;
+                default:
+                    return -1;
+            }
+        }
+
+        protected override int GetMaximumCapacity()
+        {
+            switch (AnalyzeType)
+            {
+                case AnalyzeTypeEnum.Almanac:
+                case AnalyzeTypeEnum.Almanac2:
+
+                    return IDBMergeFileVariableRegistry.GETINSTANCE().Count;
+
+                case AnalyzeTypeEnum.GetSets:
+                    return IDBMergeFileVariableRegistry.GETINSTANCE().Count;
+   
+            }
+
+            return -1;
+        }
+
+        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(Contracts.Model.IDBMergeFile mergeFile)
+        {
+            ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> vars = new ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable>();
+
+            switch (AnalyzeType)
+            {
+                case AnalyzeTypeEnum.Almanac:
+                case AnalyzeTypeEnum.Almanac2:
+                case AnalyzeTypeEnum.GetSets:
+
+                    foreach (IDBFileVariable v in mergeFile.NonPlausibleValues)
+                    {
+                        vars.Add(v);
+                    }
+
+                    foreach (IDBFileVariable v in mergeFile.PlausibleValues)
+                    {
+                        vars.Add(v);
+                    }
+                    foreach (IDBFileVariable v in mergeFile.Weights)
+                    {
+                        vars.Add(v);
+                    }        
+                    
+                    return vars;
+                default:
+                    return null;
+            }
+        }
+
+        internal override bool IsValidSelection(IDBMergeFile _mergfile)
+        {
+            // instance variables contain selected parameters only
+            int capacity = GetNoOfSelectedParameters(_mergfile);
+
+            if (MinimumCapacity > capacity)
+            {
+                throw new InvalidParameterSelectionException("Not enought parameters selected. Select at least "+MinimumCapacity+ " variables");
+            }
+            else if (MaximumCapacity < capacity)
+            {
+                throw new InvalidParameterSelectionException("Too many parameters selected. Select not more than "+MaximumCapacity+ " variables");
+            }
+            return true;
+        }
+    }
+}

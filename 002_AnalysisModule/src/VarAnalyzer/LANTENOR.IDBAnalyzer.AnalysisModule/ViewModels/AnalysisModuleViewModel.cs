@@ -1,0 +1,432 @@
+#region
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using Microsoft.Win32;
+using System.ComponentModel;
+using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Model;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Properties;
+using LANTENOR.IDBAnalyzer.Contracts;
+using LANTENOR.IDBAnalyzer.Contracts.Configuration;
+using LANTENOR.IDBAnalyzer.Contracts.Enums;
+using LANTENOR.IDBAnalyzer.Contracts.Helper;
+using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
+using LANTENOR.IDBAnalyzer.Contracts.Model;
+using LANTENOR.IDBAnalyzer.Contracts.Services;
+using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
+using LANTENOR.IDBAnalyzer.Shared.Properties;
+
+using MessageBox = System.Windows.MessageBox;
+
+#endregion
+
+namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
+{
+    public partial class AnalysisModuleViewModel : ModelBase, IModule, IDataErrorInfo
+    {
+        #region Commands
+
+        /// <summary>
+        ///     Adds a new interaction between independent variables and plausible values.
+        /// </summary>
+        /// <param name="parameter">
+        ///     The parameter representing the variable group to which the interaction between independent
+        ///     variables and plausible values will be added.
+        /// </param>
+        private void OnAddNewInteractionPV(IList parameter)
+        {
+            var selectedVariableGroup = VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
+                .SubVariableGroups.FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent);
+            IList<IDBFileVariable> selectedVariableList = new List<IDBFileVariable>();
+            foreach (var independentNonPV in selectedVariableGroup.VariableGroupCategoricalVariables)
+                selectedVariableList.Add(independentNonPV.Variable);
+            foreach (var dependentNonPV in selectedVariableGroup.VariableGroupVariables)
+                selectedVariableList.Add(dependentNonPV);
+
+            var interaction = new InteractionPV(selectedVariableList,
+                GetInteractionPVDisplayName, NotifyChanged);
+            selectedVariableGroup.VariableGroupInteractionsPV.Add(interaction);
+            OnPropertyChanged("SelectedVariableGroups");
+            DoSomethingThatNeedsToBeEvaluated();
+        }
+
+        private bool CanAddNewInteractionPV(IList parameter)
+        {
+            return SelectedInteractionsPVInGrid.Count > 0;
+        }
+
+        private void OnDeleteInteractionPV(IList parameter)
+        {
+            var selectedVariableGroup =
+                VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent).SubVariableGroups
+                    .FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent);
+
+            IList<InteractionPV> list = new List<InteractionPV>();
+            foreach (var t in SelectedInteractionsPVInGrid) list.Add(t);
+
+            foreach (var t in list)
+                selectedVariableGroup.VariableGroupInteractionsPV.Remove(t);
+
+            OnPropertyChanged("SelectedVariableGroups");
+            DoSomethingThatNeedsToBeEvaluated();
+        }
+
+        private bool CanOpenInputFile(object commandParameter)
+        {
+            return true;
+        }
+
+        /// <summary>
+        ///     Triggers a file open dialog box and prompts the user to select his desired input file.
+        /// </summary>
+        private void OnOpenInputFile(object commandParameter)
+        {
+            try
+            {
+                PreviousSelectedAnalysisFile = AnalysisFile;
+                AnalyisFileChangeCancelled = false;
+
+
+                var dialog = new OpenFileDialog();
+
+                if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SPSS")
+                {
+                    dialog.Filter = Resource.Label_SPSSFile;
+                    dialog.Title = Resource.Label_SelectSavTitle;
+                }
+                else if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SAS")
+                {
+                    dialog.Filter = Resource.Label_SASFile;
+                    dialog.Title = Resource.Label_SelectSasTitle;
+                }
+                else
+                {
+                    dialog.Filter = Resource.Label_RFile;
+                    dialog.Title = Resource.Label_SelectRdataTitle;
+                }
+
+                dialog.ShowReadOnly = true;
+                dialog.Multiselect = false;
+
+                if (dialog.ShowDialog().GetValueOrDefault())
+                {
+                    if (dialog.FileName == null || dialog.FileName.Length == 0)
+                        return;
+
+                    LastAnalyzeFilesSurvey = string.Empty;
+                    AnalysisFile = dialog.FileName;
+                    UserReferenceContext.GetInstance().LastAnalyzeFile = AnalysisFile;
+
+                    OnPropertyChanged("AnalysisFile");
+                    OnPropertyChanged("IsFileSelected");
+                    OnPropertyChanged("IsVariablesExtracted");
+                    OnPropertyChanged("IsVariablesExtractedAndStudySelected");
+
+                    OnPropertyChanged("IsSPSS");
+                    OnPropertyChanged("IsSAS");
+
+                    BenchmarkSets = null;
+                    OnPropertyChanged(nameof(BenchmarkSets));
+
+                    IsExcludeMissingChecked = true;
+
+                    IsOnlyTwoGroupsChecked = false;
+                    IsReportCasesWithMissingsChecked = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, Resource.Error_Title);
+            }
+        }
+
+        /// <summary>
+        ///     Opens the file containing the help content to be viewed.
+        /// </summary>
+        private void OnOpenHelpFile(object commandParameter)
+        {
+            var codeBase = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
+            var separator = Path.DirectorySeparatorChar;
+            Process.Start(codeBase + separator + Settings.Default.HelpDirectory);
+        }
+
+        private bool CanOpenHelpFile(object commandParameter)
+        {
+            return true;
+        }
+
+        /// <summary>
+        ///     Allows user to select the destination directory and file name.
+        /// </summary>
+        private void OnChangeOuputDir(object commandParameter)
+
+        {
+            var dialog = new SaveFileDialog();
+            dialog.Filter = ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SPSS" ? Resource.Label_SyntaxDataFilesSPSS :
+                ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SAS" ? Resource.Label_SyntaxDataFilesSAS : Resource.Label_SyntaxDataFilesR;
+            dialog.OverwritePrompt = false;
+            dialog.Title = Resource.Label_SaveAsFile;
+            if (!(SyntaxFilename == null || SyntaxFilename.Length == 0))
+            {
+                dialog.FileName = Path.GetFileNameWithoutExtension(SyntaxFilename);
+            }
+
+            if (dialog.ShowDialog().GetValueOrDefault())
+            {
+                var dir = Path.GetDirectoryName(dialog.FileName);
+                var name = Path.GetFileNameWithoutExtension(dialog.FileName);
+                var output = dir + "\\" + name + ".sps";
+
+                if (FileUtility.CheckFilename(name))
+                {
+                    SyntaxFilename = output;
+
+                    pk.OutputFile = name;
+                    pk.WorkingDirectory = dir;
+                }
+                else
+                {
+                    SyntaxFilename = string.Empty;
+                }
+            }
+            else
+            {
+                MessageBox.Show(Resource.Information_NoOutputFiles, Resource.Information_OutputFiles,
+                    MessageBoxButton.OK,
+                    MessageBoxImage.Information);
+            }
+
+            OnPropertyChanged("SelectedVariableGroups");
+            OnPropertyChanged("SelectedOutputFile");
+            DoSomethingThatNeedsToBeEvaluated();
+        }
+
+        private bool CanChangeOuputDir(object commandParameter)
+        {
+            return true;
+        }
+
+        private string GetInteractionDisplayName(Interaction interaction)
+        {
+            foreach (var variableGroupInteraction in VariableGroups
+                .FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
+                .SubVariableGroups.FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent)
+                .VariableGroupInteractions)
+                if (variableGroupInteraction.SelectedVariable1 != null &&
+                    interaction.SelectedVariable1 != null
+                    && variableGroupInteraction.SelectedVariable2 != null &&
+                    interaction.SelectedVariable2 != null)
+                    if ( variableGroupInteraction.SelectedVariable1 == interaction.SelectedVariable1 && variableGroupInteraction.SelectedVariable2 == interaction.SelectedVariable2
+                        || variableGroupInteraction.SelectedVariable1 == interaction.SelectedVariable2 && variableGroupInteraction.SelectedVariable2 == interaction.SelectedVariable1)
+
+                        if (!string.IsNullOrEmpty(interaction.SelectedVariable1.Name) ||
+                            !string.IsNullOrEmpty(interaction.SelectedVariable2.Name))
+                            if (variableGroupInteraction != interaction)
+                                return Resource.Error_DuplicateInteraction;
+
+            return string.Empty;
+        }
+
+        private string GetInteractionPVDisplayName(InteractionPV interaction)
+        {
+            foreach (var variableGroupInteraction in VariableGroups
+                .FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
+                .SubVariableGroups.FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent)
+                .VariableGroupInteractionsPV)
+                if (variableGroupInteraction.SelectedVariable != null && interaction.SelectedVariable != null
+                    && variableGroupInteraction.SelectedVariable == interaction.SelectedVariable)
+                    if (!string.IsNullOrEmpty(interaction.SelectedVariable.Name))
+                        if (variableGroupInteraction != interaction)
+                            return Resource.Error_DuplicateInteraction;
+
+            return string.Empty;
+        }
+
+        #endregion
+
+
+        private void NotifyChanged()
+        {
+            var independentVariableGroup = VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
+                .SubVariableGroups.FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent);
+
+            if (independentVariableGroup != null)
+                foreach (var interaction in independentVariableGroup.VariableGroupInteractions)
+                    interaction.SelectedVariable1 = interaction.SelectedVariable1;
+
+            var interactionPVGroup = VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
+                .SubVariableGroups.FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent);
+            if (interactionPVGroup != null)
+                foreach (var interactionPV in interactionPVGroup.VariableGroupInteractionsPV)
+                    interactionPV.SelectedVariable = interactionPV.SelectedVariable;
+
+
+            OnPropertyChanged("SelectedVariableGroups");
+            DoSomethingThatNeedsToBeEvaluated();
+        }
+
+        /// <summary>
+        ///     Detects changes in variable group which requires inner settings calibration.
+        /// </summary>
+        /// <param name="selectedVariables">The list of selected variables.</param>
+        /// <param name="isSelected">Is selected or not</param>
+        private void SelectMatrixFactor(VariableGroup group, List<string> selectedVariables,
+            bool isSelected)
+        {
+            switch (group.Type)
+            {
+                case EnParameterTypeEnum.Classification:
+                    if (isSelected)
+                        pk.SelectClassificationVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectClassificationVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.Dependent:
+                case EnParameterTypeEnum.IndependentDependent:
+                    if (isSelected)
+                        pk.SelectDependentVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectDependentVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.DependentNonPV:
+                case EnParameterTypeEnum.IndependentDependentNonPV:
+                    if (isSelected)
+                        pk.SelectDependentNonPVVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectDependentPVVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.DependentPV:
+                case EnParameterTypeEnum.IndependentDependentPV:
+                    if (isSelected)
+                        pk.SelectDependentPVVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectDependentPVVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.AchievementScore:
+                    if (isSelected)
+                        pk.SelectAchievementScores(selectedVariables.ToArray());
+                    else
+                        pk.DeselectAchievementScores(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.Analysis:
+                    if (isSelected)
+                        pk.SelectAnalysisVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectAnalysisVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.AnalysisGroup:
+                    if (isSelected)
+                        pk.SelectAnalysisGroupVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectAnalysisGroupVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.AlmanacVariables:
+                    if (isSelected)
+                        pk.SelectAlmanacVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectAlmanacVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.Performance:
+                    if (isSelected)
+                        pk.SelectPerformanceVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectPerformanceVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.Categorical:
+                    if (isSelected)
+                        pk.SelectCategoricalVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectCategoricalVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.Continuous:
+                    if (isSelected)
+                        pk.SelectContinuousVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectContinuousVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.Independent:
+                    if (isSelected)
+                        pk.SelectIndependentVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectIndependentVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.IndependentNonPV:
+                    if (isSelected)
+                        pk.SelectIndependentNonPVVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectIndependentNonPVVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.IndependentPV:
+                    if (isSelected)
+                        pk.SelectIndependentPVVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectIndependentPVVariables(selectedVariables.ToArray());
+                    break;
+
+                case EnParameterTypeEnum.Weight:
+                    if (isSelected)
+                        pk.SelectWeightVariables(selectedVariables.ToArray());
+                    else
+                        pk.DeselectWeightVariables(selectedVariables.ToArray());
+
+                    break;
+            }
+        }
+
+        /// <summary>
+        ///     Validates if the selected number of variables will exceed the maximum capacity.
+        /// </summary>
+        /// <param name="type">The type of the variable group.</param>
+        /// <param name="selectedNumberOfVariables">The number of selected variables.</param>
+        private bool CheckMaximumCapacity(EnParameterTypeEnum type, int selectedNumberOfVariables)
+        {
+            var selectedVariableGroup = VariableGroups.FirstOrDefault(vg => vg.HasSubGroups == false &&
+                                                                            vg.ParentGroup != null);
+
+            if (type == EnParameterTypeEnum.DimensionReduction) return false;
+            if (selectedVariableGroup == null) return false;
+
+            if (selectedVariableGroup.HasSubGroups)
+            {
+                selectedVariableGroup = selectedVariableGroup.SubVariableGroups.Where(vg => vg.HasSubGroups == false)
+                    .FirstOrDefault();
+
+                if (selectedVariableGroup == null) return false;
+            }
+
+            var selectedVariableCount = selectedVariableGroup.VariableGroupVariables.Count;
+            var maximumCapacity = 0;
+
+            foreach (ParameterType parameterType in ParameterTypes)
+                if (parameterType.Type == type)
+                    maximumCapacity = parameterType.MaximumCapacity;
+            var remainingCapacity = maximumCapacity - selectedVariableCount;
+            if (selectedNumberOfVariables > remainingCapacity)
+            {
+                MessageBox.Show(Resource.Msg_ExceedAllowedVarNumber + maximumCapacity, Resource.Msg_Title);
+                return true;
+            }
+
+            return false;
+        }
+    }
+}

@@ -1,0 +1,539 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Imaging;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Model;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Properties;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Services;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Views;
+using LANTENOR.IDBAnalyzer.Contracts;
+using LANTENOR.IDBAnalyzer.Contracts.Configuration;
+using LANTENOR.IDBAnalyzer.Contracts.Enums;
+using LANTENOR.IDBAnalyzer.Contracts.Helper;
+using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
+using LANTENOR.IDBAnalyzer.Contracts.Model;
+using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
+using LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext;
+using LANTENOR.IDBAnalyzer.Contracts.Services;
+using LANTENOR.IDBAnalyzer.Contracts.Services.Repositories;
+using LANTENOR.IDBAnalyzer.Shared;
+using LANTENOR.IDBAnalyzer.Shared.BaseClasses;
+using LANTENOR.IDBAnalyzer.Shared.ServiceProvider;
+using LANTENOR.TEMAS.Common.Guards;
+
+namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
+{
+    public partial class AnalysisModuleViewModel : ModelBase, IModule, IDataErrorInfo
+    {
+        public bool AreVariablesSelected
+        {
+            get
+            {
+                if (VariableGroups != null)
+                {
+                    var lastSelectedVariableGroup =
+                        VariableGroups.FirstOrDefault(x => x.IsVariableGroupCheckBoxChecked)
+                            .SubVariableGroups.FirstOrDefault(x => x.IsVariableGroupCheckBoxChecked);
+
+                    if (lastSelectedVariableGroup != null)
+                    {
+                        if (lastSelectedVariableGroup.VariableGroupInteractions.Any(x => x.OnlySameVariable) ||
+                            lastSelectedVariableGroup.VariableGroupInteractions.Any(x => x.LinearAndSquareTerms))
+                        {
+                            return false;
+                        }
+                    }
+
+                    var lastSelectedVariableGroupPV =
+                        VariableGroups.FirstOrDefault(x => x.IsVariableGroupCheckBoxChecked)
+                            .SubVariableGroups.FirstOrDefault(x => x.IsVariableGroupCheckBoxChecked);
+
+                    if (lastSelectedVariableGroupPV != null)
+                    {
+                        if (lastSelectedVariableGroupPV.VariableGroupInteractionsPV.Any(x => x.OnlySameVariable) ||
+                            lastSelectedVariableGroupPV.VariableGroupInteractionsPV.Any(x => x.LinearAndSquareTerms))
+                        {
+                            return false;
+                        }
+                    }
+                }
+                string message;
+                return pk.CanRunAnalysis(out message);
+            }
+        }
+
+        public bool IsShowGraphComboVisible
+        {
+            get
+            {
+                bool isVisible = false;
+
+                if ((StatisticsType != AnalyzeTypeEnum.NoOption) && 
+                    (StatisticsType == AnalyzeTypeEnum.Mean ||
+                     StatisticsType == AnalyzeTypeEnum.Percent ||
+                     StatisticsType == AnalyzeTypeEnum.Sum || 
+                     StatisticsType == AnalyzeTypeEnum.CrossTabulation ||
+                     StatisticsType == AnalyzeTypeEnum.Crosstab ||
+                     StatisticsType == AnalyzeTypeEnum.CorrelationAndRegression ||
+                     StatisticsType == AnalyzeTypeEnum.EffectiveSampleSize ||
+                     (StatisticsType == AnalyzeTypeEnum.MultipleLinearRegression ||
+                      StatisticsType == AnalyzeTypeEnum.LogisticRegression) &&
+                     (SelectedBenchmarkOption == BenchmarkOptionsEnum.Frequencies ||
+                      SelectedBenchmarkOption == BenchmarkOptionsEnum.PercentilesHigh)))
+                {
+                    isVisible = true;
+                }
+
+                if (isVisible == false)
+                {
+                    SelectedShowGraphOption = ShowGraphOptionsEnum.NoOption;
+                }
+                else
+                {
+                    SelectedShowGraphOption = ShowGraphOptionsEnum.NoGraph;
+                }
+
+                return(isVisible);
+            }
+        }
+
+        public bool IsExcludeMissingChecked
+        {
+            get
+            {
+                return VariableGroups.FirstOrDefault(x => x.VariableGroupName == VariableGroupNameEnum.ExcludingMissingValues).IsVariableGroupCheckBoxChecked;
+            }
+            set
+            {
+                VariableGroups.FirstOrDefault(x => x.VariableGroupName == VariableGroupNameEnum.ExcludingMissingValues).IsVariableGroupCheckBoxChecked = value;
+            }
+        }
+
+        public bool IsOnlyTwoGroupsChecked
+        {
+            get
+            {
+                return VariableGroups.FirstOrDefault(x => x.VariableGroupName == VariableGroupNameEnum.OnlyTwoGroups).IsVariableGroupCheckBoxChecked;
+            }
+            set
+            {
+                VariableGroups.FirstOrDefault(x => x.VariableGroupName == VariableGroupNameEnum.OnlyTwoGroups).IsVariableGroupCheckBoxChecked = value;
+            }
+        }
+
+        public bool IsReportCasesWithMissingsChecked
+        {
+            get
+            {
+                return VariableGroups.FirstOrDefault(x => x.VariableGroupName == VariableGroupNameEnum.ReportCasesWithMissings).IsVariableGroupCheckBoxChecked;
+            }
+            set
+            {
+                VariableGroups.FirstOrDefault(x => x.VariableGroupName == VariableGroupNameEnum.ReportCasesWithMissings).IsVariableGroupCheckBoxChecked = value;
+            }
+        }
+
+        public EnImageIndex Image1
+        {
+            get
+            {
+                if (this.AnalysisFile == null || this.AnalysisFile.Count() == 0)
+                {
+                    return EnImageIndex.StateNotOk;
+                }
+                return EnImageIndex.StateOk;
+            }
+        }
+
+        public EnImageIndex Image2
+        {
+            get
+            {
+                OnPropertyChanged("Image2");
+                if (this.SelectedAnalysisType != null && this.SelectedStatisticType != StatisticTypeEnum.NoOption)
+                {
+                    return EnImageIndex.StateOkIcon;
+                }
+                else
+                {
+                    if (this.Image1 == EnImageIndex.StateOk)
+                        return EnImageIndex.StateNotOkIcon;
+                    else
+                        return EnImageIndex.StateOkIcon;
+                }
+            }
+        }
+
+        public EnImageIndex Image3
+        {
+            get
+            {
+                OnPropertyChanged("Image3");
+                if (this.AreVariablesSelected)
+                {
+                    return EnImageIndex.StateOkShape;
+                }
+                else
+                {
+                    if (this.Image1 == EnImageIndex.StateOk && this.Image2 == EnImageIndex.StateOkIcon)
+                        return EnImageIndex.StateNotOkShape;
+                    else
+                        return EnImageIndex.StateOkShape;
+                }
+            }
+        }
+
+        public EnImageIndex Image4
+        {
+            get
+            {
+                OnPropertyChanged("Image4");
+                if (this.SyntaxFilename != null && SyntaxFilename.Count() != 0)
+                {
+                    return EnImageIndex.StateOkSyntax;
+                }
+                else
+                {
+                    if (this.Image1 == EnImageIndex.StateOk && this.Image2 == EnImageIndex.StateOkIcon && this.Image3 == EnImageIndex.StateOkShape)
+                        return EnImageIndex.StateNotOkSyntax;
+                    else
+                        return EnImageIndex.StateOkSyntax;
+                }
+            }
+        }
+
+        public EnImageIndex Image5
+        {
+            get
+            {
+                OnPropertyChanged("Image5");
+                if (this.Image1 == EnImageIndex.StateOk && this.Image2 == EnImageIndex.StateOkIcon && this.Image3 == EnImageIndex.StateOkShape && this.Image4 == EnImageIndex.StateOkSyntax)
+                    return EnImageIndex.StateOkNext;
+                else
+                    return EnImageIndex.StateNotOkNext;
+            }
+        }
+
+        public bool IsMELSARELStudy
+        {
+            get
+            {
+                if (LastAnalyzeFilesSurvey.StartsWith(Resource.Logo_RIE_CodeStartsWith) || LastAnalyzeFilesSurvey.StartsWith(Resource.Logo_RIE_CodeStartsWithSP) ||
+                    LastAnalyzeFilesSurvey.StartsWith(Resource.Logo_MELSAREL_CodeStartsWith) || LastAnalyzeFilesSurvey.StartsWith(Resource.Logo_RIE_CodeStartsWithName) 
+                    || LastAnalyzeFilesSurvey.StartsWith(Resource.Logo_RIE_CodeStartsWithName2) || LastAnalyzeFilesSurvey.StartsWith(Resource.Logo_RIE_CodeStartsWithName3) ||
+                    LastAnalyzeFilesSurvey.StartsWith(Resource.Logo_CIVED_CodeStartsWith))
+                {
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+        }
+
+        public Visibility MELSARELLogo_Visibility
+        {
+            get
+            {
+                if (IsMELSARELStudy || LastAnalyzeFilesSurvey.StartsWith(Resource.Logo_PISATIMSSBenchmarking_CodeStartsWith))
+                {
+                    return System.Windows.Visibility.Collapsed;
+                }
+                else
+                {
+                    return System.Windows.Visibility.Visible;
+                }
+            }
+        }
+
+        public Visibility StudyLogo_Visibility
+        {
+            get
+            {
+                if (IsMELSARELStudy || LastAnalyzeFilesSurvey.StartsWith(Resource.Logo_PISATIMSSBenchmarking_CodeStartsWith))
+                {
+                    return System.Windows.Visibility.Visible;
+                }
+                else
+                {
+                    return System.Windows.Visibility.Collapsed;
+                }
+            }
+        }
+
+        public Visibility TIPILogo_Visibility
+        {
+            get
+            {
+                if (LastAnalyzeFilesSurvey.StartsWith(Resource.Logo_PISATIMSSBenchmarking_CodeStartsWith))
+                {
+                    return System.Windows.Visibility.Visible;
+                }
+                else
+                {
+                    return System.Windows.Visibility.Collapsed;
+                }
+            }
+        }
+
+        public BitmapImage StudyLogo
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(LastAnalyzeFilesSurvey))
+                {
+                    return null;
+                }
+                var logoCode = LastAnalyzeFilesSurvey.Substring(0, 1);
+                BitmapImage logo;
+                switch (logoCode)
+                {
+                    case "A":
+                    case "M":
+                        logo = Application.Current.MainWindow.FindResource(Resource.Logo_PIAAC_Image) as BitmapImage;
+                        break;
+                    case "B":
+                    case "R":
+                        logo = Application.Current.MainWindow.FindResource(Resource.Logo_PIRLS_Image) as BitmapImage;
+                        break;
+                    case "E":
+                        logo = Application.Current.MainWindow.FindResource(Resource.Logo_EGRA_Image) as BitmapImage;
+                        break;
+                    case "I":
+                        logo = Application.Current.MainWindow.FindResource(Resource.Logo_ICILS_Image) as BitmapImage;
+                        break;
+                    case "V":
+                        logo = Application.Current.MainWindow.FindResource(Resource.Logo_VNAES_Image) as BitmapImage;
+                        break;
+                    case "L":
+                        logo = Application.Current.MainWindow.FindResource(Resource.Logo_ILSA_Image) as BitmapImage;
+                        break;
+                    default:
+                        logo = null;
+                        break;
+                }
+
+                return logo;
+            }
+        }
+
+        #region Initialization
+        
+        public void Initialize(IApplicationContext context)
+        {
+            using (OtherCursor.Wait)
+            {
+                pl = context;
+                IModuleService moduleService = pl.ServicePool.GetService<IModuleService>();
+                pk = ServiceFactory.CreateService<IAnalysisModuleService>();
+                this.BackCommand = new DelegateCommand(this.CanBack, this.Back);
+                this.SelectAnalysisFileCommand = new DelegateCommand(this.CanSelectAnalysisFile, this.SelectAnalysisFile);
+                this.DefineSyntaxFileCommand = new DelegateCommand(this.CanDefineSyntaxFile, this.DefineSyntaxFile);
+                this.HelpCommand = new DelegateCommand(this.CanHelp, this.HelpExecute);
+                this.SelectVariableCommand = new DelegateCommand(this.CanSelectVariable, this.SelectVariable);
+                this.DeselectVariableCommand = new DelegateCommand(this.CanDeselectVariable, this.DeselectVariable);
+                this.AddInteractionCommand = new DelegateCommandEx<IList>(this.ExecuteAddInteraction, this.CanAddInteraction);
+                this.RemoveInteractionCommand = new DelegateCommandEx<IList>(this.ExecuteRemoveInteraction, this.CanRemoveInteraction);
+                this.AddInteractionPVCommand = new DelegateCommandEx<IList>(this.ExecuteAddInteractionPV, this.CanAddInteractionPV);
+                this.RemoveInteractionPVCommand = new DelegateCommandEx<IList>(this.ExecuteRemoveInteractionPV, this.CanRemoveInteractionPV);
+                this.StartAnalysisCommand = new DelegateCommand(this.CanStartAnalysis, this.ExecuteStartAnalysis);
+                this.ExitCommand = new DelegateCommand(this.CanExitAnalysis, this.ExecuteExitAnalysis);
+                string ext = string.Empty;
+                if(ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SPSS-Files")
+                {
+                    ext = ".SAV";
+                }else if(ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SAS-Files")
+                {
+                    ext = ".SASBDAT";
+                }
+                else
+                {
+                    ext = ".TXT";
+                }
+
+                if (ext != Path.GetExtension(UserReferenceContext.GetInstance().LastAnalyzeFile))
+                {
+                    LastAnalyzeFilesSurvey = string.Empty;
+                    this.AnalysisFile = string.Empty;
+                    po = null;
+                    this.OnPropertyChanged("AnalysisTypes");
+                }
+                else
+                {
+                    LastAnalyzeFilesSurvey = UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey;
+                    this.AnalysisFile = UserReferenceContext.GetInstance().LastAnalyzeFile;
+                }
+
+                _analysisStarted = false;
+
+                //Refresh all widgets
+                OnPropertyChanged(nameof(StatisticTypes));
+                OnPropertyChanged(nameof(IsExcludeMissingChecked));
+                OnPropertyChanged("IsOnlyTwoGroupsChecked");
+                OnPropertyChanged("IsReportCasesWithMissingsChecked");
+                OnPropertyChanged("AnalysisFile");
+                OnPropertyChanged("SyntaxFilename");
+                OnPropertyChanged("OutputFieldData");
+                OnPropertyChanged("SelectedAnalysisType");
+                ClearSelectedVariables();
+                ClearInteractions();
+            }
+        }
+
+        #endregion Initialization
+
+        /// <summary>
+        /// Gets the user control that represents the functionality of the module.
+        /// </summary>
+        /// <returns>
+        /// The view that is the user interaction part of the module.
+        /// </returns>
+        public UserControl GetView()
+        {
+            if (this.pj == null)
+            {
+                this.pj = ViewFactory.CreateView<AnalysisModuleService>() as UserControl;
+                this.pj.DataContext = this;
+            }
+            return this.pj;
+        }
+
+        public bool Terminate()
+        {
+            UserReferenceContext.GetInstance().SaveUserConfiguration();
+            //Dereference all widgets
+            StatisticsType = AnalyzeTypeEnum.NoOption;
+            SelectedStatisticType = StatisticTypeEnum.NoOption;
+            SelectedPlausibleValueOption = PlausibleValueOptionsEnum.NoOption;
+            SelectedMissingDataOption = MissingDataOptionsEnum.NoOption;
+            SelectedBenchmarkOption = BenchmarkOptionsEnum.NoOption;
+            PreviousSelectedAnalysisFile = string.Empty;
+            AnalyisFileChangeCancelled = false;
+            ResetVariableGroups();
+            pp = null;
+            rd = null;
+            Benchmarks_Percentiles_CutPoints = string.Empty;
+            LogRegCutPoint = string.Empty;
+            LogRegEvent = string.Empty;
+            SelectedLinkValueOption = LinkOptionsEnum.NoOption;
+            SelectedEventValueOption = EventOptionsEnum.NoOption;
+            BenchmarkSets = null;
+            SyntaxFilename = string.Empty;
+
+            if (pl != null)
+            {
+                var notification = new NotificationScope(pl.MessageBroker, String.Empty);
+            }
+            return true;
+        }
+
+        public void AnalysisFileChanged()
+        {
+            if (this.AnalysisFile == null || this.AnalysisFile.Length == 0 || this.AnalyisFileChangeCancelled == true)
+            {
+                return;
+            }
+            try
+            {
+                if (FileUtility.CheckFilename(Path.GetFileNameWithoutExtension(this.AnalysisFile))==false)
+                {
+                    this.AnalysisFile = string.Empty;
+                    LastAnalyzeFilesSurvey = string.Empty;
+                    UserReferenceContext.GetInstance().LastAnalyzeFile = this.AnalysisFile;
+                    UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey = LastAnalyzeFilesSurvey;
+                    UserReferenceContext.GetInstance().SaveUserConfiguration();
+                    SelectedAnalysisType = null;
+                    SelectedStatisticType = StatisticTypeEnum.NoOption;
+                    StatisticsType = AnalyzeTypeEnum.NoOption;
+                    rd = null;
+                    this.OnPropertyChanged("SelectedVariables");
+                    this.OnPropertyChanged(nameof(StatisticTypes));
+                    ClearSelectedVariables();
+                    return;
+                }
+
+                if (File.Exists(AnalysisFile) == false)
+                {
+                    MessageBox.Show(Resource.Error_FileDoesNotExist + ":\n" + AnalysisFile);
+                    this.AnalysisFile = string.Empty;
+                    LastAnalyzeFilesSurvey = string.Empty;
+                    UserReferenceContext.GetInstance().LastAnalyzeFile = this.AnalysisFile;
+                    UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey = LastAnalyzeFilesSurvey;
+                    UserReferenceContext.GetInstance().SaveUserConfiguration();
+                    SelectedAnalysisType = null;
+                    SelectedStatisticType = StatisticTypeEnum.NoOption;
+                    StatisticsType = AnalyzeTypeEnum.NoOption;
+                    rd = null;
+                    this.OnPropertyChanged("SelectedVariables");
+                    this.OnPropertyChanged(nameof(StatisticTypes));
+                    ClearSelectedVariables();
+                    return;
+                }
+
+                if (pk.IsMergedDataSource(AnalysisFile) == false &&
+                    this.LastAnalyzeFilesSurvey == string.Empty)
+                {
+                    var dialog = new QuerySurveyContextDialog
+                    {
+                        Owner = Application.Current.MainWindow
+                    };
+
+                    QuerySurveyContextDialogViewModel viewModel = new QuerySurveyContextDialogViewModel();
+
+                    dialog.DataContext = viewModel;
+
+                    dialog.ShowDialog();
+
+                    if (dialog.DialogResult != true)
+                    {
+                        AnalyisFileChangeCancelled = true;
+                        this.AnalysisFile = PreviousSelectedAnalysisFile;
+                        var idcID = pk.GetIDBID(this.AnalysisFile);
+                        if (idcID == string.Empty)
+                        {
+                            this.LastAnalyzeFilesSurvey = UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey;
+                        }
+                        else
+                        {
+                            this.LastAnalyzeFilesSurvey = idcID;
+                        }
+                        return;
+                    }
+
+                    LastAnalyzeFilesSurvey = viewModel.IDBID;
+
+                }
+                else
+                {
+                    var idcID = pk.GetIDBID(this.AnalysisFile);
+                    if (idcID == string.Empty)
+                    {
+                        this.LastAnalyzeFilesSurvey = UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey;
+                    }
+                    else
+                    {
+                        this.LastAnalyzeFilesSurvey = idcID;
+                    }
+                }
+
+                UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey = LastAnalyzeFilesSurvey;
+                pz = null;
+                OnPropertyChanged(nameof(StatisticTypes));
+                OnPropertyChanged("VariableGroups");
+                this.SelectVariableCommand.CanExecute(null);
+                this.DeselectVariableCommand.CanExecute(null);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, Resource.Error_Title);
+                this.AnalysisFile = PreviousSelectedAnalysisFile;
+            }
+        }
+    }
+}

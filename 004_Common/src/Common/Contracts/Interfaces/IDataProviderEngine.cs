@@ -1,0 +1,8 @@
+namespace LANTENOR.IDBAnalyzer.Contracts.Interfaces
+{
+    public interface IDataProviderEngine
+    {
+        string DataProviderName { get; }
+        IDataProviderEngine DataProviderEngine { get; }
+    }
+}

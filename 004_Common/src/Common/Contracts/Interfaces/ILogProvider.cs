@@ -1,0 +1,7 @@
+namespace LANTENOR.IDBAnalyzer.Contracts.Interfaces
+{
+    public interface ILogProvider
+    {
+        string GetLogContent();
+    }
+}

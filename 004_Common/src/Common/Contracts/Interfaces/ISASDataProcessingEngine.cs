@@ -1,0 +1,17 @@
+using System.ComponentModel.Composition;
+
+using LANTENOR.IDBAnalyzer.Contracts.Enums;
+
+namespace LANTENOR.IDBAnalyzer.Contracts.Interfaces
+{
+    public interface ISASDataProcessingEngine : IDataProvider,
+                                                IMetaDataProvider,
+                                                IMacroEngine,
+                                                ILogProvider,
+                                                IErrorProvider,
+                                                IDataProviderEngine,
+                                                ICountryScriptFileProvider
+    {
+        void Start();
+    }
+}

@@ -1,0 +1,9 @@
+namespace LANTENOR.IDBAnalyzer.Contracts.Interfaces
+{
+    public interface IVariableMissingValues
+    {
+        int MissingValueFormat { get; set; }
+        object[] Values { get; set; }
+        double Sysmiss { get; set; }
+    }
+}
