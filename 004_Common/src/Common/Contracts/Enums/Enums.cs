@@ -56,7 +56,9 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Enums
         Weight,
         ReplicateWeight,
         Jacknife,
-        UNKNOWN
+        UNKNOWN,
+        Unknown = UNKNOWN,
+        Country
     }
 
     public enum EnParameterTypeEnum
@@ -300,9 +302,9 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Enums
     public enum ESelectionStatisticalSoftware
     {
          NotApplicable= 0,
-         Selection_SPSS,
-         Selection_SAS,
-         Selection_R
+         SPSS,
+         SAS,
+         R
     }
 
     public enum SearchResult

@@ -521,8 +521,8 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
                     {
                         if (string.IsNullOrEmpty(this.AdditionalInfo))
                         {
-                            ft.GetIDAndSamplingVariables().Where(v => v.VariableName.ToUpper() == "WEIGHT").FirstOrDefault().Selected = false;
-                            ft.GetIDAndSamplingVariables().Where(v => v.VariableName.ToUpper() == "AGE").FirstOrDefault().Selected = false;
+                            ft.GetIDAndSamplingVariables().Where(v => v.Name.ToUpper() == "WEIGHT").FirstOrDefault().Selected = false;
+                            ft.GetIDAndSamplingVariables().Where(v => v.Name.ToUpper() == "AGE").FirstOrDefault().Selected = false;
                         }
                     }
                 }

@@ -101,20 +101,20 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Configuration
 
 		public string[,] GetSurveys(string StudyID)
 		{
-			XmlNode study = FindStudy(StudyID);
+			XmlNode study = FindStudy(StudyID).SelectSingleNode("surveys");
 
 			if (study.ChildNodes != null)
 			{
-				int length = study.ChildNodes.Count - 2;
+				int length = study.ChildNodes.Count;
 				string[,] Data = new string[length, 5];
 
 				for (int i = 0; i < length; i++)
 				{
-                    Data[i, 0] = study.ChildNodes[i + 2].Attributes["id"].Value.ToString();
-                    Data[i, 1] = study.ChildNodes[i + 2].Attributes["code"].Value.ToString();
-					Data[i, 2] = study.ChildNodes[i + 2].Attributes["name"].Value.ToString();
-                    Data[i, 3] = study.ChildNodes[i + 2].Attributes["match"].Value.ToString();
-                    Data[i, 4] = study.ChildNodes[i + 2].Attributes["pso"].Value.ToString();
+                    Data[i, 0] = study.ChildNodes[i].Attributes["id"].Value.ToString();
+                    Data[i, 1] = study.ChildNodes[i].Attributes["code"].Value.ToString();
+					Data[i, 2] = study.ChildNodes[i].Attributes["name"].Value.ToString();
+                    Data[i, 3] = study.ChildNodes[i].Attributes["match"].Value.ToString();
+                    Data[i, 4] = study.ChildNodes[i].Attributes["pso"].Value.ToString();
 				}
 
 				return Data;

@@ -1,0 +1,21 @@
+using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
+
+namespace LANTENOR.IDBAnalyzer.Contracts.Services
+{
+    /// <summary>
+    /// Describes a module that the <see cref="IModuleService" /> can create.
+    /// </summary>
+    public class ModuleDescriptor
+    {
+        public ModuleDescriptor(IModuleMetadata metadata)
+        {
+            Name = metadata.Name;
+            DisplayName = metadata.DisplayName;
+            ImagePath = metadata.ImagePath;
+        }
+
+        public string Name { get; private set; }
+        public string DisplayName { get; private set; }
+        public string ImagePath { get; private set; }
+    }
+}
