@@ -21,7 +21,10 @@ namespace Aspose.Cells
                     while (reader.Read())
                     {
                         object[] row = new object[reader.FieldCount];
-                        reader.GetValues(row);
+                        for (int i = 0; i < row.Length; i++)
+                        {
+                            row[i] = reader.GetValue(i);
+                        }
                         rows.Add(row);
                     }
                     _worksheets.Add(new Worksheet(new Cells(rows)));

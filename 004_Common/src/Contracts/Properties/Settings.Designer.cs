@@ -25,7 +25,7 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Properties {
 
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("\\IEA\\IDBAnalyzer\\")]
+        [global::System.Configuration.DefaultSettingValueAttribute("/IEA/IDBAnalyzer/")]
         public string InstallationDirectory {
             get {
                 return ((string)(this["InstallationDirectory"]));

@@ -57,7 +57,7 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext
 
             // Check if the directory contains the file extensions.
             if (!FileUtility.DirContainsFileExtension(datasourcedir, extension.ToUpper()))
-                throw new FileExtensionNotAvailableException(extension.Substring(2));
+                throw new FileExtensionNotAvailableException(extension.Substring(1));
 
             StringCollection validfiles = FileUtility.SearchDirectory(datasourcedir, extension, false, SearchResult.FilenameWithoutExtensions);
 
@@ -69,7 +69,7 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext
 
             // Duplicate file error checking, if count is not the same than exception.
             if (filename8digits.Count != distinctitems.Count)
-                throw new DuplicateFileException(extension.Substring(2));
+                throw new DuplicateFileException(extension.Substring(1));
 
             // Check if the directory contains valid database files.
             if (validfiles.Count == 0)

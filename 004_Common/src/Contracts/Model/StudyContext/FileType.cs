@@ -774,12 +774,12 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
             if (_useAlternateIDForFile)
             {
                 _filenames.TryGetValue(country, out fileNameExtension);
-                fileName = string.Format("{0}_{1}_{2}{3}", _ID, country, Population.Survey.IDAlt, fileNameExtension);
+                fileName = string.Format("{0}{1}{2}{3}", _ID, country, Population.Survey.IDAlt, fileNameExtension);
             }
             else
             {
                 _filenames.TryGetValue(country, out fileNameExtension);
-                fileName = string.Format("{0}_{1}_{2}{3}", _ID, country, Population.Survey.ID, fileNameExtension);
+                fileName = string.Format("{0}{1}{2}{3}", _ID, country, Population.Survey.ID, fileNameExtension);
             }
             return fileName;
         }
