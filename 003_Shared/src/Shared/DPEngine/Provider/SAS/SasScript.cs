@@ -1,0 +1,15 @@
+using LANTENOR.IDBAnalyzer.Shared.BaseClasses;
+
+namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SAS
+{
+    /// <summary>
+    /// A SAS syntax (.sas).
+    /// </summary>
+    public class SasScript : Script
+    {
+        protected override string FileExtension
+        {
+            get { return ".sas"; }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
+using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
+
+namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS
+{
+    public class SpssCountryScriptFileProviderImp : ICountryScriptFileProvider
+    {
+        public void WriteCountryListScriptFile(List<Country> countryReferenceCollection, string outputPath)
+        {
+        }
+    }
+}

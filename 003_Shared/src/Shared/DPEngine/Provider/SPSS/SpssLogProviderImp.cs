@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
+using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
+
+namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS
+{
+    public class SpssLogProviderImp : ILogProvider
+    {
+        public string GetLogContent()
+        {
+            return string.Empty;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using LANTENOR.IDBAnalyzer.Shared.BaseClasses;
+
+namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS
+{
+    /// <summary>
+    /// A SPSS syntax (.sps).
+    /// </summary>
+    public class SpssScript : Script
+    {
+        protected override string FileExtension
+        {
+            get { return ".sps"; }
+        }
+    }
+}
