@@ -196,6 +196,14 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext
             }
         }
 
+        /// <summary>
+        /// True for a group of variables (IDBFileVariableGroup), such as the plausible values of a score.
+        /// </summary>
+        public bool IsIDVariableGroup
+        {
+            get { return this is IDBFileVariableGroup; }
+        }
+
         public FileType FileType
         {
             get

@@ -193,5 +193,21 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
         {
             get { return _Jk2Type; }
         }
+
+        /// <summary>
+        /// Whether the analysis type is offered for the grade 4, 8 and 12 surveys (NAEP), for other surveys of that study,
+        /// and for the ELS 2017 eighth and tenth/twelfth grade surveys.
+        /// </summary>
+        public bool IsGrade4Visible { get; set; }
+
+        public bool IsGrade8Visible { get; set; }
+
+        public bool IsGrade12Visible { get; set; }
+
+        public bool AdditionalInformation { get; set; }
+
+        public bool IsELS2017EighthVisible { get; set; }
+
+        public bool IsELS2017TENTwelvethVisible { get; set; }
     }
 }
