@@ -89,6 +89,7 @@ namespace DevExpress.Xpf.Grid
                 }
             };
             AddVisualChild(DataGrid);
+            AddLogicalChild(DataGrid);
 
             Columns = new ObservableCollection<GridColumn>();
             Columns.CollectionChanged += (sender, e) => ShowColumns();
@@ -150,7 +151,7 @@ namespace DevExpress.Xpf.Grid
 
         protected override int VisualChildrenCount => 1;
 
-        protected override IEnumerator LogicalChildren => shownColumns.GetEnumerator();
+        protected override IEnumerator LogicalChildren => new object[] { DataGrid }.Concat(shownColumns).GetEnumerator();
 
         private IList Source => rows?.SourceCollection as IList;
 
