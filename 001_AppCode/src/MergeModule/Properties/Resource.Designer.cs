@@ -25,7 +25,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Properties {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if ((resourceMan == null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager(((string)(global::i.ck(522666025))), typeof(Resource).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("LANTENOR.IDBAnalyzer.MergeModule.Properties.Resource", typeof(Resource).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -45,583 +45,715 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Properties {
         }
         public static string Button_Back {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666022))), resourceCulture);
+                return ResourceManager.GetString("Button_Back", resourceCulture);
             }
         }
         
         public static string Button_BackToFirstTab {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666004))), resourceCulture);
+                return ResourceManager.GetString("Button_BackToFirstTab", resourceCulture);
             }
         }
         
         public static string Button_Convert {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666480))), resourceCulture);
+                return ResourceManager.GetString("Button_Convert", resourceCulture);
             }
         }
         
         public static string Button_Define {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666459))), resourceCulture);
+                return ResourceManager.GetString("Button_Define", resourceCulture);
             }
         }
         
         public static string Button_EditCountryList {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666447))), resourceCulture);
+                return ResourceManager.GetString("Button_EditCountryList", resourceCulture);
             }
         }
         
         public static string Button_Exit {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666410))), resourceCulture);
+                return ResourceManager.GetString("Button_Exit", resourceCulture);
             }
         }
         
         public static string Button_Help {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666392))), resourceCulture);
+                return ResourceManager.GetString("Button_Help", resourceCulture);
             }
         }
         
         public static string Button_Modify {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666382))), resourceCulture);
+                return ResourceManager.GetString("Button_Modify", resourceCulture);
             }
         }
         
         public static string Button_Next {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666354))), resourceCulture);
+                return ResourceManager.GetString("Button_Next", resourceCulture);
             }
         }
         
         public static string Button_Select {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666336))), resourceCulture);
+                return ResourceManager.GetString("Button_Select", resourceCulture);
             }
         }
         
         public static string Button_StartR {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666324))), resourceCulture);
+                return ResourceManager.GetString("Button_StartR", resourceCulture);
             }
         }
         
         public static string Button_StartSAS {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666296))), resourceCulture);
+                return ResourceManager.GetString("Button_StartSAS", resourceCulture);
             }
         }
         
         public static string Button_StartSPSS {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666274))), resourceCulture);
+                return ResourceManager.GetString("Button_StartSPSS", resourceCulture);
             }
         }
         
         public static string Confirmation_CreateSyntax {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666251))), resourceCulture);
+                return ResourceManager.GetString("Confirmation_CreateSyntax", resourceCulture);
             }
         }
         
         public static string Confirmation_Header {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666731))), resourceCulture);
+                return ResourceManager.GetString("Confirmation_Header", resourceCulture);
             }
         }
         
         public static string Confirmation_LeavingVariableSection {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666705))), resourceCulture);
+                return ResourceManager.GetString("Confirmation_LeavingVariableSection", resourceCulture);
             }
         }
         
         public static string Confirmation_Restore {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666671))), resourceCulture);
+                return ResourceManager.GetString("Confirmation_Restore", resourceCulture);
             }
         }
         
         public static string Confirmation_Save {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666644))), resourceCulture);
+                return ResourceManager.GetString("Confirmation_Save", resourceCulture);
             }
         }
         
         public static string Error_Title {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666620))), resourceCulture);
+                return ResourceManager.GetString("Error_Title", resourceCulture);
             }
         }
         
         public static string ErrorMessage_Code {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666594))), resourceCulture);
+                return ResourceManager.GetString("ErrorMessage_Code", resourceCulture);
             }
         }
         
         public static string ErrorMessage_EmptyCode {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666570))), resourceCulture);
+                return ResourceManager.GetString("ErrorMessage_EmptyCode", resourceCulture);
             }
         }
         
         public static string ErrorMessage_EmptyISO {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666549))), resourceCulture);
+                return ResourceManager.GetString("ErrorMessage_EmptyISO", resourceCulture);
             }
         }
         
         public static string ErrorMessage_EmptyName {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666513))), resourceCulture);
+                return ResourceManager.GetString("ErrorMessage_EmptyName", resourceCulture);
             }
         }
         
         public static string ErrorMessage_ISO {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522667004))), resourceCulture);
+                return ResourceManager.GetString("ErrorMessage_ISO", resourceCulture);
             }
         }
         
         public static string Information_ChoseDifferentDir {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666981))), resourceCulture);
+                return ResourceManager.GetString("Information_ChoseDifferentDir", resourceCulture);
             }
         }
         
         public static string Information_NoOutputFiles {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666937))), resourceCulture);
+                return ResourceManager.GetString("Information_NoOutputFiles", resourceCulture);
             }
         }
         
         public static string Information_OutputFiles {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666905))), resourceCulture);
+                return ResourceManager.GetString("Information_OutputFiles", resourceCulture);
             }
         }
         
         public static string Label_ConvertScript {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666875))), resourceCulture);
+                return ResourceManager.GetString("Label_ConvertScript", resourceCulture);
             }
         }
         
         public static string Label_ConvertSPSSToR {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666849))), resourceCulture);
+                return ResourceManager.GetString("Label_ConvertSPSSToR", resourceCulture);
             }
         }
         
         public static string Label_OutputFiles {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666830))), resourceCulture);
+                return ResourceManager.GetString("Label_OutputFiles", resourceCulture);
             }
         }
         
         public static string Label_SaveAsFile {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666806))), resourceCulture);
+                return ResourceManager.GetString("Label_SaveAsFile", resourceCulture);
             }
         }
         
         public static string Label_SelectCycle {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666783))), resourceCulture);
+                return ResourceManager.GetString("Label_SelectCycle", resourceCulture);
             }
         }
         
         public static string Label_SelectFolderMerge {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522666759))), resourceCulture);
+                return ResourceManager.GetString("Label_SelectFolderMerge", resourceCulture);
             }
         }
         
         public static string Label_SelectGrade {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669281))), resourceCulture);
+                return ResourceManager.GetString("Label_SelectGrade", resourceCulture);
             }
         }
         
         public static string Label_SelectLevelPopulation {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669257))), resourceCulture);
+                return ResourceManager.GetString("Label_SelectLevelPopulation", resourceCulture);
             }
         }
         
         public static string Label_SelectPopulation {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669231))), resourceCulture);
+                return ResourceManager.GetString("Label_SelectPopulation", resourceCulture);
             }
         }
         
         public static string Label_SelectSample {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669194))), resourceCulture);
+                return ResourceManager.GetString("Label_SelectSample", resourceCulture);
             }
         }
         
         public static string Label_SelectSourceFolderConvert {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669169))), resourceCulture);
+                return ResourceManager.GetString("Label_SelectSourceFolderConvert", resourceCulture);
             }
         }
         
         public static string Label_SelectSubject {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669131))), resourceCulture);
+                return ResourceManager.GetString("Label_SelectSubject", resourceCulture);
             }
         }
         
         public static string Label_SelectTargetFolderConvert {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669105))), resourceCulture);
+                return ResourceManager.GetString("Label_SelectTargetFolderConvert", resourceCulture);
             }
         }
         
         public static string Label_SourceDir {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669067))), resourceCulture);
+                return ResourceManager.GetString("Label_SourceDir", resourceCulture);
             }
         }
         
         public static string Label_SyntaxDataFilesR {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669565))), resourceCulture);
+                return ResourceManager.GetString("Label_SyntaxDataFilesR", resourceCulture);
             }
         }
         
         public static string Label_SyntaxDataFilesSAS {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669528))), resourceCulture);
+                return ResourceManager.GetString("Label_SyntaxDataFilesSAS", resourceCulture);
             }
         }
         
         public static string Label_SyntaxDataFilesSPSS {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669497))), resourceCulture);
+                return ResourceManager.GetString("Label_SyntaxDataFilesSPSS", resourceCulture);
             }
         }
         
         public static string Label_TargetDir {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669465))), resourceCulture);
+                return ResourceManager.GetString("Label_TargetDir", resourceCulture);
             }
         }
         
         public static string Merge_AttributeProcessSequence {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669443))), resourceCulture);
+                return ResourceManager.GetString("Merge_AttributeProcessSequence", resourceCulture);
             }
         }
         
         public static string Merge_CombineProcessSequence {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669414))), resourceCulture);
+                return ResourceManager.GetString("Merge_CombineProcessSequence", resourceCulture);
             }
         }
         
         public static string Merge_Exception {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669371))), resourceCulture);
+                return ResourceManager.GetString("Merge_Exception", resourceCulture);
             }
         }
         
         public static string Merge_ParentChildProcessSequence {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669357))), resourceCulture);
+                return ResourceManager.GetString("Merge_ParentChildProcessSequence", resourceCulture);
             }
         }
         
         public static string Merge_ProcessSequence {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669318))), resourceCulture);
+                return ResourceManager.GetString("Merge_ProcessSequence", resourceCulture);
             }
         }
         
         public static string MessageBox_Item {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669794))), resourceCulture);
+                return ResourceManager.GetString("MessageBox_Item", resourceCulture);
             }
         }
         
         public static string MessageBox_SelectParticipants {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669780))), resourceCulture);
+                return ResourceManager.GetString("MessageBox_SelectParticipants", resourceCulture);
             }
         }
         
         public static string Tab_IDSample {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669736))), resourceCulture);
+                return ResourceManager.GetString("Tab_IDSample", resourceCulture);
             }
         }
         
         public static string Tab_Variable {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669725))), resourceCulture);
+                return ResourceManager.GetString("Tab_Variable", resourceCulture);
             }
         }
         
         public static string TextBox_Available {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669698))), resourceCulture);
+                return ResourceManager.GetString("TextBox_Available", resourceCulture);
             }
         }
         
         public static string TextBox_AvailableVariables {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669674))), resourceCulture);
+                return ResourceManager.GetString("TextBox_AvailableVariables", resourceCulture);
             }
         }
         
         public static string TextBox_DataDirectory {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669641))), resourceCulture);
+                return ResourceManager.GetString("TextBox_DataDirectory", resourceCulture);
             }
         }
         
         public static string TextBox_FileType {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669621))), resourceCulture);
+                return ResourceManager.GetString("TextBox_FileType", resourceCulture);
             }
         }
         
         public static string TextBox_Select {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669598))), resourceCulture);
+                return ResourceManager.GetString("TextBox_Select", resourceCulture);
             }
         }
         
         public static string TextBox_SelectDataFiles {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669569))), resourceCulture);
+                return ResourceManager.GetString("TextBox_SelectDataFiles", resourceCulture);
             }
         }
         
         public static string TextBox_SelectDirectory {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522670051))), resourceCulture);
+                return ResourceManager.GetString("TextBox_SelectDirectory", resourceCulture);
             }
         }
         
         public static string TextBox_Selected {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522670029))), resourceCulture);
+                return ResourceManager.GetString("TextBox_Selected", resourceCulture);
             }
         }
         
         public static string TextBox_SelectedVariables {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522670006))), resourceCulture);
+                return ResourceManager.GetString("TextBox_SelectedVariables", resourceCulture);
             }
         }
         
         public static string TextBox_SelectFileTypes {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669974))), resourceCulture);
+                return ResourceManager.GetString("TextBox_SelectFileTypes", resourceCulture);
             }
         }
         
         public static string TextBox_SelectStudy {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669936))), resourceCulture);
+                return ResourceManager.GetString("TextBox_SelectStudy", resourceCulture);
             }
         }
         
         public static string TextBox_SelectVariables {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669918))), resourceCulture);
+                return ResourceManager.GetString("TextBox_SelectVariables", resourceCulture);
             }
         }
         
         public static string TextBox_SelectYear {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669880))), resourceCulture);
+                return ResourceManager.GetString("TextBox_SelectYear", resourceCulture);
             }
         }
         
         public static string ToolTip_BackToFirstTab {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669863))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_BackToFirstTab", resourceCulture);
             }
         }
         
         public static string ToolTip_Convert {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522669826))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_Convert", resourceCulture);
             }
         }
         
         public static string ToolTip_EditCountry {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668276))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_EditCountry", resourceCulture);
             }
         }
         
         public static string ToolTip_Exit {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668242))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_Exit", resourceCulture);
             }
         }
         
         public static string ToolTip_Help {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668231))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_Help", resourceCulture);
             }
         }
         
         public static string ToolTip_MainModule {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668212))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_MainModule", resourceCulture);
             }
         }
         
         public static string ToolTip_Marked {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668179))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_Marked", resourceCulture);
             }
         }
         
         public static string ToolTip_MarkedVariables {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668166))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_MarkedVariables", resourceCulture);
             }
         }
         
         public static string ToolTip_Next {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668128))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_Next", resourceCulture);
             }
         }
         
         public static string ToolTip_RemoveAll {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668117))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_RemoveAll", resourceCulture);
             }
         }
         
         public static string ToolTip_RemoveMarked {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668093))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_RemoveMarked", resourceCulture);
             }
         }
         
         public static string ToolTip_RemoveVariable {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668058))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_RemoveVariable", resourceCulture);
             }
         }
         
         public static string ToolTip_RemoveVariables {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668037))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_RemoveVariables", resourceCulture);
             }
         }
         
         public static string ToolTip_SelectAll {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668519))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_SelectAll", resourceCulture);
             }
         }
         
         public static string ToolTip_SelectConvertScript {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668495))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_SelectConvertScript", resourceCulture);
             }
         }
         
         public static string ToolTip_SelectDirectory {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668461))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_SelectDirectory", resourceCulture);
             }
         }
         
         public static string ToolTip_SelectSourceDirectory {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668431))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_SelectSourceDirectory", resourceCulture);
             }
         }
         
         public static string ToolTip_SelectTargetDirectory {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668387))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_SelectTargetDirectory", resourceCulture);
             }
         }
         
         public static string ToolTip_SelectVariables {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668359))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_SelectVariables", resourceCulture);
             }
         }
         
         public static string ToolTip_SpecifyName {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668321))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_SpecifyName", resourceCulture);
             }
         }
         
         public static string ToolTip_SpecifyName_R {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668303))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_SpecifyName_R", resourceCulture);
             }
         }
         
         public static string ToolTip_SpecifyName_SAS {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668779))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_SpecifyName_SAS", resourceCulture);
             }
         }
         
         public static string ToolTip_StartR {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668757))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_StartR", resourceCulture);
             }
         }
         
         public static string ToolTip_StartSAS {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668728))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_StartSAS", resourceCulture);
             }
         }
         
         public static string ToolTip_StartSPSS {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668705))), resourceCulture);
+                return ResourceManager.GetString("ToolTip_StartSPSS", resourceCulture);
             }
         }
         
         public static string Warning_Continue {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668681))), resourceCulture);
+                return ResourceManager.GetString("Warning_Continue", resourceCulture);
             }
         }
         
         public static string Warning_StartConversion {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668658))), resourceCulture);
+                return ResourceManager.GetString("Warning_StartConversion", resourceCulture);
             }
         }
         
         public static string Warning_StartMerge {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668636))), resourceCulture);
+                return ResourceManager.GetString("Warning_StartMerge", resourceCulture);
             }
         }
         
         public static string Warning_StartMerge_SAS {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668603))), resourceCulture);
+                return ResourceManager.GetString("Warning_StartMerge_SAS", resourceCulture);
             }
         }
         
         public static string Warning_Title {
             get {
-                return ResourceManager.GetString(((string)(global::i.ck(522668582))), resourceCulture);
+                return ResourceManager.GetString("Warning_Title", resourceCulture);
+            }
+        }
+        
+        public static string DownloadModuleView_Exit {
+            get {
+                return ResourceManager.GetString("DownloadModuleView_Exit", resourceCulture);
+            }
+        }
+        
+        public static string MessageBroker_ErrorNoData {
+            get {
+                return ResourceManager.GetString("MessageBroker_ErrorNoData", resourceCulture);
+            }
+        }
+        
+        public static string MessageBroker_ErrorNoGrade {
+            get {
+                return ResourceManager.GetString("MessageBroker_ErrorNoGrade", resourceCulture);
+            }
+        }
+        
+        public static string MessageBroker_SelectSyntaxFile {
+            get {
+                return ResourceManager.GetString("MessageBroker_SelectSyntaxFile", resourceCulture);
+            }
+        }
+        
+        public static string PropertyAddCountryCommand {
+            get {
+                return ResourceManager.GetString("PropertyAddCountryCommand", resourceCulture);
+            }
+        }
+        
+        public static string PropertyCountries {
+            get {
+                return ResourceManager.GetString("PropertyCountries", resourceCulture);
+            }
+        }
+        
+        public static string PropertyCurrentRecord {
+            get {
+                return ResourceManager.GetString("PropertyCurrentRecord", resourceCulture);
+            }
+        }
+        
+        public static string PropertyCurrentrow {
+            get {
+                return ResourceManager.GetString("PropertyCurrentrow", resourceCulture);
+            }
+        }
+        
+        public static string PropertyDeleteCountryCommand {
+            get {
+                return ResourceManager.GetString("PropertyDeleteCountryCommand", resourceCulture);
+            }
+        }
+        
+        public static string PropertyExitCountryCommand {
+            get {
+                return ResourceManager.GetString("PropertyExitCountryCommand", resourceCulture);
+            }
+        }
+        
+        public static string PropertyID {
+            get {
+                return ResourceManager.GetString("PropertyID", resourceCulture);
+            }
+        }
+        
+        public static string PropertyIsDeleteEnabled {
+            get {
+                return ResourceManager.GetString("PropertyIsDeleteEnabled", resourceCulture);
+            }
+        }
+        
+        public static string PropertyIsEditable {
+            get {
+                return ResourceManager.GetString("PropertyIsEditable", resourceCulture);
+            }
+        }
+        
+        public static string PropertyIsEditableID {
+            get {
+                return ResourceManager.GetString("PropertyIsEditableID", resourceCulture);
+            }
+        }
+        
+        public static string PropertyIsEditableISO {
+            get {
+                return ResourceManager.GetString("PropertyIsEditableISO", resourceCulture);
+            }
+        }
+        
+        public static string PropertyNAME {
+            get {
+                return ResourceManager.GetString("PropertyNAME", resourceCulture);
+            }
+        }
+        
+        public static string PropertyPropertyIsSaveEnabled {
+            get {
+                return ResourceManager.GetString("PropertyPropertyIsSaveEnabled", resourceCulture);
+            }
+        }
+        
+        public static string PropertySaveCountryCommand {
+            get {
+                return ResourceManager.GetString("PropertySaveCountryCommand", resourceCulture);
+            }
+        }
+        
+        public static string SP_Instructions {
+            get {
+                return ResourceManager.GetString("SP_Instructions", resourceCulture);
+            }
+        }
+        
+        public static string Tab_FileCount {
+            get {
+                return ResourceManager.GetString("Tab_FileCount", resourceCulture);
+            }
+        }
+        
+        public static string Tab_FileCountDefault {
+            get {
+                return ResourceManager.GetString("Tab_FileCountDefault", resourceCulture);
+            }
+        }
+        
+        public static string Tab_Participants {
+            get {
+                return ResourceManager.GetString("Tab_Participants", resourceCulture);
             }
         }
     }
