@@ -48,7 +48,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
         }
         public void RunWeightsFiltering(FileType selectedFileType)
         {
-            var population = CurrentStudy.Surveys.Where(r => r.ID == 8).FirstOrDefault()?.Populations.Where(s => s.ID == 8).FirstOrDefault();
+            var population = CurrentStudy.Surveys.Where(r => r.ID == Constants.ICCSSurveyID).FirstOrDefault()?.Populations.Where(s => s.ID == Constants.ICCSPopulationID).FirstOrDefault();
 
             if (population == null)
             {

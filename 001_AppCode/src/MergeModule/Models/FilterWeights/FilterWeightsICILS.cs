@@ -49,7 +49,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
         }
         public void RunWeightsFiltering(FileType selectedFileType)
         {
-            var population = CurrentStudy.Surveys.FirstOrDefault(r => r.ID == 10)?.Populations.FirstOrDefault(s => s.ID == 6);
+            var population = CurrentStudy.Surveys.FirstOrDefault(r => r.ID == Constants.ICILSSurveyID)?.Populations.FirstOrDefault(s => s.ID == Constants.ICILSPopulationID);
 
             if (population == null)
             {

@@ -24,13 +24,13 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
 
         public void RunWeightsFiltering(FileType selectedFileType)
         {
-            if (_currentStudy.Surveys.Where(s => s.ID == 7).FirstOrDefault() == null)
+            if (_currentStudy.Surveys.Where(s => s.ID == Constants.TIPISurveyID).FirstOrDefault() == null)
             {
                 return;
             }
 
             // do not apply business rule if file selection is VI or UPB
-            if (selectedFileType.ID == 522667564 || selectedFileType.ID == 522667609)
+            if (selectedFileType.ID == Constants.TIPIViFileTypeID || selectedFileType.ID == Constants.TIPIUpbFileTypeID)
             {
                 return;
             }
@@ -45,8 +45,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
             List<IDBFileVariable> viVariables = null;
             List<IDBFileVariable> pufVariables = null;
 
-            var accessFileWeightVariables = this.FileTypes.Where(ft => ft.ID == 522668813).FirstOrDefault();
-            var accessFile = this.FileTypes.Where(ft => ft.ID == 522671844).FirstOrDefault();
+            var accessFileWeightVariables = this.FileTypes.Where(ft => ft.ID == Constants.TIPIAccessWeightsFileTypeID).FirstOrDefault();
+            var accessFile = this.FileTypes.Where(ft => ft.ID == Constants.TIPIIndFileTypeID).FirstOrDefault();
 
             if (accessFileWeightVariables == null || accessFile == null)
             {
@@ -57,17 +57,17 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                 accessFileVariables = accessFile.GetWeightAndJackknifingVariables().ToList();
 
                 // Remove WeightingMethod and jackknifing from analysis variable flag
-                if (accessFileVariables.Any(ifv => ifv.ID == 526755117))
+                if (accessFileVariables.Any(ifv => ifv.ID == Constants.TIPIWeightingMethodVariable))
                 {
-                    accessFileVariables.Where(ifv => ifv.ID == 526755117).FirstOrDefault().Selected = false;
+                    accessFileVariables.Where(ifv => ifv.ID == Constants.TIPIWeightingMethodVariable).FirstOrDefault().Selected = false;
                 }
-                if (accessFileVariables.Any(ifv => ifv.ID == 526765548))
+                if (accessFileVariables.Any(ifv => ifv.ID == Constants.TIPIJackknifeVariable))
                 {
-                    accessFileVariables.Where(ifv => ifv.ID == 526765548).FirstOrDefault().Selected = false;
+                    accessFileVariables.Where(ifv => ifv.ID == Constants.TIPIJackknifeVariable).FirstOrDefault().Selected = false;
                 }
             }
 
-            var puf = this.FileTypes.Where(ft => ft.ID == 522667586).FirstOrDefault();
+            var puf = this.FileTypes.Where(ft => ft.ID == Constants.TIPIPufFileTypeID).FirstOrDefault();
 
             if (puf == null)
             {
@@ -78,8 +78,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                 pufVariables = puf.GetWeightAndJackknifingVariables().ToList();
             }
 
-            var upb = this.FileTypes.Where(ft => ft.ID == 522668181).FirstOrDefault();
-            var vi = this.FileTypes.Where(ft => ft.ID == 522667564).FirstOrDefault();
+            var upb = this.FileTypes.Where(ft => ft.ID == Constants.TIPIUpbWeightsFileTypeID).FirstOrDefault();
+            var vi = this.FileTypes.Where(ft => ft.ID == Constants.TIPIViFileTypeID).FirstOrDefault();
 
             if (upb == null)
             {
@@ -101,7 +101,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                 viVariables = vi.GetWeightAndJackknifingVariables().ToList();
             }
 
-            if (selectedFileType.ID == 522667586) // PUF Selected
+            if (selectedFileType.ID == Constants.TIPIPufFileTypeID) // PUF Selected
             {
                 if (selectedFileType.Selected)
                 {
@@ -124,7 +124,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
 
                             if (!isAccessNull)
                             {
-                                accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID != 526755117 && idv.ID != 526765548).ToList(), true);
+                                accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID != Constants.TIPIWeightingMethodVariable && idv.ID != Constants.TIPIJackknifeVariable).ToList(), true);
                             }
 
                             return;
@@ -149,7 +149,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
 
                         if (!isAccessNull)
                         {
-                            accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID != 526755117 && idv.ID != 526765548).ToList(), true);
+                            accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID != Constants.TIPIWeightingMethodVariable && idv.ID != Constants.TIPIJackknifeVariable).ToList(), true);
                         }
 
                         if (!isUPBNull)
@@ -199,7 +199,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
 
                 if (accessFileWeightVariables != null && accessFileWeightVariables.Selected)
                 {
-                    accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID != 526755117 && idv.ID != 526765548 && idv.ID != 527485135).ToList(), true);
+                    accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID != Constants.TIPIWeightingMethodVariable && idv.ID != Constants.TIPIJackknifeVariable && idv.ID != Constants.TIPIFinalWeightVariable).ToList(), true);
                     return;
                 }
 
@@ -208,7 +208,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     accessFile.SetIsAnalysisVariableFlag(accessFileVariables, false);
                 }
             }
-            else if (selectedFileType.ID == 522671844) // IND Selected
+            else if (selectedFileType.ID == Constants.TIPIIndFileTypeID) // IND Selected
             {
                 if (selectedFileType.Selected)
                 {
@@ -229,7 +229,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
 
                     if (!isAccessNull)
                     {
-                        accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID == 526765548 || idv.ID == 526765548 || idv.ID == 527485135).ToList(), true);
+                        accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID == Constants.TIPIJackknifeVariable || idv.ID == Constants.TIPIJackknifeVariable || idv.ID == Constants.TIPIFinalWeightVariable).ToList(), true);
                     }
                 }
                 else
@@ -290,7 +290,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
             {
                 if (!isAccessNull && accessFileWeightVariables.Selected)
                 {
-                    accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID == 526765548 || idv.ID == 526765548 || idv.ID == 527485135).ToList(), true);
+                    accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID == Constants.TIPIJackknifeVariable || idv.ID == Constants.TIPIJackknifeVariable || idv.ID == Constants.TIPIFinalWeightVariable).ToList(), true);
 
                     if (!isUPBNull)
                     {                           
@@ -339,7 +339,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
 
                 if (!isAccessNull && accessFileWeightVariables.Selected)
                 {
-                    accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID == 526765548 || idv.ID == 526765548 || idv.ID == 527485135).ToList(), true);
+                    accessFile.SetIsAnalysisVariableFlag(accessFileVariables.Where(idv => idv.ID == Constants.TIPIJackknifeVariable || idv.ID == Constants.TIPIJackknifeVariable || idv.ID == Constants.TIPIFinalWeightVariable).ToList(), true);
 
                     if (!isPUFNull)
                     {

@@ -26,8 +26,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss
             Script.Append("/*************************************************************");
             Script.Append(string.Format(" Source Data Directory Path: {0}*/", dataSourcepath));
             Script.Append(string.Format(" Data Source File Name(s) : {0}*/", nameCommandStr));
-            Script.Append(string.Format("GET DATA/TYPE=PSAV/FILE=\"{0}",ProjectManager.Instance.MergeOutputDirectory));
-            Script.Append(string.Format("{0}\".",string.Format("{0}",_ps.Outfile)));
+            Script.Append(string.Format("GET DATA/TYPE=PSAV/FILE=\"{0}\\{1}\".", ProjectManager.Instance.MergeOutputDirectory, _ps.Outfile));
             Script.Append(string.Format("ADD FILES/FILE * {0}/", GetFilesPathCommand(_ps.FileType)));
             Script.Append(string.Format("BY {0}.",mergeTag));
             Script.Append("EXECUTE .");
@@ -88,8 +87,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss
                     }
                 }
             }
-            sb.Remove(sb.Length-3,3);
-            return sb.ToString();
+            return sb.ToString().TrimEnd(' ', '\r', '\n');
         }
     }
 }

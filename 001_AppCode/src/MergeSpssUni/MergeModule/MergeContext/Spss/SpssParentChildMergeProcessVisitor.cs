@@ -20,10 +20,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss
             Script.Append(string.Format(" {0} for merging*/",
                 string.Format("{0}", _ps.File)));
 
-            Script.Append(string.Format("/FILE=\"{0}", ProjectManager.Instance.MergeOutputDirectory));
-            Script.Append(string.Format("{0}\"",string.Format("{0}", _ps.Table)));
-            Script.Append(string.Format("GET DATA/TYPE=PSAV/FILE=\"{0}", ProjectManager.Instance.MergeOutputDirectory));
-            Script.Append(string.Format("{0}\".",string.Format("{0}", _ps.Outfile)));
+            Script.Append(string.Format("/FILE=\"{0}\\{1}\"", ProjectManager.Instance.MergeOutputDirectory, _ps.Table));
+            Script.Append(string.Format("GET DATA/TYPE=PSAV/FILE=\"{0}\\{1}\".", ProjectManager.Instance.MergeOutputDirectory, _ps.Outfile));
             Script.Append(string.Format("SORT CASES BY {0}.", _ps.MergeBy));
             Script.Append("EXECUTE .");
             if (_ps.IncludeCountryLabelSection)

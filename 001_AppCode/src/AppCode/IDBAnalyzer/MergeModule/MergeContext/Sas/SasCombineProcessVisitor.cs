@@ -121,9 +121,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Sas
 
                 }
             }
-            sb.Remove(sb.Length - 3, 3);
-
-            return sb.ToString();
+            return sb.ToString().TrimEnd(',', '\r', '\n');
         }
 
         #endregion

@@ -125,9 +125,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R
                     }
                 }
             }
-            sb.Remove(sb.Length - 4, 4);
-
-            return sb.ToString();
+            return sb.ToString().TrimEnd(',', ' ', '\r', '\n');
         }
     }
 }
