@@ -2,39 +2,16 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext
 {
     using System.Diagnostics;
 
-    using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Rules;
+    using LANTENOR.IDBAnalyzer.Shared.LogProvider;
 
     /// <summary>
-    /// Rule types already applied in the current merge (kept in the RuleTypeRegistry)
-    /// </summary>
-    public class LogService
-    {
-        public static readonly LogService Instance = new LogService();
-
-        public void Log(string type) { RuleTypeRegistry.GETINSTANCE().SetRuleType(type); }
-        public bool Contains(string type) { return RuleTypeRegistry.GETINSTANCE().Contains(type); }
-        public void Clear() { RuleTypeRegistry.GETINSTANCE().Clear(); }
-    }
-
-    /// <summary>
-    /// Output files produced by the steps of the current merge (kept in the OutputFileTypeRegistry)
-    /// </summary>
-    public class FileRetriver
-    {
-        public static readonly FileRetriver Instance = new FileRetriver();
-
-        public bool Contained(string fileType) { return OutputFileTypeRegistry.GETINSTANCE().Contains(fileType); }
-        public void Clear() { OutputFileTypeRegistry.GETINSTANCE().Clear(); }
-    }
-
-    /// <summary>
-    /// Merge state shared by the rules: a file type is processible once a step produces it
+    /// Merge state shared by the rules: a file is processible once a step of the current merge produces it (FileRetriver)
     /// </summary>
     public class Common
     {
         public static readonly Common Instance = new Common();
 
-        public bool IsFileProcessible(string fileType) { return OutputFileTypeRegistry.GETINSTANCE().Contains(fileType); }
+        public bool IsFileProcessible(string fileType) { return FileRetriver.Instance.Contained(fileType); }
         public void ReportProgress() { Trace.WriteLine("Merge process model built"); }
     }
 

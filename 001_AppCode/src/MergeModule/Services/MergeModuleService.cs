@@ -21,6 +21,7 @@ using LANTENOR.IDBAnalyzer.MergeModule.MergeContext;
 using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R;
 using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss;
 using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Sas;
+using LANTENOR.IDBAnalyzer.Shared.LogProvider;
 
 namespace LANTENOR.IDBAnalyzer.MergeModule.Services
 {
@@ -394,9 +395,13 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Services
     #region Script Creation
     public void SelectOutputFile(string filename)
     {
-      if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == IDBConstants.PIRLSPrePIRLS2016StudyID)
+      if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == IDBConstants.SASDataProviderName)
       {
         outputFile = string.Format("{0}.sas7bdat", filename);
+      }
+      else if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == IDBConstants.SPSSDataProviderName)
+      {
+        outputFile = string.Format("{0}.sav", filename);
       }
       else
       {
@@ -418,6 +423,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Services
         processModel = new RMergeScriptingProcess();
       }
 
+      FileRetriver.Instance.Clear();
+      LogService.Instance.Clear();
       processModel.BuildProcessModel(this);
       processModel.BuildScript();
       string output = processModel.GetScript();

@@ -18,6 +18,11 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model
         }
         public FileType Parent { get { return _parent; } set {_parent = value;} }
 
+        public bool Selected
+        {
+            get { return IsChecked; }
+        }
+
         public bool IsChecked
         {
             get { return _isChecked; }

@@ -120,7 +120,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
                         }
                         else
                         {
-                            _countries = new ObservableCollection<Country>(from Country in _Service.Countries where Country.Grade == this.SelectedPopulation.ID select Country);
+                            _countries = new ObservableCollection<Country>(_Service.Countries);
                         }
 
                         this.SelectedCountries = null;
@@ -153,7 +153,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
                 {
                     if (_countries != null)
                     {
-                        _SelectedCountries = new ObservableCollection<Country>(from Country in _Service.Countries where Country.Include == true select Country);
+                        _SelectedCountries = new ObservableCollection<Country>(from Country in _Service.Countries where Country.Selected == true select Country);
                     }
                 }
                 this.OnPropertyChanged("SelectedCountries");
@@ -807,7 +807,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
                     }
                     _FileTypes = null;
                     this.OnPropertyChanged("FileTypes");
-                    this.SelectedFileType = _FileTypes.FirstOrDefault();
+                    this.SelectedFileType = FileTypes.FirstOrDefault();
                     SyntaxFilename = string.Empty;
                     this.OnPropertyChanged("LabelDefineModify");
                     this.OnPropertyChanged("Image4");
@@ -1699,7 +1699,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
         /// <param name="o"></param>
         private void OnSelectCountry(object o)
         {
-            List<string> list = SelectedParticipantsInGrid.Select(Country => Country.Name).ToList();
+            List<string> list = SelectedParticipantsInGrid.Select(Country => Country.ID).ToList();
 
             if (list.Count == 0 || AvailableParticipantsGridSelected == false)
             {
@@ -1733,7 +1733,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
         private void OnDeselectCountry(object o)
         {
             // Check whether the user has selected a country
-            List<string> list = SelectedParticipantsInGrid.Select(Country => Country.Name).ToList();
+            List<string> list = SelectedParticipantsInGrid.Select(Country => Country.ID).ToList();
 
             if (list.Count == 0 || AvailableParticipantsGridSelected == true)
             {
@@ -2005,13 +2005,14 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
                 string outputFilename = path + statslanguageextension;
 
                 _Service.SelectOutputFile(outputFilename);
+                Directory.CreateDirectory(Path.Combine(ProjectManager.Instance.MergeOutputDirectory, "MergedData"));
                 IDBAnalyzer.Contracts.Configuration.StudyReferenceContext.GetInstance().WriteCountryListScriptFile();
 
                 string mergeCommandSyntax = SyntaxFilename.Substring(0, (SyntaxFilename.Length - 1)) + syntaxextension;
 
                 _Service.Merge(mergeCommandSyntax);
 
-                UserReferenceContext.GetInstance().LastAnalyzeFile = outputFilename;
+                UserReferenceContext.GetInstance().LastAnalyzeFile = _Service.OutputFile;
                 UserReferenceContext.GetInstance().SaveUserConfiguration();
 
                 System.Diagnostics.Process.Start(mergeCommandSyntax);
@@ -2096,6 +2097,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
                     this._Service.SelectStudy(SelectedStudy.ID);
                     this._Service.SelectSurvey(SelectedSurvey.ID);
                     _countries = _Service.SelectPopulation(SelectedPopulation.ID);
+                    FilterWeightsStrategy = _Service.GetFilterWeightsStrategy();
                     _SelectedCountries = null;
                     this.OnPropertyChanged("Countries");
                     this.OnPropertyChanged("SelectedCountries");
@@ -2108,7 +2110,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
 
         public void DoubleClickCountry()
         {
-            List<string> list = SelectedParticipantsInGrid.Select(Country => Country.Name).ToList();
+            List<string> list = SelectedParticipantsInGrid.Select(Country => Country.ID).ToList();
 
             _Service.SelectCountries(list);
             // reset
@@ -2125,7 +2127,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
 
         public void DoubleClickDeselectedCountry()
         {
-            List<string> list = SelectedParticipantsInGrid.Select(Country => Country.Name).ToList();
+            List<string> list = SelectedParticipantsInGrid.Select(Country => Country.ID).ToList();
 
             _Service.DeselectCountries(list);
 

@@ -3,6 +3,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Processes
     using LANTENOR.IDBAnalyzer.Contracts.Model;
     using LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext;
     using LANTENOR.IDBAnalyzer.MergeModule.Services;
+    using LANTENOR.IDBAnalyzer.Shared.LogProvider;
 
     /// <summary>
     /// First step of every merge: the macro file the syntax includes
@@ -25,7 +26,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Processes
     }
 
     /// <summary>
-    /// Step that writes an output file; its output is registered, so that the rules that need it can fire
+    /// Step that writes an output file; the file is registered (FileRetriver), so that the rules that need it can fire
     /// </summary>
     public abstract class MergeProcessStep : ProcessStep
     {
@@ -37,7 +38,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Processes
             DataSourceDir = dataSourceDir;
             SelectedStudy = ProjectManager.Instance.SelectedStudy;
             FilterCondition = string.Empty;
-            OutputFileTypeRegistry.GETINSTANCE().SetFileType(outfile);
+            FileRetriver.Instance.Add(outfile);
         }
 
         public string Macrofile { get; private set; }

@@ -139,7 +139,19 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Enums
         Image8Red,
         Image9Gray,
         Image9Red,
-        None
+        None,
+        IDBPathSelectionCorrect,
+        IDBPathTipSelectionError,
+        PopulationTipSetCorrect,
+        PopulationTipSetError,
+        VariableTipSetCorrect,
+        VariableTipSetError,
+        DefineSyntaxTipSetCorrect,
+        DefineSyntaxTipSetError,
+        StartTipSetCorrect,
+        StartTipSetError,
+        ChapterDone,
+        ChapterNotDone
     }
 
     public enum FilterWeightsStudy
@@ -153,7 +165,17 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Enums
         ICILS,
         TIMSSAdvanced,
         StartingStrongSurvey,
-        REDS
+        REDS,
+        TIMMS,
+        TIMSS_Advanced,
+        TIMSS_Advanced_QLT,
+        STARTINGSTRONGSURVEY
+    }
+
+    public enum DataMergePopulationEnum
+    {
+        Students,
+        StudentsImpactedBycurriculum
     }
 
     public enum FileErrorPolicy
@@ -321,7 +343,7 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Enums
         DataSource,
         Study,
         Survey,
-        Pop,
+        Population,
         Country
     }
 }

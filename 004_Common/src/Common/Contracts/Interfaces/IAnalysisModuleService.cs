@@ -335,6 +335,7 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Services
         ObservableCollection<LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext.Country> Countries { get; set; }
         Study CurrentStudy { get; }
         string DataSourceDirectory { get; }
+        string OutputFile { get; }
         SelectStatus SelectStatus { get; }
 
         ObservableCollection<FileType> GetFileTypes();

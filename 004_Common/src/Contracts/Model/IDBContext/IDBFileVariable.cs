@@ -78,6 +78,31 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext
             }
         }
 
+        public string NAME
+        {
+            get { return Name; }
+        }
+
+        public string ID
+        {
+            get { return Name; }
+        }
+
+        public string Description
+        {
+            get { return Label; }
+        }
+
+        public string Source
+        {
+            get { return FileType == null ? null : FileType.Source; }
+        }
+
+        public bool IsIDVariableGroup
+        {
+            get { return this is IDBFileVariableGroup && Type == EnIDBFileVariableTypes.ID; }
+        }
+
         public string Label
         {
             get 

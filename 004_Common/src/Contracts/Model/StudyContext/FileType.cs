@@ -155,6 +155,13 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
             get { return _ID; }
         }
 
+        public string Source
+        {
+            get { return _ID; }
+        }
+
+        public DataMergePopulationEnum NumericPopulation { get; set; }
+
         public string Name
         {
             get { return _name; }

@@ -27,8 +27,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss
         {
             _context = context;
             var CurrentStudy = _context.CurrentStudy;
-            var CurrentSurvey = CurrentStudy.Surveys.Where(m => m.IsActive).FirstOrDefault();
-            var CurrentPop = CurrentSurvey.Populations.Where(m => m.IsActive).FirstOrDefault();
+            var CurrentSurvey = CurrentStudy.Surveys.Where(m => m.Selected).FirstOrDefault();
+            var CurrentPop = CurrentSurvey.Populations.Where(m => m.Selected).FirstOrDefault();
 
             _mergeRules = new MergeRules(CurrentStudy.ID, CurrentSurvey.ID, CurrentPop.ID);
 

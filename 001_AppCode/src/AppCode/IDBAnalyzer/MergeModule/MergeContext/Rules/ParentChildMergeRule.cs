@@ -7,6 +7,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Rules
     using MergeModule.Services;
     using Shared.LogProvider;
     using MergeContext.CompositeEnumerators;
+    using MergeContext.Processes;
 
     #endregion // Using Directives
 

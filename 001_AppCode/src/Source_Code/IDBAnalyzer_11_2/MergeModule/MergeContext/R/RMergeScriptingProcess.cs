@@ -42,7 +42,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R
 
             Contracts.Model.StudyContext.Study currentstudy = _Context.CurrentStudy;
             Contracts.Model.StudyContext.Survey currentsurvey = currentstudy.Surveys.Where(s => s.Selected).FirstOrDefault();
-            Contracts.Model.StudyContext.Population currentpopulation = currentsurvey.Populations.Where(p => p.Active).FirstOrDefault();
+            Contracts.Model.StudyContext.Population currentpopulation = currentsurvey.Populations.Where(p => p.Selected).FirstOrDefault();
 
             _Rules = new MergeRules(currentstudy.ID, currentsurvey.ID, currentpopulation.ID);
             System.Collections.ObjectModel.ObservableCollection<Contracts.Model.StudyContext.FileType> filetypes = _Context.GetFileTypes();
