@@ -1,5 +1,5 @@
 using System.Windows;
-using System.Windows.Controls;
+using DevExpress.Xpf.Grid;
 using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
 using LANTENOR.IDBAnalyzer.MergeModule.Properties;
 using LANTENOR.IDBAnalyzer.MergeModule.ViewModels;
@@ -21,35 +21,25 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Views
             get { return DataContext as EditCountryListDialogViewModel; }
         }
 
-        // The code of a country of the reference list stays; a newly added country's code can be edited.
-        private void CountryGrid_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
+        // A code or ISO code that another country has is refused; the code of a country of the reference list stays.
+        private void CountryView_ValidateCell(object sender, GridCellValidationEventArgs e)
         {
-            Country country = e.Row.Item as Country;
-            if (e.Column.SortMemberPath == Resource.PropertyID && country != null && !ViewModel.IsNewCountry(country.ID, Resource.PropertyID))
+            string value = e.Value as string;
+            Country country = e.Row as Country;
+            if (e.Column.FieldName == Resource.PropertyID && (ViewModel.ValidateDuplicateCode(value) || !ViewModel.IsNewCountry(country.ID, Resource.PropertyID)))
             {
-                e.Cancel = true;
+                e.IsValid = false;
+                e.ErrorContent = Resource.ErrorMessage_Code;
+            }
+            else if (e.Column.FieldName == "ISO" && ViewModel.ValidateDuplicateISO(value))
+            {
+                e.IsValid = false;
+                e.ErrorContent = Resource.ErrorMessage_ISO;
             }
         }
 
-        private void CountryGrid_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
+        private void CountryView_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
-            TextBox editor = e.EditingElement as TextBox;
-            if (e.EditAction != DataGridEditAction.Commit || editor == null)
-            {
-                return;
-            }
-            if (e.Column.SortMemberPath == Resource.PropertyID && ViewModel.ValidateDuplicateCode(editor.Text))
-            {
-                MessageBox.Show(Resource.ErrorMessage_Code, Resource.Error_Title);
-                e.Cancel = true;
-                return;
-            }
-            if (e.Column.SortMemberPath == "ISO" && ViewModel.ValidateDuplicateISO(editor.Text))
-            {
-                MessageBox.Show(Resource.ErrorMessage_ISO, Resource.Error_Title);
-                e.Cancel = true;
-                return;
-            }
             ViewModel.CountryEdited();
         }
 
@@ -60,7 +50,6 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Views
 
         private void Save_Click(object sender, RoutedEventArgs e)
         {
-            countryGrid.CommitEdit(DataGridEditingUnit.Row, true);
             bool isEdited;
             bool save;
             ViewModel.ClosedCommand(out isEdited, out save);

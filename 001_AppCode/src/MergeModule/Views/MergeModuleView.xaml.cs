@@ -1,11 +1,7 @@
-using System.Collections.ObjectModel;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using DevExpress.Xpf.Grid;
-using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
 using LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext;
 using LANTENOR.IDBAnalyzer.MergeModule.ViewModels;
 
@@ -35,25 +31,6 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Views
             }
         }
 
-        // A click marks the row (Ctrl adds to the marked rows); the view model's commands act on the marked rows.
-        private static bool Mark<T>(ObservableCollection<T> marked, GridControl grid, TableView view, MouseEventArgs e) where T : class
-        {
-            T row = grid.GetRow(view.GetRowHandleByMouseEventArgs(e)) as T;
-            if (row == null)
-            {
-                return false;
-            }
-            if ((Keyboard.Modifiers & ModifierKeys.Control) == 0)
-            {
-                marked.Clear();
-            }
-            if (!marked.Remove(row))
-            {
-                marked.Add(row);
-            }
-            return true;
-        }
-
         private void CountriesGrid_GotFocus(object sender, RoutedEventArgs e)
         {
             ViewModel.AvailableParticipantsGridSelected = true;
@@ -64,34 +41,14 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Views
             ViewModel.AvailableParticipantsGridSelected = false;
         }
 
-        private void CountriesGrid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
-        {
-            ViewModel.AvailableParticipantsGridSelected = true;
-            Mark(ViewModel.SelectedParticipantsInGrid, countriesGrid, (TableView)sender, e);
-        }
-
-        private void SelectedCountriesGrid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
-        {
-            ViewModel.AvailableParticipantsGridSelected = false;
-            Mark(ViewModel.SelectedParticipantsInGrid, selectedCountriesGrid, (TableView)sender, e);
-        }
-
         private void CountriesGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            ViewModel.SelectedParticipantsInGrid.Clear();
-            if (Mark(ViewModel.SelectedParticipantsInGrid, countriesGrid, (TableView)sender, e))
-            {
-                ViewModel.DoubleClickCountry();
-            }
+            ViewModel.DoubleClickCountry();
         }
 
         private void SelectedCountriesGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            ViewModel.SelectedParticipantsInGrid.Clear();
-            if (Mark(ViewModel.SelectedParticipantsInGrid, selectedCountriesGrid, (TableView)sender, e))
-            {
-                ViewModel.DoubleClickDeselectedCountry();
-            }
+            ViewModel.DoubleClickDeselectedCountry();
         }
 
         private void AvailableVariablesGrid_GotFocus(object sender, RoutedEventArgs e)
@@ -104,30 +61,14 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Views
             ViewModel.AvailableVariablesGridSelected = false;
         }
 
-        private void VariablesGrid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
-        {
-            TableView view = (TableView)sender;
-            GridControl grid = new[] { availableBackgroundGrid, availableIDGrid, selectedBackgroundGrid, selectedIDGrid }.First(g => g.View == view);
-            ViewModel.AvailableVariablesGridSelected = grid == availableBackgroundGrid || grid == availableIDGrid;
-            Mark(ViewModel.SelectedVariablesInGrid, grid, view, e);
-        }
-
         private void AvailableVariablesGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            ViewModel.SelectedVariablesInGrid.Clear();
-            if (Mark(ViewModel.SelectedVariablesInGrid, availableBackgroundGrid, (TableView)sender, e))
-            {
-                ViewModel.DoubleClickVariable();
-            }
+            ViewModel.DoubleClickVariable();
         }
 
         private void SelectedVariablesGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            ViewModel.SelectedVariablesInGrid.Clear();
-            if (Mark(ViewModel.SelectedVariablesInGrid, selectedBackgroundGrid, (TableView)sender, e))
-            {
-                ViewModel.DoubleClickDeselectedVariable();
-            }
+            ViewModel.DoubleClickDeselectedVariable();
         }
 
         private void Details_Click(object sender, RoutedEventArgs e)

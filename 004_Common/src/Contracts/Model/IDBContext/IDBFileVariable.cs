@@ -98,11 +98,6 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext
             get { return FileType == null ? null : FileType.Source; }
         }
 
-        public bool IsIDVariableGroup
-        {
-            get { return this is IDBFileVariableGroup && Type == EnIDBFileVariableTypes.ID; }
-        }
-
         public string Label
         {
             get 
