@@ -9,7 +9,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule
     {
         public const string DHS = "DHS";
 
-        public const string ICCSSurveyID = "C3";
+        public const string ICCSSurveyID = "I3";
         public const string ICCSPopulationID = "8";
         public const string TeacherID = "T";
         public const string ICCSHumanWeightID100 = "ISA";
@@ -27,7 +27,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule
         public const string ICCSHumanWeightNationalMathsCitizenshipYoungScientistsID = "INS";
         public const string ICCSHumanWeightNationalMathsCitizenshipSocialMobilityID = "INB";
 
-        public const string ICILSSurveyID = "I2";
+        public const string ICILSSurveyID = "L2";
         public const string ICILSPopulationID = "8";
         public const string InternationalICILSWeight1ID2016 = "BSG";
         public const string InternationalICILSWeight2ID2016 = "BTG";

@@ -473,7 +473,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
                 {
                     if (SelectedFileType != null)
                     {
-                        _AvailableIdSamplingVariables = new ObservableCollection<IDBFileVariable>(_Service.GetIDAndSamplingVariables(SelectedFileType).Where(IDBFileGroupVariablesWithSelection => IDBFileGroupVariablesWithSelection.Selected == true));
+                        _AvailableIdSamplingVariables = new ObservableCollection<IDBFileVariable>(_Service.GetIDAndSamplingVariables(SelectedFileType).Where(IDBFileGroupVariablesWithSelection => IDBFileGroupVariablesWithSelection.Selected == false));
                     }
                 }
                 return _AvailableIdSamplingVariables;
@@ -494,7 +494,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
                 {
                     if (SelectedFileType != null)
                     {
-                        _SelectedIdSamplingVariables = new ObservableCollection<IDBFileVariable>(_Service.GetIDAndSamplingVariables(SelectedFileType).Where(IDBFileGroupVariablesWithSelection => IDBFileGroupVariablesWithSelection.Selected == false));
+                        _SelectedIdSamplingVariables = new ObservableCollection<IDBFileVariable>(_Service.GetIDAndSamplingVariables(SelectedFileType).Where(IDBFileGroupVariablesWithSelection => IDBFileGroupVariablesWithSelection.Selected == true));
                     }
                 }
                 return _SelectedIdSamplingVariables;

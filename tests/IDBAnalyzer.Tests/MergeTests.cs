@@ -1,0 +1,155 @@
+using LANTENOR.IDBAnalyzer.Contracts.Configuration;
+using LANTENOR.IDBAnalyzer.Contracts.Enums;
+using LANTENOR.IDBAnalyzer.Contracts.Model;
+using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
+using LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext;
+using LANTENOR.IDBAnalyzer.MergeModule;
+using LANTENOR.IDBAnalyzer.MergeModule.MergeContext;
+using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.CompositeEnumerators;
+using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Processes;
+using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R;
+using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Sas;
+using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss;
+using LANTENOR.IDBAnalyzer.Shared.LogProvider;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using Xunit;
+
+namespace LANTENOR.IDBAnalyzer.Tests
+{
+    public class MergeTests
+    {
+        // The shipped configuration, read as ConfigurationManager reads it (which can't be built under Mono).
+        private static StudiesConfiguration Studies(out XmlElement root)
+        {
+            XmlDocument document = new XmlDocument();
+            document.Load(ProjectManager.Instance.GetStudyConfigurationFilename());
+            root = document.DocumentElement;
+            return new StudiesConfiguration(root.ChildNodes[1]);
+        }
+
+        private static Study LoadStudy(StudiesConfiguration configuration, string id)
+        {
+            string[,] studies = configuration.GetStudies();
+            int i = Enumerable.Range(0, studies.GetLength(0)).Single(row => studies[row, 0] == id);
+            return new Study(studies[i, 0], studies[i, 1], studies[i, 2], bool.Parse(studies[i, 3]), configuration);
+        }
+
+        [Fact]
+        public void StudyConfiguration_HoldsEveryStudyTheMergeCodeNames_WithFileTypesAndRulesThatMeet()
+        {
+            XmlElement root;
+            StudiesConfiguration configuration = Studies(out root);
+            string[] ids = { IDBConstants.TIMSSStudyID, IDBConstants.TIMSSAdvancedStudyID, IDBConstants.PIRLSStudyID, IDBConstants.PIRLSPrePIRLS2016StudyID,
+                IDBConstants.ICCSStudyID, IDBConstants.ICILSStudyID, IDBConstants.TIPIStudyID, IDBConstants.TALISStudyID, IDBConstants.TEDSStudyID,
+                IDBConstants.StartingStrongSurveyStudyID, IDBConstants.REDSStudyID };
+
+            foreach (string id in ids)
+            {
+                Study study = LoadStudy(configuration, id);
+                Survey survey = Assert.Single(study.Surveys);
+                Population population = Assert.Single(survey.Populations);
+                string[] fileTypes = population.FileTypes.Select(ft => ft.ID).ToArray();
+                string[,] combine = configuration.GetCombineRules(id, survey.ID, population.ID);
+                string[,] match = configuration.GetAttributeMergeRules(id, survey.ID, population.ID);
+                Assert.True(combine.GetLength(0) > 0, id);
+                for (int i = 0; i < combine.GetLength(0); i++)
+                {
+                    FileType ft = population.FileTypes.Single(f => f.ID == combine[i, 1]);
+                    // an IEA data file of the file type is found by its pattern and named so in the syntax
+                    string file = ft.ID + "AUT" + survey.ID;
+                    Assert.Matches(ft.FilenamePattern, file);
+                    Assert.Equal(file, ft.GetFilenameWithoutExtension("AUT"));
+                }
+                for (int i = 0; i < match.GetLength(0); i++)
+                {
+                    Assert.Contains(match[i, 1], fileTypes);
+                    Assert.Contains(match[i, 2], fileTypes);
+                }
+            }
+            Assert.Equal(MergeModule.Constants.ICCSPopulationID, LoadStudy(configuration, IDBConstants.ICCSStudyID).Surveys.Single(s => s.ID == MergeModule.Constants.ICCSSurveyID).Populations[0].ID);
+            Assert.Equal(MergeModule.Constants.ICILSPopulationID, LoadStudy(configuration, IDBConstants.ICILSStudyID).Surveys.Single(s => s.ID == MergeModule.Constants.ICILSSurveyID).Populations[0].ID);
+            Assert.Contains(LoadStudy(configuration, IDBConstants.TIPIStudyID).Surveys, s => s.ID == MergeModule.Constants.TIPISurveyID);
+            Assert.Equal("AUT", new CountryListConfiguration(root.ChildNodes[0]).GetCountries()[0, 0]);
+        }
+
+        // The TIMSS merge as BuildProcessModel builds it for ASG, ACG and ATG of two of three countries: the init step, a combine
+        // step per file type (each registers its output), the shipped match rule's step and the shipped parent-child rule's step.
+        // Each package's scripting process walks it (the rules themselves need a MergeModuleService, which Mono can't build).
+        [Theory]
+        [InlineData(typeof(SpssMergeScriptingProcess), "File Name(s) : ASGAUTM7 ASGBFLM7*/", "\\ASGALL\".", "/DROP=IDSTUD", "\\ACGALL\".", "\\ATGALL\".", "\\ASGACG\".", "SORT CASES BY IDCNTRY IDSCHOOL.", "/FILE=\"", "\\ATGALL\"", "\\ATGACG\".", "timss_merged.sav")]
+        [InlineData(typeof(SasMergeScriptingProcess), "set ASGAUTM7 ASGBFLM7;run;", "'ASGALL'", "\"IDSTUD\"", "'ACGALL'", "'ATGALL'", "'ASGACG'", ";by IDCNTRY IDSCHOOL;run;", "'ACGALL'", "'ATGALL'", "'ATGACG'", "%IELOADLABEL(timss_merged")]
+        [InlineData(typeof(RMergeScriptingProcess), "ASGAUTM7, ASGBFLM7 <-  lapply(", "\"ASGALL\" <- merge_sas(", "TYPE=IDSTUD", "\"ACGALL\"", "\"ATGALL\"", "\"ASGACG\" <- merge(", "by=c(IDCNTRY), c(IDSCHOOL)", "infiles <- \"ACGALL\"", "\"ATGALL\"", "\"ATGACG\" <- merge(", "timss_merged$COUNTRYLABEL")]
+        public void MergeSyntax_NamesTheSelectedCountriesFilesVariablesAndOutputsInStepOrder(Type package, params string[] inOrder)
+        {
+            XmlElement root;
+            StudiesConfiguration configuration = Studies(out root);
+            Population population = LoadStudy(configuration, "TIMSS").Surveys[0].Populations[0];
+            string outDir = Path.Combine(Path.GetTempPath(), "idb-merge-" + Guid.NewGuid().ToString("N"));
+            ProjectManager.Instance.DataDirectory = string.Empty;
+            ProjectManager.Instance.MergeOutputDirectory = outDir;
+            ProjectManager.Instance.SelectedStudy = "TIMSS";
+            FileRetriver.Instance.Clear();
+            LogService.Instance.Clear();
+
+            Func<string, FileType> fileType = id =>
+            {
+                FileType ft = population.FileTypes.Single(f => f.ID == id);
+                ft.Countries.Add(new Country("AUT", "40", "Austria") { Selected = true });
+                ft.Countries.Add(new Country("DEU", "276", "Germany"));
+                ft.Countries.Add(new Country("BFL", "956", "Belgium (Flemish)") { Selected = true });
+                ft.GetVariables().Add(new IDBFileVariable(id == "ASG" ? "IDSTUD" : "IDSCHOOL", string.Empty, 0, EnIDBFileVariableTypes.ID, ft) { Selected = true });
+                ft.GetVariables().Add(new IDBFileVariable(id + "BG01", string.Empty, 1, EnIDBFileVariableTypes.Background, ft));
+                return ft;
+            };
+            FileType asg = fileType("ASG"), acg = fileType("ACG"), atg = fileType("ATG");
+
+            string[,] merge = configuration.GetParentChildMergeRules("TIMSS", "M7", "4");
+            var root1 = new ProcessSequence("Merge");
+            root1.Add(new InitProcessStep("IDBMerge.sps", "IDB_COMBINE"));
+            var combine = new CombineProcessSequence("Combine");
+            foreach (FileType ft in new[] { asg, acg, atg })
+            {
+                combine.Add(new CombineProcessStep(ft, ft.ID + "ALL", "IDBMerge.sps", "IDB_COMBINE", @"C:\IDB", null));
+            }
+            var attribute = new AtttributeMergeProcessSequence("Attribute");
+            attribute.Add(new AtttributeMergeProcessStep(acg, asg, "ASGACG", "IDBMerge.sps", "IDB_MATCH", @"C:\IDB", null));
+            var parentChild = new ParentChildMergeProcessSequence("Parent-child");
+            // the shipped parent-child rule fires once the steps have produced both its files (ParentChildMergeRule.GetProcessStep)
+            Assert.True(FileRetriver.Instance.Contained(merge[0, 1]) && FileRetriver.Instance.Contained(merge[0, 2]));
+            var pc = new ParentChildMergeProcessStep(merge[0, 1], merge[0, 2], merge[0, 3], merge[0, 4], merge[0, 5], merge[0, 6], @"C:\IDB", null);
+            parentChild.Add(pc);
+            pc.OutputFileName = Path.Combine(outDir, "timss_merged.sav");
+            pc.IncludeCountryLabelSection = true;
+            root1.Add(combine);
+            root1.Add(attribute);
+            root1.Add(parentChild);
+
+            var walked = new List<object>();
+            for (var e = root1.GetEnumerator() as ComponentEnumerator; e.MoveNext();)
+            {
+                walked.Add(e.Current);
+            }
+            Assert.Equal(new object[] { root1.Children[0], combine, combine.Children[0], combine.Children[1], combine.Children[2], attribute, attribute.Children[0], parentChild, pc }, walked);
+
+            var process = (IMergeScriptingProcess)Activator.CreateInstance(package);
+            package.GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Single(f => f.FieldType == typeof(ProcessSequence)).SetValue(process, root1);
+            process.BuildScript();
+            string script = process.GetScript();
+
+            Assert.DoesNotContain("DEU", script);
+            Assert.DoesNotContain("BG01", script);
+            int at = -1;
+            foreach (string part in inOrder)
+            {
+                int next = script.IndexOf(part, at + 1, StringComparison.Ordinal);
+                Assert.True(next > at, part + " after " + at + " in\n" + script);
+                at = next;
+            }
+        }
+    }
+}
