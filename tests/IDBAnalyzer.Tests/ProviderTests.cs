@@ -13,7 +13,8 @@ namespace IDBAnalyzer.Tests
 {
     /// <summary>
     /// The data providers through the engines as MainModuleViewModel starts them. Data/students.* were written
-    /// by R with haven (Data/students.R): three students of two countries.
+    /// by R with haven (Data/students.R): three students of two countries; students_rle/_rdc.sas7bdat hold the
+    /// same rows compressed (Data/compress_sas.py).
     /// </summary>
     public class ProviderTests
     {
@@ -35,6 +36,8 @@ namespace IDBAnalyzer.Tests
         [InlineData("SPSS", "students_none.sav", "A")]
         [InlineData("SPSS", "students_zsav.sav", "A")]
         [InlineData("SAS", "students.sas7bdat", "$")]
+        [InlineData("SAS", "students_rle.sas7bdat", "$")]
+        [InlineData("SAS", "students_rdc.sas7bdat", "$")]
         [InlineData("R", "students.RData", "character")]
         public void ReadsVariablesLabelsAndCases(string package, string file, string stringType)
         {
