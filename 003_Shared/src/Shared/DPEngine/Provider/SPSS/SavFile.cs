@@ -245,7 +245,7 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS
                 }
                 else
                 {
-                    Stream data = _compression == 2 ? ZlibData(stream) : stream;
+                    Stream data = _compression == 2 ? ZlibData(stream, (long)caseNumber * _caseSize * 9 + 8) : stream;
                     Decompress(data, row, caseNumber);
                 }
             }
@@ -310,9 +310,10 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS
         }
 
         /// <summary>
-        /// The bytecode-compressed cases of a .zsav layout: zlib blocks listed in the trailer after the header.
+        /// The bytecode-compressed cases of a .zsav layout: zlib blocks listed in the trailer after the header,
+        /// inflated until they hold the wanted length (at most a command byte and 8 data bytes per element).
         /// </summary>
-        Stream ZlibData(Stream stream)
+        Stream ZlibData(Stream stream, long length)
         {
             BinaryReader reader = new BinaryReader(stream);
             reader.ReadInt64();                     // zheader offset
@@ -320,7 +321,7 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS
             stream.Position = trailer + 8 + 8 + 4;  // bias, zero, block size
             int blocks = Int32(reader);
             MemoryStream data = new MemoryStream();
-            for (int i = 0; i < blocks; i++)
+            for (int i = 0; i < blocks && data.Length < length; i++)
             {
                 stream.Position = trailer + 24 + i * 24 + 8;
                 long offset = reader.ReadInt64();
