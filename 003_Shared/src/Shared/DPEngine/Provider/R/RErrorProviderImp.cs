@@ -1,22 +1,9 @@
-using System;
-using System.Collections.Generic;
-using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
-using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
-
 namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.R
 {
-    public class RErrorProviderImp : IErrorProvider
+    /// <summary>
+    /// The errors of the R data providers.
+    /// </summary>
+    public class RErrorProviderImp : ErrorProvider
     {
-        public event EventHandler ErrorOccurred;
-
-        public bool HasErrors()
-        {
-            return false;
-        }
-
-        public string GetErrorMessage()
-        {
-            return string.Empty;
-        }
     }
 }

@@ -1,15 +1,9 @@
-using System;
-using System.Collections.Generic;
-using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
-using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
-
 namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SAS
 {
-    public class SasLogProviderImp : ILogProvider
+    /// <summary>
+    /// The log of the SAS data providers.
+    /// </summary>
+    public class SasLogProviderImp : LogProvider
     {
-        public string GetLogContent()
-        {
-            return string.Empty;
-        }
     }
 }

@@ -1,22 +1,9 @@
-using System;
-using System.Collections.Generic;
-using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
-using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
-
 namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS
 {
-    public class SpssErrorProviderImp : IErrorProvider
+    /// <summary>
+    /// The errors of the SPSS data providers.
+    /// </summary>
+    public class SpssErrorProviderImp : ErrorProvider
     {
-        public event EventHandler ErrorOccurred;
-
-        public bool HasErrors()
-        {
-            return false;
-        }
-
-        public string GetErrorMessage()
-        {
-            return string.Empty;
-        }
     }
 }
