@@ -1,15 +1,9 @@
-using System;
-using System.Collections.Generic;
-using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
-using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
-
 namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.R
 {
-    public class RLogProviderImp : ILogProvider
+    /// <summary>
+    /// The log of the R data providers.
+    /// </summary>
+    public class RLogProviderImp : LogProvider
     {
-        public string GetLogContent()
-        {
-            return string.Empty;
-        }
     }
 }

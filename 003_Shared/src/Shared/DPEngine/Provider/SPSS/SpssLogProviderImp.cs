@@ -1,15 +1,9 @@
-using System;
-using System.Collections.Generic;
-using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
-using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
-
 namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS
 {
-    public class SpssLogProviderImp : ILogProvider
+    /// <summary>
+    /// The log of the SPSS data providers.
+    /// </summary>
+    public class SpssLogProviderImp : LogProvider
     {
-        public string GetLogContent()
-        {
-            return string.Empty;
-        }
     }
 }
