@@ -21,7 +21,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         /// <summary>
         /// The empty interaction variable
         /// </summary>
-        private IDBFileVariable _EmptyVariable = new IDBFileVariable(string.Empty, string.Empty, 0, EnIDBFileVariableTypes.None, null);
+        private IDBFileVariable _EmptyVariable = new IDBFileVariable(string.Empty, string.Empty, 0, EnIDBFileVariableTypes.UNKNOWN, null);
 
         /// <summary>
         /// Checks for duplicate interactions.

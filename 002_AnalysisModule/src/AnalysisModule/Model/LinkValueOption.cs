@@ -13,7 +13,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         /// </summary>
         private bool _IsSelected = false;
 
-        private LinkOptionsEnum _Type = LinkOptionsEnum.None;
+        private LinkOptionsEnum _Type = LinkOptionsEnum.UNKNOWN;
         private string _Name = string.Empty;
         private bool _IsEnabled = true;
 

@@ -13,7 +13,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         /// </summary>
         private bool _IsSelected = false;
 
-        private MissingDataOptionsEnum _Type = MissingDataOptionsEnum.None;
+        private MissingDataOptionsEnum _Type = MissingDataOptionsEnum.UNKNOWN;
         private string _Name = string.Empty;
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         /// </summary>
         private bool _IsSelected = false;
 
-        private PlausibleValueOptionsEnum _Type = PlausibleValueOptionsEnum.None;
+        private PlausibleValueOptionsEnum _Type = PlausibleValueOptionsEnum.UNKNOWN;
         private string _Name = string.Empty;
         private bool _IsEnabled = true;
 

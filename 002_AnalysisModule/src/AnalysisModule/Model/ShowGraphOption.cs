@@ -13,7 +13,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         /// </summary>
         private bool _IsSelected = false;
 
-        private ShowGraphOptionsEnum _Type = ShowGraphOptionsEnum.None;
+        private ShowGraphOptionsEnum _Type = ShowGraphOptionsEnum.UNKNOWN;
         private string _Name = string.Empty;
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
     /// </summary>
     public class StatisticType : ModelBase
     {
-        private StatisticTypeEnum _Type = StatisticTypeEnum.None;
+        private StatisticTypeEnum _Type = StatisticTypeEnum.UNKNOWN;
         private string _Name = string.Empty;
         private bool _IsEnabled = true;
 

@@ -43,7 +43,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 if (_statisticTypes == null)
                 {
                     _statisticTypes = new ObservableCollection<StatisticType>();
-                    var percentagesAndMeans = new StatisticType(StatisticTypeEnum.PercentagesAndMeans, Resource.StatisticType_PercentagesAndMeans, true);
+                    var percentagesAndMeans = new StatisticType(StatisticTypeEnum.PercentageAndMeans, Resource.StatisticType_PercentagesAndMeans, true);
                     _statisticTypes.Add(percentagesAndMeans);
 
                     var percentagesOnly = new StatisticType(StatisticTypeEnum.PercentagesOnly,
@@ -67,7 +67,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     var percentiles = new StatisticType(StatisticTypeEnum.Percentiles, Resource.StatisticType_Percentiles, true);
                     _statisticTypes.Add(percentiles);
 
-                    var groupDifferences = new StatisticType(StatisticTypeEnum.GroupDifferences, Resource.StatisticType_GroupDifferencesByPerformance, true);
+                    var groupDifferences = new StatisticType(StatisticTypeEnum.GroupDifferencesByPerformance, Resource.StatisticType_GroupDifferencesByPerformance, true);
                     _statisticTypes.Add(groupDifferences);
                     groupDifferences.IsEnabled = false;
 
@@ -114,19 +114,15 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             }
         }
 
-        private StatisticTypeEnum _statisticTypeIndex;
-
         public StatisticTypeEnum StatisticTypeIndex
         {
-            get { return _statisticTypeIndex; }
+            get { return _indexStatisticType; }
             set
             {
-                _statisticTypeIndex = value;
+                _indexStatisticType = value;
                 OnPropertyChanged(@"StatisticTypeIndex");
             }
         }
-
-        private StatisticTypeEnum _selectedStatisticType;
 
         public StatisticTypeEnum SelectedStatisticType
         {
@@ -153,7 +149,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 
                 else if (!_selectedStatisticType.Equals(StatisticTypeEnum.Benchmarks) && !HasAchievementScores)
                 {
-                    SelectedPlausibleValueOption = PlausibleValueOptionsEnum.NonePVs;
+                    SelectedPlausibleValueOption = PlausibleValueOptionsEnum.NoneUsed;
                     SelectedBenchmarkOption = (BenchmarkOptionsEnum)(-1);
                     VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = false;
                     VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = false;
@@ -170,9 +166,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     _selectedStatisticType.Equals(StatisticTypeEnum.CorrelationsSpearman) ||
                     _selectedStatisticType.Equals(StatisticTypeEnum.Regression))
                 {
-                    _selectedGraphOption = null;
+                    _lastSelectedShowGraphOption = null;
                     OnPropertyChanged("ShowGraphOptionIndex");
-                    SelectedMissingDataOption = MissingDataOptionsEnum.Zero;
+                    SelectedMissingDataOption = MissingDataOptionsEnum.Listwise;
                 }
                 else
                 {
@@ -221,14 +217,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         public bool IsComputePercentsWithinBenchmarksVisible => SelectedStatisticType.Equals(StatisticTypeEnum.Regression);
 
-        private ShowGraphOptionsEnum _showGraphOptionIndex;
-
         public ShowGraphOptionsEnum ShowGraphOptionIndex
         {
-            get { return _showGraphOptionIndex; }
+            get { return _indexShowGraphOption; }
             set
             {
-                _showGraphOptionIndex = value;
+                _indexShowGraphOption = value;
                 OnPropertyChanged(@"ShowGraphOptionIndex");
             }
         }
@@ -266,14 +260,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             SelectedStatisticType != StatisticTypeEnum.Benchmarks &&
             (int) SelectedStatisticType != -1 && HasAchievementScores;
 
-        private PlausibleValueOptionsEnum _pValueOptionsIndex;
-
         public PlausibleValueOptionsEnum PlausibleValueOptionIndex
         {
-            get { return _pValueOptionsIndex; }
+            get { return _indexPlausibleValueOption; }
             set
             {
-                _pValueOptionsIndex = value;
+                _indexPlausibleValueOption = value;
                 OnPropertyChanged(@"PlausibleValueOptionIndex");
             }
         }
@@ -282,26 +274,26 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                if (_pValueOptions == null)
+                if (_plausibleValueOptions == null)
                 {
-                    _pValueOptions = new ObservableCollection<PlausibleValueOption>();
+                    _plausibleValueOptions = new ObservableCollection<PlausibleValueOption>();
 
-                    var pvNone = new PlausibleValueOption(PlausibleValueOptionsEnum.NonePVs, Resource.PVOption_NoneUsed);
-                    _pValueOptions.Add(pvNone);
+                    var pvNone = new PlausibleValueOption(PlausibleValueOptionsEnum.NoneUsed, Resource.PVOption_NoneUsed);
+                    _plausibleValueOptions.Add(pvNone);
 
                     var usePvs = new PlausibleValueOption(PlausibleValueOptionsEnum.UsePVs, Resource.PVOption_UsePVs);
-                    _pValueOptions.Add(usePvs);
+                    _plausibleValueOptions.Add(usePvs);
                 }
-                return _pValueOptions;
+                return _plausibleValueOptions;
             }
         }
 
         public PlausibleValueOptionsEnum SelectedPlausibleValueOption
         {
-            get { return _selectedPValueOption; }
+            get { return _selectedPlausibleValueOption; }
             set
             {
-                _selectedPValueOption = value;
+                _selectedPlausibleValueOption = value;
                 OnPropertyChanged(@"SelectedPlausibleValueOption");
                 OnPropertyChanged(@"IsMissingDataOptionsEnabled");
                 if (SelectedStatisticType == StatisticTypeEnum.LogisticRegression)
@@ -317,7 +309,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     OnPropertyChanged(@"IsLogRegSubGroupCheckBoxVisible");
                 }
                     
-                if (_selectedPValueOption.Equals((PlausibleValueOptionsEnum) (-1)))
+                if (_selectedPlausibleValueOption.Equals((PlausibleValueOptionsEnum) (-1)))
                 {
                     return;
                 }
@@ -338,10 +330,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         }
         public LinkOptionsEnum LinkValueOptionIndex
         {
-            get { return _linkValueOptionIndex; }
+            get { return _indexLinkOption; }
             set
             {
-                _linkValueOptionIndex = value;
+                _indexLinkOption = value;
                 OnPropertyChanged(@"LinkValueOptionIndex");
             }
         }
@@ -390,13 +382,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         public LinkOptionsEnum SelectedLinkValueOption
         {
-            get { return _selectedLinkValueOption; }
+            get { return _selectedLinkOption; }
             set
             {
-                _selectedLinkValueOption = value;
-                if (_analysisModuleModel != null)
+                _selectedLinkOption = value;
+                if (_analysisModuleService != null)
                 {
-                    _analysisModuleModel.LogRegLink = _selectedLinkValueOption.Equals((LinkOptionsEnum)(-1)) ? string.Empty : LinkValueOptions.FirstOrDefault(x => x.LinkValueOptionIndex == SelectedLinkValueOption).Name;
+                    _analysisModuleService.LogRegLink = _selectedLinkOption.Equals((LinkOptionsEnum)(-1)) ? string.Empty : LinkValueOptions.FirstOrDefault(x => x.LinkValueOptionIndex == SelectedLinkValueOption).Name;
                 }
                 OnPropertyChanged(@"SelectedLinkValueOption");
                 OnPropertyChanged(@"LogRegLink");
@@ -405,13 +397,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         public EventOptionsEnum SelectedEventValueOption
         {
-            get { return _selectedEventValueOption; }
+            get { return _selectedEventOption; }
             set
             {
-                _selectedEventValueOption = value;
-                if (_analysisModuleModel != null)
+                _selectedEventOption = value;
+                if (_analysisModuleService != null)
                 {
-                    _analysisModuleModel.LogRegEvent = _selectedEventValueOption.Equals((EventOptionsEnum) (-1)) ? string.Empty : EventValueOptions.FirstOrDefault(x => x.EventValueOptionIndex == SelectedEventValueOption).Name;
+                    _analysisModuleService.LogRegEvent = _selectedEventOption.Equals((EventOptionsEnum) (-1)) ? string.Empty : EventValueOptions.FirstOrDefault(x => x.EventValueOptionIndex == SelectedEventValueOption).Name;
                 }
                 OnPropertyChanged(@"SelectedEventValueOption");
                 OnPropertyChanged(@"LogRegEvent");
@@ -421,9 +413,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                if (_benchmarkSets == null && LastAnalyzeFilesSurvey != string.Empty)
+                if (_benchmarkSetsContext == null && LastAnalyzeFilesSurvey != string.Empty)
                 {
-                    _benchmarkSets = new ObservableCollection<BenchmarkSet>();
+                    _benchmarkSetsContext = new ObservableCollection<BenchmarkSet>();
 
                     var survey = LastAnalyzeFilesSurvey.Substring(0, 1);
                     var benchmarkArray = StudyReferenceContext.GetInstance().StudiesReference.FirstOrDefault(s => s.StudyID == 1).CutPoints;
@@ -436,7 +428,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                             {
                                 var _cutpoint = benchmarkArray[i, 0].Replace(',', '.');
                                 var set = new BenchmarkSet(counter, _cutpoint, benchmarkArray[i, 1]);
-                                _benchmarkSets.Add(set);
+                                _benchmarkSetsContext.Add(set);
                                 counter++;
                             }
                         }
@@ -445,7 +437,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                             for (var i = 0; i < benchmarkArray.Length / 2; i++)
                             {
                                 var set = new BenchmarkSet(counter, benchmarkArray[i, 0], benchmarkArray[i, 1]);
-                                _benchmarkSets.Add(set);
+                                _benchmarkSetsContext.Add(set);
                                 counter++;
                             }
                         }
@@ -455,34 +447,34 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         for (var i = 0; i < benchmarkArray.Length / 2; i++)
                         {
                             var set = new BenchmarkSet(counter, benchmarkArray[i, 0], benchmarkArray[i, 1]);
-                            _benchmarkSets.Add(set);
+                            _benchmarkSetsContext.Add(set);
                             counter++;
                         }
                     }
                 }
-                return _benchmarkSets;
+                return _benchmarkSetsContext;
             }
             set
             {
-                _benchmarkSets = value;
+                _benchmarkSetsContext = value;
                 OnPropertyChanged("BenchmarkSets");
             }
         }
 
         public int? SelectedBenchmarkSetIndex
         {
-            get { return _selectedBenchmarkSetIndex; }
+            get { return _countOfBenchmarkSets; }
             set
             {
 
                 if (value.HasValue)
                 {
-                    _selectedBenchmarkSetIndex = value;
+                    _countOfBenchmarkSets = value;
                     OnPropertyChanged("SelectedBenchmarkSetIndex");
 
-                    if (_selectedBenchmarkSetIndex != null)
+                    if (_countOfBenchmarkSets != null)
                     {
-                        Benchmarks_Percentiles_CutPoints = BenchmarkSets.FirstOrDefault(a => a.BenchmarkSetIndex==_selectedBenchmarkSetIndex).Benchmarks;
+                        Benchmarks_Percentiles_CutPoints = BenchmarkSets.FirstOrDefault(a => a.BenchmarkSetIndex==_countOfBenchmarkSets).Benchmarks;
                     }
                 }
             }
@@ -493,10 +485,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         public BenchmarkOptionsEnum BenchmarkOptionIndex
         {
-            get { return _benchmarkOptionIndex; }
+            get { return _indexBenchmarkOption; }
             set
             {
-                _benchmarkOptionIndex = value;
+                _indexBenchmarkOption = value;
                 OnPropertyChanged(@"BenchmarkOptionIndex");
             }
         }
@@ -505,20 +497,20 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                if (_benchmarkOptions == null)
+                if (_benchmarkValueOptions == null)
                 {
-                    _benchmarkOptions = new ObservableCollection<BenchmarkOption>();
+                    _benchmarkValueOptions = new ObservableCollection<BenchmarkOption>();
 
                     var benchmarkDiscrete = new BenchmarkOption(BenchmarkOptionsEnum.Discrete, Resource.BenchmarkOption_Discrete);
-                    _benchmarkOptions.Add(benchmarkDiscrete);
+                    _benchmarkValueOptions.Add(benchmarkDiscrete);
 
                     var benchmarkDiscreteAndAnalysisVariables = new BenchmarkOption(BenchmarkOptionsEnum.DiscreteWithAnalysisVariables, Resource.BenchmarkOption_DiscreteWithAnalysisVariables);
-                    _benchmarkOptions.Add(benchmarkDiscreteAndAnalysisVariables);
+                    _benchmarkValueOptions.Add(benchmarkDiscreteAndAnalysisVariables);
 
                     var benchmarkCumulativePercentActive = new BenchmarkOption(BenchmarkOptionsEnum.Cumulative, Resource.BenchmarkOption_Cumulative);
-                    _benchmarkOptions.Add(benchmarkCumulativePercentActive);
+                    _benchmarkValueOptions.Add(benchmarkCumulativePercentActive);
                 }
-                return _benchmarkOptions;
+                return _benchmarkValueOptions;
             }
         }
         #endregion

@@ -30,42 +30,31 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         private void SetAnalyzeType()
         {
-            if (SelectedStatisticType == StatisticTypeEnum.ScatterPlot && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NonPlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.Scatterplot;
-            else if (SelectedStatisticType == StatisticTypeEnum.ScatterPlot && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.PlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.ScatterplotPV;
-            else if (SelectedStatisticType == StatisticTypeEnum.XYChart && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NonPlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.XYChart;
-            else if (SelectedStatisticType == StatisticTypeEnum.XYChart && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.PlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.XYChartPV;
-            else if (SelectedStatisticType == StatisticTypeEnum.Crosstabs)
-                StatisticsType = AnalyzeTypeEnum.Crosstabs;
-            else if (SelectedStatisticType == StatisticTypeEnum.MeansAndSD && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NonPlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.Means;
-            else if (SelectedStatisticType == StatisticTypeEnum.MeansAndSD && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.PlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.MeansPV;
-            else if (SelectedStatisticType == StatisticTypeEnum.Regression && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NonPlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.Regression;
-            else if (SelectedStatisticType == StatisticTypeEnum.Regression && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.PlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.RegressionPV;
-            else if (SelectedStatisticType == StatisticTypeEnum.OverviewStatistic && (SelectedBenchmarkOption == BenchmarkOptionsEnum.Overall || SelectedBenchmarkOption == BenchmarkOptionsEnum.Highest))
-                StatisticsType = AnalyzeTypeEnum.BenchmarkingOverall;
-            else if (SelectedStatisticType == StatisticTypeEnum.OverviewStatistic && SelectedBenchmarkOption == BenchmarkOptionsEnum.Detailed)
-                StatisticsType = AnalyzeTypeEnum.BenchmarkingDetailed;
-            else if (SelectedStatisticType == StatisticTypeEnum.DetailStatistic)
-                StatisticsType = AnalyzeTypeEnum.DetailStatistic;
-            else if (SelectedStatisticType == StatisticTypeEnum.Percentile && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NonPlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.Percentiles;
-            else if (SelectedStatisticType == StatisticTypeEnum.Percentile && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.PlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.PercentilesPV;
-            else if (SelectedStatisticType == StatisticTypeEnum.Correlations && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NonPlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.Correlations;
-            else if (SelectedStatisticType == StatisticTypeEnum.Correlations && SelectedPlausibleValueOption == PlausibleValueOptionsEnum.PlausibleValue)
-                StatisticsType = AnalyzeTypeEnum.CorrelationsPV;
+            var pv = SelectedPlausibleValueOption == PlausibleValueOptionsEnum.UsePVs;
+            if (SelectedStatisticType == StatisticTypeEnum.PercentageAndMeans)
+                StatisticsType = pv ? AnalyzeTypeEnum.Scores : AnalyzeTypeEnum.Background;
+            else if (SelectedStatisticType == StatisticTypeEnum.PercentagesOnly)
+                StatisticsType = AnalyzeTypeEnum.Percentages;
+            else if (SelectedStatisticType == StatisticTypeEnum.Regression)
+                StatisticsType = pv ? AnalyzeTypeEnum.RegressionScores : AnalyzeTypeEnum.RegressionBackground;
+            else if (SelectedStatisticType == StatisticTypeEnum.Correlations)
+                StatisticsType = pv ? AnalyzeTypeEnum.CorrelationScores : AnalyzeTypeEnum.Correlation;
+            else if (SelectedStatisticType == StatisticTypeEnum.CorrelationsSpearman)
+                StatisticsType = AnalyzeTypeEnum.CorrelationSpearman;
+            else if (SelectedStatisticType == StatisticTypeEnum.Benchmarks && SelectedBenchmarkOption == BenchmarkOptionsEnum.DiscreteWithAnalysisVariables)
+                StatisticsType = AnalyzeTypeEnum.BenchmarksWithAnalysisVar;
+            else if (SelectedStatisticType == StatisticTypeEnum.Benchmarks)
+                StatisticsType = AnalyzeTypeEnum.Benchmarks;
+            else if (SelectedStatisticType == StatisticTypeEnum.Percentiles)
+                StatisticsType = pv ? AnalyzeTypeEnum.PercentilesScores : AnalyzeTypeEnum.Percentiles;
+            else if (SelectedStatisticType == StatisticTypeEnum.GroupDifferencesByPerformance)
+                StatisticsType = pv ? AnalyzeTypeEnum.GroupDifferencesByPerformanceScores : AnalyzeTypeEnum.GroupDifferencesByPerformance;
+            else if (SelectedStatisticType == StatisticTypeEnum.LogisticRegression)
+                StatisticsType = pv ? AnalyzeTypeEnum.LogisticRegressionScores : AnalyzeTypeEnum.LogisticRegression;
             else
-                StatisticsType = AnalyzeTypeEnum.Undefined;
+                StatisticsType = AnalyzeTypeEnum.UNKNOWN;
 
-            if (StatisticsType == AnalyzeTypeEnum.Undefined)
+            if (StatisticsType == AnalyzeTypeEnum.UNKNOWN)
                 return;
 
             OnPropertyChanged(@"VariableGroups");
@@ -76,11 +65,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         private void RefreshVariableGroups()
         {
-            rd = null;
+            _availableVariables = null;
             OnPropertyChanged(@"AvailableVariables");
             OnPropertyChanged(@"VariableGroups");
 
-            if (rd == null || this.qy == null || StatisticsType == AnalyzeTypeEnum.Undefined)
+            if (_availableVariables == null || this._analysisParameterTypes == null || StatisticsType == AnalyzeTypeEnum.UNKNOWN)
                 return;
 
             VariableGroupsRefreshed = true;
@@ -95,21 +84,21 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     foreach (var subVarGroup in varGroup.SubVariableGroups)
                     {
                         var maxSubPossibleVariables = new ObservableCollection<IDBFileVariable>();
-                        if (subVarGroup.Type == EnParameterTypeEnum.DependentList)
+                        if (subVarGroup.Type == EnParameterTypeEnum.Dependent)
                         {
                             subVarGroup.VariableGroupCategoricalVariables.Clear();
                         }
-                        else if (subVarGroup.Type == EnParameterTypeEnum.Interactions)
+                        else if (subVarGroup.Type == EnParameterTypeEnum.Interaction)
                         {
                             subVarGroup.VariableGroupInteractions.Clear();
                         }
-                        else if (subVarGroup.Type == EnParameterTypeEnum.PlausibleValueInteractions)
+                        else if (subVarGroup.Type == EnParameterTypeEnum.InteractionPV)
                         {
                             subVarGroup.VariableGroupInteractionsPV.Clear();
                         }
                         else
                         {
-                            foreach (var variable in rd)
+                            foreach (var variable in _availableVariables)
                             {
                                 if (variable.SelectionType == subVarGroup.Type && variable.Selected
                                     && variable.Name.ToLower().CompareTo(@"idstud") != 0 && variable.Name.ToLower().CompareTo(@"idcntry") != 0)
@@ -123,7 +112,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 }
                 else
                 {
-                    foreach (var variable in rd)
+                    foreach (var variable in _availableVariables)
                     {
                         if (variable.SelectionType == varGroup.Type && variable.Selected
                             && variable.Name.ToLower().CompareTo(@"idstud") != 0 && variable.Name.ToLower().CompareTo(@"idcntry") != 0)
@@ -132,13 +121,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         }
                     }
 
-                    if (varGroup.Type == EnParameterTypeEnum.IndependentList &&
-                        SelectedAnalysisType.Method == Resources.LinearLogisticRegressionAnalysis)
+                    if (varGroup.Type == EnParameterTypeEnum.Independent &&
+                        SelectedAnalysisType.Method == Resource.LinearLogisticRegressionAnalysis)
                     {
                         var orderedMaxPossibleVariables = new ObservableCollection<IDBFileVariable>(maxPossibleVariables.OrderBy(a => a.Name));
                         maxPossibleVariables.Clear();
 
-                        if (SelectedAnalysisType.Name == Resources.LogisticRegressionAnalysis)
+                        if (SelectedAnalysisType.Name == Resource.LogisticRegressionAnalysis)
                         {
                             foreach (var variable in orderedMaxPossibleVariables)
                             {
@@ -167,11 +156,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return sr;
+                return _backCommand;
             }
             set
             {
-                sr = value;
+                _backCommand = value;
                 OnPropertyChanged(@"BackCommand");
             }
         }
@@ -180,11 +169,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return ss;
+                return _selectAnalysisFileCommand;
             }
             set
             {
-                ss = value;
+                _selectAnalysisFileCommand = value;
                 OnPropertyChanged(@"SelectAnalysisFileCommand");
             }
         }
@@ -193,11 +182,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return st;
+                return _helpCommand;
             }
             set
             {
-                st = value;
+                _helpCommand = value;
                 OnPropertyChanged(@"HelpCommand");
             }
         }
@@ -206,11 +195,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return su;
+                return _selectVariableCommand;
             }
             set
             {
-                su = value;
+                _selectVariableCommand = value;
                 OnPropertyChanged(@"SelectVariableCommand");
             }
         }
@@ -219,11 +208,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return sv;
+                return _deselectVariableCommand;
             }
             set
             {
-                sv = value;
+                _deselectVariableCommand = value;
                 OnPropertyChanged(@"DeselectVariableCommand");
             }
         }
@@ -232,11 +221,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return sw;
+                return _addInteractionCommand;
             }
             set
             {
-                sw = value;
+                _addInteractionCommand = value;
                 OnPropertyChanged(@"AddInteractionCommand");
             }
         }
@@ -245,11 +234,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return sx;
+                return _removeInteractionsCommand;
             }
             set
             {
-                sx = value;
+                _removeInteractionsCommand = value;
                 OnPropertyChanged(@"RemoveInteractionCommand");
             }
         }
@@ -258,11 +247,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return sy;
+                return _addInteractionPVCommand;
             }
             set
             {
-                sy = value;
+                _addInteractionPVCommand = value;
                 OnPropertyChanged(@"AddInteractionPVCommand");
             }
         }
@@ -271,11 +260,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return sz;
+                return _removeInteractionPVsCommand;
             }
             set
             {
-                sz = value;
+                _removeInteractionPVsCommand = value;
                 OnPropertyChanged(@"RemoveInteractionPVCommand");
             }
         }
@@ -284,11 +273,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return ta;
+                return _defineSyntaxFileCommand;
             }
             set
             {
-                ta = value;
+                _defineSyntaxFileCommand = value;
                 OnPropertyChanged(@"DefineSyntaxFileCommand");
             }
         }
@@ -297,11 +286,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return tb;
+                return _startAnalysisCommand;
             }
             set
             {
-                tb = value;
+                _startAnalysisCommand = value;
                 OnPropertyChanged(@"StartAnalysisCommand");
             }
         }
@@ -310,11 +299,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return tc;
+                return _exitCommand;
             }
             set
             {
-                tc = value;
+                _exitCommand = value;
                 OnPropertyChanged(@"ExitCommand");
             }
         }

@@ -38,7 +38,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {        
             if (VariableGroups != null)
             {
-                var variableGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.RowVar).FirstOrDefault();
+                var variableGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.Analysis).FirstOrDefault();
                 if (SelectedStatisticType == StatisticTypeEnum.Benchmarks)
                 {
                     variableGroup.VariableGroupName = Resource.TextBox_Benchmarks;
@@ -47,7 +47,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 {
                     variableGroup.VariableGroupName = Resource.TextBox_Percentiles;
                 }
-                else if (SelectedStatisticType == StatisticTypeEnum.CutPoints)
+                else if (SelectedStatisticType == StatisticTypeEnum.GroupDifferencesByPerformance)
                 {
                     variableGroup.VariableGroupName = Resource.TextBox_CutPoints;
                 }
@@ -63,11 +63,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         public void DoubleClickVariable()
         {
-            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.RowVar).FirstOrDefault();
+            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.Analysis).FirstOrDefault();
             if (rowGroup == null) { return; }
             if (rowGroup.HasSubGroups)
             {
-                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.WeightVar).FirstOrDefault();
+                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.Weight).FirstOrDefault();
                 if (rowGroup == null) { return; }
             }
 
@@ -92,17 +92,17 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         public void DoubleClickDeselectedVariable()
         {
-            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.RowVar).FirstOrDefault();
+            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.Analysis).FirstOrDefault();
             if (rowGroup == null || !rowGroup.IsVariableGroupExpanded) { return; }
             if (rowGroup.HasSubGroups)
             {
-                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.WeightVar).FirstOrDefault();
+                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.Weight).FirstOrDefault();
                 if (rowGroup == null) { return; }
             }
 
             IEnumerable<IDBFileVariable> selectedList = null;
             IEnumerable<CategoricalVariable> selectedCategoricalList = null;
-            if (rowGroup.Type == EnParameterTypeEnum.Categorical)
+            if (rowGroup.Type == EnParameterTypeEnum.CategoricalVariable)
             {
                 selectedCategoricalList = SelectedCategoricalVariablesInGrid.ToList();
             }
@@ -129,7 +129,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             var selList = selectedList.Select(x => x.Name).ToList();
             SelectAvailableVariable(variableGroup, selList, true);
             AvailableVariablesGridSelected = false; 
-            if (variableGroup.Type == EnParameterTypeEnum.Categorical)
+            if (variableGroup.Type == EnParameterTypeEnum.CategoricalVariable)
             {
                 var selectedItemList = new List<CategoricalVariable>();
                 foreach (var variable in selectedList)
@@ -139,7 +139,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     selectedItemList.Add(categoricalVariable);
                 }
                 variableGroup.ChangeCategoricalVariableSelection(selectedItemList);
-                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interactions);
+                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
                 if (intGroup.VariableGroupInteractions.Any())
                 {
                     foreach (var interaction in intGroup.VariableGroupInteractions)
@@ -152,7 +152,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     }
                 }
 
-                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionsWithPV);
+                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
                 if (intPVGroup.VariableGroupInteractionsPV.Any())
                 {
                     foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
@@ -175,9 +175,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         variableGroup.VariableGroupVariables.Add(variable);
                     }
                 }            
-                if (variableGroup.Type == EnParameterTypeEnum.WeightVar)
+                if (variableGroup.Type == EnParameterTypeEnum.Weight)
                 {
-                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interactions);
+                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
                     if (intGroup.VariableGroupInteractions.Any())
                     {
                         foreach (var interaction in intGroup.VariableGroupInteractions)
@@ -190,7 +190,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         }
                     }
 
-                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionsWithPV);
+                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
                     if (intPVGroup.VariableGroupInteractionsPV.Any())
                     {
                         foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
@@ -213,12 +213,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         private void DropVariableHelper(IEnumerable<IDBFileVariable> selectedList, IEnumerable<CategoricalVariable> categoricalList, VariableGroup variableGroup)
         {
-            var selList = variableGroup.Type == EnParameterTypeEnum.Categorical ? categoricalList.Select(x => x.Variable.Name).ToList() : selectedList.Select(x => x.Name).ToList();
+            var selList = variableGroup.Type == EnParameterTypeEnum.CategoricalVariable ? categoricalList.Select(x => x.Variable.Name).ToList() : selectedList.Select(x => x.Name).ToList();
             SelectAvailableVariable(variableGroup, selList, false);
 
             
             AvailableVariablesGridSelected = true; 
-            if (variableGroup.Type == EnParameterTypeEnum.Categorical)
+            if (variableGroup.Type == EnParameterTypeEnum.CategoricalVariable)
             {
                 var removeList = new List<CategoricalVariable>();
                 foreach (var categoricalVariable in categoricalList)
@@ -228,7 +228,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 }
                 OnPropertyChanged(nameof(SelectedStatisticType));
 
-                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interactions);
+                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
                 if (intGroup.VariableGroupInteractions.Any())
                 {
                     foreach (var interaction in intGroup.VariableGroupInteractions)
@@ -246,7 +246,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     }
                 }
 
-                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionsWithPV);
+                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
                 if (intPVGroup.VariableGroupInteractionsPV.Any())
                 {
                     foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
@@ -273,9 +273,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         MessageBox.Show(String.Format(Resource.Msg_VariableNotDeselectable, variable.Name), Resource.Msg_Title);
                     }
                 }
-                if (variableGroup.Type == EnParameterTypeEnum.WeightVar)
+                if (variableGroup.Type == EnParameterTypeEnum.Weight)
                 {
-                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interactions);
+                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
                     if (intGroup.VariableGroupInteractions.Any())
                     {
                         foreach (var interaction in intGroup.VariableGroupInteractions)
@@ -292,7 +292,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         }
                     }
 
-                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionsWithPV);
+                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
                     if (intPVGroup.VariableGroupInteractionsPV.Any())
                     {
                         foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
@@ -308,7 +308,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
                 }
               
-                if (variableGroup.Type == EnParameterTypeEnum.RowVar)
+                if (variableGroup.Type == EnParameterTypeEnum.Analysis)
                 {
                     variableGroup.ClearSelection();
                 }
@@ -321,11 +321,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         public void SelectVariable()
         {
-            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.RowVar).FirstOrDefault();
+            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.Analysis).FirstOrDefault();
             if (rowGroup == null) { return; }
             if (rowGroup.HasSubGroups)
             {
-                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.WeightVar).FirstOrDefault();
+                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.Weight).FirstOrDefault();
                 if (rowGroup == null) { return; }
             }
 

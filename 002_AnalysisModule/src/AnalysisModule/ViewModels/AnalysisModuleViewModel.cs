@@ -148,26 +148,26 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 ProjectManager.Instance.SelectedAnalysisType = value;
                 OnPropertyChanged("AnalysisTypes");
                 Do_UI_Updates = false;
-                StatisticsType = AnalyzeTypeEnum.None;
-                SelectedStatisticType = StatisticTypeEnum.Undefined;
+                StatisticsType = AnalyzeTypeEnum.UNKNOWN;
+                SelectedStatisticType = StatisticTypeEnum.UNKNOWN;
                 OnPropertyChanged("StatisticsType");
-                StatisticTypeIndex = StatisticTypeEnum.Undefined;
+                StatisticTypeIndex = StatisticTypeEnum.UNKNOWN;
                 OnPropertyChanged("StatisticsTypeIndex");
-                SelectedPlausibleValueOption = PlausibleValueOptionsEnum.Undefined;
+                SelectedPlausibleValueOption = PlausibleValueOptionsEnum.UNKNOWN;
                 OnPropertyChanged("PlausibleValueOption");
-                PlausibleValueOptionIndex = PlausibleValueOptionsEnum.Undefined;
+                PlausibleValueOptionIndex = PlausibleValueOptionsEnum.UNKNOWN;
                 OnPropertyChanged("PlausibleValueOptionIndex");
-                SelectedBenchmarkOption = BenchmarkOptionsEnum.Undefined;
+                SelectedBenchmarkOption = BenchmarkOptionsEnum.UNKNOWN;
                 OnPropertyChanged("BenchmarkOptionSelected");
-                BenchmarkOptionIndex = BenchmarkOptionsEnum.Undefined;
+                BenchmarkOptionIndex = BenchmarkOptionsEnum.UNKNOWN;
                 OnPropertyChanged("BenchmarkOptionIndex");
-                SelectedMissingDataOption = MissingDataOptionsEnum.Undefined;
+                SelectedMissingDataOption = MissingDataOptionsEnum.UNKNOWN;
                 OnPropertyChanged("MissingDataOptionSelected");
-                MissingDataOptionIndex = MissingDataOptionsEnum.Undefined;
+                MissingDataOptionIndex = MissingDataOptionsEnum.UNKNOWN;
                 OnPropertyChanged("MissingDataOptionIndex");
                 SelectedNumberOfDecimals = "2";
                 OnPropertyChanged("SelectedNumberOfDecimals");
-                SelectedShowGraphOption = ShowGraphOptionsEnum.Undefined;
+                SelectedShowGraphOption = ShowGraphOptionsEnum.UNKNOWN;
                 OnPropertyChanged("ShowGraphOption");
                 _statisticTypes = null;
                 OnPropertyChanged("ShowGraphOptions");
@@ -213,12 +213,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                    Properties.Resource.Tooltip_AnalysisTypesSchoolWeights + Environment.NewLine + Properties.Resource.Tooltip_AnalysisTypesStudentWeights;
         }
 
-        public bool IsNumberOfDecimalsVisible => SelectedStatisticType != StatisticTypeEnum.Undefined;
+        public bool IsNumberOfDecimalsVisible => SelectedStatisticType != StatisticTypeEnum.UNKNOWN;
 
         public bool IsAnalysisTypesTooltipVisible => !string.IsNullOrEmpty(LastAnalyzeFilesSurvey) &&
                                                      LastAnalyzeFilesSurvey.Substring(0, 1) == Constants.NAEP;
 
-        public bool IsNumberOfCategoriesColumnVisible => SelectedStatisticType == StatisticTypeEnum.Frequencies;
+        public bool IsNumberOfCategoriesColumnVisible => SelectedStatisticType == StatisticTypeEnum.PercentagesOnly;
 
         public int CategoricalNameWidth
         {
@@ -226,7 +226,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 switch (SelectedStatisticType)
                 {
-                    case StatisticTypeEnum.Frequencies:
+                    case StatisticTypeEnum.PercentagesOnly:
                         return 110;
                     case StatisticTypeEnum.LogisticRegression:
                         return 92;
@@ -242,7 +242,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 switch (SelectedStatisticType)
                 {
-                    case StatisticTypeEnum.Frequencies:
+                    case StatisticTypeEnum.PercentagesOnly:
                         return 65;
                     case StatisticTypeEnum.LogisticRegression:
                         return 40;
@@ -258,7 +258,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 switch (SelectedStatisticType)
                 {
-                    case StatisticTypeEnum.Frequencies:
+                    case StatisticTypeEnum.PercentagesOnly:
                         return 50;
                     case StatisticTypeEnum.LogisticRegression:
                         return 70;
@@ -270,35 +270,35 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         public bool IsBenchmarkOptionVisible => HasAchievementScores &&
                                                 (SelectedStatisticType ==
-                                                 StatisticTypeEnum.DescriptiveWithPercentiles);
+                                                 StatisticTypeEnum.Benchmarks);
 
         public bool IsPlausibleValueOptionVisible => HasAchievementScores &&
-                                                     SelectedStatisticType != StatisticTypeEnum.Undefined &&
+                                                     SelectedStatisticType != StatisticTypeEnum.UNKNOWN &&
                                                      SelectedStatisticType !=
-                                                     StatisticTypeEnum.CrossTabs &&
+                                                     StatisticTypeEnum.PercentagesOnly &&
                                                      SelectedStatisticType !=
-                                                     StatisticTypeEnum.Percentages;
+                                                     StatisticTypeEnum.PercentagesOnly;
 
         public bool IsLinkVisible => (ProjectManager.Instance.SelectedDataProvider.DataProviderName ==
                                       Constants.AnalysisTypes_PIRLS) &&
-                                     (SelectedStatisticType != StatisticTypeEnum.Undefined) &&
+                                     (SelectedStatisticType != StatisticTypeEnum.UNKNOWN) &&
                                      SelectedStatisticType == StatisticTypeEnum.LogisticRegression;
 
         public bool IsEventVisible => (ProjectManager.Instance.SelectedDataProvider.DataProviderName ==
                                        Constants.AnalysisTypes_PIRLS) &&
                                       (SelectedStatisticType !=
-                                       StatisticTypeEnum.Undefined) &&
+                                       StatisticTypeEnum.UNKNOWN) &&
                                       SelectedStatisticType ==
                                       StatisticTypeEnum.LogisticRegression &&
-                                      (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.Approximation ||
-                                       (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NonPlausibleValue
+                                      (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.UsePVs ||
+                                       (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NoneUsed
                                         && IsLogRegNonPVSelected));
 
-        public bool IsCutpointVisible => (SelectedStatisticType != StatisticTypeEnum.Undefined) &&
+        public bool IsCutpointVisible => (SelectedStatisticType != StatisticTypeEnum.UNKNOWN) &&
                                          SelectedStatisticType ==
                                          StatisticTypeEnum.LogisticRegression &&
                                          (SelectedPlausibleValueOption ==
-                                          PlausibleValueOptionsEnum.NonPlausibleValue) && IsLogRegPVSelected;
+                                          PlausibleValueOptionsEnum.NoneUsed) && IsLogRegPVSelected;
 
         public bool IsLogRegPVSelected
         {
@@ -404,27 +404,27 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private List<GridControl> _variableGroupGrids = new List<GridControl>();
         private ObservableCollection<StatisticType> _statisticTypes;
         private bool _isStatisticTypeEnabled = true;
-        private StatisticTypeEnum _indexStatisticType = StatisticTypeEnum.Undefined;
-        private StatisticTypeEnum _selectedStatisticType = StatisticTypeEnum.Undefined;
-        private ShowGraphOptionsEnum _indexShowGraphOption = ShowGraphOptionsEnum.Undefined;
+        private StatisticTypeEnum _indexStatisticType = StatisticTypeEnum.UNKNOWN;
+        private StatisticTypeEnum _selectedStatisticType = StatisticTypeEnum.UNKNOWN;
+        private ShowGraphOptionsEnum _indexShowGraphOption = ShowGraphOptionsEnum.UNKNOWN;
         private ObservableCollection<ShowGraphOption> _showGraphOptions;
-        private ShowGraphOptionsEnum _selectedShowGraphOption = ShowGraphOptionsEnum.Undefined;
-        private PlausibleValueOptionsEnum _indexPlausibleValueOption = PlausibleValueOptionsEnum.Undefined;
+        private ShowGraphOptionsEnum _selectedShowGraphOption = ShowGraphOptionsEnum.UNKNOWN;
+        private PlausibleValueOptionsEnum _indexPlausibleValueOption = PlausibleValueOptionsEnum.UNKNOWN;
         private ObservableCollection<PlausibleValueOption> _plausibleValueOptions;
-        private PlausibleValueOptionsEnum _selectedPlausibleValueOption = PlausibleValueOptionsEnum.Undefined;
-        private LinkOptionsEnum _indexLinkOption = LinkOptionsEnum.Undefined;
+        private PlausibleValueOptionsEnum _selectedPlausibleValueOption = PlausibleValueOptionsEnum.UNKNOWN;
+        private LinkOptionsEnum _indexLinkOption = LinkOptionsEnum.UNKNOWN;
         private ObservableCollection<LinkValueOption> _linkValueOptions;
         private ObservableCollection<EventValueOption> _eventValueOptions;
-        private LinkOptionsEnum _selectedLinkOption = LinkOptionsEnum.Undefined;
-        private EventOptionsEnum _selectedEventOption = EventOptionsEnum.Undefined;
+        private LinkOptionsEnum _selectedLinkOption = LinkOptionsEnum.UNKNOWN;
+        private EventOptionsEnum _selectedEventOption = EventOptionsEnum.UNKNOWN;
         private ObservableCollection<BenchmarkSet> _benchmarkSetsContext;
         private int? _countOfBenchmarkSets = null;
-        private BenchmarkOptionsEnum _indexBenchmarkOption = BenchmarkOptionsEnum.Undefined;
+        private BenchmarkOptionsEnum _indexBenchmarkOption = BenchmarkOptionsEnum.UNKNOWN;
         private ObservableCollection<BenchmarkOption> _benchmarkValueOptions;
-        private BenchmarkOptionsEnum _selectedBenchmarkOption = BenchmarkOptionsEnum.Undefined;
-        private MissingDataOptionsEnum _indexMissingDataOption = MissingDataOptionsEnum.Undefined;
+        private BenchmarkOptionsEnum _selectedBenchmarkOption = BenchmarkOptionsEnum.UNKNOWN;
+        private MissingDataOptionsEnum _indexMissingDataOption = MissingDataOptionsEnum.UNKNOWN;
         private ObservableCollection<MissingDataOption> _missingDataOptions;
-        private MissingDataOptionsEnum _selectedMissingDataOption = MissingDataOptionsEnum.Undefined;
+        private MissingDataOptionsEnum _selectedMissingDataOption = MissingDataOptionsEnum.UNKNOWN;
         private ObservableCollection<string> _decimalsOptions;
         private string _selectedNumberOfDecimals = "2";
 
@@ -434,7 +434,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private VariableGroup _selectedBackgroundVariableGroup;
         private bool _isVariableGroupsEnabled = true;
         private ObservableCollection<IDBFileVariable> _parameterTypeVariables;
-        private AnalyzeTypeEnum _statisticsType = AnalyzeTypeEnum.None;
+        private AnalyzeTypeEnum _statisticsType = AnalyzeTypeEnum.UNKNOWN;
         private bool _isMDIMLoaded;
         private bool _saveAsMDIM = true;
         private bool _etsAbilityAsPV = true;

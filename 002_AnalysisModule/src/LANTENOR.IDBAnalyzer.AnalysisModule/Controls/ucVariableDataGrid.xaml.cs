@@ -183,7 +183,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Controls
                             group.IsVariableGroupSelected = true;
                         }
 
-                        if (group.Type == EnParameterTypeEnum.CategoricalContrastVariableGroup &&
+                        if (group.Type == EnParameterTypeEnum.CategoricalVariable &&
                             (datacontext as AnalysisModuleViewModel).SelectedVariableGroup != group &&
                             !((AnalysisModuleViewModel)datacontext).VariableGroupsRefreshed)
                         {
@@ -446,13 +446,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Controls
                 {
                     group.IsVariableGroupSelected = true;
 
-                    if (group.Type == EnParameterTypeEnum.CategoricalContrastNestedSubVariableGroup ||
-                        group.Type == EnParameterTypeEnum.ContrastNestedSubVariableGroup)
+                    if (group.Type == EnParameterTypeEnum.CategoricalVariable ||
+                        group.Type == EnParameterTypeEnum.ContinuousVariable)
                     {
                         group.VariableGroupParent.IsNestedVariableGroupSelected = true;
                     }
-                    else if (group.Type == EnParameterTypeEnum.CategoricalContrastSubVariableGroup ||
-                             group.Type == EnParameterTypeEnum.ContrastSubVariableGroup)
+                    else if (group.Type == EnParameterTypeEnum.CategoricalVariable ||
+                             group.Type == EnParameterTypeEnum.ContinuousVariable)
                     {
                         group.VariableGroupParent.IsNestedVariableGroupSelected = false;
                     }

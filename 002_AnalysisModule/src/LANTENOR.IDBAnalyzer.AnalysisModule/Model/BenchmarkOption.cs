@@ -8,7 +8,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         #region Fields
 
         private bool isSelected;
-        private BenchmarkOptionsEnum type = BenchmarkOptionsEnum.None;
+        private BenchmarkOptionsEnum type = BenchmarkOptionsEnum.UNKNOWN;
         private string name = string.Empty;
 
         #endregion Fields

@@ -7,7 +7,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
     {
         #region Fields
 
-        private CategoricalContrastOptionEnum type = CategoricalContrastOptionEnum.None;
+        private CategoricalContrastOptionEnum type = CategoricalContrastOptionEnum.UNKNOWN;
         private string name = string.Empty;
 
         #endregion Fields

@@ -18,8 +18,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
   public abstract class ParameterType : IParameterType
   {
     protected StringCollection _DefaultVariables;
-    private EnParameterTypeEnum _type = EnParameterTypeEnum.Standard;
-    private AnalyzeTypeEnum _analyzeType = AnalyzeTypeEnum.Statistisch;
+    private EnParameterTypeEnum _type = EnParameterTypeEnum.NOTSELECTED;
+    private AnalyzeTypeEnum _analyzeType = AnalyzeTypeEnum.UNKNOWN;
 #region methods
 
     /// <summary>
@@ -98,7 +98,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
     /// geworfen, die die Fehlermeldung beinhaltet.
 
     /// </exception>
-    internal abstract bool IsValidSelection(IDBMergeFile file);
+    internal virtual bool IsValidSelection(IDBMergeFile file) { return CheckSelectedParameters(file); }
+    internal virtual bool CheckSelectedParameters(IDBMergeFile file) { return true; }
+    internal void Validate(IDBMergeFile file) { IsValidSelection(file); }
 #endregion
 
 #region properties

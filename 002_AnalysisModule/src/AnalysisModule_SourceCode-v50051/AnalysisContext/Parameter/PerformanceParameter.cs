@@ -101,8 +101,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
     {
       switch (AnalyzeType)
       {
-        case AnalyzeTypeEnum.Temporal:
-        case AnalyzeTypeEnum.Scenario:
+        case AnalyzeTypeEnum.GroupDifferencesByPerformance:
+        case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
           {
             return 1;
           }
@@ -133,8 +133,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
     {
       switch (AnalyzeType)
       {
-        case AnalyzeTypeEnum.Temporal:
-        case AnalyzeTypeEnum.Scenario:
+        case AnalyzeTypeEnum.GroupDifferencesByPerformance:
+        case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
           {
             return 1;
           }
@@ -165,7 +165,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
 
       switch (AnalyzeType)
       {
-        case AnalyzeTypeEnum.Temporal:
+        case AnalyzeTypeEnum.GroupDifferencesByPerformance:
           {
             foreach (IDBFileVariable var in mergeFile.GetTempPersGroups())
             {
@@ -185,7 +185,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
             return vars;
           }
 
-        case AnalyzeTypeEnum.Scenario:
+        case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
           {
             foreach (IDBFileVariable var in mergeFile.GetScenarioGroups())
             {
@@ -232,11 +232,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
 
       switch (AnalyzeType)
       {
-        case AnalyzeTypeEnum.Temporal:
+        case AnalyzeTypeEnum.GroupDifferencesByPerformance:
           minCnt = MinimumCapacity;
           maxCnt = MaximumCapacity;
           break;
-        case AnalyzeTypeEnum.Scenario:
+        case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
           if (file.IDBID.StartsWith("FDB09H") || file.IDBID.StartsWith("FDB09V") || (file.IDBID.StartsWith("FDB09R") && ProjectManager.Instance.SelectedAnalysisType.Npv == "V4"))
           {
             minCnt = 10 * MinimumCapacity;

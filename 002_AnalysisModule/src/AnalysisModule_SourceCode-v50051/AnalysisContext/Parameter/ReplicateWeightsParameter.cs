@@ -8,7 +8,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
 
   /// <summary>
 
-  /// Parametertype für <see cref="EnParameterTypeEnum.ReplicateWeights">Replikationsgewichte</see>
+  /// Parametertype für <see cref="EnParameterTypeEnum.ReplicateWeight">Replikationsgewichte</see>
 
   /// </summary>
   public class ReplicateWeightsParameter : ParameterType
@@ -41,19 +41,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
 
       switch (AnalyzeType)
       {
-        case AnalyzeTypeEnum.Statistisch:
-        case AnalyzeTypeEnum.Sensitivität:
-        case AnalyzeTypeEnum.Szenarien:
-        case AnalyzeTypeEnum.ErsterZugangProMethode:
-        case AnalyzeTypeEnum.ErsterZugangMethodenvergleich:
-        case AnalyzeTypeEnum.LeistungMethodenvergleich:
-        case AnalyzeTypeEnum.LeistungProMethode:
-        case AnalyzeTypeEnum.Temporal:
-        case AnalyzeTypeEnum.Scenario:
-        case AnalyzeTypeEnum.RemainingEarningPotentiallyAffectedWO:
-        case AnalyzeTypeEnum.RemainingEarningPotentiallyAffectedWomen:
-        case AnalyzeTypeEnum.RemainingEarningPotentiallyAffectedMen:
-        case AnalyzeTypeEnum.RemainingEarningPotentiallyAffectedWidows:
+        default:
           {
             rwgt = string.Empty;
             cnt = 0;

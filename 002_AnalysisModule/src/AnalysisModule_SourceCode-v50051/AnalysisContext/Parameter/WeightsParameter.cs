@@ -44,19 +44,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
     {
       switch (AnalyzeType)
       {
-        case AnalyzeTypeEnum.Statistisch:
-        case AnalyzeTypeEnum.Sensitivität:
-        case AnalyzeTypeEnum.Szenarien:
-        case AnalyzeTypeEnum.ErsterZugangProMethode:
-        case AnalyzeTypeEnum.ErsterZugangMethodenvergleich:
-        case AnalyzeTypeEnum.LeistungMethodenvergleich:
-        case AnalyzeTypeEnum.LeistungProMethode:
-        case AnalyzeTypeEnum.Temporal:
-        case AnalyzeTypeEnum.Scenario:
-        case AnalyzeTypeEnum.RemainingEarningPotentiallyAffectedWO:
-        case AnalyzeTypeEnum.RemainingEarningPotentiallyAffectedWomen:
-        case AnalyzeTypeEnum.RemainingEarningPotentiallyAffectedMen:
-        case AnalyzeTypeEnum.RemainingEarningPotentiallyAffectedWidows:
+        default:
           if (ProjectManager.Instance.SelectedAnalysisType.Wgt != null && IDBMergeFileVariableRegistry.GETINSTANCE().Contains(ProjectManager.Instance.SelectedAnalysisType.Wgt))
           {
             _DefaultVariables.Add(ProjectManager.Instance.SelectedAnalysisType.Wgt);

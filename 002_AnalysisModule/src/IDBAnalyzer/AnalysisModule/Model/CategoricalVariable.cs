@@ -10,7 +10,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
     public class CategoricalVariable : ModelBase
     {
         private IDBFileVariable variable;
-        private StatisticTypeEnum analysisType = StatisticTypeEnum.Unknow;
+        private StatisticTypeEnum analysisType = StatisticTypeEnum.UNKNOWN;
         private int sortID;
 
 
@@ -19,7 +19,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
             this.Variable = variable;
             this.analysisType = statisticType;
 
-            if (analysisType == StatisticTypeEnum.OrdinalRegression)
+            if (analysisType == StatisticTypeEnum.Regression)
                 this.SelectedCategoricalContrastOption = CategoricalContrastOptions.FirstOrDefault(op => op.Type == CategoricalContrastOptionEnum.Deviation);
             else
                 this.SelectedCategoricalContrastOption = this.CategoricalContrastOptions.FirstOrDefault();
@@ -50,7 +50,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                 {
                     categoricalContrastOptions = new ObservableCollection<CategoricalContrastOption>();
 
-                    if (this.analysisType == StatisticTypeEnum.GeneralizedEstimatedEquation)
+                    if (this.analysisType == StatisticTypeEnum.LogisticRegression)
                     {
                         CategoricalContrastOption option;
                         
@@ -82,10 +82,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                             option = new CategoricalContrastOption(CategoricalContrastOptionEnum.Ordinal, Properties.Resource.CategoricalContrastOption_Ordinal);
                             categoricalContrastOptions.Add(option);
 
-                            option = new CategoricalContrastOption(CategoricalContrastOptionEnum.OrthogonalEffect, Properties.Resource.CategoricalContrastOption_OrthEffect);
+                            option = new CategoricalContrastOption(CategoricalContrastOptionEnum.OrthEffect, Properties.Resource.CategoricalContrastOption_OrthEffect);
                             categoricalContrastOptions.Add(option);
 
-                            option = new CategoricalContrastOption(CategoricalContrastOptionEnum.OrthogonalOrdinal, Properties.Resource.CategoricalContrastOption_OrthOrdinal);
+                            option = new CategoricalContrastOption(CategoricalContrastOptionEnum.OrthOrdinal, Properties.Resource.CategoricalContrastOption_OrthOrdinal);
                             categoricalContrastOptions.Add(option);
 
                             option = new CategoricalContrastOption(CategoricalContrastOptionEnum.OrthoTherm, Properties.Resource.CategoricalContrastOption_OrthoTherm);
@@ -94,7 +94,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                             option = new CategoricalContrastOption(CategoricalContrastOptionEnum.OrthPoly, Properties.Resource.CategoricalContrastOption_OrthPoly);
                             categoricalContrastOptions.Add(option);
 
-                            option = new CategoricalContrastOption(CategoricalContrastOptionEnum.OrthogonalReference, Properties.Resource.CategoricalContrastOption_OrthRef);
+                            option = new CategoricalContrastOption(CategoricalContrastOptionEnum.OrthRef, Properties.Resource.CategoricalContrastOption_OrthRef);
                             categoricalContrastOptions.Add(option);
 
                             option = new CategoricalContrastOption(CategoricalContrastOptionEnum.Polynomial, Properties.Resource.CategoricalContrastOption_Polynomial);
@@ -133,7 +133,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                 referenceCategoryOptions = null;
                 OnPropertyChanged("ReferenceCategoryOptions");
 
-                if ((analysisType == StatisticTypeEnum.GeneralizedEstimatedEquation) && (ReferenceCategoryOptions != null) && (SelectedReferenceCategoryOption != null))
+                if ((analysisType == StatisticTypeEnum.LogisticRegression) && (ReferenceCategoryOptions != null) && (SelectedReferenceCategoryOption != null))
                 {
                     this.SelectedReferenceCategoryOption = ReferenceCategoryOptions.FirstOrDefault();
                     OnPropertyChanged("SelectedReferenceCategoryOption");
@@ -151,7 +151,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                     this.referenceCategoryOptions = new ObservableCollection<ReferenceCategoryOption>();
 
 
-                    if (this.analysisType == StatisticTypeEnum.GeneralizedEstimatedEquation)
+                    if (this.analysisType == StatisticTypeEnum.LogisticRegression)
                     {
                         ReferenceCategoryOption option = null;
 
@@ -163,37 +163,37 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                             option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Default, Properties.Resource.ReferenceCategoryOption_Default);
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Adjacent, "Adjacent");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.One, "Adjacent");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Second, "Second");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Two, "Second");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Third, "Third");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Three, "Third");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Fourth, "Fourth");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Four, "Fourth");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Fifth, "Fifth");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Five, "Fifth");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Sixth, "Sixth");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Six, "Sixth");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Seventh, "Seventh");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Seven, "Seventh");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Eighth, "Eighth");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Eight, "Eighth");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Ninth, "Ninth");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Nine, "Ninth");
                             referenceCategoryOptions.Add(option);
                         }
                         else if ((this.SelectedCategoricalContrastOption.Type == CategoricalContrastOptionEnum.Effect) ||
-                            (this.SelectedCategoricalContrastOption.Type == CategoricalContrastOptionEnum.OrthogonalEffect) ||
+                            (this.SelectedCategoricalContrastOption.Type == CategoricalContrastOptionEnum.OrthEffect) ||
                             (this.SelectedCategoricalContrastOption.Type == CategoricalContrastOptionEnum.Reference) ||
-                            (this.SelectedCategoricalContrastOption.Type == CategoricalContrastOptionEnum.OrthogonalReference))
+                            (this.SelectedCategoricalContrastOption.Type == CategoricalContrastOptionEnum.OrthRef))
                         {
                             option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.First, Properties.Resource.ReferenceCategoryOption_First);
                             referenceCategoryOptions.Add(option);
@@ -201,31 +201,31 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                             option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Last, Properties.Resource.ReferenceCategoryOption_Last);
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Adjacent, "Adjacent");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.One, "Adjacent");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Second, "Second");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Two, "Second");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Third, "Third");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Three, "Third");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Fourth, "Fourth");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Four, "Fourth");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Fifth, "Fifth");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Five, "Fifth");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Sixth, "Sixth");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Six, "Sixth");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Seventh, "Seventh");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Seven, "Seventh");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Eighth, "Eighth");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Eight, "Eighth");
                             referenceCategoryOptions.Add(option);
 
-                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Ninth, "Ninth");
+                            option = new ReferenceCategoryOption(ReferenceCategoryOptionsEnum.Nine, "Ninth");
                             referenceCategoryOptions.Add(option);
                         }
                         else
@@ -268,30 +268,30 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                 {
                     this.numberOfCategoryOptions = new ObservableCollection<NumberOfCategoryOption>();
 
-                    if (this.analysisType == StatisticTypeEnum.OrdinalRegression)
+                    if (this.analysisType == StatisticTypeEnum.Regression)
                     {
-                        NumberOfCategoryOption option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Second, "Second");
+                        NumberOfCategoryOption option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Two, "Second");
                         this.numberOfCategoryOptions.Add(option);
 
-                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Third, "Third");
+                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Three, "Third");
                         this.numberOfCategoryOptions.Add(option);
 
-                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Fourth, "Fourth");
+                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Four, "Fourth");
                         this.numberOfCategoryOptions.Add(option);
 
-                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Fifth, "Fifth");
+                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Five, "Fifth");
                         this.numberOfCategoryOptions.Add(option);
 
-                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Sixth, "Sixth");
+                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Six, "Sixth");
                         this.numberOfCategoryOptions.Add(option);
 
-                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Seventh, "Seventh");
+                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Seven, "Seventh");
                         this.numberOfCategoryOptions.Add(option);
 
-                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Eighth, "Eighth");
+                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Eight, "Eighth");
                         this.numberOfCategoryOptions.Add(option);
 
-                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Ninth, "Ninth");
+                        option = new NumberOfCategoryOption(ReferenceCategoryOptionsEnum.Nine, "Ninth");
                         this.numberOfCategoryOptions.Add(option);
 
                         this.SelectedNumberOfCategoryOption = this.numberOfCategoryOptions.FirstOrDefault(); 
@@ -313,7 +313,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                 this.referenceCategoryOptions = null;
                 this.OnPropertyChanged("ReferenceCategoryOptions");
 
-                if ((analysisType == StatisticTypeEnum.OrdinalRegression) && (ReferenceCategoryOptions != null) && (SelectedReferenceCategoryOption != null))
+                if ((analysisType == StatisticTypeEnum.Regression) && (ReferenceCategoryOptions != null) && (SelectedReferenceCategoryOption != null))
                 {
                     ReferenceCategoryOptionsEnum tempName = this.SelectedReferenceCategoryOption.Type;
                     this.SelectedReferenceCategoryOption = ReferenceCategoryOptions.FirstOrDefault(option => option.Type == tempName);

@@ -9,7 +9,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         #region Fields
 
         private bool isSelected;
-        private ContrastTypeOptionsEnum type = ContrastTypeOptionsEnum.Unknow;
+        private ContrastTypeOptionsEnum type = ContrastTypeOptionsEnum.UNKNOWN;
         private string name = String.Empty;
 
         #endregion

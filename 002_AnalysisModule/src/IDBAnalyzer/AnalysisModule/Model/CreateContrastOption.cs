@@ -9,7 +9,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         #region Fields
 
         private bool isSelected;
-        private CreateContrastOptionsEnum type = CreateContrastOptionsEnum.Unknow;
+        private CreateContrastOptionsEnum type = CreateContrastOptionsEnum.UNKNOWN;
         private string name = String.Empty;
 
         #endregion

@@ -9,7 +9,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         #region Fields
 
         private bool isSelected;
-        private EventOptionsEnum type = EventOptionsEnum.Unknow;
+        private EventOptionsEnum type = EventOptionsEnum.UNKNOWN;
         private string name = String.Empty;
         private bool isEnabled = true;
         #endregion

@@ -59,14 +59,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
                 string analysisFile = filename + rf;
 
-                pk.Cumulative = SelectedBenchmarkOption == BenchmarkOptionsEnum.Cumulative;
-                pk.MissingDataOption = SelectedMissingDataOption;
-                pk.Benchmarks_Percentiles_CutPoints = Benchmarks_Percentiles_CutPoints;
+                _analysisModuleService.Cumulative = SelectedBenchmarkOption == BenchmarkOptionsEnum.Cumulative;
+                _analysisModuleService.MissingDataOption = SelectedMissingDataOption;
+                _analysisModuleService.Benchmarks_Percentiles_CutPoints = Benchmarks_Percentiles_CutPoints;
 
                 VariableGroup contrastVariableGroup = null;
-                if (SelectedStatisticType == StatisticTypeEnum.Interactions)
+                if (SelectedStatisticType == StatisticTypeEnum.LogisticRegression)
                     contrastVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.Contrast);
-                else if (SelectedStatisticType == StatisticTypeEnum.Ordinal)
+                else if (SelectedStatisticType == StatisticTypeEnum.Regression)
                     contrastVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.MCARVariableGroup).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.Contrast);
 
                 string contrast = string.Empty;
@@ -75,10 +75,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
                 if (contrastVariableGroup != null)
                 {
-                    if (SelectedStatisticType == StatisticTypeEnum.Interactions)
+                    if (SelectedStatisticType == StatisticTypeEnum.LogisticRegression)
                         contrast = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.GridRowIndex).Select(x => x.ToString()).ToArray());
                     
-                    if (SelectedStatisticType == StatisticTypeEnum.Ordinal)
+                    if (SelectedStatisticType == StatisticTypeEnum.Regression)
                     {
                         contrast = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.GridRowIndex).Select(x => x.ToString()).ToArray());
                         numOfCatsString = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.GridRowIndex).Select(x => x.NumOfCatsString).ToArray());
@@ -123,14 +123,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     #endregion
                 }
 
-                pk.Contrast = contrast;
-                pk.RefCats = refCatsString;
-                pk.NumOfCats = numOfCatsString;
-                pk.Interactions = interactions;
-                pk.InteractionsPV = interactionspv;
+                _analysisModuleService.Contrast = contrast;
+                _analysisModuleService.RefCats = refCatsString;
+                _analysisModuleService.NumOfCats = numOfCatsString;
+                _analysisModuleService.Interactions = interactions;
+                _analysisModuleService.InteractionsPV = interactionspv;
 
                 // Run analysis and open the analysis file.
-                pk.RunAnalysis(IsExcludeMissingChecked, IsNotClassifiedCasesChecked, SelectedShowGraphOption == ShowGraphOptionsEnum.Show, IsOnlyTwoGroupsChecked, IsReportCasesWithMissingsChecked, IsComputePercentsWithinBenchmarksChecked, analysisFile);
+                _analysisModuleService.RunAnalysis(IsExcludeMissingChecked, IsNotClassifiedCasesChecked, SelectedShowGraphOption == ShowGraphOptionsEnum.Yes, IsOnlyTwoGroupsChecked, IsReportCasesWithMissingsChecked, IsComputePercentsWithinBenchmarksChecked, analysisFile);
 
                 Process.Start(analysisFile);
 
@@ -151,7 +151,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         #region NewProjectCommand
         private void NewProject_Executed(object parameter)
         {
-            new NotificationScope(pl.MessageBroker, AppSettings.NewAnalysisMessage);
+            new NotificationScope(_applicationContext.MessageBroker, AppSettings.NewAnalysisMessage);
         }
         
         private bool NewProject_CanExecute(object parameter)
@@ -170,12 +170,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             AnalysisFile = string.Empty;
             LastAnalyzeFilesSurvey = string.Empty;
 
-            new NotificationScope(pl.MessageBroker, AppSettings.CreateSyntaxMessage);
+            new NotificationScope(_applicationContext.MessageBroker, AppSettings.CreateSyntaxMessage);
         }
         
         private bool CreateSyntax_CanExecute(object parameter)
         {
-            return rd != null && rd.Count() > 0;
+            return _availableVariables != null && _availableVariables.Count() > 0;
         }
 
         #endregion
@@ -199,7 +199,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     return false;
             }
 
-            if (ivg.Type == EnParameterTypeEnum.StringVector)
+            if (ivg.Type == EnParameterTypeEnum.CategoricalVariable)
                 return ivg.VariableGroupCategoricalVariables.Count > 0;
             else return ivg.VariableGroupVariables.Count > 0;
 

@@ -59,7 +59,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
         /// <summary>
         /// The type of hypothesis testing.
         /// </summary>
-        private ContrastTypeOptionsEnum contrastTypeOption = ContrastTypeOptionsEnum.NONE;
+        private ContrastTypeOptionsEnum contrastTypeOption = ContrastTypeOptionsEnum.UNKNOWN;
         /// <summary>
         /// Highest Item Category
         /// </summary>
@@ -526,16 +526,16 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
             {
                 switch (pt.Type)
                 {
-                    case EnParameterTypeEnum.CLASSIFICATIONVARIABLES:
+                    case EnParameterTypeEnum.Classification:
                         this.SelectClassificationVariables(pt.DefaultVariables);
                         break;
-                    case EnParameterTypeEnum.WEIGHTVARIABLES:
+                    case EnParameterTypeEnum.Weight:
                         this.SelectWeightVariables(pt.DefaultVariables);
                         break;
-                    case EnParameterTypeEnum.JACKKNIFEVARS:
+                    case EnParameterTypeEnum.Jackknife:
                         this.SelectJackVariables(pt.DefaultVariables);
                         break;
-                    case EnParameterTypeEnum.REPLICATEWEIGHT:
+                    case EnParameterTypeEnum.ReplicateWeight:
                         this.SelectReplicateWeightVariables(pt.DefaultVariables);
                         break;
                 }
@@ -782,22 +782,22 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
                 return false;
 
             // some of the analyse types require benchmarks
-            if (this.analyzeType.Type == AnalyzeTypeEnum.ACHIEVEMENTLEVELS ||
-                this.analyzeType.Type == AnalyzeTypeEnum.PERCENTILESANDMEAN ||
-                this.analyzeType.Type == AnalyzeTypeEnum.PROFICIENCYLEVELS ||
-                this.analyzeType.Type == AnalyzeTypeEnum.EFFICIENCYANDEQUITY ||
-                this.analyzeType.Type == AnalyzeTypeEnum.PLAUSIBLEMATCHING ||
-                this.analyzeType.Type == AnalyzeTypeEnum.TBPROFICIENCYLEVELS)
+            if (this.analyzeType.Type == AnalyzeTypeEnum.Benchmarks ||
+                this.analyzeType.Type == AnalyzeTypeEnum.BenchmarksWithAnalysisVar ||
+                this.analyzeType.Type == AnalyzeTypeEnum.PercentilesScores ||
+                this.analyzeType.Type == AnalyzeTypeEnum.Percentiles ||
+                this.analyzeType.Type == AnalyzeTypeEnum.GroupDifferencesByPerformance ||
+                this.analyzeType.Type == AnalyzeTypeEnum.GroupDifferencesByPerformanceScores)
             {
                 if (string.IsNullOrEmpty(this.Benchmarks_Percentiles_CutPoints))
                     return false;
             }
-            if (this.analyzeType.Type == AnalyzeTypeEnum.LOGISTICREGRESSION ||
-                this.analyzeType.Type == AnalyzeTypeEnum.CODEFREQUENCIES)
+            if (this.analyzeType.Type == AnalyzeTypeEnum.LogisticRegression ||
+                this.analyzeType.Type == AnalyzeTypeEnum.LogisticRegressionScores)
             {
                 if (this.analyzeType.CanRunAnalysis(this.idbmergeFile, out msg))
                 {
-                    if (this.analyzeType.Type == AnalyzeTypeEnum.CODEFREQUENCIES)
+                    if (this.analyzeType.Type == AnalyzeTypeEnum.LogisticRegressionScores)
                     {
                         if ((ProjectManager.Instance.SelectedDataProvider.DataProviderName == "ClassicDescription" && this.LogRegPVSelected && (string.IsNullOrEmpty(this.LogRegCutPoint) || string.IsNullOrEmpty(this.LogRegLink))) ||
                             (ProjectManager.Instance.SelectedDataProvider.DataProviderName != "ClassicDescription" && this.LogRegPVSelected && string.IsNullOrEmpty(this.LogRegCutPoint)) ||

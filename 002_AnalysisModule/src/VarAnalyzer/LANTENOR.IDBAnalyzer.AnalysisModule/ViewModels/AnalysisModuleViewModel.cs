@@ -187,8 +187,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 {
                     SyntaxFilename = output;
 
-                    pk.OutputFile = name;
-                    pk.WorkingDirectory = dir;
+                    _analysisModuleService.OutputFile = name;
+                    _analysisModuleService.WorkingDirectory = dir;
                 }
                 else
                 {
@@ -283,110 +283,110 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 case EnParameterTypeEnum.Classification:
                     if (isSelected)
-                        pk.SelectClassificationVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectClassificationVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectClassificationVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectClassificationVariables(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.Dependent:
-                case EnParameterTypeEnum.IndependentDependent:
+                case EnParameterTypeEnum.DependentLogisticRegression:
                     if (isSelected)
-                        pk.SelectDependentVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectDependentVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectDependentVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectDependentVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.DependentNonPV:
-                case EnParameterTypeEnum.IndependentDependentNonPV:
+                case EnParameterTypeEnum.Dependent_NonPV:
+                case EnParameterTypeEnum.DependentLogReg_NonPV:
                     if (isSelected)
-                        pk.SelectDependentNonPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectDependentNonPVVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectDependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectDependentPVVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.DependentPV:
-                case EnParameterTypeEnum.IndependentDependentPV:
+                case EnParameterTypeEnum.Dependent_PV:
+                case EnParameterTypeEnum.DependentLogReg_PV:
                     if (isSelected)
-                        pk.SelectDependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectDependentPVVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectDependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectDependentPVVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.AchievementScore:
+                case EnParameterTypeEnum.AchievementScores:
                     if (isSelected)
-                        pk.SelectAchievementScores(selectedVariables.ToArray());
+                        _analysisModuleService.SelectAchievementScores(selectedVariables.ToArray());
                     else
-                        pk.DeselectAchievementScores(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectAchievementScores(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.Analysis:
                     if (isSelected)
-                        pk.SelectAnalysisVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectAnalysisVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectAnalysisVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectAnalysisVariables(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.AnalysisGroup:
                     if (isSelected)
-                        pk.SelectAnalysisGroupVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectAnalysisGroupVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectAnalysisGroupVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectAnalysisGroupVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.AlmanacVariables:
+                case EnParameterTypeEnum.AlmanacVars:
                     if (isSelected)
-                        pk.SelectAlmanacVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectAlmanacVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectAlmanacVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectAlmanacVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.Performance:
+                case EnParameterTypeEnum.PerformanceVariable:
                     if (isSelected)
-                        pk.SelectPerformanceVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectPerformanceVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectPerformanceVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectPerformanceVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.Categorical:
+                case EnParameterTypeEnum.CategoricalVariable:
                     if (isSelected)
-                        pk.SelectCategoricalVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectCategoricalVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectCategoricalVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectCategoricalVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.Continuous:
+                case EnParameterTypeEnum.ContinuousVariable:
                     if (isSelected)
-                        pk.SelectContinuousVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectContinuousVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectContinuousVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectContinuousVariables(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.Independent:
                     if (isSelected)
-                        pk.SelectIndependentVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectIndependentVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectIndependentVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectIndependentVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.IndependentNonPV:
+                case EnParameterTypeEnum.Independent_NonPV:
                     if (isSelected)
-                        pk.SelectIndependentNonPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectIndependentNonPVVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectIndependentNonPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectIndependentNonPVVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.IndependentPV:
+                case EnParameterTypeEnum.Independent_PV:
                     if (isSelected)
-                        pk.SelectIndependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectIndependentPVVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectIndependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectIndependentPVVariables(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.Weight:
                     if (isSelected)
-                        pk.SelectWeightVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectWeightVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectWeightVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectWeightVariables(selectedVariables.ToArray());
 
                     break;
             }
@@ -402,7 +402,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             var selectedVariableGroup = VariableGroups.FirstOrDefault(vg => vg.HasSubGroups == false &&
                                                                             vg.ParentGroup != null);
 
-            if (type == EnParameterTypeEnum.DimensionReduction) return false;
+            if (type == EnParameterTypeEnum.NOTSELECTED) return false;
             if (selectedVariableGroup == null) return false;
 
             if (selectedVariableGroup.HasSubGroups)

@@ -63,7 +63,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     }
                 }
                 string message;
-                return pk.CanRunAnalysis(out message);
+                return _analysisModuleService.CanRunAnalysis(out message);
             }
         }
 
@@ -73,29 +73,29 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 bool isVisible = false;
 
-                if ((StatisticsType != AnalyzeTypeEnum.NoOption) && 
-                    (StatisticsType == AnalyzeTypeEnum.Mean ||
-                     StatisticsType == AnalyzeTypeEnum.Percent ||
-                     StatisticsType == AnalyzeTypeEnum.Sum || 
-                     StatisticsType == AnalyzeTypeEnum.CrossTabulation ||
-                     StatisticsType == AnalyzeTypeEnum.Crosstab ||
-                     StatisticsType == AnalyzeTypeEnum.CorrelationAndRegression ||
-                     StatisticsType == AnalyzeTypeEnum.EffectiveSampleSize ||
-                     (StatisticsType == AnalyzeTypeEnum.MultipleLinearRegression ||
+                if ((StatisticsType != AnalyzeTypeEnum.UNKNOWN) && 
+                    (StatisticsType == AnalyzeTypeEnum.Background ||
+                     StatisticsType == AnalyzeTypeEnum.Percentages ||
+                     StatisticsType == AnalyzeTypeEnum.Scores || 
+                     StatisticsType == AnalyzeTypeEnum.Percentages ||
+                     StatisticsType == AnalyzeTypeEnum.Percentages ||
+                     StatisticsType == AnalyzeTypeEnum.Correlation ||
+                     StatisticsType == AnalyzeTypeEnum.Frequencies ||
+                     (StatisticsType == AnalyzeTypeEnum.RegressionBackground ||
                       StatisticsType == AnalyzeTypeEnum.LogisticRegression) &&
-                     (SelectedBenchmarkOption == BenchmarkOptionsEnum.Frequencies ||
-                      SelectedBenchmarkOption == BenchmarkOptionsEnum.PercentilesHigh)))
+                     (SelectedBenchmarkOption == BenchmarkOptionsEnum.Discrete ||
+                      SelectedBenchmarkOption == BenchmarkOptionsEnum.Cumulative)))
                 {
                     isVisible = true;
                 }
 
                 if (isVisible == false)
                 {
-                    SelectedShowGraphOption = ShowGraphOptionsEnum.NoOption;
+                    SelectedShowGraphOption = ShowGraphOptionsEnum.UNKNOWN;
                 }
                 else
                 {
-                    SelectedShowGraphOption = ShowGraphOptionsEnum.NoGraph;
+                    SelectedShowGraphOption = ShowGraphOptionsEnum.No;
                 }
 
                 return(isVisible);
@@ -144,9 +144,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 if (this.AnalysisFile == null || this.AnalysisFile.Count() == 0)
                 {
-                    return EnImageIndex.StateNotOk;
+                    return EnImageIndex.Image1Red;
                 }
-                return EnImageIndex.StateOk;
+                return EnImageIndex.Image1Gray;
             }
         }
 
@@ -155,16 +155,16 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             get
             {
                 OnPropertyChanged("Image2");
-                if (this.SelectedAnalysisType != null && this.SelectedStatisticType != StatisticTypeEnum.NoOption)
+                if (this.SelectedAnalysisType != null && this.SelectedStatisticType != StatisticTypeEnum.UNKNOWN)
                 {
-                    return EnImageIndex.StateOkIcon;
+                    return EnImageIndex.Image2Gray;
                 }
                 else
                 {
-                    if (this.Image1 == EnImageIndex.StateOk)
-                        return EnImageIndex.StateNotOkIcon;
+                    if (this.Image1 == EnImageIndex.Image1Gray)
+                        return EnImageIndex.Image2Red;
                     else
-                        return EnImageIndex.StateOkIcon;
+                        return EnImageIndex.Image2Gray;
                 }
             }
         }
@@ -176,14 +176,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 OnPropertyChanged("Image3");
                 if (this.AreVariablesSelected)
                 {
-                    return EnImageIndex.StateOkShape;
+                    return EnImageIndex.Image3Gray;
                 }
                 else
                 {
-                    if (this.Image1 == EnImageIndex.StateOk && this.Image2 == EnImageIndex.StateOkIcon)
-                        return EnImageIndex.StateNotOkShape;
+                    if (this.Image1 == EnImageIndex.Image1Gray && this.Image2 == EnImageIndex.Image2Gray)
+                        return EnImageIndex.Image3Red;
                     else
-                        return EnImageIndex.StateOkShape;
+                        return EnImageIndex.Image3Gray;
                 }
             }
         }
@@ -195,14 +195,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 OnPropertyChanged("Image4");
                 if (this.SyntaxFilename != null && SyntaxFilename.Count() != 0)
                 {
-                    return EnImageIndex.StateOkSyntax;
+                    return EnImageIndex.Image4Gray;
                 }
                 else
                 {
-                    if (this.Image1 == EnImageIndex.StateOk && this.Image2 == EnImageIndex.StateOkIcon && this.Image3 == EnImageIndex.StateOkShape)
-                        return EnImageIndex.StateNotOkSyntax;
+                    if (this.Image1 == EnImageIndex.Image1Gray && this.Image2 == EnImageIndex.Image2Gray && this.Image3 == EnImageIndex.Image3Gray)
+                        return EnImageIndex.Image4Red;
                     else
-                        return EnImageIndex.StateOkSyntax;
+                        return EnImageIndex.Image4Gray;
                 }
             }
         }
@@ -212,10 +212,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             get
             {
                 OnPropertyChanged("Image5");
-                if (this.Image1 == EnImageIndex.StateOk && this.Image2 == EnImageIndex.StateOkIcon && this.Image3 == EnImageIndex.StateOkShape && this.Image4 == EnImageIndex.StateOkSyntax)
-                    return EnImageIndex.StateOkNext;
+                if (this.Image1 == EnImageIndex.Image1Gray && this.Image2 == EnImageIndex.Image2Gray && this.Image3 == EnImageIndex.Image3Gray && this.Image4 == EnImageIndex.Image4Gray)
+                    return EnImageIndex.Image5Gray;
                 else
-                    return EnImageIndex.StateNotOkNext;
+                    return EnImageIndex.Image5Red;
             }
         }
 
@@ -329,9 +329,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             using (OtherCursor.Wait)
             {
-                pl = context;
-                IModuleService moduleService = pl.ServicePool.GetService<IModuleService>();
-                pk = ServiceFactory.CreateService<IAnalysisModuleService>();
+                _applicationContext = context;
+                IModuleService moduleService = _applicationContext.ServicePool.GetService<IModuleService>();
+                _analysisModuleService = ServiceFactory.CreateService<IAnalysisModuleService>();
                 this.BackCommand = new DelegateCommand(this.CanBack, this.Back);
                 this.SelectAnalysisFileCommand = new DelegateCommand(this.CanSelectAnalysisFile, this.SelectAnalysisFile);
                 this.DefineSyntaxFileCommand = new DelegateCommand(this.CanDefineSyntaxFile, this.DefineSyntaxFile);
@@ -361,7 +361,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 {
                     LastAnalyzeFilesSurvey = string.Empty;
                     this.AnalysisFile = string.Empty;
-                    po = null;
+                    _analysisTypes = null;
                     this.OnPropertyChanged("AnalysisTypes");
                 }
                 else
@@ -396,39 +396,39 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </returns>
         public UserControl GetView()
         {
-            if (this.pj == null)
+            if (this._view == null)
             {
-                this.pj = ViewFactory.CreateView<AnalysisModuleService>() as UserControl;
-                this.pj.DataContext = this;
+                this._view = ViewFactory.CreateView<AnalysisModuleService>() as UserControl;
+                this._view.DataContext = this;
             }
-            return this.pj;
+            return this._view;
         }
 
         public bool Terminate()
         {
             UserReferenceContext.GetInstance().SaveUserConfiguration();
             //Dereference all widgets
-            StatisticsType = AnalyzeTypeEnum.NoOption;
-            SelectedStatisticType = StatisticTypeEnum.NoOption;
-            SelectedPlausibleValueOption = PlausibleValueOptionsEnum.NoOption;
-            SelectedMissingDataOption = MissingDataOptionsEnum.NoOption;
-            SelectedBenchmarkOption = BenchmarkOptionsEnum.NoOption;
+            StatisticsType = AnalyzeTypeEnum.UNKNOWN;
+            SelectedStatisticType = StatisticTypeEnum.UNKNOWN;
+            SelectedPlausibleValueOption = PlausibleValueOptionsEnum.UNKNOWN;
+            SelectedMissingDataOption = MissingDataOptionsEnum.UNKNOWN;
+            SelectedBenchmarkOption = BenchmarkOptionsEnum.UNKNOWN;
             PreviousSelectedAnalysisFile = string.Empty;
             AnalyisFileChangeCancelled = false;
             ResetVariableGroups();
-            pp = null;
-            rd = null;
+            _selectedAnalysisType = null;
+            _availableVariables = null;
             Benchmarks_Percentiles_CutPoints = string.Empty;
             LogRegCutPoint = string.Empty;
             LogRegEvent = string.Empty;
-            SelectedLinkValueOption = LinkOptionsEnum.NoOption;
-            SelectedEventValueOption = EventOptionsEnum.NoOption;
+            SelectedLinkValueOption = LinkOptionsEnum.UNKNOWN;
+            SelectedEventValueOption = EventOptionsEnum.UNKNOWN;
             BenchmarkSets = null;
             SyntaxFilename = string.Empty;
 
-            if (pl != null)
+            if (_applicationContext != null)
             {
-                var notification = new NotificationScope(pl.MessageBroker, String.Empty);
+                var notification = new NotificationScope(_applicationContext.MessageBroker, String.Empty);
             }
             return true;
         }
@@ -449,9 +449,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey = LastAnalyzeFilesSurvey;
                     UserReferenceContext.GetInstance().SaveUserConfiguration();
                     SelectedAnalysisType = null;
-                    SelectedStatisticType = StatisticTypeEnum.NoOption;
-                    StatisticsType = AnalyzeTypeEnum.NoOption;
-                    rd = null;
+                    SelectedStatisticType = StatisticTypeEnum.UNKNOWN;
+                    StatisticsType = AnalyzeTypeEnum.UNKNOWN;
+                    _availableVariables = null;
                     this.OnPropertyChanged("SelectedVariables");
                     this.OnPropertyChanged(nameof(StatisticTypes));
                     ClearSelectedVariables();
@@ -467,16 +467,16 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey = LastAnalyzeFilesSurvey;
                     UserReferenceContext.GetInstance().SaveUserConfiguration();
                     SelectedAnalysisType = null;
-                    SelectedStatisticType = StatisticTypeEnum.NoOption;
-                    StatisticsType = AnalyzeTypeEnum.NoOption;
-                    rd = null;
+                    SelectedStatisticType = StatisticTypeEnum.UNKNOWN;
+                    StatisticsType = AnalyzeTypeEnum.UNKNOWN;
+                    _availableVariables = null;
                     this.OnPropertyChanged("SelectedVariables");
                     this.OnPropertyChanged(nameof(StatisticTypes));
                     ClearSelectedVariables();
                     return;
                 }
 
-                if (pk.IsMergedDataSource(AnalysisFile) == false &&
+                if (_analysisModuleService.IsMergedDataSource(AnalysisFile) == false &&
                     this.LastAnalyzeFilesSurvey == string.Empty)
                 {
                     var dialog = new QuerySurveyContextDialog
@@ -494,7 +494,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     {
                         AnalyisFileChangeCancelled = true;
                         this.AnalysisFile = PreviousSelectedAnalysisFile;
-                        var idcID = pk.GetIDBID(this.AnalysisFile);
+                        var idcID = _analysisModuleService.GetIDBID(this.AnalysisFile);
                         if (idcID == string.Empty)
                         {
                             this.LastAnalyzeFilesSurvey = UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey;
@@ -511,7 +511,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 }
                 else
                 {
-                    var idcID = pk.GetIDBID(this.AnalysisFile);
+                    var idcID = _analysisModuleService.GetIDBID(this.AnalysisFile);
                     if (idcID == string.Empty)
                     {
                         this.LastAnalyzeFilesSurvey = UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey;
@@ -523,7 +523,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 }
 
                 UserReferenceContext.GetInstance().LastAnalyzeFilesSurvey = LastAnalyzeFilesSurvey;
-                pz = null;
+                _statisticTypes = null;
                 OnPropertyChanged(nameof(StatisticTypes));
                 OnPropertyChanged("VariableGroups");
                 this.SelectVariableCommand.CanExecute(null);

@@ -31,7 +31,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
         /// <summary>
         /// The type of Analysis.
         /// </summary>
-        private AnalyzeTypeEnum type = AnalyzeTypeEnum.None;
+        private AnalyzeTypeEnum type = AnalyzeTypeEnum.UNKNOWN;
         #endregion
 
         #region Constructors
@@ -116,7 +116,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
         {
             try
             {
-                if (type == AnalyzeTypeEnum.None) return false;
+                if (type == AnalyzeTypeEnum.UNKNOWN) return false;
                 LoadParameterCollection(file);
                 return true;
             }
@@ -131,7 +131,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
             msg = string.Empty;
             try
             {
-                if (type == AnalyzeTypeEnum.None) return false;
+                if (type == AnalyzeTypeEnum.UNKNOWN) return false;
                 LoadParameterCollection(file);
                 SetReferenceGroupWarning(file);
                 SetLogRegContrastWarning(file);
@@ -180,135 +180,135 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
             switch (type)
             {
-                case AnalyzeTypeEnum.None:
+                case AnalyzeTypeEnum.UNKNOWN:
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
                     break;
-                case AnalyzeTypeEnum.AchieveStats:
-                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.AnalysisVariables, type));
+                case AnalyzeTypeEnum.Correlation:
+                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.Analysis, type));
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
                     break;
-                case AnalyzeTypeEnum.AchievementScoresStats:
-                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.AnalysisVariables, type));
+                case AnalyzeTypeEnum.CorrelationSpearman:
+                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.Analysis, type));
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
                     break;
-                case AnalyzeTypeEnum.GenStats:
-                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.AnalysisVariables, type));
+                case AnalyzeTypeEnum.Background:
+                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.Analysis, type));
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
-                    parameterTypes.Add(new AlmanacParameter(EnParameterTypeEnum.Almanac, type));
+                    parameterTypes.Add(new AlmanacParameter(EnParameterTypeEnum.AlmanacVars, type));
                     break;
-                case AnalyzeTypeEnum.PVStats:
+                case AnalyzeTypeEnum.Scores:
                     parameterTypes.Add(new AchievementScoresParameter(EnParameterTypeEnum.AchievementScores, type));
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
-                    parameterTypes.Add(new AlmanacParameter(EnParameterTypeEnum.Almanac, type));
+                    parameterTypes.Add(new AlmanacParameter(EnParameterTypeEnum.AlmanacVars, type));
                     break;
-                case AnalyzeTypeEnum.Linreg:
+                case AnalyzeTypeEnum.RegressionBackground:
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new CategoricalParameter(EnParameterTypeEnum.CategoricalIndependents, type));
-                    parameterTypes.Add(new ContinuousParameter(EnParameterTypeEnum.ContinuousIndependent, type));
-                    parameterTypes.Add(new DependantParameter(EnParameterTypeEnum.DependantAchievement, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
+                    parameterTypes.Add(new CategoricalParameter(EnParameterTypeEnum.CategoricalVariable, type));
+                    parameterTypes.Add(new ContinuousParameter(EnParameterTypeEnum.ContinuousVariable, type));
+                    parameterTypes.Add(new DependantParameter(EnParameterTypeEnum.Dependent, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     break;
-                case AnalyzeTypeEnum.LinregPV:
+                case AnalyzeTypeEnum.RegressionScores:
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new CategoricalParameter(EnParameterTypeEnum.CategoricalIndependents, type));
-                    parameterTypes.Add(new ContinuousParameter(EnParameterTypeEnum.ContinuousIndependent, type));
+                    parameterTypes.Add(new CategoricalParameter(EnParameterTypeEnum.CategoricalVariable, type));
+                    parameterTypes.Add(new ContinuousParameter(EnParameterTypeEnum.ContinuousVariable, type));
                     parameterTypes.Add(new AchievementScoresParameter(EnParameterTypeEnum.AchievementScores, type));
-                    parameterTypes.Add(new DependantNonPVParameter(EnParameterTypeEnum.DependantNonPV, type));
-                    parameterTypes.Add(new DependantPVParameter(EnParameterTypeEnum.DependantPV, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
+                    parameterTypes.Add(new DependantNonPVParameter(EnParameterTypeEnum.Dependent_NonPV, type));
+                    parameterTypes.Add(new DependantPVParameter(EnParameterTypeEnum.Dependent_PV, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     break;
-                case AnalyzeTypeEnum.CorrelationPV:
-                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.AnalysisVariables, type));
+                case AnalyzeTypeEnum.CorrelationScores:
+                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.Analysis, type));
                     parameterTypes.Add(new AchievementScoresParameter(EnParameterTypeEnum.AchievementScores, type));
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
+                    break;
+                case AnalyzeTypeEnum.Percentages:
+                    parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
+                    parameterTypes.Add(new AlmanacParameter(EnParameterTypeEnum.AlmanacVars, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
+                    parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
+                    break;
+                case AnalyzeTypeEnum.Benchmarks:
+                    parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
+                    parameterTypes.Add(new AchievementScoresParameter(EnParameterTypeEnum.AchievementScores, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
+                    parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
+                    break;
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
+                    parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
+                    parameterTypes.Add(new AchievementScoresParameter(EnParameterTypeEnum.AchievementScores, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
+                    parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
+                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.Analysis, type));
                     break;
                 case AnalyzeTypeEnum.Percentiles:
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new AlmanacParameter(EnParameterTypeEnum.Almanac, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
+                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.Analysis, type));
                     break;
-                case AnalyzeTypeEnum.Benchmarks1:
+                case AnalyzeTypeEnum.PercentilesScores:
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
                     parameterTypes.Add(new AchievementScoresParameter(EnParameterTypeEnum.AchievementScores, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
                     break;
-                case AnalyzeTypeEnum.Benchmarks2:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformance:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
                     parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
+                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.Analysis, type));
+                    parameterTypes.Add(new AnalysisGroupParameter(EnParameterTypeEnum.AnalysisGroup, type));
+                    parameterTypes.Add(new PerformanceParameter(EnParameterTypeEnum.PerformanceVariable, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
+                    break;
+                case AnalyzeTypeEnum.LogisticRegression:
+                    parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
+                    parameterTypes.Add(new CategoricalParameter(EnParameterTypeEnum.CategoricalVariable, type));
+                    parameterTypes.Add(new ContinuousParameter(EnParameterTypeEnum.ContinuousVariable, type));
+                    parameterTypes.Add(new DependantParameter(EnParameterTypeEnum.DependentLogisticRegression, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
+                    parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
+                    break;
+                case AnalyzeTypeEnum.LogisticRegressionScores:
+                    parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
+                    parameterTypes.Add(new CategoricalParameter(EnParameterTypeEnum.CategoricalVariable, type));
+                    parameterTypes.Add(new ContinuousParameter(EnParameterTypeEnum.ContinuousVariable, type));
                     parameterTypes.Add(new AchievementScoresParameter(EnParameterTypeEnum.AchievementScores, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new DependantPVParameter(EnParameterTypeEnum.DependentLogReg_PV, type));
+                    parameterTypes.Add(new DependantNonPVParameter(EnParameterTypeEnum.DependentLogReg_NonPV, type));
+                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weight, type));
                     parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
-                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.AnalysisVariables, type));
-                    break;
-                case AnalyzeTypeEnum.Pctiles:
-                    parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
-                    parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
-                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.AnalysisVariables, type));
-                    break;
-                case AnalyzeTypeEnum.PctilesPV:
-                    parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new AchievementScoresParameter(EnParameterTypeEnum.AchievementScores, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
-                    parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
-                    break;
-                case AnalyzeTypeEnum.Dif:
-                case AnalyzeTypeEnum.DifPV:
-                    parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new AnalysisParameter(EnParameterTypeEnum.AnalysisVariables, type));
-                    parameterTypes.Add(new AnalysisGroupParameter(EnParameterTypeEnum.AnalysisGroupVariables, type));
-                    parameterTypes.Add(new PerformanceParameter(EnParameterTypeEnum.AnalysisPerformance, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
-                    break;
-                case AnalyzeTypeEnum.Logreg:
-                    parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new CategoricalParameter(EnParameterTypeEnum.CategoricalIndependents, type));
-                    parameterTypes.Add(new ContinuousParameter(EnParameterTypeEnum.ContinuousIndependent, type));
-                    parameterTypes.Add(new DependantParameter(EnParameterTypeEnum.DependantFull, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
-                    break;
-                case AnalyzeTypeEnum.LogregPV:
-                    parameterTypes.Add(new ClassificationParameter(EnParameterTypeEnum.Classification, type));
-                    parameterTypes.Add(new CategoricalParameter(EnParameterTypeEnum.CategoricalIndependents, type));
-                    parameterTypes.Add(new ContinuousParameter(EnParameterTypeEnum.ContinuousIndependent, type));
-                    parameterTypes.Add(new AchievementScoresParameter(EnParameterTypeEnum.AchievementScores, type));
-                    parameterTypes.Add(new DependantPVParameter(EnParameterTypeEnum.LogregDependantPV, type));
-                    parameterTypes.Add(new DependantNonPVParameter(EnParameterTypeEnum.LogregDependantNonPV, type));
-                    parameterTypes.Add(new WeightsParameter(EnParameterTypeEnum.Weights, type));
-                    parameterTypes.Add(new JackknifeParameter(EnParameterTypeEnum.Jackknife, type));
-                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeights, type));
+                    parameterTypes.Add(new ReplicateWeightsParameter(EnParameterTypeEnum.ReplicateWeight, type));
                     break;
             }
         }
@@ -332,7 +332,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
         private void SetAchievementScoreMin(IDBMergeFile file)
         {
 
-            if (type == AnalyzeTypeEnum.Logreg || type == AnalyzeTypeEnum.LogregPV)
+            if (type == AnalyzeTypeEnum.LogisticRegression || type == AnalyzeTypeEnum.LogisticRegressionScores)
             {
 
                 bool frmphbCont = false;
@@ -341,18 +341,18 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                 foreach (ParameterType pt in parameterTypes)
                 {
 
-                    if (pt.Type == EnParameterTypeEnum.CategoricalIndependents)
+                    if (pt.Type == EnParameterTypeEnum.CategoricalVariable)
                     {
                         if (pt.GetNoOfSelectedParameters(file) > 0)
                         {
                             frmphbCont = true;
                         }
                     }
-                    else if ((pt.Type == EnParameterTypeEnum.ContinuousIndependent) && (!frmphbCont) && (pt.GetNoOfSelectedParameters(file) > 0))
+                    else if ((pt.Type == EnParameterTypeEnum.ContinuousVariable) && (!frmphbCont) && (pt.GetNoOfSelectedParameters(file) > 0))
                     {
                         frmphbCont = true;
                     }
-                    if (pt.Type == EnParameterTypeEnum.AchievementScores && type == AnalyzeTypeEnum.LogregPV)
+                    if (pt.Type == EnParameterTypeEnum.AchievementScores && type == AnalyzeTypeEnum.LogisticRegressionScores)
                     {
                         if (pt.GetNoOfSelectedParameters(file) >= 5)
                         {
@@ -360,11 +360,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                             achieveOk = true;
                         }
                     }
-                    if (pt.Type == EnParameterTypeEnum.LogregDependantNonPV || pt.Type == EnParameterTypeEnum.LogregDependantPV)
+                    if (pt.Type == EnParameterTypeEnum.DependentLogReg_NonPV || pt.Type == EnParameterTypeEnum.DependentLogReg_PV)
                     {
-                        if (type == AnalyzeTypeEnum.LogregPV)
+                        if (type == AnalyzeTypeEnum.LogisticRegressionScores)
                         {
-                            if (pt.Type == EnParameterTypeEnum.LogregDependantNonPV)
+                            if (pt.Type == EnParameterTypeEnum.DependentLogReg_NonPV)
                             {
                                 if (pt.GetNoOfSelectedParameters(file) > 0)
                                 {
@@ -372,7 +372,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                                     continue;
                                 }
                             }
-                            if (pt.Type == EnParameterTypeEnum.LogregDependantPV)
+                            if (pt.Type == EnParameterTypeEnum.DependentLogReg_PV)
                             {
                                 if (pt.GetNoOfSelectedParameters(file) >= 5)
                                 {
@@ -389,11 +389,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                 {
                     throw new InvalidParameterSelectionException(Resources.ProfileStrings.Prf_Err_NoFrameworkVar);
                 }
-                if (type == AnalyzeTypeEnum.LogregPV && !gropOk)
+                if (type == AnalyzeTypeEnum.LogisticRegressionScores && !gropOk)
                 {
                     throw new InvalidParameterSelectionException(Resources.ProfileStrings.Prf_Err_AchieveCond);
                 }
-                if (type == AnalyzeTypeEnum.LogregPV && !achieveOk)
+                if (type == AnalyzeTypeEnum.LogisticRegressionScores && !achieveOk)
                 {
                     throw new InvalidParameterSelectionException(Resources.ProfileStrings.Prf_Err_NoReference);
                 }
@@ -405,12 +405,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
         /// </summary>
         private void SetReferenceGroupWarning(IDBMergeFile file)
         {
-            if (type == AnalyzeTypeEnum.CorrelationPV)
+            if (type == AnalyzeTypeEnum.CorrelationScores)
             {
                 bool nbrofGroup = false;
                 foreach (ParameterType pt in parameterTypes)
                 {
-                    if (pt.Type == EnParameterTypeEnum.AnalysisVariables)
+                    if (pt.Type == EnParameterTypeEnum.Analysis)
                     {
                         if (pt.GetNoOfSelectedParameters(file) > 0)
                         {
@@ -431,19 +431,19 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
         /// </summary>
         private void SetLogRegContrastWarning(IDBMergeFile file)
         {
-            if (type == AnalyzeTypeEnum.Linreg)
+            if (type == AnalyzeTypeEnum.RegressionBackground)
             {
                 bool frmphbClass = false;
                 foreach (ParameterType pt in parameterTypes)
                 {
-                    if (pt.Type == EnParameterTypeEnum.CategoricalIndependents)
+                    if (pt.Type == EnParameterTypeEnum.CategoricalVariable)
                     {
                         if (pt.GetNoOfSelectedParameters(file) > 0)
                         {
                             frmphbClass = true;
                         }
                     }
-                    else if ((pt.Type == EnParameterTypeEnum.ContinuousIndependent) && (!frmphbClass) && (pt.GetNoOfSelectedParameters(file) > 0))
+                    else if ((pt.Type == EnParameterTypeEnum.ContinuousVariable) && (!frmphbClass) && (pt.GetNoOfSelectedParameters(file) > 0))
                     {
                         frmphbClass = true;
                     }
@@ -463,7 +463,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
         private void SetLogRegWarning(IDBMergeFile file)
         {
 
-            if (type == AnalyzeTypeEnum.LinregPV)
+            if (type == AnalyzeTypeEnum.RegressionScores)
             {
 
                 bool frmphbClass = false;
@@ -471,7 +471,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                 bool dependantOk = false;
                 foreach (ParameterType pt in parameterTypes)
                 {
-                    if (pt.Type == EnParameterTypeEnum.DependantPV)
+                    if (pt.Type == EnParameterTypeEnum.Dependent_PV)
                     {
                         if (pt.GetNoOfSelectedParameters(file) > 0)
                         {
@@ -479,18 +479,18 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                             dependantOk = true;
                         }
                     }
-                    else if ((pt.Type == EnParameterTypeEnum.DependantNonPV) && (pt.GetNoOfSelectedParameters(file) > 0))
+                    else if ((pt.Type == EnParameterTypeEnum.Dependent_NonPV) && (pt.GetNoOfSelectedParameters(file) > 0))
                     {
                         dependantOk = true;
                     }
-                    if (pt.Type == EnParameterTypeEnum.CategoricalIndependents)
+                    if (pt.Type == EnParameterTypeEnum.CategoricalVariable)
                     {
                         if (pt.GetNoOfSelectedParameters(file) > 0)
                         {
                             frmphbClass = true;
                         }
                     }
-                    else if (pt.Type == EnParameterTypeEnum.ContinuousIndependent)
+                    else if (pt.Type == EnParameterTypeEnum.ContinuousVariable)
                     {
                         if (!frmphbClass)
                         {
@@ -534,67 +534,67 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
         {
             switch (type)
             {
-                case AnalyzeTypeEnum.GenStats:
+                case AnalyzeTypeEnum.Background:
 
                     macro = new JB_GenMacro(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
-                case AnalyzeTypeEnum.PVStats:
+                case AnalyzeTypeEnum.Scores:
 
                     macro = new JB_PVMacro(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
-                case AnalyzeTypeEnum.Linreg:
+                case AnalyzeTypeEnum.RegressionBackground:
 
                     macro = new JB_RegGMacro(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, contrast, refCats, numOfCats, missingDataOption);
                     break;
-                case AnalyzeTypeEnum.LinregPV:
+                case AnalyzeTypeEnum.RegressionScores:
                     macro = new JB_RegGPMacro(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, contrast, refCats, numOfCats, missingDataOption);
                     break;
-                case AnalyzeTypeEnum.AchieveStats:
-                case AnalyzeTypeEnum.AchievementScoresStats:
+                case AnalyzeTypeEnum.Correlation:
+                case AnalyzeTypeEnum.CorrelationSpearman:
 
                     macro = new JB_CorMacro(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, missingDataOption, type);
                     break;
-                case AnalyzeTypeEnum.CorrelationPV:
+                case AnalyzeTypeEnum.CorrelationScores:
 
                     macro = new JB_CorPMacro(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, missingDataOption);
                     break;
 
-                case AnalyzeTypeEnum.Percentiles:
+                case AnalyzeTypeEnum.Percentages:
 
                     macro = new JB_PCTMacro(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
-                case AnalyzeTypeEnum.Benchmarks1:
+                case AnalyzeTypeEnum.Benchmarks:
                     if (cumulative)
                         macro = new JB_Bench3Macro(mfile, excludeMissings, notClassifiedCases, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals);
                     else
                         macro = new JB_Bench1Macro(mfile, excludeMissings, notClassifiedCases, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs, isComputeWithinBenchmarksChecked);
                     break;
-                case AnalyzeTypeEnum.Benchmarks2:
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
 
                     macro = new JB_Bench2Macro(mfile, excludeMissings, notClassifiedCases, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs, isComputeWithinBenchmarksChecked);
                     break;
-                case AnalyzeTypeEnum.PctilesPV:
+                case AnalyzeTypeEnum.PercentilesScores:
 
                     macro = new JB_PctilesPMacro(mfile, excludeMissings, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
-                case AnalyzeTypeEnum.Pctiles:
+                case AnalyzeTypeEnum.Percentiles:
 
                     macro = new JB_PctilesGMacro(mfile, excludeMissings, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
 
-                case AnalyzeTypeEnum.Dif:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformance:
 
                     macro = new JB_DifMacro(mfile, excludeMissings, isTwoGroupsChecked, isReportCasesWithMissingsChecked, showGraphs, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals);
                     break;
-                case AnalyzeTypeEnum.DifPV:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
 
                     macro = new JB_DifPMacro(mfile, excludeMissings, isTwoGroupsChecked, isReportCasesWithMissingsChecked, showGraphs, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals);
                     break;
 
-                case AnalyzeTypeEnum.Logreg:
+                case AnalyzeTypeEnum.LogisticRegression:
                     macro = new JB_LogRegMacro(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, contrast, refCats, interactions);
                     break;
-                case AnalyzeTypeEnum.LogregPV:
+                case AnalyzeTypeEnum.LogisticRegressionScores:
                     if (logRegPVSelected)
                         macro = new JB_LogRegP2Macro(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, contrast, refCats, interactions, interactionsPV, logRegCutPoint);
                     else
@@ -611,65 +611,65 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
         {
             switch (type)
             {
-                case AnalyzeTypeEnum.GenStats:
+                case AnalyzeTypeEnum.Background:
 
                     macro = new JB_GenMacro_SAS(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
-                case AnalyzeTypeEnum.PVStats:
+                case AnalyzeTypeEnum.Scores:
 
                     macro = new JB_PVMacro_SAS(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
-                case AnalyzeTypeEnum.Linreg:
+                case AnalyzeTypeEnum.RegressionBackground:
 
                     macro = new JB_RegGMacro_SAS(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, contrast, refCats, numOfCats, missingDataOption);
                     break;
-                case AnalyzeTypeEnum.LinregPV:
+                case AnalyzeTypeEnum.RegressionScores:
 
                     macro = new JB_RegGPMacro_SAS(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, contrast, refCats, numOfCats, missingDataOption);
                     break;
-                case AnalyzeTypeEnum.AchieveStats:
-                case AnalyzeTypeEnum.AchievementScoresStats:
+                case AnalyzeTypeEnum.Correlation:
+                case AnalyzeTypeEnum.CorrelationSpearman:
 
                     macro = new JB_CorMacro_SAS(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, missingDataOption, type);
                     break;
-                case AnalyzeTypeEnum.CorrelationPV:
+                case AnalyzeTypeEnum.CorrelationScores:
 
                     macro = new JB_CorPMacro_SAS(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, missingDataOption);
                     break;
 
-                case AnalyzeTypeEnum.Percentiles:
+                case AnalyzeTypeEnum.Percentages:
 
                     macro = new JB_PCTMacro_SAS(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
 
-                case AnalyzeTypeEnum.Benchmarks1:
+                case AnalyzeTypeEnum.Benchmarks:
                     if (cumulative)
                         macro = new JB_Bench3Macro_SAS(mfile, excludeMissings, notClassifiedCases, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals);
                     else
                         macro = new JB_Bench1Macro_SAS(mfile, excludeMissings, notClassifiedCases, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs, isComputeWithinBenchmarksChecked);
                     break;
 
-                case AnalyzeTypeEnum.Benchmarks2:
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
 
                     macro = new JB_Bench2Macro_SAS(mfile, excludeMissings, notClassifiedCases, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs, isComputeWithinBenchmarksChecked);
                     break;
-                case AnalyzeTypeEnum.PctilesPV:
+                case AnalyzeTypeEnum.PercentilesScores:
 
                     macro = new JB_PctilesPMacro_SAS(mfile, excludeMissings, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
 
-                case AnalyzeTypeEnum.Pctiles:
+                case AnalyzeTypeEnum.Percentiles:
 
                     macro = new JB_PctilesGMacro_SAS(mfile, excludeMissings, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
 
 
-                case AnalyzeTypeEnum.Logreg:
+                case AnalyzeTypeEnum.LogisticRegression:
 
                     macro = new JB_LogRegMacro_SAS(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, contrast, refCats, interactions, logRegLink, logRegEvent);
                     break;
 
-                case AnalyzeTypeEnum.LogregPV:
+                case AnalyzeTypeEnum.LogisticRegressionScores:
                     if (logRegPVSelected)
                         macro = new JB_LogRegP2Macro_SAS(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, contrast, refCats, interactions, interactionsPV, logRegLink, logRegCutPoint);
                     else
@@ -686,54 +686,54 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
         {
             switch (type)
             {
-                case AnalyzeTypeEnum.GenStats:
+                case AnalyzeTypeEnum.Background:
 
                     macro = new JB_GenMacro_R(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
-                case AnalyzeTypeEnum.PVStats:
+                case AnalyzeTypeEnum.Scores:
 
                     macro = new JB_PVMacro_R(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
-                case AnalyzeTypeEnum.Linreg:
+                case AnalyzeTypeEnum.RegressionBackground:
 
                     macro = new JB_RegGMacro_R(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, contrast, refCats, numOfCats, missingDataOption);
                     break;
-                case AnalyzeTypeEnum.LinregPV:
+                case AnalyzeTypeEnum.RegressionScores:
 
                     macro = new JB_RegGPMacro_R(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, contrast, refCats, numOfCats, missingDataOption);
                     break;
-                case AnalyzeTypeEnum.AchieveStats:
-                case AnalyzeTypeEnum.AchievementScoresStats:
+                case AnalyzeTypeEnum.Correlation:
+                case AnalyzeTypeEnum.CorrelationSpearman:
 
                     macro = new JB_CorMacro_R(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, missingDataOption, type);
                     break;
-                case AnalyzeTypeEnum.CorrelationPV:
+                case AnalyzeTypeEnum.CorrelationScores:
 
                     macro = new JB_CorPMacro_R(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, missingDataOption);
                     break;
 
-                case AnalyzeTypeEnum.Percentiles:
+                case AnalyzeTypeEnum.Percentages:
 
                     macro = new JB_PCTMacro_R(mfile, excludeMissings, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
 
-                case AnalyzeTypeEnum.Benchmarks1:
+                case AnalyzeTypeEnum.Benchmarks:
                     if (cumulative)
                         macro = new JB_Bench3Macro_R(mfile, excludeMissings, notClassifiedCases, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals);
                     else
                         macro = new JB_Bench1Macro_R(mfile, excludeMissings, notClassifiedCases, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs, isComputeWithinBenchmarksChecked);
                     break;
 
-                case AnalyzeTypeEnum.Benchmarks2:
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
 
                     macro = new JB_Bench2Macro_R(mfile, excludeMissings, notClassifiedCases, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs, isComputeWithinBenchmarksChecked);
                     break;
-                case AnalyzeTypeEnum.PctilesPV:
+                case AnalyzeTypeEnum.PercentilesScores:
 
                     macro = new JB_PctilesPMacro_R(mfile, excludeMissings, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;
 
-                case AnalyzeTypeEnum.Pctiles:
+                case AnalyzeTypeEnum.Percentiles:
 
                     macro = new JB_PctilesGMacro_R(mfile, excludeMissings, benchmarksOrPercentilesOrCutpoints, outputFile, workingDirectory, nbrOfDecimals, showGraphs);
                     break;

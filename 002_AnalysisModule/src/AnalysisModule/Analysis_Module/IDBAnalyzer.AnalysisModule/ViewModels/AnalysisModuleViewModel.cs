@@ -46,7 +46,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
             IEnumerable<IDBFileVariable> selAvailableVars = null;
             IEnumerable<CategoricalVariable> selAvailableCatVar = null;
-            if (varGroup.Type == EnParameterTypeEnum.CategoricalVariableDef)
+            if (varGroup.Type == EnParameterTypeEnum.CategoricalVariable)
             {
                 selAvailableCatVar = SelectedCategoricalVariablesInGrid.ToList();
             }
@@ -55,8 +55,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 selAvailableVars = SelectedVariablesInGrid.ToList();
             }
 
-            if ((selAvailableVars != null && selAvailableVars.Count() == 0 && varGroup.Type != EnParameterTypeEnum.CategoricalVariableDef) ||
-                (selAvailableCatVar != null && selAvailableCatVar.Any() == false && varGroup.Type == EnParameterTypeEnum.CategoricalVariableDef ) || AvailableVariablesGridSelected)
+            if ((selAvailableVars != null && selAvailableVars.Count() == 0 && varGroup.Type != EnParameterTypeEnum.CategoricalVariable) ||
+                (selAvailableCatVar != null && selAvailableCatVar.Any() == false && varGroup.Type == EnParameterTypeEnum.CategoricalVariable ) || AvailableVariablesGridSelected)
             {
                 MessageBox.Show(Resource.Messagebox_Item, Resource.Msg_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
@@ -124,30 +124,30 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         public event Action ClearSelectionInAvailableVariablesGrid
         {
-            add { td += value; }
-            remove { td -= value; }
+            add { _toggleExportSAV += value; }
+            remove { _toggleExportSAV -= value; }
         }
 
         public void ClearSelectionOfAvailableVariables()
         {
-            if (td != null)
+            if (_toggleExportSAV != null)
             {
-                td();
+                _toggleExportSAV();
             }
         }
 
 
         public event Action<IList<IDBFileVariable>> ChangeVariableSelectionInGrid
         {
-            add { te += value; }
-            remove { te -= value; }
+            add { _removeVariablesFromVariableGroup += value; }
+            remove { _removeVariablesFromVariableGroup -= value; }
         }
 
         private void ChangeSelectionOfAvailableVariables(IList<IDBFileVariable> varName)
         {
-            if (te != null)
+            if (_removeVariablesFromVariableGroup != null)
             {
-                te(varName);
+                _removeVariablesFromVariableGroup(varName);
             }
         }
 
@@ -168,7 +168,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     split = str.Split(' ');
                     split = split.Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
-                    if (SelectedStatisticType == StatisticTypeEnum.Means || SelectedStatisticType == StatisticTypeEnum.Correlation)
+                    if (SelectedStatisticType == StatisticTypeEnum.PercentageAndMeans || SelectedStatisticType == StatisticTypeEnum.Correlations)
                     {
                         foreach (string s in split)
                         {
@@ -234,7 +234,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 {
                     error = Resource.Error_NumercicValue;
                 }
-                else if (SelectedStatisticType == StatisticTypeEnum.Means)
+                else if (SelectedStatisticType == StatisticTypeEnum.PercentageAndMeans)
                 {
                     error = Resource.Error_NumercicValues;
                 }
@@ -248,8 +248,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         public string Error
         {
-            get { return tf; }
-            set { tf = value; }
+            get { return _error; }
+            set { _error = value; }
         }
 
 
@@ -326,7 +326,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     if (varGroup == null)
                         return;
                 }
-                if (varGroup.Type == EnParameterTypeEnum.CategoricalVariableDef && SelectedCategoricalVariablesInGrid.Count > 0)
+                if (varGroup.Type == EnParameterTypeEnum.CategoricalVariable && SelectedCategoricalVariablesInGrid.Count > 0)
                     selectedVariable = SelectedCategoricalVariablesInGrid.FirstOrDefault()?.Variable;
                 else
                     selectedVariable = SelectedVariablesInGrid.FirstOrDefault();
@@ -338,7 +338,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             
             IDBFileVariableGroup Group = selectedVariable as IDBFileVariableGroup;
             var attribute = Group != null ? Group.VariableGroup[0].Name : selectedVariable.Name;
-            var varinfo = pk.GetVariableInfo(attribute);
+            var varinfo = _analysisModuleService.GetVariableInfo(attribute);
 
             var view = new VariableDetailsDialog { Owner = Application.Current.MainWindow };
             var viewModel = new VariableDetailsDialogViewModel(selectedVariable, varinfo);
@@ -351,7 +351,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         public void RecalculateSortIDs (bool resetOrder, List<string> variableNamesInGrid)
         {
-            pk.RecalculateSortIDs(resetOrder, variableNamesInGrid);
+            _analysisModuleService.RecalculateSortIDs(resetOrder, variableNamesInGrid);
         }
         #endregion
 
@@ -360,55 +360,55 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         private void ValidateSelectAvailableVariableCommand()
         {
-            if (pl != null)
+            if (_applicationContext != null)
             {
                 string selectedAnalysisType = string.Empty;
                 string selectedStatisticType = string.Empty;
                 string selectedPlausibleValueOption = string.Empty;
                 string selectedBenchmarkOption = string.Empty;
 
-                if (pp != null && AnalysisTypes != null)
+                if (_selectedAnalysisType != null && AnalysisTypes != null)
                 {
-                    selectedAnalysisType = pp.Name;
+                    selectedAnalysisType = _selectedAnalysisType.Name;
                 }
 
-                if (qc != StatisticTypeEnum.NoSelection && StatisticTypes != null)
+                if (_selectedStatisticType != StatisticTypeEnum.UNKNOWN && StatisticTypes != null)
                 {
-                    selectedStatisticType = StatisticTypes.Where(x => x.Type == qc).FirstOrDefault().Name;
+                    selectedStatisticType = StatisticTypes.Where(x => x.Type == _selectedStatisticType).FirstOrDefault().Name;
                 }
 
-                if (qi != PlausibleValueOptionsEnum.NoSelection && PlausibleValueOptions != null)
+                if (_selectedPlausibleValueOption != PlausibleValueOptionsEnum.UNKNOWN && PlausibleValueOptions != null)
                 {
-                    selectedPlausibleValueOption = PlausibleValueOptions.Where(x => x.Type == qi).FirstOrDefault().Name;
+                    selectedPlausibleValueOption = PlausibleValueOptions.Where(x => x.Type == _selectedPlausibleValueOption).FirstOrDefault().Name;
                 }
 
-                if (qs != BenchmarkOptionsEnum.NoSelection && BenchmarkOptions != null)
+                if (_selectedBenchmarkOption != BenchmarkOptionsEnum.UNKNOWN && BenchmarkOptions != null)
                 {
-                    selectedBenchmarkOption = BenchmarkOptions.Where(x => x.Type == qs).FirstOrDefault().Name;
+                    selectedBenchmarkOption = BenchmarkOptions.Where(x => x.Type == _selectedBenchmarkOption).FirstOrDefault().Name;
                 }
 
                 if (AnalysisFile == string.Empty)
                 {
-                    new NotificationScope(pl.MessageBroker, string.Format(Properties.Resource.IDBAnalyzer_SelectAvailableVariable_NoGenerateFile, ProjectManager.Instance.SelectedDataProvider.DataProviderName));
+                    new NotificationScope(_applicationContext.MessageBroker, string.Format(Properties.Resource.IDBAnalyzer_SelectAvailableVariable_NoGenerateFile, ProjectManager.Instance.SelectedDataProvider.DataProviderName));
                     return;
                 }
 
                 if (!selectedAnalysisType.Any() && !selectedStatisticType.Any() && !selectedPlausibleValueOption.Any() && !selectedBenchmarkOption.Any())
                 {
-                    new NotificationScope(pl.MessageBroker, string.Format(Properties.Resource.IDBAnalyzer_SelectAvailableVariable_NoAnalysisStatisticsBenchmarkPlausibleValues, ProjectManager.Instance.SelectedDataProvider.DataProviderName, System.Environment.UserName));
+                    new NotificationScope(_applicationContext.MessageBroker, string.Format(Properties.Resource.IDBAnalyzer_SelectAvailableVariable_NoAnalysisStatisticsBenchmarkPlausibleValues, ProjectManager.Instance.SelectedDataProvider.DataProviderName, System.Environment.UserName));
                     return;
                 }
                 if (selectedAnalysisType.Any() && !selectedStatisticType.Any() && !selectedPlausibleValueOption.Any() && !selectedBenchmarkOption.Any())
                 {
-                    new NotificationScope(pl.MessageBroker, string.Format(Properties.Resource.IDBAnalyzer_SelectAvailableVariable_NoStatisticsBenchmarkPlausibleValues, ProjectManager.Instance.SelectedDataProvider.DataProviderName, selectedAnalysisType, System.Environment.UserName));
+                    new NotificationScope(_applicationContext.MessageBroker, string.Format(Properties.Resource.IDBAnalyzer_SelectAvailableVariable_NoStatisticsBenchmarkPlausibleValues, ProjectManager.Instance.SelectedDataProvider.DataProviderName, selectedAnalysisType, System.Environment.UserName));
                     return;
                 }
                 if (selectedAnalysisType.Any() && selectedStatisticType.Any() && selectedPlausibleValueOption.Any() && !selectedBenchmarkOption.Any())
                 {
-                    new NotificationScope(pl.MessageBroker, string.Format(Properties.Resource.IDBAnalyzer_SelectAvailableVariable_NoBenchmark, ProjectManager.Instance.SelectedDataProvider.DataProviderName, selectedAnalysisType, selectedStatisticType, selectedPlausibleValueOption, System.Environment.UserName));
+                    new NotificationScope(_applicationContext.MessageBroker, string.Format(Properties.Resource.IDBAnalyzer_SelectAvailableVariable_NoBenchmark, ProjectManager.Instance.SelectedDataProvider.DataProviderName, selectedAnalysisType, selectedStatisticType, selectedPlausibleValueOption, System.Environment.UserName));
                     return;
                 }
-                new NotificationScope(pl.MessageBroker, string.Format(Properties.Resource.IDBAnalyzer_SelectAvailableVariable_AnalysisStatisticsBenchmarkPlausibleValues, ProjectManager.Instance.SelectedDataProvider.DataProviderName, selectedAnalysisType, selectedStatisticType, selectedPlausibleValueOption, selectedBenchmarkOption, System.Environment.UserName));
+                new NotificationScope(_applicationContext.MessageBroker, string.Format(Properties.Resource.IDBAnalyzer_SelectAvailableVariable_AnalysisStatisticsBenchmarkPlausibleValues, ProjectManager.Instance.SelectedDataProvider.DataProviderName, selectedAnalysisType, selectedStatisticType, selectedPlausibleValueOption, selectedBenchmarkOption, System.Environment.UserName));
             }
         }
 
@@ -424,36 +424,36 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         private bool IfLogRegPV(LinkValueOption e)
         {
-            return e.Type == qm;
+            return e.Type == _selectedLinkOption;
         }
 
 
         private bool IfLogRegPV(EventValueOption e)
         {
-            return e.Type == qn;
+            return e.Type == _selectedEventOption;
         }
 
         private bool IfSelectedBenchmarkSet(BenchmarkSet set)
         {
-            return (set.BenchmarkSetIndex == qp);
+            return (set.BenchmarkSetIndex == _countOfBenchmarkSets);
         }
 
 
         private bool IsSelectedStatType(StatisticType st)
         {
-            return st.Type == qc;
+            return st.Type == _selectedStatisticType;
         }
 
 
         private bool IsSelectedPlausibleValOption(PlausibleValueOption pv)
         {
-            return pv.Type == qi;
+            return pv.Type == _selectedPlausibleValueOption;
         }
 
 
         private bool IsSelectedBenchmarkOption(BenchmarkOption b)
         {
-            return b.Type == qs;
+            return b.Type == _selectedBenchmarkOption;
         }
 
         #endregion

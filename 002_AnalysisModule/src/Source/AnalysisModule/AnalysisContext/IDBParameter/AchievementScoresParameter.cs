@@ -31,14 +31,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch(AnalyzeType)
             {
-                case AnalyzeTypeEnum.CReormEasy:
-                case AnalyzeTypeEnum.CReOrMinEasyPairs:
+                case AnalyzeTypeEnum.RegressionScores:
+                case AnalyzeTypeEnum.LogisticRegressionScores:
                     return 0;
-                case AnalyzeTypeEnum.CReorMin:
-                case AnalyzeTypeEnum.XReorMin:
-                case AnalyzeTypeEnum.CReorMinLong:
-                case AnalyzeTypeEnum.CReorMinPairs:
-                case AnalyzeTypeEnum.ExploreCreOrMin:
+                case AnalyzeTypeEnum.Scores:
+                case AnalyzeTypeEnum.CorrelationScores:
+                case AnalyzeTypeEnum.Benchmarks:
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
+                case AnalyzeTypeEnum.PercentilesScores:
                     return 1;
                 default:
                     return -1;
@@ -49,14 +49,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.CReorMin:
-                case AnalyzeTypeEnum.CReormEasy:
-                case AnalyzeTypeEnum.CReOrMinEasyPairs:
-                case AnalyzeTypeEnum.CReorMinLong:
-                case AnalyzeTypeEnum.ExploreCreOrMin:
+                case AnalyzeTypeEnum.Scores:
+                case AnalyzeTypeEnum.RegressionScores:
+                case AnalyzeTypeEnum.CorrelationScores:
+                case AnalyzeTypeEnum.Benchmarks:
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
+                case AnalyzeTypeEnum.PercentilesScores:
+                case AnalyzeTypeEnum.LogisticRegressionScores:
                     return IDBMergeFileVariableRegistry.GETINSTANCE().Count;
-                case AnalyzeTypeEnum.XReorMin:
-                case AnalyzeTypeEnum.CReorMinPairs:
                     return 1;
    
             }
@@ -64,19 +64,19 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
             return 1;
         }
 
-		public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(Contracts.Model.IDBMergeFile mergeFile)
+		public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(IDBMergeFile mergeFile)
         {
             ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> vars = new ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable>();
 
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.CReorMin:
-                case AnalyzeTypeEnum.CReormEasy:
-                case AnalyzeTypeEnum.CReOrMinEasyPairs:
-                case AnalyzeTypeEnum.ExploreCreOrMin:
-                case AnalyzeTypeEnum.CReorMinLong:
-                case AnalyzeTypeEnum.CReorMinPairs:
-                case AnalyzeTypeEnum.XReorMin:
+                case AnalyzeTypeEnum.Scores:
+                case AnalyzeTypeEnum.RegressionScores:
+                case AnalyzeTypeEnum.CorrelationScores:
+                case AnalyzeTypeEnum.Benchmarks:
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
+                case AnalyzeTypeEnum.PercentilesScores:
+                case AnalyzeTypeEnum.LogisticRegressionScores:
 
                  
                     foreach (IDBFileVariable v in mergeFile.AchievementScores)
@@ -99,13 +99,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
 
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.CReorMin:
-                case AnalyzeTypeEnum.CReormEasy:
-                case AnalyzeTypeEnum.CReOrMinEasyPairs:
-                case AnalyzeTypeEnum.ExploreCreOrMin:
-                case AnalyzeTypeEnum.CReorMinLong:
-                case AnalyzeTypeEnum.CReorMinPairs:
-                case AnalyzeTypeEnum.XReorMin:
+                case AnalyzeTypeEnum.Scores:
+                case AnalyzeTypeEnum.RegressionScores:
+                case AnalyzeTypeEnum.CorrelationScores:
+                case AnalyzeTypeEnum.Benchmarks:
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
+                case AnalyzeTypeEnum.PercentilesScores:
+                case AnalyzeTypeEnum.LogisticRegressionScores:
                     if (_mergfile.IDBID.StartsWith(Shared.Properties.Settings.Default.TIM1) ||
                        _mergfile.IDBID.StartsWith(Shared.Properties.Settings.Default.TIMSSC) ||
                        (_mergfile.IDBID.StartsWith(Shared.Properties.Settings.Default.CIV1) && 

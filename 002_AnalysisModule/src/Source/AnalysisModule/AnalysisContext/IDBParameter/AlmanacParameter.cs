@@ -31,9 +31,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             { 
-                case AnalyzeTypeEnum.Almanac:
-                case AnalyzeTypeEnum.Almanac2:
-                case AnalyzeTypeEnum.GetSets:
+                case AnalyzeTypeEnum.Background:
+                case AnalyzeTypeEnum.Scores:
+                case AnalyzeTypeEnum.Percentages:
                     return 0;
                 default:
                     return -1;
@@ -44,12 +44,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.Almanac:
-                case AnalyzeTypeEnum.Almanac2:
+                case AnalyzeTypeEnum.Background:
+                case AnalyzeTypeEnum.Scores:
 
                     return IDBMergeFileVariableRegistry.GETINSTANCE().Count;
 
-                case AnalyzeTypeEnum.GetSets:
+                case AnalyzeTypeEnum.Percentages:
                     return IDBMergeFileVariableRegistry.GETINSTANCE().Count;
    
             }
@@ -57,15 +57,15 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
             return -1;
         }
 
-        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(Contracts.Model.IDBMergeFile mergeFile)
+        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(IDBMergeFile mergeFile)
         {
             ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> vars = new ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable>();
 
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.Almanac:
-                case AnalyzeTypeEnum.Almanac2:
-                case AnalyzeTypeEnum.GetSets:
+                case AnalyzeTypeEnum.Background:
+                case AnalyzeTypeEnum.Scores:
+                case AnalyzeTypeEnum.Percentages:
 
                     foreach (IDBFileVariable v in mergeFile.NonPlausibleValues)
                     {

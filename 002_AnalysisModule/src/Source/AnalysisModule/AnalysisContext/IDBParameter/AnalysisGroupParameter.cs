@@ -31,8 +31,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.AnalysisGroup:
-                case AnalyzeTypeEnum.Analysis_W_RepVar:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformance:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
                     return 1;
                 default:
                     return -1;
@@ -43,8 +43,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.AnalysisGroup:
-                case AnalyzeTypeEnum.Analysis_W_RepVar:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformance:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
                     return 1;
 
             }
@@ -52,14 +52,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
             return -1;
         }
 
-        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(Contracts.Model.IDBMergeFile mergeFile)
+        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(IDBMergeFile mergeFile)
         {
             ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> vars = new ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable>();
 
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.AnalysisGroup:
-                case AnalyzeTypeEnum.Analysis_W_RepVar:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformance:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
 
                     foreach (IDBFileVariable v in mergeFile.NonPlausibleValues)
                     {

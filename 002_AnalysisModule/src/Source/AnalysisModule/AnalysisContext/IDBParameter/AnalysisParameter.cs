@@ -32,20 +32,18 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
           
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.TableStudent:
-                case AnalyzeTypeEnum.TableStudentAverage:
-                case AnalyzeTypeEnum.Tablestudent2:
-                case AnalyzeTypeEnum.TableStudentAv_RepVar:
-                case AnalyzeTypeEnum.ProficiencyTable:
-                case AnalyzeTypeEnum.TableStudentAv_stdDev_mean1var:
-                case AnalyzeTypeEnum.TableStudentAv_stdDev_mean2vars:
+                case AnalyzeTypeEnum.Background:
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
+                case AnalyzeTypeEnum.Percentiles:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformance:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
                     return 1;
 
-                case AnalyzeTypeEnum.Analysis:
+                case AnalyzeTypeEnum.Correlation:
+                case AnalyzeTypeEnum.CorrelationSpearman:
                    
-                case AnalyzeTypeEnum.SearchAnalysisGroup_LastRepVar:
                     return 2;
-                case AnalyzeTypeEnum.Linear2:
+                case AnalyzeTypeEnum.CorrelationScores:
                     return 0;
 
                 default:
@@ -58,17 +56,15 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.TableStudent:
-                case AnalyzeTypeEnum.TableStudentAverage:
-                case AnalyzeTypeEnum.Tablestudent2:
-                case AnalyzeTypeEnum.TableStudentAv_RepVar:
-                case AnalyzeTypeEnum.ProficiencyTable:
-                case AnalyzeTypeEnum.Linear2:
-                case AnalyzeTypeEnum.SearchAnalysisGroup_LastRepVar:
-                case AnalyzeTypeEnum.TableStudentAv_stdDev_mean1var:
-                case AnalyzeTypeEnum.TableStudentAv_stdDev_mean2vars:
+                case AnalyzeTypeEnum.Background:
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
+                case AnalyzeTypeEnum.Percentiles:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformance:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
+                case AnalyzeTypeEnum.CorrelationScores:
                     return IDBMergeFileVariableRegistry.GETINSTANCE().Count;
-                case AnalyzeTypeEnum.Analysis:
+                case AnalyzeTypeEnum.Correlation:
+                case AnalyzeTypeEnum.CorrelationSpearman:
                     
                     return IDBMergeFileVariableRegistry.GETINSTANCE().Count;
 
@@ -77,22 +73,20 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
             }
         }
 
-        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(Contracts.Model.IDBMergeFile mergeFile)
+        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(IDBMergeFile mergeFile)
         {
             ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> vars = new ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable>();
 
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.TableStudent:
-                case AnalyzeTypeEnum.TableStudentAverage:
-                case AnalyzeTypeEnum.Tablestudent2:
-                case AnalyzeTypeEnum.TableStudentAv_RepVar:
-                case AnalyzeTypeEnum.ProficiencyTable:
-                case AnalyzeTypeEnum.Linear2:
-                case AnalyzeTypeEnum.Analysis:
-                case AnalyzeTypeEnum.SearchAnalysisGroup_LastRepVar:
-                case AnalyzeTypeEnum.TableStudentAv_stdDev_mean1var:
-                case AnalyzeTypeEnum.TableStudentAv_stdDev_mean2vars:
+                case AnalyzeTypeEnum.Background:
+                case AnalyzeTypeEnum.BenchmarksWithAnalysisVar:
+                case AnalyzeTypeEnum.Percentiles:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformance:
+                case AnalyzeTypeEnum.GroupDifferencesByPerformanceScores:
+                case AnalyzeTypeEnum.CorrelationScores:
+                case AnalyzeTypeEnum.Correlation:
+                case AnalyzeTypeEnum.CorrelationSpearman:
 
                     foreach (IDBFileVariable v in mergeFile.NonPlausibleValues)
                     {

@@ -37,7 +37,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
             return IDBMergeFileVariableRegistry.GETINSTANCE().Count;
         }
 
-        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(Contracts.Model.IDBMergeFile mergeFile)
+        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(IDBMergeFile mergeFile)
         {
             ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> vars = new ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable>();
 

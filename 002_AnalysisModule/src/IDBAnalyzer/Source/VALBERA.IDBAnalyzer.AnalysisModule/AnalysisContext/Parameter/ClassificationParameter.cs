@@ -16,27 +16,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.Ancova:
-                case AnalyzeTypeEnum.AverageOverallMean:
-                case AnalyzeTypeEnum.Correlation:
-                case AnalyzeTypeEnum.Difference:
-                case AnalyzeTypeEnum.LeastRestrictedMixingModel:
-                case AnalyzeTypeEnum.LinearRegression:
-                case AnalyzeTypeEnum.LogisticRegression:
-                case AnalyzeTypeEnum.MeanAndTotal:
-                case AnalyzeTypeEnum.MeanAndTotalB:
-                case AnalyzeTypeEnum.MixedModelCategorical:
-                case AnalyzeTypeEnum.MostRestrictiveMixingModel:
-                case AnalyzeTypeEnum.NetPresentValueDifference:
-                case AnalyzeTypeEnum.NetPresentValueDifferenceB:
-                case AnalyzeTypeEnum.OverallMeanOfTotal:
-                case AnalyzeTypeEnum.RatioAndMean:
-                case AnalyzeTypeEnum.RatioAndMeanB:
-                case AnalyzeTypeEnum.RobustMixedModelCategorical:
-                case AnalyzeTypeEnum.Sum:
+                default:
                     if (ProjectManager.Instance.SelectedAnalysisType.Cvar != null)
                     {
-                        if (ProjectManager.Instance.SelectedAnalysisType.Cvar.Contains(";"))
+                        if (ProjectManager.Instance.SelectedAnalysisType.Cvar.Contains(","))
                         {
                             string[] variables = ProjectManager.Instance.SelectedAnalysisType.Cvar.ToLower().Split(',');
 

@@ -26,8 +26,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.LinearRegression:
-                case AnalyzeTypeEnum.LogisticRegression:
+                case AnalyzeTypeEnum.RegressionScores:
+                case AnalyzeTypeEnum.LogisticRegressionScores:
                     return 0;
 
                 default:
@@ -39,8 +39,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.LinearRegression:
-                case AnalyzeTypeEnum.LogisticRegression:
+                case AnalyzeTypeEnum.RegressionScores:
+                case AnalyzeTypeEnum.LogisticRegressionScores:
                     return 1;
 
                 default:
@@ -54,8 +54,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
 
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.LinearRegression:
-                case AnalyzeTypeEnum.LogisticRegression:
+                case AnalyzeTypeEnum.RegressionScores:
+                case AnalyzeTypeEnum.LogisticRegressionScores:
                     foreach (IDBFileVariable var in mergeFile.GetNominalVariables())
                     {
                         result.Add(var);

@@ -35,13 +35,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.Difference:
-                case AnalyzeTypeEnum.LinearRegression:
+                case AnalyzeTypeEnum.RegressionBackground:
                 case AnalyzeTypeEnum.LogisticRegression:
-                case AnalyzeTypeEnum.MeanAndTotal:
-                case AnalyzeTypeEnum.NetPresentValueDifference:
-                case AnalyzeTypeEnum.RatioAndMean:
-                case AnalyzeTypeEnum.Sum:
                     return 1;
 
                 default:
@@ -82,10 +77,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
 
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.Difference:
-                case AnalyzeTypeEnum.LinearRegression:
-                case AnalyzeTypeEnum.NetPresentValueDifference:
-                case AnalyzeTypeEnum.Sum:
+                case AnalyzeTypeEnum.RegressionBackground:
                     minimumCapacity = 1;
                     maximumCapacity = 1;
                     break;

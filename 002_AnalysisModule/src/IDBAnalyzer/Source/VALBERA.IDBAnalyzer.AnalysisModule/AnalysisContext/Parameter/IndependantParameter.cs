@@ -26,7 +26,6 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
         {
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.Sum:
                 case AnalyzeTypeEnum.LogisticRegression:
                     return 1;
 
@@ -50,13 +49,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
 
             switch (AnalyzeType)
             {
-                case AnalyzeTypeEnum.Difference:
-                case AnalyzeTypeEnum.MeanAndTotal:
                     return result;
 
-                case AnalyzeTypeEnum.Sum:
                 case AnalyzeTypeEnum.LogisticRegression:
-                case AnalyzeTypeEnum.RatioAndMean:
 
                     foreach (IDBFileVariable var in mergeFile.GetNominalVariables())
                     {

@@ -180,7 +180,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType p in _analyzeType.ParameterTypeCollection)
                 {
-                    if (p.Type == EnParameterTypeEnum.Dependent || p.Type == EnParameterTypeEnum.FactorLevel)
+                    if (p.Type == EnParameterTypeEnum.Dependent || p.Type == EnParameterTypeEnum.DependentLogisticRegression)
                     {
                         parameter = p;
                         break;
@@ -208,7 +208,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType p in _analyzeType.ParameterTypeCollection)
                 {
-                    if (p.Type == EnParameterTypeEnum.DependentNonPv || p.Type == EnParameterTypeEnum.FactorLevelNonPv)
+                    if (p.Type == EnParameterTypeEnum.Dependent_NonPV || p.Type == EnParameterTypeEnum.DependentLogReg_NonPV)
                     {
                         parameter = p;
                         break;
@@ -235,7 +235,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType p in _analyzeType.ParameterTypeCollection)
                 {
-                    if (p.Type == EnParameterTypeEnum.DependentPv || p.Type == EnParameterTypeEnum.FactorLevelPv)
+                    if (p.Type == EnParameterTypeEnum.Dependent_PV || p.Type == EnParameterTypeEnum.DependentLogReg_PV)
                     {
                         parameter = p;
                         break;
@@ -290,7 +290,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType pt in _analyzeType.ParameterTypeCollection)
                 {
-                    if (pt.Type == EnParameterTypeEnum.IndependentNonPv)
+                    if (pt.Type == EnParameterTypeEnum.Independent_NonPV)
                     {
                         p = pt;
                         break;
@@ -318,7 +318,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType pt in _analyzeType.ParameterTypeCollection)
                 {
-                    if (pt.Type == EnParameterTypeEnum.IndependentPv)
+                    if (pt.Type == EnParameterTypeEnum.Independent_PV)
                     {
                         p = pt;
                         break;
@@ -347,7 +347,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType p in _analyzeType.ParameterTypeCollection)
                 {
-                    if (p.Type == EnParameterTypeEnum.Grouping)
+                    if (p.Type == EnParameterTypeEnum.Classification)
                     {
                         parameter = p;
                         break;
@@ -516,7 +516,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType pt in _analyzeType.ParameterTypeCollection)
                 {
-                    if (pt.Type == EnParameterTypeEnum.CoverageMemberScores)
+                    if (pt.Type == EnParameterTypeEnum.AchievementScores)
                     {
                         p = pt;
                         break;
@@ -541,7 +541,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType pt in _analyzeType.ParameterTypeCollection)
                 {
-                    if (pt.Type == EnParameterTypeEnum.AnalysisVariable)
+                    if (pt.Type == EnParameterTypeEnum.Analysis)
                     {
                         p = pt;
                         break;
@@ -566,7 +566,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType pt in _analyzeType.ParameterTypeCollection)
                 {
-                    if (pt.Type == EnParameterTypeEnum.SingleVariableGrouping)
+                    if (pt.Type == EnParameterTypeEnum.AnalysisGroup)
                     {
                         p = pt;
                         break;
@@ -591,7 +591,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType pt in _analyzeType.ParameterTypeCollection)
                 {
-                    if (pt.Type == EnParameterTypeEnum.Factor)
+                    if (pt.Type == EnParameterTypeEnum.AlmanacVars)
                     {
                         p = pt;
                         break;
@@ -617,7 +617,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType pt in _analyzeType.ParameterTypeCollection)
                 {
-                    if (pt.Type == EnParameterTypeEnum.Score)
+                    if (pt.Type == EnParameterTypeEnum.PerformanceVariable)
                     {
                         p = pt;
                         break;
@@ -644,7 +644,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType pt in _analyzeType.ParameterTypeCollection)
                 {
-                    if (pt.Type == EnParameterTypeEnum.UserDefinedClassification)
+                    if (pt.Type == EnParameterTypeEnum.CategoricalVariable)
                     {
                         p = pt;
                         break;
@@ -671,7 +671,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
                 foreach (ParameterType pt in _analyzeType.ParameterTypeCollection)
                 {
-                    if (pt.Type == EnParameterTypeEnum.IndependentContinuous)
+                    if (pt.Type == EnParameterTypeEnum.ContinuousVariable)
                     {
                         p = pt;
                         break;
@@ -870,7 +870,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                 IDBFileVariable dataVariable = IDBMergeFileVariableRegistry.GETINSTANCE().GetVariable(variableName.ToLower());
 
                 dataVariable.Selected = false;
-                dataVariable.SelectionType = EnParameterTypeEnum.None;
+                dataVariable.SelectionType = EnParameterTypeEnum.NOTSELECTED;
                 dataVariable.AnalyzeParameterSortID = -1;
             }
             else
@@ -914,7 +914,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                     {
                         for (lastIndex = 0; lastIndex < variables.GetLength(0); lastIndex++)
                         {
-                            if (validator.GetVariableType(variables[lastIndex, 0]) == EnIDBFileVariableTypes.Achievement)
+                            if (validator.GetVariableType(variables[lastIndex, 0]) == EnIDBFileVariableTypes.Score)
                             {
                                 gradeVariableVariablesFromRequiredFile.Add(variables[lastIndex, 0].ToUpper());
                             }
@@ -944,7 +944,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                         group = null;
                         variableIndex = index;
 
-                        if (variable.Type == EnIDBFileVariableTypes.Achievement)
+                        if (variable.Type == EnIDBFileVariableTypes.Score)
                         {
                             rPosition = 0;
                             label = string.Empty;
@@ -1169,7 +1169,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                                 else
                                     label = string.Format(" assesses correct answer for items in block (a,S,v,v-I).");
 
-                                group = new IDBFileVariableGroup(groupName.ToUpper(), label, variableIndex + 4, EnIDBFileVariableTypes.Achievement, null);
+                                group = new IDBFileVariableGroup(groupName.ToUpper(), label, variableIndex + 4, EnIDBFileVariableTypes.Score, null);
                                 AddVariable(group);
                             }
 
@@ -1193,27 +1193,27 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
             IDBMergeFileVariableRegistry registry = IDBMergeFileVariableRegistry.GETINSTANCE();
             switch (variable.Type)
             {
-                case EnIDBFileVariableTypes.Identification:
+                case EnIDBFileVariableTypes.ID:
                     _identificationVariables.Add(variable);
                     _variables.Add(variable);
                     registry.SetVariable(variable);
                     break;
-                case EnIDBFileVariableTypes.Filler:
+                case EnIDBFileVariableTypes.Item:
                     _fillerVariables.Add(variable);
                     _variables.Add(variable);
                     registry.SetVariable(variable);
                     break;
-                case EnIDBFileVariableTypes.Achievement:
+                case EnIDBFileVariableTypes.Score:
                     _analysisAchievementScores.Add(variable);
                     _variables.Add(variable);
                     registry.SetVariable(variable);
                     break;
-                case EnIDBFileVariableTypes.Identifier:
+                case EnIDBFileVariableTypes.Background:
                     _analysisVariables.Add(variable);
                     _variables.Add(variable);
                     registry.SetVariable(variable);
                     break;
-                case EnIDBFileVariableTypes.Jackknife:
+                case EnIDBFileVariableTypes.Jacknife:
                     _jacks.Add(variable);
                     _variables.Add(variable);
                     registry.SetVariable(variable);
