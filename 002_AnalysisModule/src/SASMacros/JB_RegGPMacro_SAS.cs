@@ -233,13 +233,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             string missingDataOptions = string.Empty;
             switch (_missingDataOption)
             {
-                case MissingDataOptionsEnum.SHOW:
+                case MissingDataOptionsEnum.Pairwise:
                     missingDataOptions = "YES";
                     break;
-                case MissingDataOptionsEnum.DONOTSHOW:
+                case MissingDataOptionsEnum.MeanSubstitution:
                     missingDataOptions = "NO";
                     break;
-                case MissingDataOptionsEnum.OMIT:
+                case MissingDataOptionsEnum.Listwise:
                     missingDataOptions = "OMIT";
                     break;
             }

@@ -193,78 +193,78 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros
 
             foreach (IDBFileVariable var in vars)
             {
-                if (var.Selected && var.SelectionType == EnParameterTypeEnum.cVar)
+                if (var.Selected && var.SelectionType == EnParameterTypeEnum.Classification)
                 {
                     conditions_list.Add(var);
                 }
-                else if (var.Selected && var.SelectionType == EnParameterTypeEnum.DummyClass ||
-                    var.SelectionType == EnParameterTypeEnum.ShortDisplay)
+                else if (var.Selected && (var.SelectionType == EnParameterTypeEnum.Dependent ||
+                    var.SelectionType == EnParameterTypeEnum.DependentLogisticRegression))
                 {
                     dummyClass_list.Add(var);
                 }
                 else
                 {
-                    if (var.Selected && (var.SelectionType == EnParameterTypeEnum.DependentVariablesNonPV ||
-                        var.SelectionType == EnParameterTypeEnum.Numeric))
+                    if (var.Selected && (var.SelectionType == EnParameterTypeEnum.Dependent_NonPV ||
+                        var.SelectionType == EnParameterTypeEnum.DependentLogReg_NonPV))
                     {
                         DependentNonPVVar_list.Add(var);
                         continue;
                     }
-                    if (var.Selected && (var.SelectionType == EnParameterTypeEnum.DependentVariablesForGroups ||
-                    var.SelectionType == EnParameterTypeEnum.FormattedMean))
+                    if (var.Selected && (var.SelectionType == EnParameterTypeEnum.Dependent_PV ||
+                    var.SelectionType == EnParameterTypeEnum.DependentLogReg_PV))
                     {
                         DependentForGroups_list.Add(var);
                         continue;
                     }
-                    if (var.Selected && var.SelectionType == EnParameterTypeEnum.dVar)
+                    if (var.Selected && var.SelectionType == EnParameterTypeEnum.Independent)
                     {
                         Dependent_list.Add(var);
                     }
-                    else if (var.Selected && var.SelectionType == EnParameterTypeEnum.IndependentVariablesNonPV)
+                    else if (var.Selected && var.SelectionType == EnParameterTypeEnum.Independent_NonPV)
                     {
                         IndependentNonPVVar_list.Add(var);
                     }
-                    else if (var.Selected && var.SelectionType == EnParameterTypeEnum.IndependentVariablesForGroups)
+                    else if (var.Selected && var.SelectionType == EnParameterTypeEnum.Independent_PV)
                     {
                         IndependentForGroups_list.Add(var);
                     }
-                    else if (var.Selected && var.SelectionType == EnParameterTypeEnum.iVar)
+                    else if (var.Selected && var.SelectionType == EnParameterTypeEnum.Analysis)
                     {
                         Independent_list.Add(var);
                     }
-                    else if (var.Selected && var.SelectionType == EnParameterTypeEnum.pvVar)
+                    else if (var.Selected && var.SelectionType == EnParameterTypeEnum.AchievementScores)
                     {
                         testVar_list.Add(var);
                     }
-                    else if (var.Selected && var.SelectionType == EnParameterTypeEnum.weight)
+                    else if (var.Selected && var.SelectionType == EnParameterTypeEnum.Weight)
                     {
                         _weight = var.Name;
                     }
-                    else if (var.SelectionType == EnParameterTypeEnum.jkrepplus && var.Selected)
+                    else if (var.SelectionType == EnParameterTypeEnum.Jackknife && var.Selected)
                     {
                         CommonJackVars_list.Add(var);
                     }
-                    else if (var.SelectionType == EnParameterTypeEnum.ReplicationWeightsTIMSS && var.Selected)
+                    else if (var.SelectionType == EnParameterTypeEnum.ReplicateWeight && var.Selected)
                     {
                         ReplicationWeights_List.Add(var);
                     }
-                    else if (var.SelectionType == EnParameterTypeEnum.difgrps && var.Selected)
+                    else if (var.SelectionType == EnParameterTypeEnum.AnalysisGroup && var.Selected)
                     {
                         difgrps_List.Add(var);
                     }
-                    else if (var.SelectionType == EnParameterTypeEnum.performance && var.Selected)
+                    else if (var.SelectionType == EnParameterTypeEnum.PerformanceVariable && var.Selected)
                     {
                         perfVar_list.Add(var);
                     }
-                    else if (var.SelectionType == EnParameterTypeEnum.category && var.Selected)
+                    else if (var.SelectionType == EnParameterTypeEnum.CategoricalVariable && var.Selected)
                     {
                       catVar_list.Add(var);
                     }
-                    else if (var.SelectionType == EnParameterTypeEnum.construct && var.Selected)
+                    else if (var.SelectionType == EnParameterTypeEnum.ContinuousVariable && var.Selected)
                     {
                         conVar_list.Add(var);
                     }
-                    else if (var.SelectionType == EnParameterTypeEnum.almanac && var.Selected)
+                    else if (var.SelectionType == EnParameterTypeEnum.AlmanacVars && var.Selected)
                     {
                         almanacVar_list.Add(var);
                     }

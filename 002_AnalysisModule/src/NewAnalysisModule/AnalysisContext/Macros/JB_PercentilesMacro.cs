@@ -19,6 +19,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros
         {
             _Percentiles = percentiles;
             _showGraphs = showGraphs;
+            ShowGraphs = showGraphs;
         }
 
 

@@ -83,7 +83,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("#=====================================================" + "\r\n");
             _Script.Append("mfile <- readRDS(\"" + _Infile.Replace('\\', '/') + "\")\r\n");
             _Script.Append("cvar <- colnames(mfile)[c(" + _cVar + ")]" + "\r\n");
-            _Script.Append("pvlist <- list(" + SortPercentiles() + ")"+ "\r\n");
+            _Script.Append("pvlist <- list(" + SortPercentiles().Trim().Replace(" ", ",") + ")"+ "\r\n");
             string[] perc = _pvVar.Split(' ');
             StringCollection pva = new StringCollection();
             StringCollection pva1 = new StringCollection();

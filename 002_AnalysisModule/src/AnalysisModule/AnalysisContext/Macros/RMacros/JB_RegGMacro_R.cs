@@ -41,6 +41,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Contrast = contrast;
             _Reference = refCats;
             _Levels = numOfCats;
+            missingType = missingDataOption;
             _Script = new RScript();
             var dt = DateTime.Now;
             _Script.Append("#=====================================================" + "\r\n");
@@ -90,7 +91,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             string missingDataOption = string.Empty;
             switch (missingType)
             {
-                case Contracts.Enums.MissingDataOptionsEnum.Direct:
+                case Contracts.Enums.MissingDataOptionsEnum.MeanSubstitution:
                     missingDataOption = MacroParameters.Direct;
                     break;
                 case Contracts.Enums.MissingDataOptionsEnum.Listwise:

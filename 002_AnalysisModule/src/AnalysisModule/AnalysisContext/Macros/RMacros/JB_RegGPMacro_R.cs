@@ -17,7 +17,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
 {
     public class JB_RegGPMacro_R : AnalyzeMacro
     {
-        private MissingDataOptionsEnum _MissingDataOption = MissingDataOptionsEnum.Analytical;
+        private MissingDataOptionsEnum _MissingDataOption = MissingDataOptionsEnum.Pairwise;
         private string _contrast;
         private string _refCat;
         private string _numOfCats;
@@ -28,7 +28,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _contrast = contrast;
             _refCat = refCats;
             _numOfCats = numOfCats;
-
+            _MissingDataOption = missingDataOption;
 
             _Script = new RScript();
             DateTime timestamp = DateTime.Now;
@@ -63,7 +63,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\n");
 
             _Script.Append("data$CMBWEIGHT <- data$CMWGT * data$TOTWGT_adj\n");
-            _Script.Append("arg <- CMBWEIGHT ~ CMBWEIGHT + \"\n");
+            _Script.Append("arg <- CMBWEIGHT ~ CMBWEIGHT\n");
 
             _Script.Append("jkbyCOUNTRY<-list()\n");
             _Script.Append("data$count  = 1\n");
@@ -78,6 +78,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
         protected override void BuildScript()
         {
             _Script.Append("#Setup the confguration variables as the list for the datasets\n");
+            _Script.Append("studyConf <- list()\n");
             _Script.Append(string.Format("studyConf$files='{0}'\n", _Infile.Replace('\\', '/')));
             _Script.Append(string.Format("studyConf$classVariables='{0}'\n", _cVar.TrimEnd().Replace(' ', ',')));
             _Script.Append(string.IsNullOrEmpty(_conVar) ? "studyConf$continuousVariables=''\n" : string.Format("studyConf$continuousVariables='{0}'\n", _conVar.TrimEnd().Replace(' ', ',')));
@@ -231,13 +232,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             string missingDataOption = string.Empty;
             switch (_MissingDataOption)
             {
-                case MissingDataOptionsEnum.Analytical:
+                case MissingDataOptionsEnum.Pairwise:
                     missingDataOption = "EX";
                     break;
-                case MissingDataOptionsEnum.Casewise:
+                case MissingDataOptionsEnum.Listwise:
                     missingDataOption = "CW";
                     break;
-                case MissingDataOptionsEnum.Imputation:
+                case MissingDataOptionsEnum.MeanSubstitution:
                     missingDataOption = "IM";
                     break;
                 default:

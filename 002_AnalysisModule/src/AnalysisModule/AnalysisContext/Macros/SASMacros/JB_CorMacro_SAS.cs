@@ -84,7 +84,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("%let WEIGHT=" + ProjectManager.Instance.SelectedAnalysisType.Strctry + ";\n");
             _Script.Append("%let XVAR=" + _xVar + ";\n");
             _Script.Append("%let METHOD=" + ProjectManager.Instance.SelectedAnalysisType.Method + ";\n");
-            _Script.Append("%let MODEL=" + (_analysisType == AnalyzeTypeEnum.ValueOfChainCorrelation ? "CHAIN" : "BUILD") + ";\n");
+            _Script.Append("%let MODEL=" + (_analysisType == AnalyzeTypeEnum.CorrelationSpearman ? "CHAIN" : "BUILD") + ";\n");
             _Script.Append("%let KFAC=" + ProjectManager.Instance.SelectedAnalysisType.Kfac + ";\n");
             _Script.Append("%let WGT=" + _weight + ";\n");
             _Script.Append("%let RWGT=" + ProjectManager.Instance.SelectedAnalysisType.Rwgt + ";\n");

@@ -200,7 +200,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("%let _jkrep = " + ProjectManager.Instance.SelectedAnalysisType.JKrep + "; ");
             _Script.Append("%let _jktype = " + ProjectManager.Instance.SelectedAnalysisType.Jk2Type + "; ");
             _Script.Append("%let _NbrJKz = " + ProjectManager.Instance.SelectedAnalysisType.Jkzone + "; ");
-            _Script.Append("%let _incldMisVals = " + (miss == MissingDataOptionsEnum.CC ? "0" : "1") + ";");
+            _Script.Append("%let _incldMisVals = " + (miss == MissingDataOptionsEnum.Listwise ? "0" : "1") + ";");
             _Script.Append("%let _showvars=0;");
             _Script.Append("%let _deleteintermfiles = 0;");
             _Script.Append("%let _logincldMisVals = 0;");

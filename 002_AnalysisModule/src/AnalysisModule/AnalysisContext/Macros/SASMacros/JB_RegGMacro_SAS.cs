@@ -105,7 +105,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
 				case MissingDataOptionsEnum.Pairwise:
 					missingOption = "FALSE";
 					break;
-				case MissingDataOptionsEnum.MeanSub:
+				case MissingDataOptionsEnum.MeanSubstitution:
 					missingOption = "MEANSUB";
 					 break;
 			}

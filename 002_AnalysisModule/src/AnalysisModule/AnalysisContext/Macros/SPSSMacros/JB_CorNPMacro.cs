@@ -50,7 +50,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
 			_Script.Append(string.Format("/excludemiss = '{0}'", (_ExcludMissing ? "Y" : "N")));
 			_Script.Append(string.Format("/strctry = '{0}'", IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Strctry));
 			_Script.Append(string.Format("/method = '{0}'", IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Method));
-			_Script.Append(string.Format("/missing = '{0}'", (_missingDataOption == MissingDataOptionsEnum.MDO_ReportCasesWithMissings ? "Y" : "N")));
+			_Script.Append(string.Format("/missing = '{0}'", (_missingDataOption == MissingDataOptionsEnum.Pairwise ? "Y" : "N")));
 			_Script.Append(string.Format("/viewcode = '{0}'", IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod));
 			_Script.Append(string.Format("/nbrOfDecimals = '{0}'", _NbrOfDecimals));
 			_Script.Append(string.Format("/clean = '{0}'", IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Clean));

@@ -69,13 +69,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             string method = string.Empty;
             switch (_MissingDataOption)
             {
-                case MissingDataOptionsEnum.List:
+                case MissingDataOptionsEnum.Listwise:
                     method = "CR";
                     break;
                 case MissingDataOptionsEnum.Pairwise:
                     method = "PW";
                     break;
-                case MissingDataOptionsEnum.Regression:
+                case MissingDataOptionsEnum.MeanSubstitution:
                     method = "RG";
                     break;
             }

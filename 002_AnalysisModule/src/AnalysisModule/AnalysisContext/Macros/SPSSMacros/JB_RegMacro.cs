@@ -52,7 +52,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(string.Format("NRWGT={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Nrwgt));
             _Script.Append(string.Format("EXCLUSTAT={0} /", _ExcludMissing ? ("") : ("*/")));
             _Script.Append(string.Format("METHOD={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Method));
-            _Script.Append(string.Format("LDMETHOD={0} /", _MissingDataOption == MissingDataOptionsEnum.List ? ("CR") : ("RG")));
+            _Script.Append(string.Format("LDMETHOD={0} /", _MissingDataOption == MissingDataOptionsEnum.Listwise ? ("CR") : ("RG")));
             _Script.Append(string.Format("SHOWVL={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod));
             _Script.Append(string.Format("DIGITS={0} /", _NbrOfDecimals));
             _Script.Append(string.Format("CLEAN={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Clean));

@@ -72,7 +72,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(string.Format("GROUPVAR2={0} /", optionLeft));
 
             //Pairwise/contrast option
-            _Script.Append(string.Format("GVARREF={0} /", _ContrastType == ContrastTypeOptionsEnum.Pairwise ? ("PW") : ("PC")));
+            _Script.Append(string.Format("GVARREF={0} /", _ContrastType == ContrastTypeOptionsEnum.DummyCoding ? ("PW") : ("PC")));
 
             //Contrast category
             _Script.Append(string.Format("GVARCAT={0} /", _HiCat));
@@ -86,7 +86,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(string.Format("JKREP={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.JKrep));
             _Script.Append(string.Format("EXCLUSTAT={0} /", _ExcludMissing ? ("") : ("*/")));
             _Script.Append(string.Format("METHOD={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Method));
-            _Script.Append(string.Format("LDMETHOD={0} /", _MissingDataOption == MissingDataOptionsEnum.List ? ("CR") : ("RG")));
+            _Script.Append(string.Format("LDMETHOD={0} /", _MissingDataOption == MissingDataOptionsEnum.Listwise ? ("CR") : ("RG")));
 
             _Script.Append(string.Format("KFAC={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Kfac));
             _Script.Append(string.Format("SHRTCUT={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Shrtcut));

@@ -174,7 +174,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append("   jkrep="   + ProjectManager.Instance.SelectedAnalysisType.JKrep+ @" /");
             _Script.Append("   cntry="   + (this._ExcludMissing ? Shared.Properties.Settings.Default.CNTRYUserMiss : Shared.Properties.Settings.Default.CNTRYAllValid)+ @" /");
             _Script.Append("   method="  + ProjectManager.Instance.SelectedAnalysisType.Method+ @" /");
-            _Script.Append("   intrvl="   + (missingDataOption == MissingDataOptionsEnum.ADD_CATEGORY ? Shared.Properties.Settings.Default.CNTRYUserMiss : Shared.Properties.Settings.Default.CNTRYAllValid)+ @" /");
+            _Script.Append("   intrvl="   + (missingDataOption == MissingDataOptionsEnum.Pairwise ? Shared.Properties.Settings.Default.CNTRYUserMiss : Shared.Properties.Settings.Default.CNTRYAllValid)+ @" /");
             _Script.Append("   nfac="    + ProjectManager.Instance.SelectedAnalysisType.Kfac+ @" /");
             _Script.Append("   sc="      + ProjectManager.Instance.SelectedAnalysisType.Shrtcut+ @" /");
             _Script.Append("   sv="      + ProjectManager.Instance.SelectedAnalysisType.Viewcod+ @" /");

@@ -45,7 +45,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\r\n");
 
             string appDir = String.Concat(System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), global::AnalysisModule.Properties.Settings.Default.RMacroDirectory);
-            _Script.Append($"myRMacroDir <- \"{appDir.Replace('\\', '/')}\"");
+            _Script.Append($"myRMacroDir <- \"{appDir.Replace('\\', '/')}/\"");
             _Script.Append("\r\n");
             _Script.Append("source(file=paste(myRMacroDir,\"3helpers.r\",sep=\"\"))");
             _Script.Append("\r\n");
@@ -330,7 +330,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\r\n");
             _Script.Append("smeth<-1");
             _Script.Append("\r\n");
-            _Script.Append("wang_constant<-50");
+            _Script.Append("wang.constant<-50");
             _Script.Append("\r\n");
             _Script.Append("Bparam <- 4.2");
             _Script.Append("\r\n");

@@ -38,7 +38,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\r\n");
 
             string appDir = String.Concat(System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), global::AnalysisModule.Properties.Settings.Default.RMacroDirectory);
-            _Script.Append($"myRMacroDir <- \"{appDir.Replace('\\', '/')}\"");
+            _Script.Append($"myRMacroDir <- \"{appDir.Replace('\\', '/')}/\"");
             _Script.Append("\r\n");
             _Script.Append("source(file=paste(myRMacroDir,\"3helpers.r\",sep=\"\"))");
             _Script.Append("\r\n");
@@ -245,7 +245,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append($"cvar <<- unlist(strsplit(\"{_cVar}\", \",\"))");
             _Script.Append("\r\n");
 
-            _Script.Append($"pctles <<- c({SortPercentiles()})");
+            _Script.Append($"pctles <<- c({SortPercentiles().Trim().Replace(" ", ",")})");
             _Script.Append("\r\n");
 
             _Script.Append($"xvar <- unlist(strsplit(\"{_xVar}\", \",\"))");
@@ -316,7 +316,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\r\n");
             _Script.Append("smeth<-1");
             _Script.Append("\r\n");
-            _Script.Append("wang_constant<-50");
+            _Script.Append("wang.constant<-50");
             _Script.Append("\r\n");
             _Script.Append("Bparam <- 4.2");
             _Script.Append("\r\n");

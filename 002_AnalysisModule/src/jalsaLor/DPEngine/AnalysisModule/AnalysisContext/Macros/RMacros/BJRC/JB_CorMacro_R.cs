@@ -93,67 +93,18 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
                 "if (exists('i')) rm(i)\n" +
                 "if (exists('j')) rm(j)\n" +
                 "\n");
-            _Script.Append("###\n");
-            _Script.Append("# jkinputdir = directory of the input files\n");
-            _Script.Append("###\n");
-            _Script.Append("source (paste(jkpath,'/',\"JKsetupinpath_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# read in the sas file\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKrdinput_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# set up data frame\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKsetup_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# Initialize variables for routine\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKinit_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# Delete cases with missing values for particular variables\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKmissing_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# Compute total sample estimate and all the replication estimates\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKcompute_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# caculate variances, standard errors, and standard error estimates\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKcalc_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# Create PV rubin table\n" +
-                "###\n" +
-                "\n");
-            _Script.Append("source (paste(jkpath,'/',\"JKrubin_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# create analysis type output\n" +
-                "###\n");
-            _Script.Append("source (paste(jkpath,'/',\"JKprint_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n");
-            _Script.Append("###   \n");
-            _Script.Append("###\n");
         }
 
         protected override void BuildScript()
         {
-            _cVar = _cVar.TrimEnd().Replace(";", ",");
-            _xVar = _xVar.TrimEnd().Replace(";", ",");
+            _cVar = _cVar.TrimEnd().Replace(" ", ",");
+            _xVar = _xVar.TrimEnd().Replace(" ", ",");
 
             _Script.Append("## rterms <- c(2,4,8,8,8,8,0,0)   # Numeric variable will always have 8 characters\n" +
                 "## sasterms <- c('I','E','7.','4.2','3.0','3.1','','')\n");
             _Script.Append(String.Format("sasfilename='{0}'\n", _Infile.Replace('\\', '/')));
             _Script.Append(String.Format("clean='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Clean));
-            _Script.Append(String.Format("zeroweights = {0}\n", _cVar));
+            _Script.Append(String.Format("zeroweights = '{0}'\n", _cVar));
             _Script.Append(String.Format("by_school = {0}\n", (_File.SelectedAnalysisType.Method == "bjrc registration rate" || ProjectManager.Instance.SelectedStudy == "timss advanced") ? "FALSE" : "TRUE"));
             _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jk2Type) ? String.Format("jk2type='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Jk2Type) : "jk2type=NA\n");
             _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.JKrep) ? String.Format("jkreps={0}\n", ProjectManager.Instance.SelectedAnalysisType.JKrep) : "jkreps=NA\n");
@@ -170,12 +121,61 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append(String.Format("viewcod={0}\n", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
             _Script.Append(String.Format("inputweight='{0}'\n", _weight));
             _Script.Append(String.Format("specvars='{0}'\n", _xVar));
-            _Script.Append(String.Format("whichzero={0}\n", (this.missingOption == MissingDataOptionsEnum.ReplaceWithZero) ? "TRUE" : "FALSE"));
+            _Script.Append(String.Format("whichzero={0}\n", (this.missingOption == MissingDataOptionsEnum.MeanSubstitution) ? "TRUE" : "FALSE"));
 
-            _Script.Append(String.Format("statistic = '{0}'\n", (type == AnalyzeTypeEnum.LinearRegression ? "Linear Regression" : "Means")));
+            _Script.Append(String.Format("statistic = '{0}'\n", (type == AnalyzeTypeEnum.RegressionBackground ? "Linear Regression" : "Means")));
 
             _Script.Append(String.Format("workdir='{0}'\n", _WorkingDirectory.Replace('\\', '/')));
             _Script.Append(String.Format("outfilenm='{0}'\n", _OutputFile));
+            _Script.Append("###\n");
+            _Script.Append("# jkinputdir = directory of the input files\n");
+            _Script.Append("###\n");
+            _Script.Append("source (paste0(jkpath,'/',\"JKsetupinpath_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# read in the sas file\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKrdinput_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# set up data frame\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKsetup_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# Initialize variables for routine\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKinit_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# Delete cases with missing values for particular variables\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKmissing_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# Compute total sample estimate and all the replication estimates\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKcompute_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# caculate variances, standard errors, and standard error estimates\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKcalc_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# Create PV rubin table\n" +
+                "###\n" +
+                "\n");
+            _Script.Append("source (paste0(jkpath,'/',\"JKrubin_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# create analysis type output\n" +
+                "###\n");
+            _Script.Append("source (paste0(jkpath,'/',\"JKprint_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n");
+            _Script.Append("###   \n");
+            _Script.Append("###\n");
         }
     }
 }

@@ -89,67 +89,17 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
                 "if (exists('i')) rm(i)\n" +
                 "if (exists('j')) rm(j)\n" +
                 "\n");
-            _Script.Append("###\n");
-            _Script.Append("# jkinputdir = directory of the input files\n");
-            _Script.Append("###\n");
-            _Script.Append("source (paste(jkpath,'/',\"JKsetupinpath_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# read in the sas file\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKrdinput_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# set up data frame\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKsetup_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# Initialize variables for routine\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKinit_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# Delete cases with missing values for particular variables\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKmissing_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# Compute total sample estimate and all the replication estimates\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKcompute_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# caculate variances, standard errors, and standard error estimates\n" +
-                "###\n" +
-                "source (paste(jkpath,'/',\"JKcalc_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# Create PV rubin table\n" +
-                "###\n" +
-                "\n");
-            _Script.Append("source (paste(jkpath,'/',\"JKrubin_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n" +
-                "# create analysis type output\n" +
-                "###\n");
-            _Script.Append("source (paste(jkpath,'/',\"JKprint_Macro.R\"))\n" +
-                "\n");
-            _Script.Append("###\n");
-            _Script.Append("###   \n");
-            _Script.Append("###\n");
-            _showGraphs = showGraphs;
         }
 
         protected override void BuildScript()
         {
-            _cVar = _cVar.TrimEnd().Replace(";", ",");
+            _cVar = _cVar.TrimEnd().Replace(" ", ",");
             _almanacVar = _almanacVar.TrimEnd().Replace(";", ",");
-            _xVar = _xVar.TrimEnd().Replace(";", ",");
+            _xVar = _xVar.TrimEnd().Replace(" ", ",");
 
             _Script.Append("## rterms <- c(2,4,8,8,8,8,4,0,2,2,0,0,0)   # Numeric variable will always have 8 characters (1=numeric,2=factor)\n");
             _Script.Append(String.Format("sasfilename='{0}'\n", _Infile.Replace('\\', '/')));
-            _Script.Append(String.Format("zeroweights = {0}\n", _cVar));
+            _Script.Append(String.Format("zeroweights = '{0}'\n", _cVar));
             _Script.Append(string.IsNullOrEmpty(_almanacVar) ? "almanac=NA\n" : string.Format("almanac='{0}'\n", _almanacVar));
             _Script.Append(String.Format("specvars='{0}'\n", _xVar));
             _Script.Append(String.Format("inputweight='{0}'\n", _weight));
@@ -173,6 +123,56 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\n");
             _Script.Append(String.Format("workdir='{0}'\n", _WorkingDirectory.Replace('\\', '/')));
             _Script.Append(String.Format("outfilenm='{0}'\n", _OutputFile));
+            _Script.Append("###\n");
+            _Script.Append("# jkinputdir = directory of the input files\n");
+            _Script.Append("###\n");
+            _Script.Append("source (paste0(jkpath,'/',\"JKsetupinpath_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# read in the sas file\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKrdinput_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# set up data frame\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKsetup_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# Initialize variables for routine\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKinit_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# Delete cases with missing values for particular variables\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKmissing_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# Compute total sample estimate and all the replication estimates\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKcompute_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# caculate variances, standard errors, and standard error estimates\n" +
+                "###\n" +
+                "source (paste0(jkpath,'/',\"JKcalc_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# Create PV rubin table\n" +
+                "###\n" +
+                "\n");
+            _Script.Append("source (paste0(jkpath,'/',\"JKrubin_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n" +
+                "# create analysis type output\n" +
+                "###\n");
+            _Script.Append("source (paste0(jkpath,'/',\"JKprint_Macro.R\"))\n" +
+                "\n");
+            _Script.Append("###\n");
+            _Script.Append("###   \n");
+            _Script.Append("###\n");
+            _showGraphs = showGraphs;
         }
     }
 }
