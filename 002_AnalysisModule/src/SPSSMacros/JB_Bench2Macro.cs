@@ -24,7 +24,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(string.Empty);
 
             #region appDir
-            string appDir = _isComputeWithinBenchmarksChecked ? @"\SPSS macros\bench2ND29\scripts" : @"\SPSS macros\bench2NEW\scripts";
+            string appDir = _isComputeWithinBenchmarksChecked ? @"SPSS macros\bench2ND29\scripts" : @"SPSS macros\bench2NEW\scripts";
             string appDirA = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) + global::AnalysisModule.Properties.Settings.Default.SPSSMacroDirectory + appDir;
             _Script.Append("cd \"" + appDirA + "\" .");
             #endregion

@@ -140,11 +140,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(string.Format("yList = '{0}',", this._dNonPVVar));
 
             // Analysis Properties
-            _Script.Append(string.Format("wgt ='{0}',", ProjectManager.Instance.SelectedAnalysisType.Npv));
+            _Script.Append(string.Format("wgt ='{0}',", _weight));
             _Script.Append(string.Format("wt ='{0}',", _weight));
-            _Script.Append(string.Format("npv = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Nrwgt));
-            _Script.Append(string.Format("nrwgt = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Rwgt));
-            _Script.Append(string.Format("rwgt = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Jkzone));
+            _Script.Append(string.Format("npv = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Npv));
+            _Script.Append(string.Format("nrwgt = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Nrwgt));
+            _Script.Append(string.Format("rwgt = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Rwgt));
             _Script.Append(string.Format("jkrep = '{0}',", ProjectManager.Instance.SelectedAnalysisType.JKrep));
             _Script.Append(string.Format("jktyp = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Jk2Type));
             _Script.Append(string.Format("jkzone = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Jkzone));
@@ -162,7 +162,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(string.Format("SEbyJKCUSTOM = '{0}',", "T")); // runSE
             _Script.Append(string.Format("omitMissingDataStats = '{0}',", "T")); // omits
             _Script.Append(string.Format("isDependent = '{0}',", IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedStudy == "TIMSS" ? "F" : "T")); // Field not applicable for M8
-            _Script.Append(string.Format("inclProbabilityCutUnweighted = '{0}'", "F")); // unweighted N only
+            _Script.Append(string.Format("inclProbabilityCutUnweighted = '{0}')", "F")); // unweighted N only
             _Script.Append("END PROGRAM.");
 
             _Script.Append("EXECUTE.");

@@ -67,7 +67,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
 
             _Script.Append(string.Format("jktyp = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Jk2Type));
             _Script.Append(string.Format("jkzone = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Jkzone));
-            _Script.Append(string.Format("npv = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Nrwgt));
+            _Script.Append(string.Format("npv = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Npv));
             _Script.Append(string.Format("clean = '{0}',", _ExcludMissing ? "T": "F"));
             _Script.Append(string.Format("m = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Method));  // m
             _Script.Append(string.Format("viewcod = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
@@ -78,11 +78,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
 
             if (_File.SelectedAnalysisType.Method == "HYBRID")
             {
-                _Script.Append( ".");   // not existent for HYBRID method
+                _Script.Append( ")");   // not existent for HYBRID method
             }
             else
             {
-                _Script.Append(string.Format(", alone='{0}'", _ShowGraphs ? "T" : "F")); // histograms
+                _Script.Append(string.Format(", alone='{0}')", _ShowGraphs ? "T" : "F")); // histograms
             }
 
             _Script.Append("END PROGRAM.");

@@ -21,14 +21,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             string macroFileName = "JB_BMP.macro.sps";
             string macroPath =  System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) + global::AnalysisModule.Properties.Settings.Default.SPSSMacroDirectory + macroFileName;
 
-            _Script.Append(string.Format("get file=\"{0}\".", macroPath));
+            _Script.Append(string.Format("insert file=\"{0}\".", macroPath));
             _Script.Append("");
 
         }
 
         protected override void BuildScript()
         {
-            _Script.Append("run BMP macro.");
+            _Script.Append("* run BMP macro.");
             
             _Script.Append(string.Format("jb_bmp datafile = '{0}'",_Infile));
           

@@ -23,13 +23,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             string macroFileName = "JB_correlationNP.macro.sps";
             string macroPath = System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) + global::AnalysisModule.Properties.Settings.Default.SPSSMacroDirectory + macroFileName;
 
-            _Script.Append(string.Format("get file=\"{0}\".", macroPath));
+            _Script.Append(string.Format("insert file=\"{0}\".", macroPath));
             _Script.Append("");
 		}
 
 		protected override void BuildScript()
 		{
-			_Script.Append("run correlation macro.");
+			_Script.Append("* run correlation macro.");
             _Script.Append(string.Format("jb_correlationNP datafile = '{0}'", _Infile));
 			_Script.Append(string.Format("/pvVar = '{0}'", _cVar));
 			_Script.Append(string.Format("/xVar = '{0}'", _xVar));
@@ -54,9 +54,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
 			_Script.Append(string.Format("/viewcode = '{0}'", IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod));
 			_Script.Append(string.Format("/nbrOfDecimals = '{0}'", _NbrOfDecimals));
 			_Script.Append(string.Format("/clean = '{0}'", IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Clean));
+		    _Script.Append(string.Format("/iea = '{0}'", (IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedStudy == "ICCS" ? "N" : "Y")));
 			_Script.Append(".");
 		    _Script.Append("restore.");
-		    _Script.Append(string.Format("/iea = '{0}'", (IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedStudy == "ICCS" ? "N" : "Y")));
 			_Script.Append(string.Format("cd '{0}'.", _WorkingDirectory));
 			_Script.Append(string.Format("output save outfile='{0}'.", _OutputFile));
 		}

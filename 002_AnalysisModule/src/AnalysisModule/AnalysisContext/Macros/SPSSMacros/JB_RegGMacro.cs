@@ -38,10 +38,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
         protected override void BuildScript()
         {
             _Script.Append("JRegG");
-            _Script.Append(string.Format("DATAFILE=\"{0}\"", _Infile));
+            _Script.Append(string.Format("DATAFILE=\"{0}\" /", _Infile));
             _Script.Append(string.Format("OUTCOME={0} /", _cVar));
             _Script.Append(string.Format("CONTINUOUS={0} /", _conVar));
-            _Script.Append(string.Format("CATEGORICAL={0}", _catVar));
+            _Script.Append(string.Format("CATEGORICAL={0} /", _catVar));
             _Script.Append(string.Format("CONTRAST={0} /", _Contrast));
             _Script.Append(string.Format("REFCAT={0} /", _ReferenceCat));
             _Script.Append(string.Format("CATEGORIES={0} /", _Categories));            

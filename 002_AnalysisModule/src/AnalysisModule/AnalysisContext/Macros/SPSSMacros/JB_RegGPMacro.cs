@@ -39,10 +39,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
         protected override void BuildScript()
         {
             _Script.Append("JRegGP");
-            _Script.Append(string.Format("DATAFILE=\"{0}\"", _Infile));
+            _Script.Append(string.Format("DATAFILE=\"{0}\" /", _Infile));
             _Script.Append(string.Format("OUTCOME={0} /", _cVar));
             _Script.Append(string.Format("CONTINUOUS={0} /", _conVar));
-            _Script.Append(string.Format("CATEGORICAL={0}", _catVar));
+            _Script.Append(string.Format("CATEGORICAL={0} /", _catVar));
             _Script.Append(string.Format("CONTRAST={0} /", _Contrast));
             _Script.Append(string.Format("REFCAT={0} /", _ReferenceCat));
             _Script.Append(string.Format("CATEGORIES={0} /", _Categories));
@@ -159,7 +159,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
                     case 0:
                         _Script.Append(string.Format("PV={0} /", strLeftAV));
                         _Script.Append(string.Format("PVWGT={0} /", strRightAV));
-                        _Script.Append(string.Format("DISCRVARS={0}", _dNonPVVar));
+                        _Script.Append(string.Format("DISCRVARS={0} /", _dNonPVVar));
                         break;
                     case 1:
                         _Script.Append(string.Format("PVDISCRVARS={0} /", strLeftAV));

@@ -31,7 +31,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
         protected override void BuildScript()
         {
             _Script.Append("JREG");
-            _Script.Append(string.Format("DATAFILE=\"{0}\"", _Infile));
+            _Script.Append(string.Format("DATAFILE=\"{0}\" /", _Infile));
             _Script.Append(string.Format("OUTCOME={0} /", _cVar));
             _Script.Append(string.Format("INDEPVARS={0} /", _iVar));
             _Script.Append(string.Format("WEVAR={0} /", _dVar));
@@ -57,6 +57,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(string.Format("DIGITS={0} /", _NbrOfDecimals));
             _Script.Append(string.Format("CLEAN={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Clean));
 
+            _Script.Append(".");
             _Script.Append(string.Format("CD \"{0}\".", _WorkingDirectory));
             _Script.Append(string.Format("OUTPUT EXPORT /CONTENTS EXPORT=VISIBLE MODELVIEWS=VISIBLE OUTFILE=\"{0}\".", _OutputFile));
         }

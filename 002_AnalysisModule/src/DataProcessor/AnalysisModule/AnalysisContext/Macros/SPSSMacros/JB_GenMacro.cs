@@ -26,7 +26,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(String.Format(@"* Date of creation {0} at {1}", tDateTime.ToShortDateString(), tDateTime.ToShortTimeString()));
             _Script.Append("* Produced by IDB Analyzer");
             _Script.Append(NEW_LINE);
-            String scriptfile = "\\JB_Gen.sps";
+            String scriptfile = "JB_Gen.sps";
             String executionPath = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory);
             String macroName = executionPath + global::AnalysisModule.Properties.Settings.Default.SPSSMacroDirectory + scriptfile;
             this._Script.Append(String.Format(@"INSERT FILE='{0}'.", macroName));
