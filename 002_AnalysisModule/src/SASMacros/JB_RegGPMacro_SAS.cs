@@ -200,7 +200,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
                 switch (type)
                 {
                     case 0: //_pvVar
-                        _Script.Append(String.Format("%LET {0}", cols));
+                        _Script.Append(String.Format("%LET conditions = {0}", cols));
                         _Script.Append(String.Format("= {0};", newCols));
                         break;
                     case 1: //_dPVVar

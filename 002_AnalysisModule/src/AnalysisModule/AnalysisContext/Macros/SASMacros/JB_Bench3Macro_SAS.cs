@@ -59,7 +59,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("options mautosource;\n");
             _Script.Append("ods listing nogtitle;\n");
             _Script.Append("options mautosource;\n");
-            _Script.Append("proc templatse;\n" +
+            _Script.Append("proc template;\n" +
                 "	 define table Classic;\n" +
                 "	    parent = ISTUDIO.classic;\n" +
                 "	    define column value; noprint; end;\n" +
@@ -78,7 +78,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("%let OUTFILE=" + _OutputFile + ";\n");
             _Script.Append("%let CVAR=" + _cVar + ";\n");
             _Script.Append("%let EXCLUSION=" + (_ExcludMissing ? "TRUE" : "FALSE") + ";\n");
-            _Script.Append("%let WEIGHT=" + ProjectManager.Instance.SelectedAnalysisType.Strctry + ";\n");
+            _Script.Append("%let STRCTRY=" + ProjectManager.Instance.SelectedAnalysisType.Strctry + ";\n");
             string[] pvVars = _pvVar.Split(' ');
             string strPVBench1 = string.Empty;
             string strPVBench2 = string.Empty;

@@ -62,7 +62,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("options mautosource;\n");
             _Script.Append("ods listing nogtitle;\n");
             _Script.Append("options mautosource;\n");
-            _Script.Append("proc templatse;\n" +
+            _Script.Append("proc template;\n" +
                 "	 define table Classic;\n" +
                 "	    parent = ISTUDIO.classic;\n" +
                 "	    define column value; noprint; end;\n" +
@@ -80,7 +80,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("%let OUTFILE=" + _OutputFile + ";\n");
             _Script.Append("%let CVAR=" + _cVar + ";\n");
             _Script.Append("%let EXCLUSION=" + (_ExcludMissing ? "TRUE" : "FALSE") + ";\n");
-            _Script.Append("%let WEIGHT=" + ProjectManager.Instance.SelectedAnalysisType.Strctry + ";\n");
+            _Script.Append("%let STRCTRY=" + ProjectManager.Instance.SelectedAnalysisType.Strctry + ";\n");
             _Script.Append("%let XVAR=" + _xVar + ";\n");
             _Script.Append("%let METHOD=" + ProjectManager.Instance.SelectedAnalysisType.Method + ";\n");
             _Script.Append("%let KFAC=" + ProjectManager.Instance.SelectedAnalysisType.Kfac + ";\n");

@@ -35,7 +35,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("* " + RunTime.ToShortDateString() + " " + RunTime.ToShortTimeString());
             _Script.Append("*******************************************");
             _Script.Append("* Options");
-            _Script.Append("*******************************************");
+            _Script.Append("*******************************************/");
             _Script.Append("Options nocenter ps=250;");
             _Script.Append("");
 
@@ -43,7 +43,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             string defaultDirectory = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) + global::AnalysisModule.Properties.Settings.Default.SASMacroDirectory;
             _Script.Append("/*******************************************");
             _Script.Append("* Macro location");
-            _Script.Append("*******************************************");
+            _Script.Append("*******************************************/");
             _Script.Append("%let _analyzermacrofolder = " + defaultDirectory + ";");
             _Script.Append("");
 
@@ -58,7 +58,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("title;");
             _Script.Append("");
 
-            _Script.Append("%include '&_analyzermacrofolder\\ANALYZER_DPzones.SAS';");
+            _Script.Append("%include \"&_analyzermacrofolder\\ANALYZER_DPzones.SAS\";");
             _Script.Append("");
 
             _contrast = contrast;
@@ -74,7 +74,6 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
         protected override void BuildScript()
         {
             //Start Macro
-            _Script.Append("%mlogregData();");
             _Script.Append("");
 
             //Logging
@@ -124,6 +123,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("%let _viewcod = " + ProjectManager.Instance.SelectedAnalysisType.Viewcod + "; ");
             _Script.Append("%let _Debug =0;");
             _Script.Append("%let _clean = " + ProjectManager.Instance.SelectedAnalysisType.Clean + "; ");
+            _Script.Append("%mlogregData();");
         }
 
     }

@@ -64,8 +64,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
 			_Script.Append(@"* REFERENCES TO MACRO FILES            ;");
 			_Script.Append(@"* ------------------------------------;");
 			string macroDirectory          = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) + global::AnalysisModule.Properties.Settings.Default.SASMacroDirectory;
-			_Script.Append(@"LIBNAME    STRCMAC   (""PATH" + ";");
-			_Script.Append($@"         {macroDirectory}"");"   );
+			_Script.Append(@"LIBNAME    STRCMAC   (");
+			_Script.Append($@"         ""{macroDirectory}"");"   );
 			_Script.Append(@"*******************************;"   );
 			_Script.Append(@"OPTIONS NOSOURCE NODATE NONUMBER PAGENO=MIN;"  );
 			_Script.Append($@"%global gInputDir; %let gInputDir = {Path.GetDirectoryName(_Infile)};"   );

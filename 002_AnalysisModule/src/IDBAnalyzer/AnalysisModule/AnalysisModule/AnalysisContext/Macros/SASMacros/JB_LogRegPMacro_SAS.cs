@@ -32,27 +32,27 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append(string.Format(SharedResource.Projekt_Generated, Shared.Properties.Settings.Default.VersionNumber));
             _Script.Append(string.Format(SharedResource.Date_Generated, myDateTime.ToShortDateString(), myDateTime.ToShortTimeString()));
 
-            _Script.Append("%let alvl;");
-            _Script.Append("%let event;");
+            _Script.Append("%let alvl=;");
+            _Script.Append("%let event=;");
 
             string assemblyFolder = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
             string macrosFolder = assemblyFolder + global::AnalysisModule.Properties.Settings.Default.SASMacroDirectory;
 
-            _Script.Append("%let MACRODIR=&rdir;");
+            _Script.Append("%let MACRODIR=" + macrosFolder + ";");
             _Script.Append(string.Concat("libname ", "rdir ", "\"", macrosFolder, "\"", ";"));
             _Script.Append("*cwd;");
             _Script.Append("options user = 'rdir' source mautosource mautolocdisplay mrecall mstored sasmstore=rdir sasautos=(sasautos rdir) fmtsearch=(work);");
 
             _Script.Append(string.Concat("%let path = ", Path.GetDirectoryName(_Infile), ";"));
             _Script.Append("*cwd;");
-            _Script.Append("%let file= &path/&in..sas7bdat;");
+            _Script.Append("%let file= &path/" + Path.GetFileNameWithoutExtension(_Infile) + ".sas7bdat;");
 
             _Script.Append(string.Concat("%let ResDir = ", _WorkingDirectory, ";"));
             _Script.Append("*cwd;");
             _Script.Append("*rstrt;");
             _Script.Append("*cwd;");
             _Script.Append("*sysmstoreclear;");
-            _Script.Append("%let event;");
+            _Script.Append("%let event=;");
 
             // parameters
             _contrast = contrast;
