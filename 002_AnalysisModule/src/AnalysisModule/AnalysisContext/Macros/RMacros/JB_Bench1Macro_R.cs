@@ -142,7 +142,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append(String.Format(Resources.R.JB_Bench1Macro_R._063_REQUIREDVAR,(_File.SelectedAnalysisType.Method == IDBMethod.JK2 || ProjectManager.Instance.SelectedStudy == IDBStudyType.NHIS) ? LANTENOR.IDBAnalyzer.Shared.Properties.Settings.Default.R_FALSE : LANTENOR.IDBAnalyzer.Shared.Properties.Settings.Default.R_TRUE));
             _Script.Append(String.Format(Resources.R.JB_Bench1Macro_R._064_IN_CHART_DUPLICATES, (_notClassifiedCases ? LANTENOR.IDBAnalyzer.Shared.Properties.Settings.Default.R_TRUE : LANTENOR.IDBAnalyzer.Shared.Properties.Settings.Default.R_FALSE)));
             _Script.Append(String.Format(Resources.R.JB_Bench1Macro_R._065_WORKING_DIRECTORY, _WorkingDirectory.Replace('\\', '/')));
-            _Script.Append(String.Format(Resources.R.JB_Bench1Macro_R._066_OUTFILE, _OutputFile));
+            _Script.Append(String.Format(Resources.R.JB_Bench1Macro_R._066_OUTFILE, _OutputFile.Replace('\\', '/')));
         }
 
     }

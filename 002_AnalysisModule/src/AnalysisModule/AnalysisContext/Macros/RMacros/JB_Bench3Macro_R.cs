@@ -134,7 +134,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append(String.Format(Resources.R.JB_Bench3Macro_R._059_REQUIREDVAR, (_File.SelectedAnalysisType.Method == IDBMethod.JK2 || ProjectManager.Instance.SelectedStudy == IDBStudyType.NHIS)? LANTENOR.IDBAnalyzer.Shared.Properties.Settings.Default.R_FALSE : LANTENOR.IDBAnalyzer.Shared.Properties.Settings.Default.R_TRUE));
             _Script.Append(String.Format(Resources.R.JB_Bench3Macro_R._060_IN_CHARTDUPLICATES, (_notClassifiedCases ? LANTENOR.IDBAnalyzer.Shared.Properties.Settings.Default.R_TRUE : LANTENOR.IDBAnalyzer.Shared.Properties.Settings.Default.R_FALSE)));
             _Script.Append(String.Format(Resources.R.JB_Bench3Macro_R._061_WORKING_DIRECTORY, _WorkingDirectory.Replace('\\', '/')));
-            _Script.Append(String.Format(Resources.R.JB_Bench3Macro_R._062_OUTFILE, _OutputFile));
+            _Script.Append(String.Format(Resources.R.JB_Bench3Macro_R._062_OUTFILE, _OutputFile.Replace('\\', '/')));
        }
     }
 }

@@ -193,7 +193,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("IDBNAME <- " + ((ProjectManager.Instance.SelectedStudy == Constants.Names.StudyPiaac) ? "\"" + PopulationIds.IdbPiaac + "\"" : "\"" + PopulationIds.Idb + "\"") + "\r\n");
             _Script.Append("SUBJFL <- " + ((_showGraphs == false || _File.SelectedAnalysisType.Method == AnalysisMethodEnum.KerShapir.GetEnumDescription()) ? "FALSE" : "TRUE") + "" + "\r\n");
             _Script.Append("baseWD <- " + "\"" + _WorkingDirectory.Replace('\\', '/') + "/" + "\"" + "" + "\r\n");
-            _Script.Append("outputPath <- " + "\"" + _OutputFile + "/" + "\"" + "" + "\r\n");
+            _Script.Append("outputPath <- " + "\"" + _OutputFile.Replace('\\', '/') + "/" + "\"" + "" + "\r\n");
            
         }
         #endregion

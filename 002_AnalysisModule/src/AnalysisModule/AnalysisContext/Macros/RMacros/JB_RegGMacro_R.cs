@@ -127,7 +127,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("dummy <- " + "TRUE" + "\r\n");
             _Script.Append("IDBNAME <- " + ((_File.SelectedAnalysisType.Method == AnalysisMethodEnum.DescStats.GetEnumDescription() || ProjectManager.Instance.SelectedStudy == Constants.Names.StudyPiaac) ? "\"" + PopulationIds.IdbPiaac + "\"" : "\"" + PopulationIds.Idb + "\"") + "\r\n");
             _Script.Append("baseWD <- " + "\"" + _WorkingDirectory.Replace('\\', '/') + "/" + "\"" + "\r\n");
-            _Script.Append("outputPath <- " + "\"" + _OutputFile + "/" + "\"" + "\r\n");
+            _Script.Append("outputPath <- " + "\"" + _OutputFile.Replace('\\', '/') + "/" + "\"" + "\r\n");
         }
         #endregion
     }

@@ -258,7 +258,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("studyConf$titleCoding=TRUE\n");
             _Script.Append("main()\n");
             _Script.Append(string.Format("fileOutput <- getFilePath('{0}', ", _WorkingDirectory.Replace('\\', '/')));
-            _Script.Append(string.Format("'{0}')\n", _OutputFile));
+            _Script.Append(string.Format("'{0}')\n", _OutputFile.Replace('\\', '/')));
         }
     }
 }

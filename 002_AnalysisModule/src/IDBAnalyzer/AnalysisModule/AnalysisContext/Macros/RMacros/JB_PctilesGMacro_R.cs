@@ -337,7 +337,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\r\n");
             _Script.Append($"workingdir <- \"{_WorkingDirectory.Replace('\\', '/')}\"");
             _Script.Append("\r\n");
-            _Script.Append($"outxls <- \"{_OutputFile}\"");
+            _Script.Append($"outxls <- \"{_OutputFile.Replace('\\', '/')}\"");
             _Script.Append("\r\n");
         }
     }

@@ -226,7 +226,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
                 _Script.Append(!string.IsNullOrEmpty(_xVar) ? string.Format("specvars='{0}'\n", _xVar) : "specvars=NA\n");
                            
                 _Script.Append(String.Format("workdir='{0}'\n", _WorkingDirectory.Replace('\\', '/')));
-                _Script.Append(String.Format("outfilenm='{0}'\n", _OutputFile));
+                _Script.Append(String.Format("outfilenm='{0}'\n", _OutputFile.Replace('\\', '/')));
             
             _Script.Append("###\n");
             _Script.Append("# jkinputdir = directory of the input files\n");

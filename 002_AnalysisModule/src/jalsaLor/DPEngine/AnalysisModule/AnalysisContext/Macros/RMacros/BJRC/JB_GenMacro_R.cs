@@ -122,7 +122,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\n");
             _Script.Append("\n");
             _Script.Append(String.Format("workdir='{0}'\n", _WorkingDirectory.Replace('\\', '/')));
-            _Script.Append(String.Format("outfilenm='{0}'\n", _OutputFile));
+            _Script.Append(String.Format("outfilenm='{0}'\n", _OutputFile.Replace('\\', '/')));
             _Script.Append("###\n");
             _Script.Append("# jkinputdir = directory of the input files\n");
             _Script.Append("###\n");
