@@ -77,7 +77,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     var correlationsSpearman = new StatisticType(StatisticTypeEnum.CorrelationsSpearman, Resource.StatisticType_CorrelationsSpearman, true);
                     _statisticTypes.Add(correlationsSpearman);
 
-                    if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SamplerCP")
+                    if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_R)
                     {
                         logRegression.IsEnabled = false;
                     }
@@ -143,23 +143,23 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 {
                     SelectedPlausibleValueOption = PlausibleValueOptionsEnum.UsePVs;
                     SelectedBenchmarkOption = (BenchmarkOptionsEnum)(-1);
-                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = false;
-                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = false;
+                    VariableGroups.FirstOrDefault(vartype => vartype.Name == "GroupMembership").IsVariableGroupCheckBoxVisible = false;
+                    VariableGroups.FirstOrDefault(vartype => vartype.Name == "BenchmarkCalc").IsVariableGroupCheckBoxVisible = false;
                 }
                 
                 else if (!_selectedStatisticType.Equals(StatisticTypeEnum.Benchmarks) && !HasAchievementScores)
                 {
                     SelectedPlausibleValueOption = PlausibleValueOptionsEnum.NoneUsed;
                     SelectedBenchmarkOption = (BenchmarkOptionsEnum)(-1);
-                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = false;
-                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = false;
+                    VariableGroups.FirstOrDefault(vartype => vartype.Name == "GroupMembership").IsVariableGroupCheckBoxVisible = false;
+                    VariableGroups.FirstOrDefault(vartype => vartype.Name == "BenchmarkCalc").IsVariableGroupCheckBoxVisible = false;
                 }
                 else
                 {
                     SelectedPlausibleValueOption = PlausibleValueOptionsEnum.UsePVs;
                     SelectedBenchmarkOption = BenchmarkOptionsEnum.Discrete;
-                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = true;
-                    VariableGroups.FirstOrDefault(vartype => vartype.IsVariableGroupCheckBoxVisible).IsVariableGroupCheckBoxVisible = true;
+                    VariableGroups.FirstOrDefault(vartype => vartype.Name == "GroupMembership").IsVariableGroupCheckBoxVisible = true;
+                    VariableGroups.FirstOrDefault(vartype => vartype.Name == "BenchmarkCalc").IsVariableGroupCheckBoxVisible = true;
                 }
 
                 if (_selectedStatisticType.Equals(StatisticTypeEnum.Correlations) ||
@@ -388,7 +388,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 _selectedLinkOption = value;
                 if (_analysisModuleService != null)
                 {
-                    _analysisModuleService.LogRegLink = _selectedLinkOption.Equals((LinkOptionsEnum)(-1)) ? string.Empty : LinkValueOptions.FirstOrDefault(x => x.LinkValueOptionIndex == SelectedLinkValueOption).Name;
+                    _analysisModuleService.LogRegLink = _selectedLinkOption.Equals((LinkOptionsEnum)(-1)) ? string.Empty : LinkValueOptions.FirstOrDefault(x => x.Type == SelectedLinkValueOption).Name;
                 }
                 OnPropertyChanged(@"SelectedLinkValueOption");
                 OnPropertyChanged(@"LogRegLink");
@@ -403,7 +403,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 _selectedEventOption = value;
                 if (_analysisModuleService != null)
                 {
-                    _analysisModuleService.LogRegEvent = _selectedEventOption.Equals((EventOptionsEnum) (-1)) ? string.Empty : EventValueOptions.FirstOrDefault(x => x.EventValueOptionIndex == SelectedEventValueOption).Name;
+                    _analysisModuleService.LogRegEvent = _selectedEventOption.Equals((EventOptionsEnum) (-1)) ? string.Empty : EventValueOptions.FirstOrDefault(x => x.Type == SelectedEventValueOption).Name;
                 }
                 OnPropertyChanged(@"SelectedEventValueOption");
                 OnPropertyChanged(@"LogRegEvent");

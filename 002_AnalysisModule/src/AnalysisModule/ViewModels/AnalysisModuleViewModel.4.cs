@@ -63,7 +63,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         public void DoubleClickVariable()
         {
-            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.Analysis).FirstOrDefault();
+            var rowGroup = DropVariableGroup ?? SelectedVariableGroup;
             if (rowGroup == null) { return; }
             if (rowGroup.HasSubGroups)
             {
@@ -75,7 +75,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             selectedList = SelectedVariablesInGrid.ToList();
 
 
-            if (DragAndDropStartFromVariableGroups || !CheckIfBreakingAnyRestrictions(rowGroup.Type, selectedList.Count()))
+            if (DragAndDropStartFromVariableGroups || !CheckMaximumCapacity(rowGroup.Type, selectedList.Count()))
             {
                 AddVariableHelper(selectedList, rowGroup);
 
@@ -92,7 +92,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         public void DoubleClickDeselectedVariable()
         {
-            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.Analysis).FirstOrDefault();
+            var rowGroup = DropVariableGroup ?? SelectedVariableGroup;
             if (rowGroup == null || !rowGroup.IsVariableGroupExpanded) { return; }
             if (rowGroup.HasSubGroups)
             {
@@ -127,7 +127,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private void AddVariableHelper(IEnumerable<IDBFileVariable> selectedList, VariableGroup variableGroup)
         {
             var selList = selectedList.Select(x => x.Name).ToList();
-            SelectAvailableVariable(variableGroup, selList, true);
+            SelectMatrixFactor(variableGroup, selList, true);
             AvailableVariablesGridSelected = false; 
             if (variableGroup.Type == EnParameterTypeEnum.CategoricalVariable)
             {
@@ -139,8 +139,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     selectedItemList.Add(categoricalVariable);
                 }
                 variableGroup.ChangeCategoricalVariableSelection(selectedItemList);
-                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
-                if (intGroup.VariableGroupInteractions.Any())
+                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                 {
                     foreach (var interaction in intGroup.VariableGroupInteractions)
                     {
@@ -152,8 +152,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     }
                 }
 
-                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
-                if (intPVGroup.VariableGroupInteractionsPV.Any())
+                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                 {
                     foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
                     {
@@ -177,8 +177,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 }            
                 if (variableGroup.Type == EnParameterTypeEnum.Weight)
                 {
-                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
-                    if (intGroup.VariableGroupInteractions.Any())
+                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                    if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                     {
                         foreach (var interaction in intGroup.VariableGroupInteractions)
                         {
@@ -190,8 +190,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         }
                     }
 
-                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
-                    if (intPVGroup.VariableGroupInteractionsPV.Any())
+                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                    if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                     {
                         foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
                         {
@@ -214,7 +214,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private void DropVariableHelper(IEnumerable<IDBFileVariable> selectedList, IEnumerable<CategoricalVariable> categoricalList, VariableGroup variableGroup)
         {
             var selList = variableGroup.Type == EnParameterTypeEnum.CategoricalVariable ? categoricalList.Select(x => x.Variable.Name).ToList() : selectedList.Select(x => x.Name).ToList();
-            SelectAvailableVariable(variableGroup, selList, false);
+            SelectMatrixFactor(variableGroup, selList, false);
 
             
             AvailableVariablesGridSelected = true; 
@@ -228,8 +228,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 }
                 OnPropertyChanged(nameof(SelectedStatisticType));
 
-                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
-                if (intGroup.VariableGroupInteractions.Any())
+                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                 {
                     foreach (var interaction in intGroup.VariableGroupInteractions)
                     {
@@ -246,8 +246,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     }
                 }
 
-                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
-                if (intPVGroup.VariableGroupInteractionsPV.Any())
+                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                 {
                     foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
                     {
@@ -275,8 +275,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 }
                 if (variableGroup.Type == EnParameterTypeEnum.Weight)
                 {
-                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
-                    if (intGroup.VariableGroupInteractions.Any())
+                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                    if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                     {
                         foreach (var interaction in intGroup.VariableGroupInteractions)
                         {
@@ -292,8 +292,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         }
                     }
 
-                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
-                    if (intPVGroup.VariableGroupInteractionsPV.Any())
+                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                    if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                     {
                         foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
                         {
@@ -321,7 +321,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         public void SelectVariable()
         {
-            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.Analysis).FirstOrDefault();
+            var rowGroup = DropVariableGroup ?? SelectedVariableGroup;
             if (rowGroup == null) { return; }
             if (rowGroup.HasSubGroups)
             {
@@ -338,7 +338,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 return;
             }
             
-            if (AvailableVariablesGridSelected && !CheckIfBreakingAnyRestrictions(rowGroup.Type, selectedList.Count()))
+            if (AvailableVariablesGridSelected && !CheckMaximumCapacity(rowGroup.Type, selectedList.Count()))
             {
                     AddVariableHelper(selectedList, rowGroup);
 

@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
@@ -152,25 +153,25 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 SelectedStatisticType = StatisticTypeEnum.UNKNOWN;
                 OnPropertyChanged("StatisticsType");
                 StatisticTypeIndex = StatisticTypeEnum.UNKNOWN;
-                OnPropertyChanged("StatisticsTypeIndex");
+                OnPropertyChanged("StatisticTypeIndex");
                 SelectedPlausibleValueOption = PlausibleValueOptionsEnum.UNKNOWN;
-                OnPropertyChanged("PlausibleValueOption");
+                OnPropertyChanged("SelectedPlausibleValueOption");
                 PlausibleValueOptionIndex = PlausibleValueOptionsEnum.UNKNOWN;
                 OnPropertyChanged("PlausibleValueOptionIndex");
                 SelectedBenchmarkOption = BenchmarkOptionsEnum.UNKNOWN;
-                OnPropertyChanged("BenchmarkOptionSelected");
+                OnPropertyChanged("SelectedBenchmarkOption");
                 BenchmarkOptionIndex = BenchmarkOptionsEnum.UNKNOWN;
                 OnPropertyChanged("BenchmarkOptionIndex");
                 SelectedMissingDataOption = MissingDataOptionsEnum.UNKNOWN;
-                OnPropertyChanged("MissingDataOptionSelected");
+                OnPropertyChanged("SelectedMissingDataOption");
                 MissingDataOptionIndex = MissingDataOptionsEnum.UNKNOWN;
                 OnPropertyChanged("MissingDataOptionIndex");
                 SelectedNumberOfDecimals = "2";
                 OnPropertyChanged("SelectedNumberOfDecimals");
                 SelectedShowGraphOption = ShowGraphOptionsEnum.UNKNOWN;
-                OnPropertyChanged("ShowGraphOption");
+                OnPropertyChanged("SelectedShowGraphOption");
                 _statisticTypes = null;
-                OnPropertyChanged("ShowGraphOptions");
+                OnPropertyChanged("StatisticTypes");
                 Do_UI_Updates = true;
                 OnPropertyChanged("SelectedStatisticType");
                 OnPropertyChanged("IsNumberOfDecimalsVisible");
@@ -280,12 +281,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                                                      StatisticTypeEnum.PercentagesOnly;
 
         public bool IsLinkVisible => (ProjectManager.Instance.SelectedDataProvider.DataProviderName ==
-                                      Constants.AnalysisTypes_PIRLS) &&
+                                      Contracts.Properties.Resource.DataProvider_SAS) &&
                                      (SelectedStatisticType != StatisticTypeEnum.UNKNOWN) &&
                                      SelectedStatisticType == StatisticTypeEnum.LogisticRegression;
 
         public bool IsEventVisible => (ProjectManager.Instance.SelectedDataProvider.DataProviderName ==
-                                       Constants.AnalysisTypes_PIRLS) &&
+                                       Contracts.Properties.Resource.DataProvider_SAS) &&
                                       (SelectedStatisticType !=
                                        StatisticTypeEnum.UNKNOWN) &&
                                       SelectedStatisticType ==
@@ -383,6 +384,310 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             }
         }
 
+        public ObservableCollection<VariableGroup> VariableGroups
+        {
+            get
+            {
+                if (_variableGroups == null)
+                {
+                    _variableGroups = new ObservableCollection<VariableGroup>
+                    {
+                        new VariableGroup("GroupMembership", EnParameterTypeEnum.NOTSELECTED),
+                        new VariableGroup("BenchmarkCalc", EnParameterTypeEnum.NOTSELECTED),
+                        new VariableGroup(VariableGroupNameEnum.ExcludingMissingValues, EnParameterTypeEnum.NOTSELECTED),
+                        new VariableGroup(VariableGroupNameEnum.OnlyTwoGroups, EnParameterTypeEnum.NOTSELECTED),
+                        new VariableGroup(VariableGroupNameEnum.ReportCasesWithMissings, EnParameterTypeEnum.NOTSELECTED)
+                    };
+                }
+                return _variableGroups;
+            }
+        }
+
+        public ObservableCollection<IDBFileVariable> AvailableVariables => _availableVariables;
+
+        public VariableGroup SelectedVariableGroup => VariableGroups.FirstOrDefault(x => x.IsVariableGroupSelected);
+
+        public VariableGroup DropVariableGroup { get; set; }
+
+        public bool AllowDrop { get; set; }
+
+        public bool AvailableVariablesGridSelected { get; set; }
+
+        public ObservableCollection<IDBFileVariable> SelectedVariablesInGrid { get; set; } = new ObservableCollection<IDBFileVariable>();
+
+        public ObservableCollection<CategoricalVariable> SelectedCategoricalVariablesInGrid { get; set; } = new ObservableCollection<CategoricalVariable>();
+
+        public ObservableCollection<Interaction> SelectedInteractionsInGrid { get; set; } = new ObservableCollection<Interaction>();
+
+        public ObservableCollection<InteractionPV> SelectedInteractionsPVInGrid { get; set; } = new ObservableCollection<InteractionPV>();
+
+        public List<IParameterType> ParameterTypes => _analysisParameterTypes ?? new List<IParameterType>();
+
+        public bool HasAchievementScores => SelectedAnalysisType != null && int.TryParse(SelectedAnalysisType.Npv, out var npv) && npv > 0;
+
+        public AnalyzeTypeEnum StatisticsType
+        {
+            get => _statisticsType;
+            set
+            {
+                _statisticsType = value;
+                OnPropertyChanged("StatisticsType");
+            }
+        }
+
+        public BenchmarkOptionsEnum SelectedBenchmarkOption
+        {
+            get => _selectedBenchmarkOption;
+            set
+            {
+                _selectedBenchmarkOption = value;
+                OnPropertyChanged("SelectedBenchmarkOption");
+                if (Do_UI_Updates)
+                {
+                    UnloadModule();
+                }
+            }
+        }
+
+        public MissingDataOptionsEnum SelectedMissingDataOption
+        {
+            get => _selectedMissingDataOption;
+            set
+            {
+                _selectedMissingDataOption = value;
+                OnPropertyChanged("SelectedMissingDataOption");
+            }
+        }
+
+        public MissingDataOptionsEnum MissingDataOptionIndex
+        {
+            get => _indexMissingDataOption;
+            set
+            {
+                _indexMissingDataOption = value;
+                OnPropertyChanged("MissingDataOptionIndex");
+            }
+        }
+
+        public string SelectedNumberOfDecimals
+        {
+            get => _selectedNumberOfDecimals;
+            set
+            {
+                _selectedNumberOfDecimals = value;
+                OnPropertyChanged("SelectedNumberOfDecimals");
+                tbShowDecPlaces_PreviewTextInput();
+            }
+        }
+
+        public string SyntaxFilename
+        {
+            get => _syntaxFilename;
+            set
+            {
+                _syntaxFilename = value;
+                OnPropertyChanged("SyntaxFilename");
+            }
+        }
+
+        public string Benchmarks_Percentiles_CutPoints
+        {
+            get => _benchmarksPercentilesCutPoints;
+            set
+            {
+                _benchmarksPercentilesCutPoints = value;
+                OnPropertyChanged("Benchmarks_Percentiles_CutPoints");
+            }
+        }
+
+        public string LogRegCutPoint
+        {
+            get => _logRegCutPoint;
+            set
+            {
+                _logRegCutPoint = value;
+                if (_analysisModuleService != null)
+                {
+                    _analysisModuleService.LogRegCutPoint = value;
+                }
+                OnPropertyChanged("LogRegCutPoint");
+            }
+        }
+
+        public string LogRegEvent
+        {
+            get => _logRegEvent;
+            set
+            {
+                _logRegEvent = value;
+                OnPropertyChanged("LogRegEvent");
+            }
+        }
+
+        public bool Benchmark_Percentiles_HasErrors { get; set; }
+
+        public bool LogRegCutPoint_HasErrors { get; set; }
+
+        public bool LogRegEvent_HasErrors { get; set; }
+
+        #endregion
+
+        #region Private methods
+
+        private void PropChanged()
+        {
+            OnPropertyChanged("Image1");
+            OnPropertyChanged("IsMELSARELStudy");
+            OnPropertyChanged("MELSARELLogo_Visibility");
+            OnPropertyChanged("StudyLogo_Visibility");
+            OnPropertyChanged("TIPILogo_Visibility");
+            OnPropertyChanged("StudyLogo");
+        }
+
+        private void ResetAnalyzeData()
+        {
+            _analysisStarted = false;
+            DetermineCountOfSelectedVariables();
+        }
+
+        private void BenchmarkSetsRefreshTable()
+        {
+            BenchmarkSets = null;
+        }
+
+        private void tbShowDecPlaces_PreviewTextInput()
+        {
+            if (_analysisModuleService != null)
+            {
+                _analysisModuleService.NbrOfDecimals = SelectedNumberOfDecimals;
+            }
+        }
+
+        private void Check_Variable_Box()
+        {
+            OnPropertyChanged("IsExcludeMissingChecked");
+            OnPropertyChanged("IsOnlyTwoGroupsChecked");
+            OnPropertyChanged("IsReportCasesWithMissingsChecked");
+            OnPropertyChanged("IsNotClassifiedCasesChecked");
+        }
+
+        private void Clear_Benchmark_Fields()
+        {
+            _countOfBenchmarkSets = null;
+            OnPropertyChanged("SelectedBenchmarkSetIndex");
+            Benchmarks_Percentiles_CutPoints = string.Empty;
+        }
+
+        private void ShowOrHideVariableGroupCheckBox()
+        {
+            VariableGroups.First(x => x.Name == "GroupMembership").IsVariableGroupCheckBoxVisible = SelectedStatisticType == StatisticTypeEnum.Benchmarks;
+            VariableGroups.First(x => x.Name == "BenchmarkCalc").IsVariableGroupCheckBoxVisible = IsComputePercentsWithinBenchmarksVisible;
+        }
+
+        private void HideOrShowVisibilityVariableGroupCheckBox()
+        {
+            VariableGroups.First(x => x.Name == VariableGroupNameEnum.ExcludingMissingValues).IsVariableGroupCheckBoxVisible = SelectedStatisticType != StatisticTypeEnum.UNKNOWN;
+            VariableGroups.First(x => x.Name == VariableGroupNameEnum.OnlyTwoGroups).IsVariableGroupCheckBoxVisible = SelectedStatisticType == StatisticTypeEnum.GroupDifferencesByPerformance;
+            VariableGroups.First(x => x.Name == VariableGroupNameEnum.ReportCasesWithMissings).IsVariableGroupCheckBoxVisible = SelectedStatisticType == StatisticTypeEnum.LogisticRegression;
+        }
+
+        /// <summary>
+        /// Drops the variable groups of the previous statistic and sets up those of the current choice.
+        /// </summary>
+        private void UnloadModule()
+        {
+            foreach (var group in VariableGroups.Where(x => x.Type != EnParameterTypeEnum.NOTSELECTED).ToList())
+            {
+                VariableGroups.Remove(group);
+            }
+            _analysisParameterTypes = null;
+            SetAnalyzeType();
+            DetermineCountOfSelectedVariables();
+        }
+
+        /// <summary>
+        /// Loads the variables of the data file and the parameters of the statistic, with one variable group per parameter.
+        /// </summary>
+        private void UpdateVariableGroups()
+        {
+            if (SelectedAnalysisType == null || string.IsNullOrEmpty(AnalysisFile))
+            {
+                return;
+            }
+            string error;
+            _availableVariables = _analysisModuleService.SelectDataSource(AnalysisFile, LastAnalyzeFilesSurvey, SelectedAnalysisType, AnalysisTypes, out error, AnalysisFileHasChanged);
+            if (_availableVariables == null)
+            {
+                MessageBox.Show(error, Properties.Resource.Error_Title);
+                return;
+            }
+            AnalysisFileHasChanged = false;
+            _analysisParameterTypes = _analysisModuleService.SelectAnalyzeType(StatisticsType);
+            VariableGroup independents = null;
+            foreach (IParameterType parameterType in _analysisParameterTypes)
+            {
+                var type = ((AnalysisContext.Parameter.ParameterType)parameterType).Type;
+                VariableGroup group;
+                if (type == EnParameterTypeEnum.CategoricalVariable || type == EnParameterTypeEnum.ContinuousVariable)
+                {
+                    if (independents == null)
+                    {
+                        independents = new VariableGroup(AppSettings.IncludeReferenceGroupsVariableGroup, EnParameterTypeEnum.Independent);
+                        VariableGroups.Add(independents);
+                        new VariableGroup(AppSettings.IncludeVariablesIVE, EnParameterTypeEnum.Interaction, independents);
+                        new VariableGroup(AppSettings.IncludeVariablesIVEPV, EnParameterTypeEnum.InteractionPV, independents);
+                    }
+                    group = new VariableGroup(type == EnParameterTypeEnum.CategoricalVariable ? AppSettings.Contrast : AppSettings.IncludeVariablesIVG, type, independents);
+                }
+                else
+                {
+                    group = new VariableGroup(type.ToString(), type);
+                    VariableGroups.Add(group);
+                }
+                group.VariableGroupVariables = new ObservableCollection<IDBFileVariable>(_availableVariables.Where(x => x.Selected && x.SelectionType == type));
+            }
+            OnPropertyChanged("AvailableVariables");
+        }
+
+        private void SetBackgroundOfCategoricalGroup()
+        {
+            OnPropertyChanged("CategoricalNameWidth");
+            OnPropertyChanged("CategoricalContrastWidth");
+            OnPropertyChanged("CategoricalReferenceCategoryWidth");
+        }
+
+        private void DetermineCountOfSelectedVariables()
+        {
+            OnPropertyChanged("AreVariablesSelected");
+            OnPropertyChanged("Image3");
+            OnPropertyChanged("Image5");
+        }
+
+        private void ClearSelectedVariables()
+        {
+            SelectedVariablesInGrid.Clear();
+            SelectedCategoricalVariablesInGrid.Clear();
+            AvailableVariablesGridSelected = false;
+        }
+
+        private void ClearInteractions()
+        {
+            SelectedInteractionsInGrid.Clear();
+            SelectedInteractionsPVInGrid.Clear();
+            foreach (var group in VariableGroups)
+            {
+                group.VariableGroupInteractions.Clear();
+                group.VariableGroupInteractionsPV.Clear();
+            }
+        }
+
+        private void ResetVariableGroups()
+        {
+            _variableGroups = null;
+            _analysisParameterTypes = null;
+            OnPropertyChanged("VariableGroups");
+        }
+
         #endregion
 
         #region Private members
@@ -475,8 +780,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private bool _isAnalyzeEnabled = true;
         private DelegateCommand _addCategoricalVariableCommand;
         private DelegateCommand _calculateGraphDataCommand;
-        private DelegateCommand _addInteractionCommand;
-        private DelegateCommand _addInteractionPVCommand;
+        private DelegateCommandEx<IList> _addInteractionCommand;
+        private DelegateCommandEx<IList> _addInteractionPVCommand;
         private DelegateCommand _startAnalysisCommand;
         private DelegateCommandEx<IList> _removeCategoricalVariablesCommand;
         private DelegateCommandEx<IList> _removeInteractionsCommand;
@@ -488,6 +793,25 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private Action _toggleExportSAV;
         private Action<IList<IDBFileVariable>> _removeVariablesFromVariableGroup;
         private string _lastSelectedShowGraphOption;
+        private DelegateCommand _backCommand;
+        private DelegateCommand _selectAnalysisFileCommand;
+        private DelegateCommand _helpCommand;
+        private DelegateCommand _selectVariableCommand;
+        private DelegateCommand _deselectVariableCommand;
+        private DelegateCommand _defineSyntaxFileCommand;
+        private DelegateCommand _exitCommand;
+        private string _error;
+        private string _syntaxFilename = string.Empty;
+        private string _benchmarksPercentilesCutPoints = string.Empty;
+        private string _logRegCutPoint = string.Empty;
+        private string _logRegEvent = string.Empty;
+        private bool GroupingVariablesEnabled = true, GroupingVariablesExpanded = true, AnalysisVariablesEnabled = true, AnalysisVariablesExpanded = true, AnalysisVariablesVisible = true,
+            AnalysisGroupVariablesEnabled = true, AnalysisGroupVariablesExpanded = true, AnalysisGroupVariablesVisible = true, AlmanacVariablesEnabled = true, AlmanacVariablesExpanded = true, AlmanacVariablesVisible = true,
+            PerformanceVariablesEnabled = true, PerformanceVariablesExpanded = true, PerformanceVariablesVisible = true, AchievementScoresEnabled = true, AchievementScoresExpanded = true, AchievementScoresVisible = true,
+            AchievementScoresNestedVisible, BenchmarksEnabled = true, BenchmarksExpanded = true, BenchmarksVisible = true, DependentVariablesEnabled = true, DependentVariablesExpanded = true, DependentVariablesVisible = true,
+            DependentNestedVariablesEnabled = true, DependentNestedVariablesExpanded = true, DependentNestedVariablesVisible, DependentLogRegVariablesVisible, DependentNestedLogRegVariablesVisible,
+            IndependentNestedVariablesEnabled = true, IndependentNestedVariablesExpanded = true, IndependentNestedVariablesVisible, IndependentLogRegNestedVariablesEnabled = true,
+            IndependentLogRegNestedVariablesExpanded = true, IndependentLogRegNestedVariablesVisible, WeightVariablesEnabled = true, WeightVariablesExpanded = true;
 
         #endregion
 

@@ -31,12 +31,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 if (value != null)
                 {
                     selectedStudy = value;
-                    OnPropertyChanged(c.bf(1436717049));
-                    OnPropertyChanged(c.bf(1436717029));
+                    OnPropertyChanged("SelectedStudy");
+                    OnPropertyChanged("IDBID");
                     surveys = null;
-                    OnPropertyChanged(c.bf(1436716827));
-                    OnPropertyChanged(c.bf(1436716809));
-                    OnPropertyChanged(c.bf(1436716855));
+                    OnPropertyChanged("Surveys");
+                    OnPropertyChanged("IsStudySelected");
+                    OnPropertyChanged("IsCycleVisible");
                 }
             }
         }
@@ -52,9 +52,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 if (value != null)
                 {
                     selectedSurvey = value;
-                    OnPropertyChanged(c.bf(1436716834));
-                    OnPropertyChanged(c.bf(1436716827));
-                    OnPropertyChanged(c.bf(1436716809));
+                    OnPropertyChanged("SelectedSurvey");
+                    OnPropertyChanged("Surveys");
+                    OnPropertyChanged("IsStudySelected");
                 }
             }
         }
@@ -79,9 +79,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     {
                         studies.Insert(0, DummyListElementStudy);
                         SelectedStudy = studies[0].ID;
-                        OnPropertyChanged(c.bf(1436717049));
-                        OnPropertyChanged(c.bf(1436741420));
-                        OnPropertyChanged(c.bf(1436716809));
+                        OnPropertyChanged("SelectedStudy");
+                        OnPropertyChanged("IDBID");
+                        OnPropertyChanged("IsStudySelected");
                     }
                 }
                 return studies;
@@ -96,11 +96,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 {
                     surveys = new ObservableCollection<Survey>();
                     surveys = StudyReferenceContext.GetInstance().StudiesReference.Where(IsSelectedStudy).FirstOrDefault().Surveys;
-                    if (selectedStudy == c.bf(1436737750))
+                    if (selectedStudy == "PIRLS")
                     {
                         surveys = new ObservableCollection<Survey>(surveys.Where(IncludeSurvey));
                         Survey survey = new Survey();
-                        survey.Name = c.bf(1436716873);
+                        survey.Name = "All cycles";
                         surveys.Insert(0, survey);
                     }
                     if (surveys.Count > 0)
@@ -110,8 +110,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                             surveys.Insert(0, DummyListElementSurvey);
                         }
                         SelectedSurvey = surveys[0].ID;
-                        OnPropertyChanged(c.bf(1436716834));
-                        OnPropertyChanged(c.bf(1436741420));
+                        OnPropertyChanged("SelectedSurvey");
+                        OnPropertyChanged("IDBID");
                     }
                 }
                 return surveys;
@@ -119,7 +119,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             set
             {
                 surveys = value;
-                OnPropertyChanged(c.bf(1436716827));
+                OnPropertyChanged("Surveys");
             }
         }
 
@@ -130,7 +130,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 if (dummyListElementStudy == null)
                 {
                     dummyListElementStudy = new Study();
-                    dummyListElementStudy.Name = c.bf(1436716913);
+                    dummyListElementStudy.Name = "<Please select>";
                 }
                 return dummyListElementStudy;
             }
@@ -143,7 +143,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 if (dummyListElementSurvey == null)
                 {
                     dummyListElementSurvey = new Survey();
-                    dummyListElementSurvey.Name = c.bf(1436716913);
+                    dummyListElementSurvey.Name = "<Please select>";
                 }
                 return dummyListElementSurvey;
             }
@@ -153,8 +153,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                return (selectedStudy != DummyListElementStudy.ID && selectedStudy == c.bf(1436738592) && selectedSurvey != DummyListElementSurvey.ID)
-                    || (selectedStudy != c.bf(1436738592) && selectedStudy != DummyListElementStudy.ID);
+                return (selectedStudy != DummyListElementStudy.ID && selectedStudy == "TIMSS" && selectedSurvey != DummyListElementSurvey.ID)
+                    || (selectedStudy != "TIMSS" && selectedStudy != DummyListElementStudy.ID);
             }
         }
 
@@ -163,13 +163,18 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             get
             {
                 return selectedStudy != DummyListElementStudy.ID
-                    && (selectedStudy == c.bf(1436738592) || selectedStudy == c.bf(1436737750) || selectedStudy == c.bf(1436738648));
+                    && (selectedStudy == "TIMSS" || selectedStudy == "PIRLS" || selectedStudy == "ICCS");
             }
         }
 
         private bool IsSelectedStudy(Study study)
         {
             return study.ID == SelectedStudy;
+        }
+
+        private bool IncludeSurvey(Survey survey)
+        {
+            return !string.IsNullOrEmpty(survey.ID);
         }
 
         private bool IsDummySurvey(Survey survey)

@@ -52,7 +52,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 // Check if files are generated already, if yes warn and let the user cancel.
                 if (File.Exists(filename + rf) || File.Exists(filename + weightsFilename) || File.Exists(filename + SasSyntaxFiles.Syntax))
                 {
-                    if (MessageBox.Show((ProjectManager.Instance.SelectedDataProvider.DataProviderName == AppSettings.Spss_Settings || ProjectManager.Instance.SelectedDataProvider.DataProviderName == SasSyntaxFiles.ModelRf) ? Resource.Warning_StartAnalysis + Environment.NewLine + SyntaxFilename + Environment.NewLine + Resource.Warning_Continue :
+                    if (MessageBox.Show((ProjectManager.Instance.SelectedDataProvider.DataProviderName == AppSettings.Spss_Settings || ProjectManager.Instance.SelectedDataProvider.DataProviderName == AppSettings.Ncme_Settings) ? Resource.Warning_StartAnalysis + Environment.NewLine + SyntaxFilename + Environment.NewLine + Resource.Warning_Continue :
                         Resource.Warning_StartAnalysis_SAS + Environment.NewLine + Resource.Warning_Continue, Resource.Warning_Title, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.No)
                         return;
                 }
@@ -65,9 +65,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
                 VariableGroup contrastVariableGroup = null;
                 if (SelectedStatisticType == StatisticTypeEnum.LogisticRegression)
-                    contrastVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.Contrast);
+                    contrastVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.Contrast);
                 else if (SelectedStatisticType == StatisticTypeEnum.Regression)
-                    contrastVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.MCARVariableGroup).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.Contrast);
+                    contrastVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.MCARVariableGroup)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.Contrast);
 
                 string contrast = string.Empty;
                 string refCatsString = string.Empty;
@@ -87,8 +87,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     refCatsString = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.GridRowIndex).Select(x => x.RefCatString).ToArray());
                 }
 
-                VariableGroup iveVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVE);
-                VariableGroup iveVariableGroupPV = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
+                VariableGroup iveVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVE);
+                VariableGroup iveVariableGroupPV = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
                 var interactions = string.Empty;
                 string interactionspv = string.Empty;
                 if (iveVariableGroup != null)
@@ -211,7 +211,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         private void AddNewInteraction_Executed(object parameter)
         {
-            AddNewInteraction();
+            AddInteraction_Executed(parameter as IList);
         }
 
         private bool AddNewInteraction_CanExecute(IList parameter)
@@ -263,7 +263,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 variables.Add(variable);
             }
 
-            Interaction interaction = new Interaction(variables, GetInteractionName, InteractionChanged);
+            Interaction interaction = new Interaction(variables, GetInteractionDisplayName, NotifyChanged);
             ive.VariableGroupInteractions.Add(interaction);
             OnPropertyChanged(AppSettings.VariablesChanged);
             DetermineCountOfSelectedVariables();

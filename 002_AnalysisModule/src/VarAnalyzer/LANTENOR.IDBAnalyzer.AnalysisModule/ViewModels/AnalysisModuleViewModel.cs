@@ -53,7 +53,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 GetInteractionPVDisplayName, NotifyChanged);
             selectedVariableGroup.VariableGroupInteractionsPV.Add(interaction);
             OnPropertyChanged("SelectedVariableGroups");
-            DoSomethingThatNeedsToBeEvaluated();
+            DetermineCountOfSelectedVariables();
         }
 
         private bool CanAddNewInteractionPV(IList parameter)
@@ -74,7 +74,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 selectedVariableGroup.VariableGroupInteractionsPV.Remove(t);
 
             OnPropertyChanged("SelectedVariableGroups");
-            DoSomethingThatNeedsToBeEvaluated();
+            DetermineCountOfSelectedVariables();
         }
 
         private bool CanOpenInputFile(object commandParameter)
@@ -95,12 +95,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
                 var dialog = new OpenFileDialog();
 
-                if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SPSS")
+                if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS)
                 {
                     dialog.Filter = Resource.Label_SPSSFile;
                     dialog.Title = Resource.Label_SelectSavTitle;
                 }
-                else if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SAS")
+                else if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS)
                 {
                     dialog.Filter = Resource.Label_SASFile;
                     dialog.Title = Resource.Label_SelectSasTitle;
@@ -168,8 +168,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         {
             var dialog = new SaveFileDialog();
-            dialog.Filter = ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SPSS" ? Resource.Label_SyntaxDataFilesSPSS :
-                ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SAS" ? Resource.Label_SyntaxDataFilesSAS : Resource.Label_SyntaxDataFilesR;
+            dialog.Filter = ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS ? Resource.Label_SyntaxDataFilesSPSS :
+                ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS ? Resource.Label_SyntaxDataFilesSAS : Resource.Label_SyntaxDataFilesR;
             dialog.OverwritePrompt = false;
             dialog.Title = Resource.Label_SaveAsFile;
             if (!(SyntaxFilename == null || SyntaxFilename.Length == 0))
@@ -181,7 +181,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 var dir = Path.GetDirectoryName(dialog.FileName);
                 var name = Path.GetFileNameWithoutExtension(dialog.FileName);
-                var output = dir + "\\" + name + ".sps";
+                var output = Path.Combine(dir, name + (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS ? ".sps" : ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS ? ".sas" : ".R"));
 
                 if (FileUtility.CheckFilename(name))
                 {
@@ -204,7 +204,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
             OnPropertyChanged("SelectedVariableGroups");
             OnPropertyChanged("SelectedOutputFile");
-            DoSomethingThatNeedsToBeEvaluated();
+            DetermineCountOfSelectedVariables();
         }
 
         private bool CanChangeOuputDir(object commandParameter)
@@ -268,7 +268,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
 
             OnPropertyChanged("SelectedVariableGroups");
-            DoSomethingThatNeedsToBeEvaluated();
+            DetermineCountOfSelectedVariables();
         }
 
         /// <summary>

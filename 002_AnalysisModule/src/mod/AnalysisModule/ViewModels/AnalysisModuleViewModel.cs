@@ -332,32 +332,32 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 _applicationContext = context;
                 IModuleService moduleService = _applicationContext.ServicePool.GetService<IModuleService>();
                 _analysisModuleService = ServiceFactory.CreateService<IAnalysisModuleService>();
-                this.BackCommand = new DelegateCommand(this.CanBack, this.Back);
-                this.SelectAnalysisFileCommand = new DelegateCommand(this.CanSelectAnalysisFile, this.SelectAnalysisFile);
-                this.DefineSyntaxFileCommand = new DelegateCommand(this.CanDefineSyntaxFile, this.DefineSyntaxFile);
-                this.HelpCommand = new DelegateCommand(this.CanHelp, this.HelpExecute);
-                this.SelectVariableCommand = new DelegateCommand(this.CanSelectVariable, this.SelectVariable);
-                this.DeselectVariableCommand = new DelegateCommand(this.CanDeselectVariable, this.DeselectVariable);
-                this.AddInteractionCommand = new DelegateCommandEx<IList>(this.ExecuteAddInteraction, this.CanAddInteraction);
-                this.RemoveInteractionCommand = new DelegateCommandEx<IList>(this.ExecuteRemoveInteraction, this.CanRemoveInteraction);
-                this.AddInteractionPVCommand = new DelegateCommandEx<IList>(this.ExecuteAddInteractionPV, this.CanAddInteractionPV);
-                this.RemoveInteractionPVCommand = new DelegateCommandEx<IList>(this.ExecuteRemoveInteractionPV, this.CanRemoveInteractionPV);
-                this.StartAnalysisCommand = new DelegateCommand(this.CanStartAnalysis, this.ExecuteStartAnalysis);
-                this.ExitCommand = new DelegateCommand(this.CanExitAnalysis, this.ExecuteExitAnalysis);
+                this.BackCommand = new DelegateCommand(this.CreateSyntax_CanExecute, this.CreateSyntax_Executed);
+                this.SelectAnalysisFileCommand = new DelegateCommand(this.CanOpenInputFile, this.OnOpenInputFile);
+                this.DefineSyntaxFileCommand = new DelegateCommand(this.CanChangeOuputDir, this.OnChangeOuputDir);
+                this.HelpCommand = new DelegateCommand(this.CanOpenHelpFile, this.OnOpenHelpFile);
+                this.SelectVariableCommand = new DelegateCommand(this.CanOpenInputFile, this.ShowVariable_Executed);
+                this.DeselectVariableCommand = new DelegateCommand(this.CanOpenInputFile, o => this.DoubleClickDeselectedVariable());
+                this.AddInteractionCommand = new DelegateCommandEx<IList>(this.AddInteraction_Executed, this.AddNewInteraction_CanExecute);
+                this.RemoveInteractionCommand = new DelegateCommandEx<IList>(this.DeleteSelectedInteractions_Executed, this.AddInteraction_CanExecute);
+                this.AddInteractionPVCommand = new DelegateCommandEx<IList>(this.OnAddNewInteractionPV, this.DeleteSelectedInteractions_CanExecute);
+                this.RemoveInteractionPVCommand = new DelegateCommandEx<IList>(this.OnDeleteInteractionPV, this.CanAddNewInteractionPV);
+                this.StartAnalysisCommand = new DelegateCommand(this.StartAnalysis_CanExecute, this.StartAnalysis_Executed);
+                this.ExitCommand = new DelegateCommand(this.NewProject_CanExecute, this.NewProject_Executed);
                 string ext = string.Empty;
-                if(ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SPSS-Files")
+                if(ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS)
                 {
                     ext = ".SAV";
-                }else if(ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SAS-Files")
+                }else if(ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS)
                 {
-                    ext = ".SASBDAT";
+                    ext = ".SAS7BDAT";
                 }
                 else
                 {
-                    ext = ".TXT";
+                    ext = ".RDA";
                 }
 
-                if (ext != Path.GetExtension(UserReferenceContext.GetInstance().LastAnalyzeFile))
+                if (!string.Equals(ext, Path.GetExtension(UserReferenceContext.GetInstance().LastAnalyzeFile), StringComparison.OrdinalIgnoreCase))
                 {
                     LastAnalyzeFilesSurvey = string.Empty;
                     this.AnalysisFile = string.Empty;

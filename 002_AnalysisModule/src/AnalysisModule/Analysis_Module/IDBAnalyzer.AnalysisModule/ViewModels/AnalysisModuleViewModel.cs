@@ -64,7 +64,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
             if (!AvailableVariablesGridSelected)
             {
-                SelectAvailVariable(selAvailableVars, selAvailableCatVar, varGroup);
+                AddVariableHelper(selAvailableVars, varGroup);
                 OnPropertyChanged(nameof(VariableGroups));
                 ClearSelections();
                 SelectVariableCommand.CanExecute(null);
@@ -259,7 +259,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 string error = null;
 
-                if (propertyName == "Percentiles_CutPoints")
+                if (propertyName == "Benchmarks_Percentiles_CutPoints")
                 {
                     ValidateNumericValue(Benchmarks_Percentiles_CutPoints, out error);
 
