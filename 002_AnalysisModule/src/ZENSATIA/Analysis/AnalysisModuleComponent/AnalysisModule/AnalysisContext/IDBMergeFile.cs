@@ -757,6 +757,28 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
             get { return _survey; }
         }
 
+        public const string ID_ID = "IDBID";
+        public const string Coh = "CNTSTUID";
+        public ObservableCollection<IDBFileVariable> AchievementScores => AnalysisAchievementScores();
+        public ObservableCollection<IDBFileVariable> PlausibleValues => AnalysisAchievementScores();
+        public ObservableCollection<IDBFileVariable> NonPlausibleValues => AnalysisVariables();
+        public ObservableCollection<IDBFileVariable> Weights => AnalysisWeights();
+        public ObservableCollection<IDBFileVariable> GetAllVariables() => Variables;
+        public ObservableCollection<IDBFileVariable> GetJackknifeVariables() => AnalysisJacks();
+        public ObservableCollection<IDBFileVariable> GetWeightVariables() => AnalysisWeights();
+        public ObservableCollection<IDBFileVariable> GetPlausibleValueVariables() => AnalysisAchievementScores();
+        public ObservableCollection<IDBFileVariable> GetCategoricalPlausibleVariables() => AnalysisVariables();
+        public ObservableCollection<IDBFileVariable> GetRegressorPlausibleVariables() => IdentificationVariables();
+        public ObservableCollection<IDBFileVariable> GetOtherPlausibleVariables() => FillerVariables();
+        public ObservableCollection<IDBFileVariable> GetNominalVariables() => AnalysisVariables();
+        public ObservableCollection<IDBFileVariable> GetOrdinalVariables() => new ObservableCollection<IDBFileVariable>();
+        public ObservableCollection<IDBFileVariable> GetStringVariables() => new ObservableCollection<IDBFileVariable>();
+        public ObservableCollection<IDBFileVariable> GetTempPersGroups() => new ObservableCollection<IDBFileVariable>();
+        public ObservableCollection<IDBFileVariable> GetTempGroundGroups() => new ObservableCollection<IDBFileVariable>();
+        public ObservableCollection<IDBFileVariable> GetTempTimePeriodGroups() => new ObservableCollection<IDBFileVariable>();
+        public ObservableCollection<IDBFileVariable> GetScenarioGroups() => new ObservableCollection<IDBFileVariable>();
+        public ObservableCollection<IDBFileVariable> FilterVariabletype(EnParameterTypeEnum type) => SelectByParameterType(type);
+
 
         #endregion
 
@@ -843,9 +865,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
             ((ISPSSDataProcessingEngine)processingEngine).Start();
             ((IMetaDataProvider)processingEngine).SetDataSource(Name);
             IVariableInfo varInfo = ((IMetaDataProvider)processingEngine).GetVariableInfo(variable);
-            if (varInfo.Values != null)
+            if (varInfo.ValueInfo.Values != null)
             {
-                foreach (object value in (object[])varInfo.Values)
+                foreach (object value in (object[])varInfo.ValueInfo.Values)
                 {
                     string[] labels = varInfo.Labels;
                     foreach (string label in labels)
