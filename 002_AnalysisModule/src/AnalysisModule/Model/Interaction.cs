@@ -270,5 +270,20 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
 
         #endregion IDataErrorInfo Implementation
 
+
+        /// <summary>
+        /// True when both variables of the interaction are the same.
+        /// </summary>
+        public bool OnlySameVariable => SelectedVariable1 != null && SelectedVariable2 != null && !string.IsNullOrEmpty(SelectedVariable1.Name) && SelectedVariable1.Name == SelectedVariable2.Name;
+
+        /// <summary>
+        /// True when one variable is missing, so that only a linear term is left.
+        /// </summary>
+        public bool LinearAndSquareTerms => SelectedVariable1 == null || SelectedVariable2 == null || string.IsNullOrEmpty(SelectedVariable1.Name) || string.IsNullOrEmpty(SelectedVariable2.Name);
+
+        public override string ToString()
+        {
+            return SelectedVariable1?.Name + "*" + SelectedVariable2?.Name;
+        }
     }
 }

@@ -191,5 +191,20 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         }
 
         #endregion IDataErrorInfo Implementation
+
+        /// <summary>
+        /// True when no variable is chosen to interact with the plausible values.
+        /// </summary>
+        public bool OnlySameVariable => SelectedVariable == null || string.IsNullOrEmpty(SelectedVariable.Name);
+
+        public bool LinearAndSquareTerms => false;
+
+        /// <summary>
+        /// The variable that interacts with the plausible values, as it goes into the syntax.
+        /// </summary>
+        public override string ToString()
+        {
+            return SelectedVariable == null ? string.Empty : SelectedVariable.Name;
+        }
     }
 }

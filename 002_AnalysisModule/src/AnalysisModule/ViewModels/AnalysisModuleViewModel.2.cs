@@ -7,8 +7,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using Contracts;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Common;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Exceptions;
 using LANTENOR.IDBAnalyzer.AnalysisModule.Model;
 using LANTENOR.IDBAnalyzer.AnalysisModule.Properties;
 using LANTENOR.IDBAnalyzer.Contracts;

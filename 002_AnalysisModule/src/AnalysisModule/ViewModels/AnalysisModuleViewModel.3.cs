@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Linq;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Core;
 using LANTENOR.IDBAnalyzer.AnalysisModule.Model;
 using LANTENOR.IDBAnalyzer.AnalysisModule.Properties;
 using LANTENOR.IDBAnalyzer.Contracts.Enums;
@@ -15,10 +14,6 @@ using LANTENOR.IDBAnalyzer.Shared.Helpers;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Model.ExportControls;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Abstract;
-using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisCore;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Views.AuxiliaryPanels;
 using System.ComponentModel;
 using System.Windows;
 

@@ -3,8 +3,6 @@ using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
 using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext.ProxyModel;
 using LANTENOR.IDBAnalyzer.Shared.BaseClasses;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Filters;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Helper;
 using LANTENOR.IDBAnalyzer.AnalysisModule.Properties;
 using LANTENOR.IDBAnalyzer.Contracts;
 using LANTENOR.IDBAnalyzer.Contracts.Common;
@@ -24,7 +22,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Interfaces;
 using DevExpress.Xpf.Grid;
 
 

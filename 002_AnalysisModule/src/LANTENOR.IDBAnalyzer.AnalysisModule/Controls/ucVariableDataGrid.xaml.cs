@@ -7,7 +7,6 @@ using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Helper;
 using LANTENOR.IDBAnalyzer.Contracts.Model;
 using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
-using LANTENOR.IDBAnalyzer.Shared.UtilityEx;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

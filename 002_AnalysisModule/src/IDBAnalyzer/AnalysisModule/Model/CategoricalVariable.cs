@@ -326,5 +326,23 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         }
 
         #endregion
+
+        /// <summary>
+        /// The reference category as it goes into the syntax.
+        /// </summary>
+        public string RefCatString => SelectedReferenceCategoryOption == null ? string.Empty : SelectedReferenceCategoryOption.Type.ToString();
+
+        /// <summary>
+        /// The number of categories as it goes into the syntax.
+        /// </summary>
+        public string NumOfCatsString => SelectedNumberOfCategoryOption == null ? string.Empty : ((int)SelectedNumberOfCategoryOption.Type).ToString();
+
+        /// <summary>
+        /// The variable and its contrast as they go into the syntax.
+        /// </summary>
+        public override string ToString()
+        {
+            return Variable.Name + (SelectedCategoricalContrastOption == null ? string.Empty : " " + SelectedCategoricalContrastOption.Type);
+        }
     }
 }

@@ -76,15 +76,15 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 if (contrastVariableGroup != null)
                 {
                     if (SelectedStatisticType == StatisticTypeEnum.LogisticRegression)
-                        contrast = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.GridRowIndex).Select(x => x.ToString()).ToArray());
+                        contrast = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.SortID).Select(x => x.ToString()).ToArray());
                     
                     if (SelectedStatisticType == StatisticTypeEnum.Regression)
                     {
-                        contrast = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.GridRowIndex).Select(x => x.ToString()).ToArray());
-                        numOfCatsString = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.GridRowIndex).Select(x => x.NumOfCatsString).ToArray());
+                        contrast = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.SortID).Select(x => x.ToString()).ToArray());
+                        numOfCatsString = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.SortID).Select(x => x.NumOfCatsString).ToArray());
                     }
 
-                    refCatsString = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.GridRowIndex).Select(x => x.RefCatString).ToArray());
+                    refCatsString = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.SortID).Select(x => x.RefCatString).ToArray());
                 }
 
                 VariableGroup iveVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVE);

@@ -138,7 +138,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
             ObservableCollection<IDBFileVariable> oPVVars = idbmergeFile.GetOtherPlausibleVariables();
 
             AnalysisType selectedanalysistype = analysisTypes.Where(at => at.Name == analysisType.Name).FirstOrDefault();
-            IDBFileVariable weightVar = variables.Where(v => v.VariDocCode == selectedanalysistype.Wgt).FirstOrDefault();
+            IDBFileVariable weightVar = variables.Where(v => v.Name == selectedanalysistype.Wgt).FirstOrDefault();
 
             string jackRep = selectedanalysistype.JKrep;
             string jackZone = selectedanalysistype.Jkzone;
@@ -146,11 +146,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
             IDBFileVariable jackZoneVar = null;
             if (jackRep != string.Empty && jackRep != null)
             {
-                jackRepVar = jackVars.Where(v => v.VariDocCode == selectedanalysistype.JKrep).FirstOrDefault();
+                jackRepVar = jackVars.Where(v => v.Name == selectedanalysistype.JKrep).FirstOrDefault();
             }
             if (jackZone != string.Empty && jackZone != null)
             {
-                jackZoneVar = jackVars.Where(v => v.VariDocCode == selectedanalysistype.Jkzone).FirstOrDefault();
+                jackZoneVar = jackVars.Where(v => v.Name == selectedanalysistype.Jkzone).FirstOrDefault();
             }
 
             // check that all replicate weights are present
@@ -162,7 +162,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
                 for (replicate = 0; replicate <= nbrOfReplicates; replicate++)
                 {
                     string replicateName = selectedanalysistype.Rwgt + (replicate + 1).ToString();
-                    if (weightvariables.Where(v => v.VariDocCode == replicateName).FirstOrDefault() == null)
+                    if (weightvariables.Where(v => v.Name == replicateName).FirstOrDefault() == null)
                         break;
                 }
             }
@@ -177,20 +177,20 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
                 multipleCvars = true;
                 foreach (string cvar in selectedanalysistype.Cvar.ToLower().Split(','))
                 {
-                    cvarVar = cPVVars.FirstOrDefault(v => v.VariDocCode.ToLower() == cvar);
+                    cvarVar = cPVVars.FirstOrDefault(v => v.Name.ToLower() == cvar);
                     if (cvarVar == null)
-                        cvarVar = rPVVars.FirstOrDefault(v => v.VariDocCode.ToLower() == cvar);
+                        cvarVar = rPVVars.FirstOrDefault(v => v.Name.ToLower() == cvar);
                     if (cvarVar == null)
-                        cvarVar = oPVVars.FirstOrDefault(v => v.VariDocCode.ToLower() == cvar);
+                        cvarVar = oPVVars.FirstOrDefault(v => v.Name.ToLower() == cvar);
                     if (cvarVar == null)
                         cPVVarErrCache.Add(cvar);
                 }
             }
             else
             {
-                cvarVar = cPVVars.Where(v => v.VariDocCode == selectedanalysistype.Cvar).FirstOrDefault();
-                rvarVar = rPVVars.Where(v => v.VariDocCode == selectedanalysistype.Cvar).FirstOrDefault();
-                ovarVar = oPVVars.Where(v => v.VariDocCode == selectedanalysistype.Cvar).FirstOrDefault();
+                cvarVar = cPVVars.Where(v => v.Name == selectedanalysistype.Cvar).FirstOrDefault();
+                rvarVar = rPVVars.Where(v => v.Name == selectedanalysistype.Cvar).FirstOrDefault();
+                ovarVar = oPVVars.Where(v => v.Name == selectedanalysistype.Cvar).FirstOrDefault();
             }
 
             // if some message is generated, throw it

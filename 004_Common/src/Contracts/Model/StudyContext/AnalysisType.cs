@@ -193,5 +193,13 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
         {
             get { return _Jk2Type; }
         }
+
+        // Grade filters of the NAEP and ELS 2017 analysis types (no workbook column feeds them).
+        public bool IsGrade4Visible { get; set; }
+        public bool IsGrade8Visible { get; set; }
+        public bool IsGrade12Visible { get; set; }
+        public bool AdditionalInformation { get; set; }
+        public bool IsELS2017EighthVisible { get; set; }
+        public bool IsELS2017TENTwelvethVisible { get; set; }
     }
 }

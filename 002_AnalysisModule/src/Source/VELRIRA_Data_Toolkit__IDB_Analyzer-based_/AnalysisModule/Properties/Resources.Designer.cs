@@ -2049,6 +2049,627 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Properties {
                 return ResourceManager.GetString("Warning_Title", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Variable details.
+        /// </summary>
+        public static string TextBox_Filter {
+            get {
+                return ResourceManager.GetString("TextBox_Filter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The variable {0} does not exist in the data file..
+        /// </summary>
+        public static string Error_VariableDoesNotExist {
+            get {
+                return ResourceManager.GetString("Error_VariableDoesNotExist", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The variable {0} cannot be deselected..
+        /// </summary>
+        public static string Error_DeselectionVariable {
+            get {
+                return ResourceManager.GetString("Error_DeselectionVariable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Linear Logistic Regression.
+        /// </summary>
+        public static string LinearLogisticRegressionAnalysis {
+            get {
+                return ResourceManager.GetString("LinearLogisticRegressionAnalysis", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Logistic Regression.
+        /// </summary>
+        public static string LogisticRegressionAnalysis {
+            get {
+                return ResourceManager.GetString("LogisticRegressionAnalysis", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0}: please select the data file to analyze..
+        /// </summary>
+        public static string IDBAnalyzer_SelectAvailableVariable_NoGenerateFile {
+            get {
+                return ResourceManager.GetString("IDBAnalyzer_SelectAvailableVariable_NoGenerateFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0}: {1}, please select the analysis type..
+        /// </summary>
+        public static string IDBAnalyzer_SelectAvailableVariable_NoAnalysisStatisticsBenchmarkPlausibleValues {
+            get {
+                return ResourceManager.GetString("IDBAnalyzer_SelectAvailableVariable_NoAnalysisStatisticsBenchmarkPlausibleValues", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0}: analysis type {1}; {2}, please select the statistic..
+        /// </summary>
+        public static string IDBAnalyzer_SelectAvailableVariable_NoStatisticsBenchmarkPlausibleValues {
+            get {
+                return ResourceManager.GetString("IDBAnalyzer_SelectAvailableVariable_NoStatisticsBenchmarkPlausibleValues", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0}: analysis type {1}, statistic {2}, {3}; {4}, please select the variables..
+        /// </summary>
+        public static string IDBAnalyzer_SelectAvailableVariable_NoBenchmark {
+            get {
+                return ResourceManager.GetString("IDBAnalyzer_SelectAvailableVariable_NoBenchmark", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0}: analysis type {1}, statistic {2}, {3}, {4}; {5}, please select the variables..
+        /// </summary>
+        public static string IDBAnalyzer_SelectAvailableVariable_AnalysisStatisticsBenchmarkPlausibleValues {
+            get {
+                return ResourceManager.GetString("IDBAnalyzer_SelectAvailableVariable_AnalysisStatisticsBenchmarkPlausibleValues", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Logo_PIAAC.
+        /// </summary>
+        public static string Logo_PIAAC_Image {
+            get {
+                return ResourceManager.GetString("Logo_PIAAC_Image", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Logo_PIRLS.
+        /// </summary>
+        public static string Logo_PIRLS_Image {
+            get {
+                return ResourceManager.GetString("Logo_PIRLS_Image", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Logo_EGRA.
+        /// </summary>
+        public static string Logo_EGRA_Image {
+            get {
+                return ResourceManager.GetString("Logo_EGRA_Image", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Logo_ICILS.
+        /// </summary>
+        public static string Logo_ICILS_Image {
+            get {
+                return ResourceManager.GetString("Logo_ICILS_Image", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Logo_VNAES.
+        /// </summary>
+        public static string Logo_VNAES_Image {
+            get {
+                return ResourceManager.GetString("Logo_VNAES_Image", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Logo_ILSA.
+        /// </summary>
+        public static string Logo_ILSA_Image {
+            get {
+                return ResourceManager.GetString("Logo_ILSA_Image", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to cived.
+        /// </summary>
+        public static string Logo_CIVED_CodeStartsWith {
+            get {
+                return ResourceManager.GetString("Logo_CIVED_CodeStartsWith", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to melsarel.
+        /// </summary>
+        public static string Logo_MELSAREL_CodeStartsWith {
+            get {
+                return ResourceManager.GetString("Logo_MELSAREL_CodeStartsWith", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to pisatimssbenchmarking.
+        /// </summary>
+        public static string Logo_PISATIMSSBenchmarking_CodeStartsWith {
+            get {
+                return ResourceManager.GetString("Logo_PISATIMSSBenchmarking_CodeStartsWith", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to rie.
+        /// </summary>
+        public static string Logo_RIE_CodeStartsWith {
+            get {
+                return ResourceManager.GetString("Logo_RIE_CodeStartsWith", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to riename.
+        /// </summary>
+        public static string Logo_RIE_CodeStartsWithName {
+            get {
+                return ResourceManager.GetString("Logo_RIE_CodeStartsWithName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to riename2.
+        /// </summary>
+        public static string Logo_RIE_CodeStartsWithName2 {
+            get {
+                return ResourceManager.GetString("Logo_RIE_CodeStartsWithName2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to riename3.
+        /// </summary>
+        public static string Logo_RIE_CodeStartsWithName3 {
+            get {
+                return ResourceManager.GetString("Logo_RIE_CodeStartsWithName3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to riesp.
+        /// </summary>
+        public static string Logo_RIE_CodeStartsWithSP {
+            get {
+                return ResourceManager.GetString("Logo_RIE_CodeStartsWithSP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 10.
+        /// </summary>
+        public static string const_10 {
+            get {
+                return ResourceManager.GetString("const_10", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ASQ.
+        /// </summary>
+        public static string const_ASQ {
+            get {
+                return ResourceManager.GetString("const_ASQ", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ASTQ_SCHOOLTYPE.
+        /// </summary>
+        public static string const_ASTQ_Schooltype {
+            get {
+                return ResourceManager.GetString("const_ASTQ_Schooltype", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ADULTSCODE.
+        /// </summary>
+        public static string const_AdultsCode {
+            get {
+                return ResourceManager.GetString("const_AdultsCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ALTCLASSRANKING.
+        /// </summary>
+        public static string const_AltClassRanking {
+            get {
+                return ResourceManager.GetString("const_AltClassRanking", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to COR.
+        /// </summary>
+        public static string const_COR {
+            get {
+                return ResourceManager.GetString("const_COR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cap.
+        /// </summary>
+        public static string const_Cap {
+            get {
+                return ResourceManager.GetString("const_Cap", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to COURSES.
+        /// </summary>
+        public static string const_Courses {
+            get {
+                return ResourceManager.GetString("const_Courses", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to CURRENTGRADE.
+        /// </summary>
+        public static string const_CurrentGrade {
+            get {
+                return ResourceManager.GetString("const_CurrentGrade", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to CURRENTSHORTAGE.
+        /// </summary>
+        public static string const_CurrentShortage {
+            get {
+                return ResourceManager.GetString("const_CurrentShortage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ETHNIC.
+        /// </summary>
+        public static string const_ETHNIC {
+            get {
+                return ResourceManager.GetString("const_ETHNIC", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Education Survey.
+        /// </summary>
+        public static string const_EducationSurvey {
+            get {
+                return ResourceManager.GetString("const_EducationSurvey", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to frp.
+        /// </summary>
+        public static string const_FRP {
+            get {
+                return ResourceManager.GetString("const_FRP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to FRPW.
+        /// </summary>
+        public static string const_FRPW {
+            get {
+                return ResourceManager.GetString("const_FRPW", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to FRPW1.
+        /// </summary>
+        public static string const_FRPW1 {
+            get {
+                return ResourceManager.GetString("const_FRPW1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to FRPW2.
+        /// </summary>
+        public static string const_FRPW2 {
+            get {
+                return ResourceManager.GetString("const_FRPW2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to I.
+        /// </summary>
+        public static string const_I {
+            get {
+                return ResourceManager.GetString("const_I", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to II.
+        /// </summary>
+        public static string const_II {
+            get {
+                return ResourceManager.GetString("const_II", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to INDIVIDUALED.
+        /// </summary>
+        public static string const_IndividualEd {
+            get {
+                return ResourceManager.GetString("const_IndividualEd", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to NATIONAL SURVEY.
+        /// </summary>
+        public static string const_NATIONALSURVEY {
+            get {
+                return ResourceManager.GetString("const_NATIONALSURVEY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to R.
+        /// </summary>
+        public static string const_R {
+            get {
+                return ResourceManager.GetString("const_R", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to r7IDbName.
+        /// </summary>
+        public static string const_R7IDbName {
+            get {
+                return ResourceManager.GetString("const_R7IDbName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RACE.
+        /// </summary>
+        public static string const_Race {
+            get {
+                return ResourceManager.GetString("const_Race", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to S.
+        /// </summary>
+        public static string const_S {
+            get {
+                return ResourceManager.GetString("const_S", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SCQ_CHARACTER.
+        /// </summary>
+        public static string const_SCQ_Character {
+            get {
+                return ResourceManager.GetString("const_SCQ_Character", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SCHOOLLEVEL.
+        /// </summary>
+        public static string const_SchoolLevel {
+            get {
+                return ResourceManager.GetString("const_SchoolLevel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SEX.
+        /// </summary>
+        public static string const_Sex {
+            get {
+                return ResourceManager.GetString("const_Sex", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to V.
+        /// </summary>
+        public static string const_V {
+            get {
+                return ResourceManager.GetString("const_V", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to A.
+        /// </summary>
+        public static string const_a {
+            get {
+                return ResourceManager.GetString("const_a", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to asqIDbName.
+        /// </summary>
+        public static string const_asqIDbName {
+            get {
+                return ResourceManager.GetString("const_asqIDbName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to bcsl.
+        /// </summary>
+        public static string const_bcslPrefix {
+            get {
+                return ResourceManager.GetString("const_bcslPrefix", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to corIDbName.
+        /// </summary>
+        public static string const_corIDbName {
+            get {
+                return ResourceManager.GetString("const_corIDbName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ecgIDbName.
+        /// </summary>
+        public static string const_ecgIDbName {
+            get {
+                return ResourceManager.GetString("const_ecgIDbName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to frpIDbName.
+        /// </summary>
+        public static string const_frpIDbName {
+            get {
+                return ResourceManager.GetString("const_frpIDbName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to nation.
+        /// </summary>
+        public static string const_nation {
+            get {
+                return ResourceManager.GetString("const_nation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to national study.
+        /// </summary>
+        public static string const_nationalStudy {
+            get {
+                return ResourceManager.GetString("const_nationalStudy", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to national survey.
+        /// </summary>
+        public static string const_nationalSurvey {
+            get {
+                return ResourceManager.GetString("const_nationalSurvey", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to nauIDbName.
+        /// </summary>
+        public static string const_nauIDbName {
+            get {
+                return ResourceManager.GetString("const_nauIDbName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to nepIDbName.
+        /// </summary>
+        public static string const_nepIDbName {
+            get {
+                return ResourceManager.GetString("const_nepIDbName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to scqIDbName.
+        /// </summary>
+        public static string const_scqIDbName {
+            get {
+                return ResourceManager.GetString("const_scqIDbName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to stqIDbName.
+        /// </summary>
+        public static string const_stqIDbName {
+            get {
+                return ResourceManager.GetString("const_stqIDbName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to stuIDbName.
+        /// </summary>
+        public static string const_stuIDbName {
+            get {
+                return ResourceManager.GetString("const_stuIDbName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to t2sfrp.
+        /// </summary>
+        public static string const_t2sfrp {
+            get {
+                return ResourceManager.GetString("const_t2sfrp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to t3sfrp.
+        /// </summary>
+        public static string const_t3sfrp {
+            get {
+                return ResourceManager.GetString("const_t3sfrp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to V.
+        /// </summary>
+        public static string const_v {
+            get {
+                return ResourceManager.GetString("const_v", resourceCulture);
+            }
+        }
     }
 }
 

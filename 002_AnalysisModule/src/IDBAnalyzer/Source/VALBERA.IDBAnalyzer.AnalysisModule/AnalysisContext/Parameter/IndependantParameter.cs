@@ -49,6 +49,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
 
             switch (AnalyzeType)
             {
+                case AnalyzeTypeEnum.GroupDifferencesByPerformance:
                     return result;
 
                 case AnalyzeTypeEnum.LogisticRegression:

@@ -1306,7 +1306,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
             Study currentStudy = null;
             try
             {
-                currentStudy = StudyReferenceContext.StudiesReference.Where(c => c.Name.Equals(studyName)).FirstOrDefault();
+                currentStudy = StudyReferenceContext.StudiesReference.Where(c => c.AnalysisTypesAbbreviation.Equals(studyName)).FirstOrDefault();
             }
             catch
             {
