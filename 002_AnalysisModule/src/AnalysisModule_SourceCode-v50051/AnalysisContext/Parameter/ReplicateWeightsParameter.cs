@@ -54,7 +54,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
               var = rwgt;
               for (i = 1; i <= cnt; i++)
               {
-                var += "0" + i.ToString();
+                var += i.ToString("00");
                 if (IDBMergeFileVariableRegistry.GETINSTANCE().Contains(var))
                 {
                   _DefaultVariables.Add(var);
