@@ -147,6 +147,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 _selectedAnalysisType = value;
                 ProjectManager.Instance.SelectedAnalysisType = value;
+                AnalysisFileHasChanged = true;
                 OnPropertyChanged("AnalysisTypes");
                 Do_UI_Updates = false;
                 StatisticsType = AnalyzeTypeEnum.UNKNOWN;

@@ -54,7 +54,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                     {
                         CategoricalContrastOption option;
                         
-                        if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "Wesvar")
+                        if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS)
                         {
                             option = new CategoricalContrastOption(CategoricalContrastOptionEnum.Indicator, Properties.Resource.CategoricalContrastOption_Indicator);
                             categoricalContrastOptions.Add(option);

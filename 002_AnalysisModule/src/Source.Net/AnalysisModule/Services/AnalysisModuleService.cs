@@ -799,16 +799,16 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
                 {
                     if (this.analyzeType.Type == AnalyzeTypeEnum.LogisticRegressionScores)
                     {
-                        if ((ProjectManager.Instance.SelectedDataProvider.DataProviderName == "ClassicDescription" && this.LogRegPVSelected && (string.IsNullOrEmpty(this.LogRegCutPoint) || string.IsNullOrEmpty(this.LogRegLink))) ||
-                            (ProjectManager.Instance.SelectedDataProvider.DataProviderName != "ClassicDescription" && this.LogRegPVSelected && string.IsNullOrEmpty(this.LogRegCutPoint)) ||
-                            (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "ClassicDescription" && !this.LogRegPVSelected && (string.IsNullOrEmpty(this.LogRegEvent) || string.IsNullOrEmpty(this.LogRegLink))))
+                        if ((ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS && this.LogRegPVSelected && (string.IsNullOrEmpty(this.LogRegCutPoint) || string.IsNullOrEmpty(this.LogRegLink))) ||
+                            (ProjectManager.Instance.SelectedDataProvider.DataProviderName != Contracts.Properties.Resource.DataProvider_SAS && this.LogRegPVSelected && string.IsNullOrEmpty(this.LogRegCutPoint)) ||
+                            (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS && !this.LogRegPVSelected && (string.IsNullOrEmpty(this.LogRegEvent) || string.IsNullOrEmpty(this.LogRegLink))))
                         {
                             return false;
                         }
                     }
                     else
                     {
-                        if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "ClassicDescription")
+                        if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS)
                         {
                             if (string.IsNullOrEmpty(this.LogRegLink) || string.IsNullOrEmpty(this.LogRegEvent))
                         { return false; }
