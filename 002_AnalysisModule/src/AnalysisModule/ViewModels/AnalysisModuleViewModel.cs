@@ -406,7 +406,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         public ObservableCollection<IDBFileVariable> AvailableVariables => _availableVariables;
 
-        public VariableGroup SelectedVariableGroup => VariableGroups.FirstOrDefault(x => x.IsVariableGroupSelected);
+        public VariableGroup SelectedVariableGroup => _selectedVariableGroup;
 
         public VariableGroup DropVariableGroup { get; set; }
 
@@ -602,6 +602,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 VariableGroups.Remove(group);
             }
             _analysisParameterTypes = null;
+            _selectedVariableGroup = null;
             SetAnalyzeType();
             DetermineCountOfSelectedVariables();
         }
@@ -646,8 +647,20 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     VariableGroups.Add(group);
                 }
                 group.VariableGroupVariables = new ObservableCollection<IDBFileVariable>(_availableVariables.Where(x => x.Selected && x.SelectionType == type));
+                group.PropertyChanged += VariableGroup_PropertyChanged;
             }
             OnPropertyChanged("AvailableVariables");
+        }
+
+        /// <summary>
+        /// The group last selected (in its grid) is the one variables are moved into and out of.
+        /// </summary>
+        private void VariableGroup_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "IsVariableGroupSelected" && ((VariableGroup)sender).IsVariableGroupSelected)
+            {
+                _selectedVariableGroup = (VariableGroup)sender;
+            }
         }
 
         private void SetBackgroundOfCategoricalGroup()
