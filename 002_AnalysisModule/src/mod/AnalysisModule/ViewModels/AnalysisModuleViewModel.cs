@@ -38,7 +38,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 {
                     var lastSelectedVariableGroup =
                         VariableGroups.FirstOrDefault(x => x.IsVariableGroupCheckBoxChecked)
-                            .SubVariableGroups.FirstOrDefault(x => x.IsVariableGroupCheckBoxChecked);
+                            ?.SubVariableGroups.FirstOrDefault(x => x.IsVariableGroupCheckBoxChecked);
 
                     if (lastSelectedVariableGroup != null)
                     {
@@ -51,7 +51,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
                     var lastSelectedVariableGroupPV =
                         VariableGroups.FirstOrDefault(x => x.IsVariableGroupCheckBoxChecked)
-                            .SubVariableGroups.FirstOrDefault(x => x.IsVariableGroupCheckBoxChecked);
+                            ?.SubVariableGroups.FirstOrDefault(x => x.IsVariableGroupCheckBoxChecked);
 
                     if (lastSelectedVariableGroupPV != null)
                     {
