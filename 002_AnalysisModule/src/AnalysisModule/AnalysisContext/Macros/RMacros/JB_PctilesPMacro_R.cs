@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Specialized;
-using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.DataSets;
 using LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.R;
 using System.IO;
 using LANTENOR.IDBAnalyzer.Contracts.Enums;

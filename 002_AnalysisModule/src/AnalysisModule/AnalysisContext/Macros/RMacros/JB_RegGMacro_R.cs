@@ -1,5 +1,4 @@
 using System;
-using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.DataSets;
 using LANTENOR.IDBAnalyzer.Contracts.Constants;
 using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Model;

@@ -1,13 +1,11 @@
 using System;
 using System.Linq;
 
-using LANTENOR.IDBAnalyzer.Shared.Model.IDB;
 using LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SAS;
 using LANTENOR.IDBAnalyzer.Contracts.Model;
 using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Model.Analysis;
 using AnalysisModule.Properties;
-using LANTENOR.IDBAnalyzer.Shared.Utils.Export;
 using System.IO;
 
 namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros

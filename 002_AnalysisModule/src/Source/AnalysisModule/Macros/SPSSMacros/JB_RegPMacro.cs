@@ -1,4 +1,3 @@
-using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.IDBParameter;
 using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Model;
 using LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using LANTENOR.IDBAnalyzer.Contracts.Exceptions;
-using LANTENOR.IDBAnalyzer.Model;
 using LANTENOR.IDBAnalyzer.Shared.DPEngine;
 using LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS;
 using LANTENOR.IDBAnalyzer.Shared.Properties;

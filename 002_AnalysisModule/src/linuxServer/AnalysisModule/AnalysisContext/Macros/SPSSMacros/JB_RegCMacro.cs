@@ -1,5 +1,4 @@
 using LANTENOR.IDBAnalyzer.Contracts.Exceptions;
-using LANTENOR.IDBAnalyzer.Model;
 using LANTENOR.IDBAnalyzer.Shared.DPEngine;
 using LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS;
 using LANTENOR.IDBAnalyzer.Shared.Properties;

@@ -33,7 +33,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
 
             _Script.Append(string.Concat("%let path = ", System.IO.Path.GetDirectoryName(_Infile), ";"));
             _Script.Append("*cwd;");
-            _Script.Append("%let file= &path/" + Path.GetFileNameWithoutExtension(_Infile) + ".sas7bdat;");            
+            _Script.Append("%let file= &path/" + System.IO.Path.GetFileNameWithoutExtension(_Infile) + ".sas7bdat;");            
 
             _Script.Append(string.Concat("%let ResDir = ", _WorkingDirectory, ";"));
             _Script.Append("*cwd;");

@@ -89,6 +89,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
                 "if (exists('i')) rm(i)\n" +
                 "if (exists('j')) rm(j)\n" +
                 "\n");
+            _showGraphs = showGraphs;
         }
 
         protected override void BuildScript()
@@ -172,7 +173,6 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("###\n");
             _Script.Append("###   \n");
             _Script.Append("###\n");
-            _showGraphs = showGraphs;
         }
     }
 }
