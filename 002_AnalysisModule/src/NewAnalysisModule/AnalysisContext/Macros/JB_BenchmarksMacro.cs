@@ -64,7 +64,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros
             }
             sb.Replace(',', '.');
 
-            if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SPSS")
+            if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS)
             {
                 retvalue = sb.ToString();
                 retvalue = retvalue.Replace(' ', ',');

@@ -47,14 +47,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros
 
 
             sb = new StringBuilder();
-            if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SPSS")
+            if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS)
             {
                 for (i = 0; i < tmpPercs.Length; i++)
                 {
                     sb.Append(Convert.ToString(tmpPercs[i]) + "..");
                 }
                 // remove the trailing separator, as spss wont allow it
-                return sb.ToString().Substring(0, sb.ToString().Length - 1);
+                return sb.ToString().Substring(0, sb.ToString().Length - 2);
             }
             else
             {
