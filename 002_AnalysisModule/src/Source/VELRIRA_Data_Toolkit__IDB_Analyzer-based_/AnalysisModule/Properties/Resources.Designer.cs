@@ -2591,11 +2591,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to national survey.
+        ///   Looks up a localized string similar to NATIONAL SURVEY (resx keys ignore case: shares const_NATIONALSURVEY).
         /// </summary>
         public static string const_nationalSurvey {
             get {
-                return ResourceManager.GetString("const_nationalSurvey", resourceCulture);
+                return ResourceManager.GetString("const_NATIONALSURVEY", resourceCulture);
             }
         }
         
@@ -2667,7 +2667,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Properties {
         /// </summary>
         public static string const_v {
             get {
-                return ResourceManager.GetString("const_v", resourceCulture);
+                return ResourceManager.GetString("const_V", resourceCulture);
             }
         }
     }
