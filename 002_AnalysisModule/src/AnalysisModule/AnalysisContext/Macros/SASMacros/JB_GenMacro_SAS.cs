@@ -68,7 +68,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             //Logging
             _Script.Append("*******************************************");
             _Script.Append("* Create log file");
-            _Script.Append("*******************************************");
+            _Script.Append("*******************************************;");
             string logFileName = Path.GetFileNameWithoutExtension(_Infile);
             _Script.Append("PROC PRINTTO LOG='" + logFileName + ".log' new;");
             _Script.Append("run;");
