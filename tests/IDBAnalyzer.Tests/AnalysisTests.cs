@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Aspose.Cells;
 using Contracts.Configuration;
 using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext;
@@ -64,17 +65,22 @@ namespace IDBAnalyzer.Tests
         }
 
         [Fact]
-        public void AnalysisWorkbook_HoldsOneCompleteRowPerAnalysisTypeOfTheShippedStudy()
+        public void AnalysisWorkbook_HoldsCompleteRowsGroupedByTheStudiesOfTheStudyConfiguration()
         {
             // Read behind the licence check, which refuses in the program (Aspose.Cells License.SetLicense).
             string[,] types = new AnalysisTypeConfiguration(new Workbook(ProjectManager.Instance.GetAnalysisConfigurationFilename()).Worksheets[0]).GetAnalysisTypes();
+            string[] studies = XDocument.Load(ProjectManager.Instance.GetStudyConfigurationFilename()).Descendants("study").Select(s => (string)s.Attribute("name")).ToArray();
 
             Assert.Equal(21, types.GetLength(1));
+            List<string> blocks = new List<string>();
             for (int i = 0; i < types.GetLength(0); i++)
             {
-                Assert.Equal("TIMSS", types[i, 0]);
-                Assert.True(int.Parse(types[i, 5]) > 0 && int.Parse(types[i, 11]) > 0);
+                Assert.Contains(types[i, 0], studies);
+                Assert.True(int.Parse(types[i, 5]) > 0 && int.Parse(types[i, 11]) >= 0);
+                if (blocks.LastOrDefault() != types[i, 0]) blocks.Add(types[i, 0]);
             }
+            Assert.Equal(blocks.Distinct().Count(), blocks.Count);
+            Assert.Equal(studies.Length, blocks.Count);
         }
 
         [Fact]

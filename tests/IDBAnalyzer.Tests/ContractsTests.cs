@@ -57,7 +57,7 @@ namespace LANTENOR.IDBAnalyzer.Tests
             Assert.Equal(string.Empty, survey.IDAlt);
             Population population = Assert.Single(survey.Populations);
             Assert.Same(study, population.Survey.Study);
-            Assert.Equal(new[] { "ASG", "ACG" }, population.FileTypes.Select(ft => ft.ID));
+            Assert.Equal(new[] { "ASG", "ASA", "ACG", "ATG" }, population.FileTypes.Select(ft => ft.ID));
             FileType asg = population.FileTypes[0];
             Assert.Equal("^ASG(?<CNT>[A-Z0-9]{3})M7$", asg.FilenamePattern);
             Assert.Equal(new object[] { "IDCNTRY", "IDSCHOOL", "IDCLASS", "IDSTUD" }, asg.MappingVariables.ToArray());
@@ -65,8 +65,8 @@ namespace LANTENOR.IDBAnalyzer.Tests
             Assert.Equal(1, asg.Index);
 
             Assert.Equal("ASG", configuration.GetCombineRules("TIMSS", "M7", "4")[0, 1]);
-            Assert.Equal("ACG", configuration.GetAttributeMergeRules("TIMSS", "M7", "4")[0, 2]);
-            Assert.Equal(0, configuration.GetParentChildMergeRules("TIMSS", "M7", "4").GetLength(0));
+            Assert.Equal("ASG", configuration.GetAttributeMergeRules("TIMSS", "M7", "4")[0, 2]);
+            Assert.Equal(1, configuration.GetParentChildMergeRules("TIMSS", "M7", "4").GetLength(0));
 
             string[,] countries = new CountryListConfiguration(root.ChildNodes[0]).GetCountries();
             Assert.Equal(new[] { "AUT", "40", "Austria" }, new[] { countries[0, 0], countries[0, 1], countries[0, 2] });

@@ -1,24 +1,13 @@
-using System;
-using System.Collections.Generic;
-using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
-using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
-
 namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.R
 {
-    public class RDataProviderImp : IDataProvider
+    /// <summary>
+    /// Case values of an R data file (.RData/.rda/.rds).
+    /// </summary>
+    public class RDataProviderImp : DataProvider
     {
-        public void SetDataSource(string filename)
+        protected override DataFile Open(string filename)
         {
-        }
-
-        public object[] GetData(IVariableInfo variable, int Row)
-        {
-            return null;
-        }
-
-        public int GetObservationCount()
-        {
-            return 0;
+            return RDataFile.OpenFile(filename);
         }
     }
 }

@@ -1,24 +1,13 @@
-using System;
-using System.Collections.Generic;
-using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
-using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
-
 namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SAS
 {
-    public class SasDataProviderImp : IDataProvider
+    /// <summary>
+    /// Case values of a SAS data set (.sas7bdat).
+    /// </summary>
+    public class SasDataProviderImp : DataProvider
     {
-        public void SetDataSource(string filename)
+        protected override DataFile Open(string filename)
         {
-        }
-
-        public object[] GetData(IVariableInfo variable, int Row)
-        {
-            return null;
-        }
-
-        public int GetObservationCount()
-        {
-            return 0;
+            return new Sas7bdatFile(filename);
         }
     }
 }

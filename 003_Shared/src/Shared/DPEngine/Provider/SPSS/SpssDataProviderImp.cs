@@ -1,24 +1,13 @@
-using System;
-using System.Collections.Generic;
-using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
-using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
-
 namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS
 {
-    public class SpssDataProviderImp : IDataProvider
+    /// <summary>
+    /// Case values of an SPSS system file (.sav).
+    /// </summary>
+    public class SpssDataProviderImp : DataProvider
     {
-        public void SetDataSource(string filename)
+        protected override DataFile Open(string filename)
         {
-        }
-
-        public object[] GetData(IVariableInfo variable, int Row)
-        {
-            return null;
-        }
-
-        public int GetObservationCount()
-        {
-            return 0;
+            return new SavFile(filename);
         }
     }
 }
