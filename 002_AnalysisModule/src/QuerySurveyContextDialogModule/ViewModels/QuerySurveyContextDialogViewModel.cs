@@ -95,7 +95,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 if (surveys == null && SelectedStudy != null && SelectedStudy != string.Empty)
                 {
                     surveys = new ObservableCollection<Survey>();
-                    surveys = StudyReferenceContext.GetInstance().StudiesReference.Where(IsSelectedStudy).FirstOrDefault().Surveys;
+                    surveys = new ObservableCollection<Survey>(StudyReferenceContext.GetInstance().StudiesReference.Where(IsSelectedStudy).FirstOrDefault().Surveys);
                     if (selectedStudy == "PIRLS")
                     {
                         surveys = new ObservableCollection<Survey>(surveys.Where(IncludeSurvey));
