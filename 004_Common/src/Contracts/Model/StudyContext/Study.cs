@@ -1,9 +1,10 @@
+using System;
 using LANTENOR.IDBAnalyzer.Contracts.Configuration;
 using System.Collections.ObjectModel;
 
 namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
 {
-    public class Study : ModelBase
+    public class Study : ModelBase, IComparable
     {
         #region fields
         private string _ID = string.Empty;
@@ -131,5 +132,13 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
             get { return _surveys; }
         }
         #endregion
+
+        /// <summary>
+        /// Studies sort by name (the survey-context dialog lists them so).
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            return string.Compare(Name, (obj as Study)?.Name, StringComparison.CurrentCulture);
+        }
     }
 }
