@@ -63,7 +63,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             get
             {
-                idbId = SelectedStudy + SelectedSurvey;
+                idbId = StudyReferenceContext.GetInstance().StudiesReference.Where(IsSelectedStudy).Select(study => study.AnalysisTypesAbbreviation).FirstOrDefault() + SelectedSurvey;
                 return idbId;
             }
         }
