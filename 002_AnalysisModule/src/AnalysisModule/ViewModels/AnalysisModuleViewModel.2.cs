@@ -416,7 +416,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     _benchmarkSetsContext = new ObservableCollection<BenchmarkSet>();
 
                     var survey = LastAnalyzeFilesSurvey.Substring(0, 1);
-                    var benchmarkArray = StudyReferenceContext.GetInstance().StudiesReference.FirstOrDefault(s => s.StudyID == 1).CutPoints;
+                    var benchmarkArray = StudyReferenceContext.GetInstance().StudiesReference.FirstOrDefault(s => s.AnalysisTypesAbbreviation == survey).CutPoints;
                     var counter = 0;
                     if (survey == "T" || survey == "E")
                     {
