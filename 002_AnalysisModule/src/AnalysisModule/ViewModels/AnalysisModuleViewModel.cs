@@ -497,7 +497,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             set
             {
                 _benchmarksPercentilesCutPoints = value;
+                if (_analysisModuleService != null)
+                {
+                    _analysisModuleService.Benchmarks_Percentiles_CutPoints = value;
+                }
                 OnPropertyChanged("Benchmarks_Percentiles_CutPoints");
+                DetermineCountOfSelectedVariables();
             }
         }
 
