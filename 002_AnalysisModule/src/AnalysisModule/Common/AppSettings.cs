@@ -3,6 +3,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule
     /// <summary>
     /// Names the Analysis module compares with: the statistical package (data provider name),
     /// the names of the variable groups, and the messages sent to the shell.
+    /// The independents of a regression are one group with two sub-groups: the categorical variables
+    /// (with their contrasts and interactions) and the continuous ones (with the interactions with plausible values).
     /// </summary>
     public static class AppSettings
     {
@@ -12,8 +14,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule
         public const string MCARVariableGroup = IncludeReferenceGroupsVariableGroup;
         public const string Contrast = "Categorical Variables";
         public const string IncludeVariablesIVG = "Continuous Variables";
-        public const string IncludeVariablesIVE = "Interactions";
-        public const string IncludeVariablesIVEPV = "Interactions with plausible values";
+        public const string IncludeVariablesIVE = Contrast;
+        public const string IncludeVariablesIVEPV = IncludeVariablesIVG;
         public const string VariablesChanged = "VariableGroups";
         public const string NewAnalysisMessage = "OpenMainModuleView";
         public const string CreateSyntaxMessage = "OpenMainModuleView";

@@ -641,8 +641,6 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     {
                         independents = new VariableGroup(AppSettings.IncludeReferenceGroupsVariableGroup, EnParameterTypeEnum.Independent);
                         VariableGroups.Add(independents);
-                        new VariableGroup(AppSettings.IncludeVariablesIVE, EnParameterTypeEnum.Interaction, independents);
-                        new VariableGroup(AppSettings.IncludeVariablesIVEPV, EnParameterTypeEnum.InteractionPV, independents);
                     }
                     group = new VariableGroup(type == EnParameterTypeEnum.CategoricalVariable ? AppSettings.Contrast : AppSettings.IncludeVariablesIVG, type, independents);
                 }
