@@ -122,7 +122,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Controls
             removeChooserItem.ItemName = GeneralHelper.VARIABLE_CHOOSER;
             customization.Add(removeChooserItem);
 
-            if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == GeneralHelper.POSTGRESQL_DB)
+            if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS)
             {
                 BarButtonItem itemFilter = new BarButtonItem();
                 itemFilter.Name = GeneralHelper.SHOW_FILTER_EDITOR;
