@@ -59,7 +59,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
                 _Script.Append(string.Format(@"JKREP {0}", ProjectManager.Instance.SelectedAnalysisType.JKrep));
             }
 
-            _Script.Append(string.Format(@"contrast {0}", _ContrastType == 0 ? "U" : "effect"));
+            _Script.Append(string.Format(@"contrast {0}", _ContrastType == ContrastTypeOptionsEnum.DummyCoding ? "U" : "effect"));
             _Script.Append(string.Format(@"""{0}"" .", _HiCats));
             _Script.Append(string.Format(@"NRWGT {0}", ProjectManager.Instance.SelectedAnalysisType.Nrwgt));
             _Script.Append(string.Format(@"EXCLMISS {0}.", _ExcludMissing ? COMPARIS_CASE : EMPTY_STR));
