@@ -422,13 +422,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
                 $"shrtcut <- c({Model.ProjectManager.Instance.SelectedAnalysisType.Shrtcut})");
             _Script.Append("\r\n");
 
-            _Script.Append($"viewcod <- {Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod}");
+            _Script.Append($"viewcod <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod}\"");
             _Script.Append("\r\n");
 
             _Script.Append($"nvar <- {_NbrOfDecimals}");
             _Script.Append("\r\n");
 
-            _Script.Append($"clean <- {Model.ProjectManager.Instance.SelectedAnalysisType.Clean}");
+            _Script.Append($"clean <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Clean}\"");
             _Script.Append("\r\n");
 
             _Script.Append($"PseudoMLE <- {(_File.SelectedAnalysisType.Method == "BRR" || Model.ProjectManager.Instance.SelectedStudy == "TALIS" ? "FALSE" : "TRUE")}");

@@ -291,13 +291,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append($"jkfac <- {(string.IsNullOrEmpty(Model.ProjectManager.Instance.SelectedAnalysisType.Kfac) ? "NULL" : Model.ProjectManager.Instance.SelectedAnalysisType.Kfac)}");
             _Script.Append("\r\n");
 
-            _Script.Append($"viewcod <- {Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod}");
+            _Script.Append($"viewcod <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod}\"");
             _Script.Append("\r\n");
 
             _Script.Append($"nvar <- {_NbrOfDecimals}");
             _Script.Append("\r\n");
 
-            _Script.Append($"clean <- {Model.ProjectManager.Instance.SelectedAnalysisType.Clean}");
+            _Script.Append($"clean <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Clean}\"");
             _Script.Append("\r\n");
 
             _Script.Append($"PseudoMLE <- {(Model.ProjectManager.Instance.SelectedStudy == "TALIS" ? "FALSE" : "TRUE")}");

@@ -107,8 +107,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append(String.Format("zeroweights = '{0}'\n", _cVar));
             _Script.Append(String.Format("by_school = {0}\n", (_File.SelectedAnalysisType.Method == "bjrc registration rate" || ProjectManager.Instance.SelectedStudy == "timss advanced") ? "FALSE" : "TRUE"));
             _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jk2Type) ? String.Format("jk2type='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Jk2Type) : "jk2type=NA\n");
-            _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.JKrep) ? String.Format("jkreps={0}\n", ProjectManager.Instance.SelectedAnalysisType.JKrep) : "jkreps=NA\n");
-            _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone) ? String.Format("jkzones={0}\n", ProjectManager.Instance.SelectedAnalysisType.Jkzone) : "jkzones=NA\n");
+            _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.JKrep) ? String.Format("jkreps='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.JKrep) : "jkreps=NA\n");
+            _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone) ? String.Format("jkzones='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Jkzone) : "jkzones=NA\n");
             _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Rwgt) ? String.Format("raschwgt='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Rwgt) : "raschwgt=NA\n");
             _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Kfac) ? String.Format("kfac={0}\n", ProjectManager.Instance.SelectedAnalysisType.Kfac) : "kfac=8\n");
             _Script.Append(string.Format("method='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Method));
@@ -118,7 +118,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
 
 
             _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone) ? String.Format("whichjkzone='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Jkzone) : "whichjkzone=NA\n");
-            _Script.Append(String.Format("viewcod={0}\n", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
+            _Script.Append(String.Format("viewcod='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
             _Script.Append(String.Format("inputweight='{0}'\n", _weight));
             _Script.Append(String.Format("specvars='{0}'\n", _xVar));
             _Script.Append(String.Format("whichzero={0}\n", (this.missingOption == MissingDataOptionsEnum.MeanSubstitution) ? "TRUE" : "FALSE"));

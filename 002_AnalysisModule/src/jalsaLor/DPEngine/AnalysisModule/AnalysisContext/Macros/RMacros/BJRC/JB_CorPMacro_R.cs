@@ -107,8 +107,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append(String.Format("zeroweights = '{0}'\n", _cVar));
             _Script.Append(String.Format("by_school = {0}\n", (_File.SelectedAnalysisType.Method == "bjrc registration rate" || ProjectManager.Instance.SelectedStudy == "timss advanced") ? "FALSE" : "TRUE"));
             _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jk2Type) ? String.Format("jk2type='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Jk2Type) : "jk2type=NA\n");
-            _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.JKrep) ? String.Format("jkreps={0}\n", ProjectManager.Instance.SelectedAnalysisType.JKrep) : "jkreps=NA\n");
-            _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone) ? String.Format("jkzones={0}\n", ProjectManager.Instance.SelectedAnalysisType.Jkzone) : "jkzones=NA\n");
+            _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.JKrep) ? String.Format("jkreps='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.JKrep) : "jkreps=NA\n");
+            _Script.Append(!String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone) ? String.Format("jkzones='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Jkzone) : "jkzones=NA\n");
             _Script.Append(string.Format("kfac={0}\n", string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Kfac) ? "8" : ProjectManager.Instance.SelectedAnalysisType.Kfac));
             _Script.Append(string.Format("method='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Method));
             _Script.Append(String.Format("nbrOfDecimals={0}\n", _NbrOfDecimals));
@@ -221,7 +221,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
 
                 _Script.Append(string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Rwgt) ? "raschwgt=NA\n" : string.Format("raschwgt='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Rwgt));            
                 _Script.Append(string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Shrtcut) ? "balwgt=NA\n" : string.Format("balwgt='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Shrtcut));
-                _Script.Append(string.Format("viewcod={0}\n", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
+                _Script.Append(string.Format("viewcod='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
                 _Script.Append(string.Format("inputweight='{0}'\n", _weight));
                 _Script.Append(!string.IsNullOrEmpty(_xVar) ? string.Format("specvars='{0}'\n", _xVar) : "specvars=NA\n");
                            

@@ -106,14 +106,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append(String.Format("inputweight='{0}'\n", _weight));
             _Script.Append(String.Format("nrweights={0}\n", ProjectManager.Instance.SelectedAnalysisType.Nrwgt));
             _Script.Append(string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Rwgt) ? "raschwgt=NA\n" : string.Format("raschwgt='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Rwgt));
-            _Script.Append(string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone) ? "jkzones=NA\n" : string.Format("jkzones={0}\n", ProjectManager.Instance.SelectedAnalysisType.Jkzone));
-            _Script.Append(string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.JKrep) ? "jkreps=NA\n" : string.Format("jkreps={0}\n", ProjectManager.Instance.SelectedAnalysisType.JKrep));
+            _Script.Append(string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone) ? "jkzones=NA\n" : string.Format("jkzones='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Jkzone));
+            _Script.Append(string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.JKrep) ? "jkreps=NA\n" : string.Format("jkreps='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.JKrep));
             _Script.Append(string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jk2Type) ? "jk2type=NA\n" : string.Format("jk2type='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Jk2Type));
             _Script.Append(string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone) ? "whichjkzone=NA\n" : string.Format("whichjkzone='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Jkzone));
             _Script.Append(string.Format("specox={0}\n", (_ExcludMissing ? "TRUE" : "FALSE")));
             _Script.Append(string.Format("method='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Method));
             _Script.Append(string.Format("kfac={0}\n", string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Kfac) ? "8" : ProjectManager.Instance.SelectedAnalysisType.Kfac));
-            _Script.Append(string.Format("viewcod={0}\n", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
+            _Script.Append(string.Format("viewcod='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
             _Script.Append(string.Format("nbrOfDecimals={0}\n", _NbrOfDecimals));
             _Script.Append(string.Format("clean='{0}'\n", ProjectManager.Instance.SelectedAnalysisType.Clean));
             _Script.Append(string.Format("by_school = {0}\n", (_File.SelectedAnalysisType.Method == "bjrc registration rate" || ProjectManager.Instance.SelectedStudy == "timss advanced") ? "FALSE" : "TRUE"));
