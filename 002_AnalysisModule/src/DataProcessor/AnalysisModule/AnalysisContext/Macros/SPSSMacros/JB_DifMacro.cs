@@ -56,7 +56,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(String.Format(@"twogrps= {0}", (_isTwoGroupsChecked ? @" -100" : @" 100")));
             _Script.Append(String.Format(@"casereport={0}", (_isReportCasesWithMissingsChecked ? @" -100" : @" 100")));
             _Script.Append(String.Format(@"graphs= {0}", (_showGraphs ? @" -100" : @" 100")));
-            _Script.Append(String.Format(@"OPTLIST='{0}'", ProjectManager.Instance.SelectedAnalysisType.Nrwgt));
+            _Script.Append(String.Format(@"NRWGT='{0}'", ProjectManager.Instance.SelectedAnalysisType.Nrwgt));
             _Script.Append(String.Format(@"fm={0}", (_ExcludMissing ? @" -100" : @" 100")));
             _Script.Append(String.Format(@"method='{0}'", ProjectManager.Instance.SelectedAnalysisType.Method));
             _Script.Append(String.Format(@"viewcod='{0}'", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
@@ -70,7 +70,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(String.Format(@"lr ={0}", @" -100"));
             _Script.Append(@"/graphgroup difgrps = 'Differential Item Functioning (DIF)'.");
             _Script.Append(NEW_LINE);
-            _Script.Append(String.Format(@"dataset name {0}.", _WorkingDirectory));
+            _Script.Append(String.Format(@"cd '{0}'.", _WorkingDirectory));
             _Script.Append(String.Format(@"save outfile = '{0}'.", _OutputFile));
         }
 

@@ -102,7 +102,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(String.Format(@"lr ={0}", @" -100"));
             _Script.Append(@"/graphgroup difgrps = 'Differential Item Functioning (DIF)'.");
             _Script.Append(NEW_LINE);
-            _Script.Append(String.Format(@"dataset name {0}.", _WorkingDirectory));
+            _Script.Append(String.Format(@"cd '{0}'.", _WorkingDirectory));
             _Script.Append(String.Format(@"save outfile = '{0}'.", _OutputFile));
         }
         

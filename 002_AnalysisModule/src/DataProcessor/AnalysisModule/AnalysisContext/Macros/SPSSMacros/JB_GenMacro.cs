@@ -53,7 +53,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
                 _Script.Append(String.Format(@"jkrep={0}", ProjectManager.Instance.SelectedAnalysisType.JKrep));
             }
             _Script.Append(String.Format(@"jktype =""{0}""", ProjectManager.Instance.SelectedAnalysisType.Jk2Type));
-            _Script.Append(String.Format(@"jkzone={0}", ProjectManager.Instance.SelectedAnalysisType.Jkzone));
+            _Script.Append(String.Format(@"jkzones={0}", ProjectManager.Instance.SelectedAnalysisType.Jkzone));
             _Script.Append(String.Format(@"NRWGT='{0}'", ProjectManager.Instance.SelectedAnalysisType.Nrwgt));
             _Script.Append(String.Format(@"fm={0}", (_ExcludMissing ? @" -100" : @" 100")));
             _Script.Append(String.Format(@"method='{0}'", ProjectManager.Instance.SelectedAnalysisType.Method));
@@ -73,7 +73,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             }
             _Script.Append(@"/graphgroup groups = 'Generalized Statistics Analysis'.");
             _Script.Append(NEW_LINE);
-            _Script.Append(String.Format(@"dataset name {0}.", _WorkingDirectory));
+            _Script.Append(String.Format(@"cd '{0}'.", _WorkingDirectory));
             _Script.Append(String.Format(@"save outfile = '{0}'.", _OutputFile));
         }
     }
