@@ -1,5 +1,3 @@
-using System.Diagnostics;
-using System.IO;
 using System.Text;
 using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
 using LANTENOR.IDBAnalyzer.Contracts.Model;
@@ -8,14 +6,11 @@ namespace LANTENOR.IDBAnalyzer.Shared.BaseClasses
 {
     /// <summary>
     /// The text of a generated syntax (SPSS, SAS or R): one line per Append.
-    /// Run writes it to a syntax file and hands that to the statistical package (Process.Start).
+    /// Run hands it to the macro engine of the selected statistical package.
     /// </summary>
     public abstract class Script
     {
         private readonly StringBuilder _text = new StringBuilder();
-
-        /// <summary>The extension of the package's syntax files, e.g. ".sps".</summary>
-        protected abstract string FileExtension { get; }
 
         /// <summary>Adds one line.</summary>
         public Script Append(string line)
@@ -42,36 +37,23 @@ namespace LANTENOR.IDBAnalyzer.Shared.BaseClasses
 
         public void Run(bool suppressDisplay)
         {
-            string syntaxFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + FileExtension);
-            File.WriteAllText(syntaxFile, ToString());
-            Process.Start(syntaxFile);
+            MacroEngine.RunScript(ToString(), suppressDisplay);
         }
 
         public void StopAndQuit()
         {
-            ISPSSDataProcessingEngine engine = SelectedEngine;
-            if (engine != null)
-            {
-                engine.Stop();
-            }
+            MacroEngine.StopAndQuit();
         }
 
         public void Interrupt()
         {
-            ISPSSDataProcessingEngine engine = SelectedEngine;
-            if (engine != null)
-            {
-                engine.Interrupt();
-            }
+            MacroEngine.Interrupt();
         }
 
-        private static ISPSSDataProcessingEngine SelectedEngine
+        /// <summary>The macro engine of the statistical package selected on the start screen.</summary>
+        private static IMacroEngine MacroEngine
         {
-            get
-            {
-                IDataProviderEngine provider = ProjectManager.Instance.SelectedDataProvider;
-                return provider == null ? null : provider.DataProviderEngine as ISPSSDataProcessingEngine;
-            }
+            get { return (IMacroEngine)ProjectManager.Instance.SelectedDataProvider.DataProviderEngine; }
         }
     }
 }

@@ -73,7 +73,7 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine
 
         public IMacroEngine GetMacroEngine()
         {
-            return null;
+            return new ScriptFileMacroEngine(".R");
         }
 
         public ICountryScriptFileProvider GetCountryScriptFileEngine()

@@ -83,7 +83,7 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine
 
         public IMacroEngine GetMacroEngine()
         {
-            return null;
+            return new ScriptFileMacroEngine(".sas");
         }
 
 

@@ -85,7 +85,7 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine
 
         public IMacroEngine GetMacroEngine()
         {
-            return null;
+            return new ScriptFileMacroEngine(".sps");
         }
 
 

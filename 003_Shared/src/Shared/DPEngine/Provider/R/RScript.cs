@@ -7,9 +7,5 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.R
     /// </summary>
     public class RScript : Script
     {
-        protected override string FileExtension
-        {
-            get { return ".R"; }
-        }
     }
 }

@@ -7,9 +7,5 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SAS
     /// </summary>
     public class SasScript : Script
     {
-        protected override string FileExtension
-        {
-            get { return ".sas"; }
-        }
     }
 }

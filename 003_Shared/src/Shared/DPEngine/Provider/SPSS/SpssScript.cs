@@ -7,9 +7,5 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.SPSS
     /// </summary>
     public class SpssScript : Script
     {
-        protected override string FileExtension
-        {
-            get { return ".sps"; }
-        }
     }
 }
