@@ -200,7 +200,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
                 switch (type)
                 {
                     case 0: //_pvVar
-                        _Script.Append(String.Format("%LET {0}", cols));
+                        _Script.Append(String.Format("%LET conditions = {0}", cols));
                         _Script.Append(String.Format("= {0};", newCols));
                         break;
                     case 1: //_dPVVar
@@ -233,13 +233,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             string missingDataOptions = string.Empty;
             switch (_missingDataOption)
             {
-                case MissingDataOptionsEnum.SHOW:
+                case MissingDataOptionsEnum.Pairwise:
                     missingDataOptions = "YES";
                     break;
-                case MissingDataOptionsEnum.DONOTSHOW:
+                case MissingDataOptionsEnum.MeanSubstitution:
                     missingDataOptions = "NO";
                     break;
-                case MissingDataOptionsEnum.OMIT:
+                case MissingDataOptionsEnum.Listwise:
                     missingDataOptions = "OMIT";
                     break;
             }

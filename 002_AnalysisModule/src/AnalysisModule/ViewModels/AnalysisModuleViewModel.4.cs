@@ -3,8 +3,6 @@ using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
 using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext.ProxyModel;
 using LANTENOR.IDBAnalyzer.Shared.BaseClasses;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Filters;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Helper;
 using LANTENOR.IDBAnalyzer.AnalysisModule.Properties;
 using LANTENOR.IDBAnalyzer.Contracts;
 using LANTENOR.IDBAnalyzer.Contracts.Common;
@@ -24,7 +22,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using LANTENOR.IDBAnalyzer.AnalysisModule.Interfaces;
 using DevExpress.Xpf.Grid;
 
 
@@ -38,7 +35,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {        
             if (VariableGroups != null)
             {
-                var variableGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.RowVar).FirstOrDefault();
+                var variableGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.Analysis).FirstOrDefault();
                 if (SelectedStatisticType == StatisticTypeEnum.Benchmarks)
                 {
                     variableGroup.VariableGroupName = Resource.TextBox_Benchmarks;
@@ -47,7 +44,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 {
                     variableGroup.VariableGroupName = Resource.TextBox_Percentiles;
                 }
-                else if (SelectedStatisticType == StatisticTypeEnum.CutPoints)
+                else if (SelectedStatisticType == StatisticTypeEnum.GroupDifferencesByPerformance)
                 {
                     variableGroup.VariableGroupName = Resource.TextBox_CutPoints;
                 }
@@ -63,11 +60,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         public void DoubleClickVariable()
         {
-            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.RowVar).FirstOrDefault();
+            var rowGroup = DropVariableGroup ?? SelectedVariableGroup;
             if (rowGroup == null) { return; }
             if (rowGroup.HasSubGroups)
             {
-                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.WeightVar).FirstOrDefault();
+                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.Weight).FirstOrDefault();
                 if (rowGroup == null) { return; }
             }
 
@@ -75,7 +72,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             selectedList = SelectedVariablesInGrid.ToList();
 
 
-            if (DragAndDropStartFromVariableGroups || !CheckIfBreakingAnyRestrictions(rowGroup.Type, selectedList.Count()))
+            if (DragAndDropStartFromVariableGroups || !CheckMaximumCapacity(rowGroup.Type, selectedList.Count()))
             {
                 AddVariableHelper(selectedList, rowGroup);
 
@@ -92,17 +89,17 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         public void DoubleClickDeselectedVariable()
         {
-            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.RowVar).FirstOrDefault();
+            var rowGroup = DropVariableGroup ?? SelectedVariableGroup;
             if (rowGroup == null || !rowGroup.IsVariableGroupExpanded) { return; }
             if (rowGroup.HasSubGroups)
             {
-                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.WeightVar).FirstOrDefault();
+                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.Weight).FirstOrDefault();
                 if (rowGroup == null) { return; }
             }
 
             IEnumerable<IDBFileVariable> selectedList = null;
             IEnumerable<CategoricalVariable> selectedCategoricalList = null;
-            if (rowGroup.Type == EnParameterTypeEnum.Categorical)
+            if (rowGroup.Type == EnParameterTypeEnum.CategoricalVariable)
             {
                 selectedCategoricalList = SelectedCategoricalVariablesInGrid.ToList();
             }
@@ -127,9 +124,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private void AddVariableHelper(IEnumerable<IDBFileVariable> selectedList, VariableGroup variableGroup)
         {
             var selList = selectedList.Select(x => x.Name).ToList();
-            SelectAvailableVariable(variableGroup, selList, true);
+            SelectMatrixFactor(variableGroup, selList, true);
             AvailableVariablesGridSelected = false; 
-            if (variableGroup.Type == EnParameterTypeEnum.Categorical)
+            if (variableGroup.Type == EnParameterTypeEnum.CategoricalVariable)
             {
                 var selectedItemList = new List<CategoricalVariable>();
                 foreach (var variable in selectedList)
@@ -139,8 +136,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     selectedItemList.Add(categoricalVariable);
                 }
                 variableGroup.ChangeCategoricalVariableSelection(selectedItemList);
-                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interactions);
-                if (intGroup.VariableGroupInteractions.Any())
+                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                 {
                     foreach (var interaction in intGroup.VariableGroupInteractions)
                     {
@@ -152,8 +149,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     }
                 }
 
-                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionsWithPV);
-                if (intPVGroup.VariableGroupInteractionsPV.Any())
+                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                 {
                     foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
                     {
@@ -175,10 +172,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         variableGroup.VariableGroupVariables.Add(variable);
                     }
                 }            
-                if (variableGroup.Type == EnParameterTypeEnum.WeightVar)
+                if (variableGroup.Type == EnParameterTypeEnum.Weight)
                 {
-                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interactions);
-                    if (intGroup.VariableGroupInteractions.Any())
+                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                    if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                     {
                         foreach (var interaction in intGroup.VariableGroupInteractions)
                         {
@@ -190,8 +187,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         }
                     }
 
-                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionsWithPV);
-                    if (intPVGroup.VariableGroupInteractionsPV.Any())
+                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                    if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                     {
                         foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
                         {
@@ -213,12 +210,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         private void DropVariableHelper(IEnumerable<IDBFileVariable> selectedList, IEnumerable<CategoricalVariable> categoricalList, VariableGroup variableGroup)
         {
-            var selList = variableGroup.Type == EnParameterTypeEnum.Categorical ? categoricalList.Select(x => x.Variable.Name).ToList() : selectedList.Select(x => x.Name).ToList();
-            SelectAvailableVariable(variableGroup, selList, false);
+            var selList = variableGroup.Type == EnParameterTypeEnum.CategoricalVariable ? categoricalList.Select(x => x.Variable.Name).ToList() : selectedList.Select(x => x.Name).ToList();
+            SelectMatrixFactor(variableGroup, selList, false);
 
             
             AvailableVariablesGridSelected = true; 
-            if (variableGroup.Type == EnParameterTypeEnum.Categorical)
+            if (variableGroup.Type == EnParameterTypeEnum.CategoricalVariable)
             {
                 var removeList = new List<CategoricalVariable>();
                 foreach (var categoricalVariable in categoricalList)
@@ -228,8 +225,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 }
                 OnPropertyChanged(nameof(SelectedStatisticType));
 
-                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interactions);
-                if (intGroup.VariableGroupInteractions.Any())
+                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                 {
                     foreach (var interaction in intGroup.VariableGroupInteractions)
                     {
@@ -246,8 +243,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     }
                 }
 
-                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionsWithPV);
-                if (intPVGroup.VariableGroupInteractionsPV.Any())
+                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                 {
                     foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
                     {
@@ -273,10 +270,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         MessageBox.Show(String.Format(Resource.Msg_VariableNotDeselectable, variable.Name), Resource.Msg_Title);
                     }
                 }
-                if (variableGroup.Type == EnParameterTypeEnum.WeightVar)
+                if (variableGroup.Type == EnParameterTypeEnum.Weight)
                 {
-                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interactions);
-                    if (intGroup.VariableGroupInteractions.Any())
+                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                    if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                     {
                         foreach (var interaction in intGroup.VariableGroupInteractions)
                         {
@@ -292,8 +289,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         }
                     }
 
-                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.RowVar).SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionsWithPV);
-                    if (intPVGroup.VariableGroupInteractionsPV.Any())
+                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                    if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                     {
                         foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
                         {
@@ -308,7 +305,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
                 }
               
-                if (variableGroup.Type == EnParameterTypeEnum.RowVar)
+                if (variableGroup.Type == EnParameterTypeEnum.Analysis)
                 {
                     variableGroup.ClearSelection();
                 }
@@ -321,11 +318,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// </summary>
         public void SelectVariable()
         {
-            var rowGroup = VariableGroups.Where(x => x.Type == EnParameterTypeEnum.RowVar).FirstOrDefault();
+            var rowGroup = DropVariableGroup ?? SelectedVariableGroup;
             if (rowGroup == null) { return; }
             if (rowGroup.HasSubGroups)
             {
-                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.WeightVar).FirstOrDefault();
+                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.Weight).FirstOrDefault();
                 if (rowGroup == null) { return; }
             }
 
@@ -338,7 +335,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 return;
             }
             
-            if (AvailableVariablesGridSelected && !CheckIfBreakingAnyRestrictions(rowGroup.Type, selectedList.Count()))
+            if (AvailableVariablesGridSelected && !CheckMaximumCapacity(rowGroup.Type, selectedList.Count()))
             {
                     AddVariableHelper(selectedList, rowGroup);
 

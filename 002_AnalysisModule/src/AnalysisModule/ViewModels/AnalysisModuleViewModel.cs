@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
@@ -146,31 +147,32 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 _selectedAnalysisType = value;
                 ProjectManager.Instance.SelectedAnalysisType = value;
+                AnalysisFileHasChanged = true;
                 OnPropertyChanged("AnalysisTypes");
                 Do_UI_Updates = false;
-                StatisticsType = AnalyzeTypeEnum.None;
-                SelectedStatisticType = StatisticTypeEnum.Undefined;
+                StatisticsType = AnalyzeTypeEnum.UNKNOWN;
+                SelectedStatisticType = StatisticTypeEnum.UNKNOWN;
                 OnPropertyChanged("StatisticsType");
-                StatisticTypeIndex = StatisticTypeEnum.Undefined;
-                OnPropertyChanged("StatisticsTypeIndex");
-                SelectedPlausibleValueOption = PlausibleValueOptionsEnum.Undefined;
-                OnPropertyChanged("PlausibleValueOption");
-                PlausibleValueOptionIndex = PlausibleValueOptionsEnum.Undefined;
+                StatisticTypeIndex = StatisticTypeEnum.UNKNOWN;
+                OnPropertyChanged("StatisticTypeIndex");
+                SelectedPlausibleValueOption = PlausibleValueOptionsEnum.UNKNOWN;
+                OnPropertyChanged("SelectedPlausibleValueOption");
+                PlausibleValueOptionIndex = PlausibleValueOptionsEnum.UNKNOWN;
                 OnPropertyChanged("PlausibleValueOptionIndex");
-                SelectedBenchmarkOption = BenchmarkOptionsEnum.Undefined;
-                OnPropertyChanged("BenchmarkOptionSelected");
-                BenchmarkOptionIndex = BenchmarkOptionsEnum.Undefined;
+                SelectedBenchmarkOption = BenchmarkOptionsEnum.UNKNOWN;
+                OnPropertyChanged("SelectedBenchmarkOption");
+                BenchmarkOptionIndex = BenchmarkOptionsEnum.UNKNOWN;
                 OnPropertyChanged("BenchmarkOptionIndex");
-                SelectedMissingDataOption = MissingDataOptionsEnum.Undefined;
-                OnPropertyChanged("MissingDataOptionSelected");
-                MissingDataOptionIndex = MissingDataOptionsEnum.Undefined;
+                SelectedMissingDataOption = MissingDataOptionsEnum.UNKNOWN;
+                OnPropertyChanged("SelectedMissingDataOption");
+                MissingDataOptionIndex = MissingDataOptionsEnum.UNKNOWN;
                 OnPropertyChanged("MissingDataOptionIndex");
                 SelectedNumberOfDecimals = "2";
                 OnPropertyChanged("SelectedNumberOfDecimals");
-                SelectedShowGraphOption = ShowGraphOptionsEnum.Undefined;
-                OnPropertyChanged("ShowGraphOption");
+                SelectedShowGraphOption = ShowGraphOptionsEnum.UNKNOWN;
+                OnPropertyChanged("SelectedShowGraphOption");
                 _statisticTypes = null;
-                OnPropertyChanged("ShowGraphOptions");
+                OnPropertyChanged("StatisticTypes");
                 Do_UI_Updates = true;
                 OnPropertyChanged("SelectedStatisticType");
                 OnPropertyChanged("IsNumberOfDecimalsVisible");
@@ -213,12 +215,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                    Properties.Resource.Tooltip_AnalysisTypesSchoolWeights + Environment.NewLine + Properties.Resource.Tooltip_AnalysisTypesStudentWeights;
         }
 
-        public bool IsNumberOfDecimalsVisible => SelectedStatisticType != StatisticTypeEnum.Undefined;
+        public bool IsNumberOfDecimalsVisible => SelectedStatisticType != StatisticTypeEnum.UNKNOWN;
 
         public bool IsAnalysisTypesTooltipVisible => !string.IsNullOrEmpty(LastAnalyzeFilesSurvey) &&
                                                      LastAnalyzeFilesSurvey.Substring(0, 1) == Constants.NAEP;
 
-        public bool IsNumberOfCategoriesColumnVisible => SelectedStatisticType == StatisticTypeEnum.Frequencies;
+        public bool IsNumberOfCategoriesColumnVisible => SelectedStatisticType == StatisticTypeEnum.PercentagesOnly;
 
         public int CategoricalNameWidth
         {
@@ -226,7 +228,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 switch (SelectedStatisticType)
                 {
-                    case StatisticTypeEnum.Frequencies:
+                    case StatisticTypeEnum.PercentagesOnly:
                         return 110;
                     case StatisticTypeEnum.LogisticRegression:
                         return 92;
@@ -242,7 +244,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 switch (SelectedStatisticType)
                 {
-                    case StatisticTypeEnum.Frequencies:
+                    case StatisticTypeEnum.PercentagesOnly:
                         return 65;
                     case StatisticTypeEnum.LogisticRegression:
                         return 40;
@@ -258,7 +260,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 switch (SelectedStatisticType)
                 {
-                    case StatisticTypeEnum.Frequencies:
+                    case StatisticTypeEnum.PercentagesOnly:
                         return 50;
                     case StatisticTypeEnum.LogisticRegression:
                         return 70;
@@ -270,35 +272,35 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         public bool IsBenchmarkOptionVisible => HasAchievementScores &&
                                                 (SelectedStatisticType ==
-                                                 StatisticTypeEnum.DescriptiveWithPercentiles);
+                                                 StatisticTypeEnum.Benchmarks);
 
         public bool IsPlausibleValueOptionVisible => HasAchievementScores &&
-                                                     SelectedStatisticType != StatisticTypeEnum.Undefined &&
+                                                     SelectedStatisticType != StatisticTypeEnum.UNKNOWN &&
                                                      SelectedStatisticType !=
-                                                     StatisticTypeEnum.CrossTabs &&
+                                                     StatisticTypeEnum.PercentagesOnly &&
                                                      SelectedStatisticType !=
-                                                     StatisticTypeEnum.Percentages;
+                                                     StatisticTypeEnum.PercentagesOnly;
 
         public bool IsLinkVisible => (ProjectManager.Instance.SelectedDataProvider.DataProviderName ==
-                                      Constants.AnalysisTypes_PIRLS) &&
-                                     (SelectedStatisticType != StatisticTypeEnum.Undefined) &&
+                                      Contracts.Properties.Resource.DataProvider_SAS) &&
+                                     (SelectedStatisticType != StatisticTypeEnum.UNKNOWN) &&
                                      SelectedStatisticType == StatisticTypeEnum.LogisticRegression;
 
         public bool IsEventVisible => (ProjectManager.Instance.SelectedDataProvider.DataProviderName ==
-                                       Constants.AnalysisTypes_PIRLS) &&
+                                       Contracts.Properties.Resource.DataProvider_SAS) &&
                                       (SelectedStatisticType !=
-                                       StatisticTypeEnum.Undefined) &&
+                                       StatisticTypeEnum.UNKNOWN) &&
                                       SelectedStatisticType ==
                                       StatisticTypeEnum.LogisticRegression &&
-                                      (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.Approximation ||
-                                       (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NonPlausibleValue
+                                      (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.UsePVs ||
+                                       (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NoneUsed
                                         && IsLogRegNonPVSelected));
 
-        public bool IsCutpointVisible => (SelectedStatisticType != StatisticTypeEnum.Undefined) &&
+        public bool IsCutpointVisible => (SelectedStatisticType != StatisticTypeEnum.UNKNOWN) &&
                                          SelectedStatisticType ==
                                          StatisticTypeEnum.LogisticRegression &&
                                          (SelectedPlausibleValueOption ==
-                                          PlausibleValueOptionsEnum.NonPlausibleValue) && IsLogRegPVSelected;
+                                          PlausibleValueOptionsEnum.NoneUsed) && IsLogRegPVSelected;
 
         public bool IsLogRegPVSelected
         {
@@ -383,6 +385,326 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             }
         }
 
+        public ObservableCollection<VariableGroup> VariableGroups
+        {
+            get
+            {
+                if (_variableGroups == null)
+                {
+                    _variableGroups = new ObservableCollection<VariableGroup>
+                    {
+                        new VariableGroup("GroupMembership", EnParameterTypeEnum.NOTSELECTED),
+                        new VariableGroup("BenchmarkCalc", EnParameterTypeEnum.NOTSELECTED),
+                        new VariableGroup(VariableGroupNameEnum.ExcludingMissingValues, EnParameterTypeEnum.NOTSELECTED),
+                        new VariableGroup(VariableGroupNameEnum.OnlyTwoGroups, EnParameterTypeEnum.NOTSELECTED),
+                        new VariableGroup(VariableGroupNameEnum.ReportCasesWithMissings, EnParameterTypeEnum.NOTSELECTED)
+                    };
+                }
+                return _variableGroups;
+            }
+        }
+
+        public ObservableCollection<IDBFileVariable> AvailableVariables => _availableVariables;
+
+        public VariableGroup SelectedVariableGroup => _selectedVariableGroup;
+
+        public VariableGroup DropVariableGroup { get; set; }
+
+        public bool AllowDrop { get; set; }
+
+        public bool AvailableVariablesGridSelected { get; set; }
+
+        public ObservableCollection<IDBFileVariable> SelectedVariablesInGrid { get; set; } = new ObservableCollection<IDBFileVariable>();
+
+        public ObservableCollection<CategoricalVariable> SelectedCategoricalVariablesInGrid { get; set; } = new ObservableCollection<CategoricalVariable>();
+
+        public ObservableCollection<Interaction> SelectedInteractionsInGrid { get; set; } = new ObservableCollection<Interaction>();
+
+        public ObservableCollection<InteractionPV> SelectedInteractionsPVInGrid { get; set; } = new ObservableCollection<InteractionPV>();
+
+        public List<IParameterType> ParameterTypes => _analysisParameterTypes ?? new List<IParameterType>();
+
+        public bool HasAchievementScores => SelectedAnalysisType != null && int.TryParse(SelectedAnalysisType.Npv, out var npv) && npv > 0;
+
+        public AnalyzeTypeEnum StatisticsType
+        {
+            get => _statisticsType;
+            set
+            {
+                _statisticsType = value;
+                OnPropertyChanged("StatisticsType");
+            }
+        }
+
+        public BenchmarkOptionsEnum SelectedBenchmarkOption
+        {
+            get => _selectedBenchmarkOption;
+            set
+            {
+                _selectedBenchmarkOption = value;
+                OnPropertyChanged("SelectedBenchmarkOption");
+                if (Do_UI_Updates)
+                {
+                    UnloadModule();
+                }
+            }
+        }
+
+        public MissingDataOptionsEnum SelectedMissingDataOption
+        {
+            get => _selectedMissingDataOption;
+            set
+            {
+                _selectedMissingDataOption = value;
+                OnPropertyChanged("SelectedMissingDataOption");
+            }
+        }
+
+        public MissingDataOptionsEnum MissingDataOptionIndex
+        {
+            get => _indexMissingDataOption;
+            set
+            {
+                _indexMissingDataOption = value;
+                OnPropertyChanged("MissingDataOptionIndex");
+            }
+        }
+
+        public string SelectedNumberOfDecimals
+        {
+            get => _selectedNumberOfDecimals;
+            set
+            {
+                _selectedNumberOfDecimals = value;
+                OnPropertyChanged("SelectedNumberOfDecimals");
+                tbShowDecPlaces_PreviewTextInput();
+            }
+        }
+
+        public string SyntaxFilename
+        {
+            get => _syntaxFilename;
+            set
+            {
+                _syntaxFilename = value;
+                OnPropertyChanged("SyntaxFilename");
+            }
+        }
+
+        public string Benchmarks_Percentiles_CutPoints
+        {
+            get => _benchmarksPercentilesCutPoints;
+            set
+            {
+                _benchmarksPercentilesCutPoints = value;
+                if (_analysisModuleService != null)
+                {
+                    _analysisModuleService.Benchmarks_Percentiles_CutPoints = value;
+                }
+                OnPropertyChanged("Benchmarks_Percentiles_CutPoints");
+                DetermineCountOfSelectedVariables();
+            }
+        }
+
+        public string LogRegCutPoint
+        {
+            get => _logRegCutPoint;
+            set
+            {
+                _logRegCutPoint = value;
+                if (_analysisModuleService != null)
+                {
+                    _analysisModuleService.LogRegCutPoint = value;
+                }
+                OnPropertyChanged("LogRegCutPoint");
+            }
+        }
+
+        public string LogRegEvent
+        {
+            get => _logRegEvent;
+            set
+            {
+                _logRegEvent = value;
+                OnPropertyChanged("LogRegEvent");
+            }
+        }
+
+        public bool Benchmark_Percentiles_HasErrors { get; set; }
+
+        public bool LogRegCutPoint_HasErrors { get; set; }
+
+        public bool LogRegEvent_HasErrors { get; set; }
+
+        #endregion
+
+        #region Private methods
+
+        private void PropChanged()
+        {
+            OnPropertyChanged("Image1");
+            OnPropertyChanged("IsMELSARELStudy");
+            OnPropertyChanged("MELSARELLogo_Visibility");
+            OnPropertyChanged("StudyLogo_Visibility");
+            OnPropertyChanged("TIPILogo_Visibility");
+            OnPropertyChanged("StudyLogo");
+        }
+
+        private void ResetAnalyzeData()
+        {
+            _analysisStarted = false;
+            DetermineCountOfSelectedVariables();
+        }
+
+        private void BenchmarkSetsRefreshTable()
+        {
+            BenchmarkSets = null;
+        }
+
+        private void tbShowDecPlaces_PreviewTextInput()
+        {
+            if (_analysisModuleService != null)
+            {
+                _analysisModuleService.NbrOfDecimals = SelectedNumberOfDecimals;
+            }
+        }
+
+        private void Check_Variable_Box()
+        {
+            OnPropertyChanged("IsExcludeMissingChecked");
+            OnPropertyChanged("IsOnlyTwoGroupsChecked");
+            OnPropertyChanged("IsReportCasesWithMissingsChecked");
+            OnPropertyChanged("IsNotClassifiedCasesChecked");
+        }
+
+        private void Clear_Benchmark_Fields()
+        {
+            _countOfBenchmarkSets = null;
+            OnPropertyChanged("SelectedBenchmarkSetIndex");
+            Benchmarks_Percentiles_CutPoints = string.Empty;
+        }
+
+        private void ShowOrHideVariableGroupCheckBox()
+        {
+            VariableGroups.First(x => x.Name == "GroupMembership").IsVariableGroupCheckBoxVisible = SelectedStatisticType == StatisticTypeEnum.Benchmarks;
+            VariableGroups.First(x => x.Name == "BenchmarkCalc").IsVariableGroupCheckBoxVisible = IsComputePercentsWithinBenchmarksVisible;
+        }
+
+        private void HideOrShowVisibilityVariableGroupCheckBox()
+        {
+            VariableGroups.First(x => x.Name == VariableGroupNameEnum.ExcludingMissingValues).IsVariableGroupCheckBoxVisible = SelectedStatisticType != StatisticTypeEnum.UNKNOWN;
+            VariableGroups.First(x => x.Name == VariableGroupNameEnum.OnlyTwoGroups).IsVariableGroupCheckBoxVisible = SelectedStatisticType == StatisticTypeEnum.GroupDifferencesByPerformance;
+            VariableGroups.First(x => x.Name == VariableGroupNameEnum.ReportCasesWithMissings).IsVariableGroupCheckBoxVisible = SelectedStatisticType == StatisticTypeEnum.LogisticRegression;
+        }
+
+        /// <summary>
+        /// Drops the variable groups of the previous statistic and sets up those of the current choice.
+        /// </summary>
+        private void UnloadModule()
+        {
+            foreach (var group in VariableGroups.Where(x => x.Type != EnParameterTypeEnum.NOTSELECTED).ToList())
+            {
+                VariableGroups.Remove(group);
+            }
+            _analysisParameterTypes = null;
+            _selectedVariableGroup = null;
+            SetAnalyzeType();
+            DetermineCountOfSelectedVariables();
+        }
+
+        /// <summary>
+        /// Loads the variables of the data file and the parameters of the statistic, with one variable group per parameter.
+        /// </summary>
+        private void UpdateVariableGroups()
+        {
+            if (SelectedAnalysisType == null || string.IsNullOrEmpty(AnalysisFile))
+            {
+                return;
+            }
+            string error;
+            _availableVariables = _analysisModuleService.SelectDataSource(AnalysisFile, LastAnalyzeFilesSurvey, SelectedAnalysisType, AnalysisTypes, out error, AnalysisFileHasChanged);
+            if (_availableVariables == null)
+            {
+                MessageBox.Show(error, Properties.Resource.Error_Title);
+                return;
+            }
+            AnalysisFileHasChanged = false;
+            _analysisParameterTypes = _analysisModuleService.SelectAnalyzeType(StatisticsType);
+            VariableGroup independents = null;
+            foreach (IParameterType parameterType in _analysisParameterTypes)
+            {
+                var type = ((AnalysisContext.Parameter.ParameterType)parameterType).Type;
+                VariableGroup group;
+                if (type == EnParameterTypeEnum.CategoricalVariable || type == EnParameterTypeEnum.ContinuousVariable)
+                {
+                    if (independents == null)
+                    {
+                        independents = new VariableGroup(AppSettings.IncludeReferenceGroupsVariableGroup, EnParameterTypeEnum.Independent);
+                        VariableGroups.Add(independents);
+                    }
+                    group = new VariableGroup(type == EnParameterTypeEnum.CategoricalVariable ? AppSettings.Contrast : AppSettings.IncludeVariablesIVG, type, independents);
+                }
+                else
+                {
+                    group = new VariableGroup(type.ToString(), type);
+                    VariableGroups.Add(group);
+                }
+                group.VariableGroupVariables = new ObservableCollection<IDBFileVariable>(_availableVariables.Where(x => x.Selected && x.SelectionType == type));
+                group.PropertyChanged += VariableGroup_PropertyChanged;
+            }
+            OnPropertyChanged("AvailableVariables");
+        }
+
+        /// <summary>
+        /// The group last selected (in its grid) is the one variables are moved into and out of.
+        /// </summary>
+        private void VariableGroup_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "IsVariableGroupSelected" && ((VariableGroup)sender).IsVariableGroupSelected)
+            {
+                _selectedVariableGroup = (VariableGroup)sender;
+            }
+        }
+
+        private void SetBackgroundOfCategoricalGroup()
+        {
+            OnPropertyChanged("CategoricalNameWidth");
+            OnPropertyChanged("CategoricalContrastWidth");
+            OnPropertyChanged("CategoricalReferenceCategoryWidth");
+        }
+
+        private void DetermineCountOfSelectedVariables()
+        {
+            OnPropertyChanged("AreVariablesSelected");
+            OnPropertyChanged("Image3");
+            OnPropertyChanged("Image5");
+        }
+
+        private void ClearSelectedVariables()
+        {
+            SelectedVariablesInGrid.Clear();
+            SelectedCategoricalVariablesInGrid.Clear();
+            AvailableVariablesGridSelected = false;
+        }
+
+        private void ClearInteractions()
+        {
+            SelectedInteractionsInGrid.Clear();
+            SelectedInteractionsPVInGrid.Clear();
+            foreach (var group in VariableGroups)
+            {
+                group.VariableGroupInteractions.Clear();
+                group.VariableGroupInteractionsPV.Clear();
+            }
+        }
+
+        private void ResetVariableGroups()
+        {
+            _variableGroups = null;
+            _analysisParameterTypes = null;
+            OnPropertyChanged("VariableGroups");
+        }
+
         #endregion
 
         #region Private members
@@ -404,27 +726,27 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private List<GridControl> _variableGroupGrids = new List<GridControl>();
         private ObservableCollection<StatisticType> _statisticTypes;
         private bool _isStatisticTypeEnabled = true;
-        private StatisticTypeEnum _indexStatisticType = StatisticTypeEnum.Undefined;
-        private StatisticTypeEnum _selectedStatisticType = StatisticTypeEnum.Undefined;
-        private ShowGraphOptionsEnum _indexShowGraphOption = ShowGraphOptionsEnum.Undefined;
+        private StatisticTypeEnum _indexStatisticType = StatisticTypeEnum.UNKNOWN;
+        private StatisticTypeEnum _selectedStatisticType = StatisticTypeEnum.UNKNOWN;
+        private ShowGraphOptionsEnum _indexShowGraphOption = ShowGraphOptionsEnum.UNKNOWN;
         private ObservableCollection<ShowGraphOption> _showGraphOptions;
-        private ShowGraphOptionsEnum _selectedShowGraphOption = ShowGraphOptionsEnum.Undefined;
-        private PlausibleValueOptionsEnum _indexPlausibleValueOption = PlausibleValueOptionsEnum.Undefined;
+        private ShowGraphOptionsEnum _selectedShowGraphOption = ShowGraphOptionsEnum.UNKNOWN;
+        private PlausibleValueOptionsEnum _indexPlausibleValueOption = PlausibleValueOptionsEnum.UNKNOWN;
         private ObservableCollection<PlausibleValueOption> _plausibleValueOptions;
-        private PlausibleValueOptionsEnum _selectedPlausibleValueOption = PlausibleValueOptionsEnum.Undefined;
-        private LinkOptionsEnum _indexLinkOption = LinkOptionsEnum.Undefined;
+        private PlausibleValueOptionsEnum _selectedPlausibleValueOption = PlausibleValueOptionsEnum.UNKNOWN;
+        private LinkOptionsEnum _indexLinkOption = LinkOptionsEnum.UNKNOWN;
         private ObservableCollection<LinkValueOption> _linkValueOptions;
         private ObservableCollection<EventValueOption> _eventValueOptions;
-        private LinkOptionsEnum _selectedLinkOption = LinkOptionsEnum.Undefined;
-        private EventOptionsEnum _selectedEventOption = EventOptionsEnum.Undefined;
+        private LinkOptionsEnum _selectedLinkOption = LinkOptionsEnum.UNKNOWN;
+        private EventOptionsEnum _selectedEventOption = EventOptionsEnum.UNKNOWN;
         private ObservableCollection<BenchmarkSet> _benchmarkSetsContext;
         private int? _countOfBenchmarkSets = null;
-        private BenchmarkOptionsEnum _indexBenchmarkOption = BenchmarkOptionsEnum.Undefined;
+        private BenchmarkOptionsEnum _indexBenchmarkOption = BenchmarkOptionsEnum.UNKNOWN;
         private ObservableCollection<BenchmarkOption> _benchmarkValueOptions;
-        private BenchmarkOptionsEnum _selectedBenchmarkOption = BenchmarkOptionsEnum.Undefined;
-        private MissingDataOptionsEnum _indexMissingDataOption = MissingDataOptionsEnum.Undefined;
+        private BenchmarkOptionsEnum _selectedBenchmarkOption = BenchmarkOptionsEnum.UNKNOWN;
+        private MissingDataOptionsEnum _indexMissingDataOption = MissingDataOptionsEnum.UNKNOWN;
         private ObservableCollection<MissingDataOption> _missingDataOptions;
-        private MissingDataOptionsEnum _selectedMissingDataOption = MissingDataOptionsEnum.Undefined;
+        private MissingDataOptionsEnum _selectedMissingDataOption = MissingDataOptionsEnum.UNKNOWN;
         private ObservableCollection<string> _decimalsOptions;
         private string _selectedNumberOfDecimals = "2";
 
@@ -434,7 +756,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private VariableGroup _selectedBackgroundVariableGroup;
         private bool _isVariableGroupsEnabled = true;
         private ObservableCollection<IDBFileVariable> _parameterTypeVariables;
-        private AnalyzeTypeEnum _statisticsType = AnalyzeTypeEnum.None;
+        private AnalyzeTypeEnum _statisticsType = AnalyzeTypeEnum.UNKNOWN;
         private bool _isMDIMLoaded;
         private bool _saveAsMDIM = true;
         private bool _etsAbilityAsPV = true;
@@ -475,8 +797,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private bool _isAnalyzeEnabled = true;
         private DelegateCommand _addCategoricalVariableCommand;
         private DelegateCommand _calculateGraphDataCommand;
-        private DelegateCommand _addInteractionCommand;
-        private DelegateCommand _addInteractionPVCommand;
+        private DelegateCommandEx<IList> _addInteractionCommand;
+        private DelegateCommandEx<IList> _addInteractionPVCommand;
         private DelegateCommand _startAnalysisCommand;
         private DelegateCommandEx<IList> _removeCategoricalVariablesCommand;
         private DelegateCommandEx<IList> _removeInteractionsCommand;
@@ -488,6 +810,25 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private Action _toggleExportSAV;
         private Action<IList<IDBFileVariable>> _removeVariablesFromVariableGroup;
         private string _lastSelectedShowGraphOption;
+        private DelegateCommand _backCommand;
+        private DelegateCommand _selectAnalysisFileCommand;
+        private DelegateCommand _helpCommand;
+        private DelegateCommand _selectVariableCommand;
+        private DelegateCommand _deselectVariableCommand;
+        private DelegateCommand _defineSyntaxFileCommand;
+        private DelegateCommand _exitCommand;
+        private string _error;
+        private string _syntaxFilename = string.Empty;
+        private string _benchmarksPercentilesCutPoints = string.Empty;
+        private string _logRegCutPoint = string.Empty;
+        private string _logRegEvent = string.Empty;
+        private bool GroupingVariablesEnabled = true, GroupingVariablesExpanded = true, AnalysisVariablesEnabled = true, AnalysisVariablesExpanded = true, AnalysisVariablesVisible = true,
+            AnalysisGroupVariablesEnabled = true, AnalysisGroupVariablesExpanded = true, AnalysisGroupVariablesVisible = true, AlmanacVariablesEnabled = true, AlmanacVariablesExpanded = true, AlmanacVariablesVisible = true,
+            PerformanceVariablesEnabled = true, PerformanceVariablesExpanded = true, PerformanceVariablesVisible = true, AchievementScoresEnabled = true, AchievementScoresExpanded = true, AchievementScoresVisible = true,
+            AchievementScoresNestedVisible, BenchmarksEnabled = true, BenchmarksExpanded = true, BenchmarksVisible = true, DependentVariablesEnabled = true, DependentVariablesExpanded = true, DependentVariablesVisible = true,
+            DependentNestedVariablesEnabled = true, DependentNestedVariablesExpanded = true, DependentNestedVariablesVisible, DependentLogRegVariablesVisible, DependentNestedLogRegVariablesVisible,
+            IndependentNestedVariablesEnabled = true, IndependentNestedVariablesExpanded = true, IndependentNestedVariablesVisible, IndependentLogRegNestedVariablesEnabled = true,
+            IndependentLogRegNestedVariablesExpanded = true, IndependentLogRegNestedVariablesVisible, WeightVariablesEnabled = true, WeightVariablesExpanded = true;
 
         #endregion
 

@@ -7,7 +7,6 @@ using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Helper;
 using LANTENOR.IDBAnalyzer.Contracts.Model;
 using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
-using LANTENOR.IDBAnalyzer.Shared.UtilityEx;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -123,7 +122,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Controls
             removeChooserItem.ItemName = GeneralHelper.VARIABLE_CHOOSER;
             customization.Add(removeChooserItem);
 
-            if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == GeneralHelper.POSTGRESQL_DB)
+            if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS)
             {
                 BarButtonItem itemFilter = new BarButtonItem();
                 itemFilter.Name = GeneralHelper.SHOW_FILTER_EDITOR;
@@ -183,7 +182,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Controls
                             group.IsVariableGroupSelected = true;
                         }
 
-                        if (group.Type == EnParameterTypeEnum.CategoricalContrastVariableGroup &&
+                        if (group.Type == EnParameterTypeEnum.CategoricalVariable &&
                             (datacontext as AnalysisModuleViewModel).SelectedVariableGroup != group &&
                             !((AnalysisModuleViewModel)datacontext).VariableGroupsRefreshed)
                         {
@@ -446,13 +445,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Controls
                 {
                     group.IsVariableGroupSelected = true;
 
-                    if (group.Type == EnParameterTypeEnum.CategoricalContrastNestedSubVariableGroup ||
-                        group.Type == EnParameterTypeEnum.ContrastNestedSubVariableGroup)
+                    if (group.Type == EnParameterTypeEnum.CategoricalVariable ||
+                        group.Type == EnParameterTypeEnum.ContinuousVariable)
                     {
                         group.VariableGroupParent.IsNestedVariableGroupSelected = true;
                     }
-                    else if (group.Type == EnParameterTypeEnum.CategoricalContrastSubVariableGroup ||
-                             group.Type == EnParameterTypeEnum.ContrastSubVariableGroup)
+                    else if (group.Type == EnParameterTypeEnum.CategoricalVariable ||
+                             group.Type == EnParameterTypeEnum.ContinuousVariable)
                     {
                         group.VariableGroupParent.IsNestedVariableGroupSelected = false;
                     }

@@ -59,7 +59,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
         /// <summary>
         /// The type of hypothesis testing.
         /// </summary>
-        private ContrastTypeOptionsEnum contrastTypeOption = ContrastTypeOptionsEnum.NONE;
+        private ContrastTypeOptionsEnum contrastTypeOption = ContrastTypeOptionsEnum.UNKNOWN;
         /// <summary>
         /// Highest Item Category
         /// </summary>
@@ -138,7 +138,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
             ObservableCollection<IDBFileVariable> oPVVars = idbmergeFile.GetOtherPlausibleVariables();
 
             AnalysisType selectedanalysistype = analysisTypes.Where(at => at.Name == analysisType.Name).FirstOrDefault();
-            IDBFileVariable weightVar = variables.Where(v => v.VariDocCode == selectedanalysistype.Wgt).FirstOrDefault();
+            IDBFileVariable weightVar = variables.Where(v => v.Name == selectedanalysistype.Wgt).FirstOrDefault();
 
             string jackRep = selectedanalysistype.JKrep;
             string jackZone = selectedanalysistype.Jkzone;
@@ -146,11 +146,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
             IDBFileVariable jackZoneVar = null;
             if (jackRep != string.Empty && jackRep != null)
             {
-                jackRepVar = jackVars.Where(v => v.VariDocCode == selectedanalysistype.JKrep).FirstOrDefault();
+                jackRepVar = jackVars.Where(v => v.Name == selectedanalysistype.JKrep).FirstOrDefault();
             }
             if (jackZone != string.Empty && jackZone != null)
             {
-                jackZoneVar = jackVars.Where(v => v.VariDocCode == selectedanalysistype.Jkzone).FirstOrDefault();
+                jackZoneVar = jackVars.Where(v => v.Name == selectedanalysistype.Jkzone).FirstOrDefault();
             }
 
             // check that all replicate weights are present
@@ -162,7 +162,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
                 for (replicate = 0; replicate <= nbrOfReplicates; replicate++)
                 {
                     string replicateName = selectedanalysistype.Rwgt + (replicate + 1).ToString();
-                    if (weightvariables.Where(v => v.VariDocCode == replicateName).FirstOrDefault() == null)
+                    if (weightvariables.Where(v => v.Name == replicateName).FirstOrDefault() == null)
                         break;
                 }
             }
@@ -177,20 +177,20 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
                 multipleCvars = true;
                 foreach (string cvar in selectedanalysistype.Cvar.ToLower().Split(','))
                 {
-                    cvarVar = cPVVars.FirstOrDefault(v => v.VariDocCode.ToLower() == cvar);
+                    cvarVar = cPVVars.FirstOrDefault(v => v.Name.ToLower() == cvar);
                     if (cvarVar == null)
-                        cvarVar = rPVVars.FirstOrDefault(v => v.VariDocCode.ToLower() == cvar);
+                        cvarVar = rPVVars.FirstOrDefault(v => v.Name.ToLower() == cvar);
                     if (cvarVar == null)
-                        cvarVar = oPVVars.FirstOrDefault(v => v.VariDocCode.ToLower() == cvar);
+                        cvarVar = oPVVars.FirstOrDefault(v => v.Name.ToLower() == cvar);
                     if (cvarVar == null)
                         cPVVarErrCache.Add(cvar);
                 }
             }
             else
             {
-                cvarVar = cPVVars.Where(v => v.VariDocCode == selectedanalysistype.Cvar).FirstOrDefault();
-                rvarVar = rPVVars.Where(v => v.VariDocCode == selectedanalysistype.Cvar).FirstOrDefault();
-                ovarVar = oPVVars.Where(v => v.VariDocCode == selectedanalysistype.Cvar).FirstOrDefault();
+                cvarVar = cPVVars.Where(v => v.Name == selectedanalysistype.Cvar).FirstOrDefault();
+                rvarVar = rPVVars.Where(v => v.Name == selectedanalysistype.Cvar).FirstOrDefault();
+                ovarVar = oPVVars.Where(v => v.Name == selectedanalysistype.Cvar).FirstOrDefault();
             }
 
             // if some message is generated, throw it
@@ -526,16 +526,16 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
             {
                 switch (pt.Type)
                 {
-                    case EnParameterTypeEnum.CLASSIFICATIONVARIABLES:
+                    case EnParameterTypeEnum.Classification:
                         this.SelectClassificationVariables(pt.DefaultVariables);
                         break;
-                    case EnParameterTypeEnum.WEIGHTVARIABLES:
+                    case EnParameterTypeEnum.Weight:
                         this.SelectWeightVariables(pt.DefaultVariables);
                         break;
-                    case EnParameterTypeEnum.JACKKNIFEVARS:
+                    case EnParameterTypeEnum.Jackknife:
                         this.SelectJackVariables(pt.DefaultVariables);
                         break;
-                    case EnParameterTypeEnum.REPLICATEWEIGHT:
+                    case EnParameterTypeEnum.ReplicateWeight:
                         this.SelectReplicateWeightVariables(pt.DefaultVariables);
                         break;
                 }
@@ -782,33 +782,33 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
                 return false;
 
             // some of the analyse types require benchmarks
-            if (this.analyzeType.Type == AnalyzeTypeEnum.ACHIEVEMENTLEVELS ||
-                this.analyzeType.Type == AnalyzeTypeEnum.PERCENTILESANDMEAN ||
-                this.analyzeType.Type == AnalyzeTypeEnum.PROFICIENCYLEVELS ||
-                this.analyzeType.Type == AnalyzeTypeEnum.EFFICIENCYANDEQUITY ||
-                this.analyzeType.Type == AnalyzeTypeEnum.PLAUSIBLEMATCHING ||
-                this.analyzeType.Type == AnalyzeTypeEnum.TBPROFICIENCYLEVELS)
+            if (this.analyzeType.Type == AnalyzeTypeEnum.Benchmarks ||
+                this.analyzeType.Type == AnalyzeTypeEnum.BenchmarksWithAnalysisVar ||
+                this.analyzeType.Type == AnalyzeTypeEnum.PercentilesScores ||
+                this.analyzeType.Type == AnalyzeTypeEnum.Percentiles ||
+                this.analyzeType.Type == AnalyzeTypeEnum.GroupDifferencesByPerformance ||
+                this.analyzeType.Type == AnalyzeTypeEnum.GroupDifferencesByPerformanceScores)
             {
                 if (string.IsNullOrEmpty(this.Benchmarks_Percentiles_CutPoints))
                     return false;
             }
-            if (this.analyzeType.Type == AnalyzeTypeEnum.LOGISTICREGRESSION ||
-                this.analyzeType.Type == AnalyzeTypeEnum.CODEFREQUENCIES)
+            if (this.analyzeType.Type == AnalyzeTypeEnum.LogisticRegression ||
+                this.analyzeType.Type == AnalyzeTypeEnum.LogisticRegressionScores)
             {
                 if (this.analyzeType.CanRunAnalysis(this.idbmergeFile, out msg))
                 {
-                    if (this.analyzeType.Type == AnalyzeTypeEnum.CODEFREQUENCIES)
+                    if (this.analyzeType.Type == AnalyzeTypeEnum.LogisticRegressionScores)
                     {
-                        if ((ProjectManager.Instance.SelectedDataProvider.DataProviderName == "ClassicDescription" && this.LogRegPVSelected && (string.IsNullOrEmpty(this.LogRegCutPoint) || string.IsNullOrEmpty(this.LogRegLink))) ||
-                            (ProjectManager.Instance.SelectedDataProvider.DataProviderName != "ClassicDescription" && this.LogRegPVSelected && string.IsNullOrEmpty(this.LogRegCutPoint)) ||
-                            (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "ClassicDescription" && !this.LogRegPVSelected && (string.IsNullOrEmpty(this.LogRegEvent) || string.IsNullOrEmpty(this.LogRegLink))))
+                        if ((ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS && this.LogRegPVSelected && (string.IsNullOrEmpty(this.LogRegCutPoint) || string.IsNullOrEmpty(this.LogRegLink))) ||
+                            (ProjectManager.Instance.SelectedDataProvider.DataProviderName != Contracts.Properties.Resource.DataProvider_SAS && this.LogRegPVSelected && string.IsNullOrEmpty(this.LogRegCutPoint)) ||
+                            (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS && !this.LogRegPVSelected && (string.IsNullOrEmpty(this.LogRegEvent) || string.IsNullOrEmpty(this.LogRegLink))))
                         {
                             return false;
                         }
                     }
                     else
                     {
-                        if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "ClassicDescription")
+                        if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS)
                         {
                             if (string.IsNullOrEmpty(this.LogRegLink) || string.IsNullOrEmpty(this.LogRegEvent))
                         { return false; }

@@ -42,7 +42,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private void OnAddNewInteractionPV(IList parameter)
         {
             var selectedVariableGroup = VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
-                .SubVariableGroups.FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent);
+                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
             IList<IDBFileVariable> selectedVariableList = new List<IDBFileVariable>();
             foreach (var independentNonPV in selectedVariableGroup.VariableGroupCategoricalVariables)
                 selectedVariableList.Add(independentNonPV.Variable);
@@ -53,7 +53,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 GetInteractionPVDisplayName, NotifyChanged);
             selectedVariableGroup.VariableGroupInteractionsPV.Add(interaction);
             OnPropertyChanged("SelectedVariableGroups");
-            DoSomethingThatNeedsToBeEvaluated();
+            DetermineCountOfSelectedVariables();
         }
 
         private bool CanAddNewInteractionPV(IList parameter)
@@ -65,7 +65,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             var selectedVariableGroup =
                 VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent).SubVariableGroups
-                    .FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent);
+                    .FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
 
             IList<InteractionPV> list = new List<InteractionPV>();
             foreach (var t in SelectedInteractionsPVInGrid) list.Add(t);
@@ -74,7 +74,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 selectedVariableGroup.VariableGroupInteractionsPV.Remove(t);
 
             OnPropertyChanged("SelectedVariableGroups");
-            DoSomethingThatNeedsToBeEvaluated();
+            DetermineCountOfSelectedVariables();
         }
 
         private bool CanOpenInputFile(object commandParameter)
@@ -95,12 +95,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
                 var dialog = new OpenFileDialog();
 
-                if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SPSS")
+                if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS)
                 {
                     dialog.Filter = Resource.Label_SPSSFile;
                     dialog.Title = Resource.Label_SelectSavTitle;
                 }
-                else if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SAS")
+                else if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS)
                 {
                     dialog.Filter = Resource.Label_SASFile;
                     dialog.Title = Resource.Label_SelectSasTitle;
@@ -168,8 +168,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         {
             var dialog = new SaveFileDialog();
-            dialog.Filter = ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SPSS" ? Resource.Label_SyntaxDataFilesSPSS :
-                ProjectManager.Instance.SelectedDataProvider.DataProviderName == "SAS" ? Resource.Label_SyntaxDataFilesSAS : Resource.Label_SyntaxDataFilesR;
+            dialog.Filter = ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS ? Resource.Label_SyntaxDataFilesSPSS :
+                ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS ? Resource.Label_SyntaxDataFilesSAS : Resource.Label_SyntaxDataFilesR;
             dialog.OverwritePrompt = false;
             dialog.Title = Resource.Label_SaveAsFile;
             if (!(SyntaxFilename == null || SyntaxFilename.Length == 0))
@@ -181,14 +181,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 var dir = Path.GetDirectoryName(dialog.FileName);
                 var name = Path.GetFileNameWithoutExtension(dialog.FileName);
-                var output = dir + "\\" + name + ".sps";
+                var output = Path.Combine(dir, name + (ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SPSS ? ".sps" : ProjectManager.Instance.SelectedDataProvider.DataProviderName == Contracts.Properties.Resource.DataProvider_SAS ? ".sas" : ".R"));
 
                 if (FileUtility.CheckFilename(name))
                 {
                     SyntaxFilename = output;
 
-                    pk.OutputFile = name;
-                    pk.WorkingDirectory = dir;
+                    _analysisModuleService.OutputFile = name;
+                    _analysisModuleService.WorkingDirectory = dir;
                 }
                 else
                 {
@@ -204,7 +204,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
             OnPropertyChanged("SelectedVariableGroups");
             OnPropertyChanged("SelectedOutputFile");
-            DoSomethingThatNeedsToBeEvaluated();
+            DetermineCountOfSelectedVariables();
         }
 
         private bool CanChangeOuputDir(object commandParameter)
@@ -216,7 +216,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             foreach (var variableGroupInteraction in VariableGroups
                 .FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
-                .SubVariableGroups.FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent)
+                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVE)
                 .VariableGroupInteractions)
                 if (variableGroupInteraction.SelectedVariable1 != null &&
                     interaction.SelectedVariable1 != null
@@ -237,7 +237,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             foreach (var variableGroupInteraction in VariableGroups
                 .FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
-                .SubVariableGroups.FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent)
+                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVEPV)
                 .VariableGroupInteractionsPV)
                 if (variableGroupInteraction.SelectedVariable != null && interaction.SelectedVariable != null
                     && variableGroupInteraction.SelectedVariable == interaction.SelectedVariable)
@@ -254,21 +254,21 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private void NotifyChanged()
         {
             var independentVariableGroup = VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
-                .SubVariableGroups.FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent);
+                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVE);
 
             if (independentVariableGroup != null)
                 foreach (var interaction in independentVariableGroup.VariableGroupInteractions)
                     interaction.SelectedVariable1 = interaction.SelectedVariable1;
 
             var interactionPVGroup = VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
-                .SubVariableGroups.FirstOrDefault(sub => sub.Type == EnParameterTypeEnum.Independent);
+                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
             if (interactionPVGroup != null)
                 foreach (var interactionPV in interactionPVGroup.VariableGroupInteractionsPV)
                     interactionPV.SelectedVariable = interactionPV.SelectedVariable;
 
 
             OnPropertyChanged("SelectedVariableGroups");
-            DoSomethingThatNeedsToBeEvaluated();
+            DetermineCountOfSelectedVariables();
         }
 
         /// <summary>
@@ -283,110 +283,110 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 case EnParameterTypeEnum.Classification:
                     if (isSelected)
-                        pk.SelectClassificationVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectClassificationVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectClassificationVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectClassificationVariables(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.Dependent:
-                case EnParameterTypeEnum.IndependentDependent:
+                case EnParameterTypeEnum.DependentLogisticRegression:
                     if (isSelected)
-                        pk.SelectDependentVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectDependentVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectDependentVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectDependentVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.DependentNonPV:
-                case EnParameterTypeEnum.IndependentDependentNonPV:
+                case EnParameterTypeEnum.Dependent_NonPV:
+                case EnParameterTypeEnum.DependentLogReg_NonPV:
                     if (isSelected)
-                        pk.SelectDependentNonPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectDependentNonPVVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectDependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectDependentPVVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.DependentPV:
-                case EnParameterTypeEnum.IndependentDependentPV:
+                case EnParameterTypeEnum.Dependent_PV:
+                case EnParameterTypeEnum.DependentLogReg_PV:
                     if (isSelected)
-                        pk.SelectDependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectDependentPVVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectDependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectDependentPVVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.AchievementScore:
+                case EnParameterTypeEnum.AchievementScores:
                     if (isSelected)
-                        pk.SelectAchievementScores(selectedVariables.ToArray());
+                        _analysisModuleService.SelectAchievementScores(selectedVariables.ToArray());
                     else
-                        pk.DeselectAchievementScores(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectAchievementScores(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.Analysis:
                     if (isSelected)
-                        pk.SelectAnalysisVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectAnalysisVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectAnalysisVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectAnalysisVariables(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.AnalysisGroup:
                     if (isSelected)
-                        pk.SelectAnalysisGroupVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectAnalysisGroupVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectAnalysisGroupVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectAnalysisGroupVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.AlmanacVariables:
+                case EnParameterTypeEnum.AlmanacVars:
                     if (isSelected)
-                        pk.SelectAlmanacVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectAlmanacVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectAlmanacVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectAlmanacVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.Performance:
+                case EnParameterTypeEnum.PerformanceVariable:
                     if (isSelected)
-                        pk.SelectPerformanceVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectPerformanceVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectPerformanceVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectPerformanceVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.Categorical:
+                case EnParameterTypeEnum.CategoricalVariable:
                     if (isSelected)
-                        pk.SelectCategoricalVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectCategoricalVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectCategoricalVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectCategoricalVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.Continuous:
+                case EnParameterTypeEnum.ContinuousVariable:
                     if (isSelected)
-                        pk.SelectContinuousVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectContinuousVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectContinuousVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectContinuousVariables(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.Independent:
                     if (isSelected)
-                        pk.SelectIndependentVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectIndependentVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectIndependentVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectIndependentVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.IndependentNonPV:
+                case EnParameterTypeEnum.Independent_NonPV:
                     if (isSelected)
-                        pk.SelectIndependentNonPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectIndependentNonPVVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectIndependentNonPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectIndependentNonPVVariables(selectedVariables.ToArray());
                     break;
 
-                case EnParameterTypeEnum.IndependentPV:
+                case EnParameterTypeEnum.Independent_PV:
                     if (isSelected)
-                        pk.SelectIndependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectIndependentPVVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectIndependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectIndependentPVVariables(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.Weight:
                     if (isSelected)
-                        pk.SelectWeightVariables(selectedVariables.ToArray());
+                        _analysisModuleService.SelectWeightVariables(selectedVariables.ToArray());
                     else
-                        pk.DeselectWeightVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectWeightVariables(selectedVariables.ToArray());
 
                     break;
             }
@@ -402,7 +402,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             var selectedVariableGroup = VariableGroups.FirstOrDefault(vg => vg.HasSubGroups == false &&
                                                                             vg.ParentGroup != null);
 
-            if (type == EnParameterTypeEnum.DimensionReduction) return false;
+            if (type == EnParameterTypeEnum.NOTSELECTED) return false;
             if (selectedVariableGroup == null) return false;
 
             if (selectedVariableGroup.HasSubGroups)

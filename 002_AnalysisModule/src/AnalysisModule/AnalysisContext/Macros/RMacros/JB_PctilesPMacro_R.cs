@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Specialized;
-using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.DataSets;
 using LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.R;
 using System.IO;
 using LANTENOR.IDBAnalyzer.Contracts.Enums;
@@ -82,8 +81,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _cVar = _cVar.TrimEnd().Replace(" ", ",");
             _Script.Append("#=====================================================" + "\r\n");
             _Script.Append("mfile <- readRDS(\"" + _Infile.Replace('\\', '/') + "\")\r\n");
-            _Script.Append("cvar <- colnames(mfile)[c(" + _cVar + ")]" + "\r\n");
-            _Script.Append("pvlist <- list(" + SortPercentiles() + ")"+ "\r\n");
+            _Script.Append("cvar <- colnames(mfile)[c(\"" + _cVar.Replace(",", "\",\"") + "\")]" + "\r\n");
+            _Script.Append("pvlist <- list(" + SortPercentiles().Trim().Replace(" ", ",") + ")"+ "\r\n");
             string[] perc = _pvVar.Split(' ');
             StringCollection pva = new StringCollection();
             StringCollection pva1 = new StringCollection();
@@ -177,23 +176,23 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("pvlab1 <- c(" + ((string.IsNullOrEmpty(pvlab1)) ? "NULL" : "\"" + pvlab1.TrimEnd() + "\"")+ ")" + "\r\n");
             _Script.Append("pvlab2 <- c(" + ((string.IsNullOrEmpty(pvlab2)) ? "NULL" : "\"" + pvlab2.TrimEnd() + "\"") + ")" + "\r\n");
             _Script.Append("npv <- " + ((string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Npv)) ? "pvlab1" : "\"" + ProjectManager.Instance.SelectedAnalysisType.Npv + "\"") + "\r\n");
-            _Script.Append("Weight <- " + _weight + "\r\n");
+            _Script.Append("Weight <- \"" + _weight + "\"\r\n");
             _Script.Append("npw <- " + ProjectManager.Instance.SelectedAnalysisType.Nrwgt + "L\r\n");
             _Script.Append((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Rwgt)) ? "rwgt <- \"**b0028\"" + "\r\n" : "rwgt <- \"" + ProjectManager.Instance.SelectedAnalysisType.Rwgt + "\"" + "\r\n");
             _Script.Append("JKzone <- " + ((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone)) ? "FALSE" : "\"" + ProjectManager.Instance.SelectedAnalysisType.Jkzone + "\"") + "\r\n");
             _Script.Append("JKrep <- " + ((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.JKrep)) ? "FALSE" : "\"" + ProjectManager.Instance.SelectedAnalysisType.JKrep + "\"") + "\r\n");
-            _Script.Append("Jk2Type <- " + ((string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jk2Type)) ? "FALSE" : ProjectManager.Instance.SelectedAnalysisType.Jk2Type) + "\r\n");
+            _Script.Append("Jk2Type <- " + ((string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jk2Type)) ? "FALSE" : "\"" + ProjectManager.Instance.SelectedAnalysisType.Jk2Type + "\"") + "\r\n");
             _Script.Append("RemMiss <- " + ((this._ExcludMissing) ? "\"TRUE\"" : "\"FALSE\"") + "\r\n");
-            _Script.Append("est <- " + (ProjectManager.Instance.SelectedAnalysisType.Method ) + "\r\n");
+            _Script.Append("est <- \"" + (ProjectManager.Instance.SelectedAnalysisType.Method ) + "\"\r\n");
             _Script.Append("Kfact <- " + ((string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Kfac)) ? "npw/(npw-1)" : ProjectManager.Instance.SelectedAnalysisType.Kfac) + "\r\n");
-            _Script.Append("SRTCUT <- " + ((string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Shrtcut)) ? "FALSE" : ProjectManager.Instance.SelectedAnalysisType.Shrtcut) + "\r\n");        
-            _Script.Append("fuzzyvar <- " + (ProjectManager.Instance.SelectedAnalysisType.Viewcod) + "\r\n");
+            _Script.Append("SRTCUT <- " + ((string.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Shrtcut)) ? "FALSE" : "\"" + ProjectManager.Instance.SelectedAnalysisType.Shrtcut + "\"") + "\r\n");        
+            _Script.Append("fuzzyvar <- \"" + (ProjectManager.Instance.SelectedAnalysisType.Viewcod) + "\"\r\n");
             _Script.Append("nbrOfDecimals <- " + _NbrOfDecimals + "L" + "\r\n");
-            _Script.Append("possPV <- " + ProjectManager.Instance.SelectedAnalysisType.Clean + "" + "\r\n");
+            _Script.Append("possPV <- \"" + ProjectManager.Instance.SelectedAnalysisType.Clean + "\"" + "\r\n");
             _Script.Append("IDBNAME <- " + ((ProjectManager.Instance.SelectedStudy == Constants.Names.StudyPiaac) ? "\"" + PopulationIds.IdbPiaac + "\"" : "\"" + PopulationIds.Idb + "\"") + "\r\n");
             _Script.Append("SUBJFL <- " + ((_showGraphs == false || _File.SelectedAnalysisType.Method == AnalysisMethodEnum.KerShapir.GetEnumDescription()) ? "FALSE" : "TRUE") + "" + "\r\n");
             _Script.Append("baseWD <- " + "\"" + _WorkingDirectory.Replace('\\', '/') + "/" + "\"" + "" + "\r\n");
-            _Script.Append("outputPath <- " + "\"" + _OutputFile + "/" + "\"" + "" + "\r\n");
+            _Script.Append("outputPath <- " + "\"" + _OutputFile.Replace('\\', '/') + "/" + "\"" + "" + "\r\n");
            
         }
         #endregion

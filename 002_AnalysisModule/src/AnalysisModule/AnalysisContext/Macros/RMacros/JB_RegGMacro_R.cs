@@ -1,5 +1,4 @@
 using System;
-using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.DataSets;
 using LANTENOR.IDBAnalyzer.Contracts.Constants;
 using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Model;
@@ -41,6 +40,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Contrast = contrast;
             _Reference = refCats;
             _Levels = numOfCats;
+            missingType = missingDataOption;
             _Script = new RScript();
             var dt = DateTime.Now;
             _Script.Append("#=====================================================" + "\r\n");
@@ -90,7 +90,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             string missingDataOption = string.Empty;
             switch (missingType)
             {
-                case Contracts.Enums.MissingDataOptionsEnum.Direct:
+                case Contracts.Enums.MissingDataOptionsEnum.MeanSubstitution:
                     missingDataOption = MacroParameters.Direct;
                     break;
                 case Contracts.Enums.MissingDataOptionsEnum.Listwise:
@@ -102,31 +102,31 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             }
             _Script.Append("#=====================================================" + "\r\n");
             _Script.Append("mfile <- readRDS(\"" + _Infile.Replace('\\', '/') + "\")\r\n");
-            _Script.Append("rcvars <- " + "c(" + _cVar.TrimEnd().Replace(" ", ",") + ")" + "\r\n");
-            _Script.Append((String.IsNullOrEmpty(_conVar)) ? "concov <- NULL" + "\r\n" : "concov <- " + "c(" + _conVar.TrimEnd().Replace(" ", ",") + ")" + "\r\n");
-            _Script.Append((String.IsNullOrEmpty(_catVar)) ? "catcov <- NULL" + "\r\n" : "catcov <- " + "c(" + _catVar.TrimEnd().Replace(" ", ",") + ")" + "\r\n");
-            _Script.Append((String.IsNullOrEmpty(_Contrast)) ? "Contrast <- NULL" + "\r\n" : "Contrast <- " + _Contrast.TrimEnd().Replace(" ", ",") + "\r\n");
+            _Script.Append("rcvars <- " + "c(\"" + _cVar.TrimEnd().Replace(" ", "\",\"") + "\")" + "\r\n");
+            _Script.Append((String.IsNullOrEmpty(_conVar)) ? "concov <- NULL" + "\r\n" : "concov <- " + "c(\"" + _conVar.TrimEnd().Replace(" ", "\",\"") + "\")" + "\r\n");
+            _Script.Append((String.IsNullOrEmpty(_catVar)) ? "catcov <- NULL" + "\r\n" : "catcov <- " + "c(\"" + _catVar.TrimEnd().Replace(" ", "\",\"") + "\")" + "\r\n");
+            _Script.Append((String.IsNullOrEmpty(_Contrast)) ? "Contrast <- NULL" + "\r\n" : "Contrast <- " + "c(\"" + _Contrast.TrimEnd().Replace(" ", "\",\"") + "\")" + "\r\n");
             _Script.Append((String.IsNullOrEmpty(_Reference)) ? "refcat <- NULL" + "\r\n" : "refcat <- " + _Reference.TrimEnd().Replace(' ', ',') + "\r\n");
             _Script.Append((String.IsNullOrEmpty(_Levels)) ? "levcat <- NULL" + "\r\n" : "levcat <- " + _Levels.TrimEnd().Replace(' ', ',') + "\r\n");
             _Script.Append("if(!is.null(outvar)) {outcome <- " + _dVar.TrimEnd() + "}" + "\r\n");
-            _Script.Append("Weight <- " + _weight + "\r\n");
+            _Script.Append("Weight <- \"" + _weight + "\"\r\n");
             _Script.Append("npw <- " + ProjectManager.Instance.SelectedAnalysisType.Nrwgt + "L" + "\r\n");
             _Script.Append((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Rwgt)) ? "rwgt <- \"**b0028\"" + "\r\n" : "rwgt <- \"" + ProjectManager.Instance.SelectedAnalysisType.Rwgt + "\"" + "\r\n");
             _Script.Append("JKzone <- " + ((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone)) ? "FALSE" : "\"" + ProjectManager.Instance.SelectedAnalysisType.Jkzone + "\"") + "\r\n");
             _Script.Append("JKrep <- " + ((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.JKrep)) ? "FALSE" : "\"" + ProjectManager.Instance.SelectedAnalysisType.JKrep + "\"") + "\r\n");
-            _Script.Append("Jk2Type <- " + ((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jk2Type)) ? "FALSE" : ProjectManager.Instance.SelectedAnalysisType.Jk2Type) + "\r\n");
-            _Script.Append("TRN <- " + ((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone)) ? "FALSE" : ProjectManager.Instance.SelectedAnalysisType.Jkzone) + "\r\n");
+            _Script.Append("Jk2Type <- " + ((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jk2Type)) ? "FALSE" : "\"" + ProjectManager.Instance.SelectedAnalysisType.Jk2Type + "\"") + "\r\n");
+            _Script.Append("TRN <- " + ((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Jkzone)) ? "FALSE" : "\"" + ProjectManager.Instance.SelectedAnalysisType.Jkzone + "\"") + "\r\n");
             _Script.Append("RemMiss <- " + ((this._ExcludMissing) ? "\"TRUE\"" : "\"FALSE\"") + "\r\n");
-            _Script.Append("est <- " + ProjectManager.Instance.SelectedAnalysisType.Method + "\r\n");
+            _Script.Append("est <- \"" + ProjectManager.Instance.SelectedAnalysisType.Method + "\"\r\n");
             _Script.Append("missValue<-" + string.Format(@"""{0}""", missingDataOption) + "\r\n");
             _Script.Append("Kfact <- " + ((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Kfac)) ? "npw/(npw-1)" : ProjectManager.Instance.SelectedAnalysisType.Kfac) + "\r\n");
-            _Script.Append("fuzzyvar <- " + (ProjectManager.Instance.SelectedAnalysisType.Viewcod) + "\r\n");
+            _Script.Append("fuzzyvar <- \"" + (ProjectManager.Instance.SelectedAnalysisType.Viewcod) + "\"\r\n");
             _Script.Append("nbrOfDecimals <- " + _NbrOfDecimals + "L" + "\r\n");
-            _Script.Append("possPV <- " + (ProjectManager.Instance.SelectedAnalysisType.Clean) + "\r\n");
+            _Script.Append("possPV <- \"" + (ProjectManager.Instance.SelectedAnalysisType.Clean) + "\"\r\n");
             _Script.Append("dummy <- " + "TRUE" + "\r\n");
             _Script.Append("IDBNAME <- " + ((_File.SelectedAnalysisType.Method == AnalysisMethodEnum.DescStats.GetEnumDescription() || ProjectManager.Instance.SelectedStudy == Constants.Names.StudyPiaac) ? "\"" + PopulationIds.IdbPiaac + "\"" : "\"" + PopulationIds.Idb + "\"") + "\r\n");
             _Script.Append("baseWD <- " + "\"" + _WorkingDirectory.Replace('\\', '/') + "/" + "\"" + "\r\n");
-            _Script.Append("outputPath <- " + "\"" + _OutputFile + "/" + "\"" + "\r\n");
+            _Script.Append("outputPath <- " + "\"" + _OutputFile.Replace('\\', '/') + "/" + "\"" + "\r\n");
         }
         #endregion
     }

@@ -36,7 +36,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
         protected override void BuildScript()
         {
             _Script.Append("JREGPC");
-            _Script.Append(string.Format("DATAFILE=\"{0}\"", _Infile));
+            _Script.Append(string.Format("DATAFILE=\"{0}\" /", _Infile));
             _Script.Append(string.Format("OUTCOME={0} /", _cVar));
             _Script.Append(string.Format("GROUPVAR={0} /", _iVar));
 
@@ -72,7 +72,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(string.Format("GROUPVAR2={0} /", optionLeft));
 
             //Pairwise/contrast option
-            _Script.Append(string.Format("GVARREF={0} /", _ContrastType == ContrastTypeOptionsEnum.Pairwise ? ("PW") : ("PC")));
+            _Script.Append(string.Format("GVARREF={0} /", _ContrastType == ContrastTypeOptionsEnum.DummyCoding ? ("PW") : ("PC")));
 
             //Contrast category
             _Script.Append(string.Format("GVARCAT={0} /", _HiCat));
@@ -86,7 +86,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(string.Format("JKREP={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.JKrep));
             _Script.Append(string.Format("EXCLUSTAT={0} /", _ExcludMissing ? ("") : ("*/")));
             _Script.Append(string.Format("METHOD={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Method));
-            _Script.Append(string.Format("LDMETHOD={0} /", _MissingDataOption == MissingDataOptionsEnum.List ? ("CR") : ("RG")));
+            _Script.Append(string.Format("LDMETHOD={0} /", _MissingDataOption == MissingDataOptionsEnum.Listwise ? ("CR") : ("RG")));
 
             _Script.Append(string.Format("KFAC={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Kfac));
             _Script.Append(string.Format("SHRTCUT={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Shrtcut));
@@ -94,6 +94,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append(string.Format("DIGITS={0} /", _NbrOfDecimals));
             _Script.Append(string.Format("CLEAN={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Clean));
 
+            _Script.Append(".");
             _Script.Append(string.Format("CD \"{0}\".", _WorkingDirectory));
             _Script.Append(string.Format("OUTPUT EXPORT /CONTENTS EXPORT=VISIBLE MODELVIEWS=VISIBLE OUTFILE=\"{0}\".", _OutputFile));
         }

@@ -1,4 +1,3 @@
-using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.IDBParameter;
 using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Exceptions;
 using LANTENOR.IDBAnalyzer.Contracts.Model;
@@ -37,7 +36,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
             return IDBMergeFileVariableRegistry.GETINSTANCE().Count;
         }
 
-        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(Contracts.Model.IDBMergeFile mergeFile)
+        public override ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> GetFilter(IDBMergeFile mergeFile)
         {
             ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable> vars = new ObservableCollection<Contracts.Model.IDBContext.IDBFileVariable>();
 

@@ -47,7 +47,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\r\n");
 
             string appDir = String.Concat(System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory),global::AnalysisModule.Properties.Settings.Default.RMacroDirectory);
-            _Script.Append($"myRMacroDir <- \"{appDir.Replace('\\', '/')}\"");
+            _Script.Append($"myRMacroDir <- \"{appDir.Replace('\\', '/')}/\"");
             _Script.Append("\r\n");
             _Script.Append("source(file=paste(myRMacroDir,\"3helpers.r\",sep=\"\"))");
             _Script.Append("\r\n");
@@ -422,13 +422,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
                 $"shrtcut <- c({Model.ProjectManager.Instance.SelectedAnalysisType.Shrtcut})");
             _Script.Append("\r\n");
 
-            _Script.Append($"viewcod <- {Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod}");
+            _Script.Append($"viewcod <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod}\"");
             _Script.Append("\r\n");
 
             _Script.Append($"nvar <- {_NbrOfDecimals}");
             _Script.Append("\r\n");
 
-            _Script.Append($"clean <- {Model.ProjectManager.Instance.SelectedAnalysisType.Clean}");
+            _Script.Append($"clean <- \"{Model.ProjectManager.Instance.SelectedAnalysisType.Clean}\"");
             _Script.Append("\r\n");
 
             _Script.Append($"PseudoMLE <- {(_File.SelectedAnalysisType.Method == "BRR" || Model.ProjectManager.Instance.SelectedStudy == "TALIS" ? "FALSE" : "TRUE")}");
@@ -452,7 +452,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\r\n");
             _Script.Append("smeth<-1");
             _Script.Append("\r\n");
-            _Script.Append("wang_constant<-50");
+            _Script.Append("wang.constant<-50");
             _Script.Append("\r\n");
             _Script.Append("Bparam <- 4.2");
             _Script.Append("\r\n");
@@ -473,7 +473,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("\r\n");
             _Script.Append($"workingdir <- \"{_WorkingDirectory.Replace('\\', '/')}\"");
             _Script.Append("\r\n");
-            _Script.Append($"outxls <- \"{_OutputFile}\"");
+            _Script.Append($"outxls <- \"{_OutputFile.Replace('\\', '/')}\"");
             _Script.Append("\r\n");
         }
 
