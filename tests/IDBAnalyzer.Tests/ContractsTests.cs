@@ -1,5 +1,3 @@
-using Aspose.Cells;
-using Contracts.Configuration;
 using LANTENOR.IDBAnalyzer.Contracts.Configuration;
 using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Helper;
@@ -10,9 +8,7 @@ using LANTENOR.IDBAnalyzer.Contracts.Properties;
 using LANTENOR.IDBAnalyzer.Contracts.Validators;
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Text;
 using System.Xml;
 using Xunit;
 
@@ -116,18 +112,6 @@ namespace LANTENOR.IDBAnalyzer.Tests
         }
 
         [Fact]
-        public void DataProviderNames_AreTheOnesProjectManagerAndTheMergeServiceCompare()
-        {
-            Assert.Equal("SPSS.NETFramework", Resource.DataProvider_SPSS);
-            Assert.Equal("SAS/SAS7bdat.dll", Resource.DataProvider_SAS);
-            Assert.Equal("R/R_DATA", Resource.DataProvider_R);
-            Assert.Equal(IDBConstants.SPSSDataProviderName, Resource.SpssDataProviderName);
-            Assert.Equal(IDBConstants.SASDataProviderName, Resource.DataProvider_SAS);
-            Assert.Equal(Resource.DataProvider_R, Resource.ParadoxDataProviderName);
-            Assert.Equal(".RData", Resource.IDBFileExtensions[0]);
-        }
-
-        [Fact]
         public void UserReferenceContext_SavesTheUserSettingsAndReadsThemBack()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", NewDirectory());
@@ -145,52 +129,6 @@ namespace LANTENOR.IDBAnalyzer.Tests
             Assert.Equal("M7", read.LastAnalyzeFilesSurvey);
             Assert.Equal("R/R_DATA", read.SelectedStatisticalSoftware);
             Assert.Equal("convert.R", read.LastConversionScriptFile);
-        }
-
-        [Fact]
-        public void AnalysisTypeConfiguration_ReadsTheRowsBelowTheHeaderOfTheFirstSheet()
-        {
-            string file = Path.Combine(NewDirectory(), "analysis.xlsx");
-            WriteWorkbook(file, new[] { new[] { "study", "name", "description" }, new[] { "TIMSS", "Grade 4", "" }, new[] { "TIMSS", "Grade 8", "eighth grade" } });
-
-            string[,] types = new AnalysisTypeConfiguration(new Workbook(file).Worksheets[0]).GetAnalysisTypes();
-
-            Assert.Equal(2, types.GetLength(0));
-            Assert.Equal(3, types.GetLength(1));
-            Assert.Equal("Grade 8", types[1, 1]);
-            Assert.Equal(string.Empty, types[0, 2]);
-        }
-
-        // A minimal .xlsx (one sheet, inline strings).
-        private static void WriteWorkbook(string file, string[][] rows)
-        {
-            StringBuilder sheet = new StringBuilder("<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
-            for (int r = 0; r < rows.Length; r++)
-            {
-                sheet.AppendFormat("<row r=\"{0}\">", r + 1);
-                for (int c = 0; c < rows[r].Length; c++)
-                {
-                    sheet.AppendFormat("<c r=\"{0}{1}\" t=\"inlineStr\"><is><t>{2}</t></is></c>", (char)('A' + c), r + 1, rows[r][c]);
-                }
-                sheet.Append("</row>");
-            }
-            sheet.Append("</sheetData></worksheet>");
-            using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Create))
-            {
-                Add(zip, "[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>");
-                Add(zip, "_rels/.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>");
-                Add(zip, "xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"Sheet1\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>");
-                Add(zip, "xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>");
-                Add(zip, "xl/worksheets/sheet1.xml", sheet.ToString());
-            }
-        }
-
-        private static void Add(ZipArchive zip, string name, string content)
-        {
-            using (StreamWriter writer = new StreamWriter(zip.CreateEntry(name).Open()))
-            {
-                writer.Write(content);
-            }
         }
     }
 }

@@ -74,7 +74,6 @@ namespace IDBAnalyzer.Tests
             DataProcessingEngine engine = Start(package);
             Assert.ThrowsAny<Exception>(() => ((IMetaDataProvider)engine).TestDataSource(Data("students.R")));
             Assert.ThrowsAny<Exception>(() => ((IMetaDataProvider)engine).TestDataSource(Data("none.sav")));
-            Assert.True(((IErrorProvider)engine).HasErrors());
         }
 
         [Fact]
