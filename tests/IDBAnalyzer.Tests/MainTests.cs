@@ -1,7 +1,12 @@
+using System;
 using System.Diagnostics;
 using System.IO;
+using LANTENOR.IDBAnalyzer.Contracts.Interfaces;
+using LANTENOR.IDBAnalyzer.Contracts.Model;
+using LANTENOR.IDBAnalyzer.Contracts.Properties;
 using LANTENOR.IDBAnalyzer.MainModule.Conversion;
 using LANTENOR.IDBAnalyzer.Shared;
+using LANTENOR.IDBAnalyzer.Shared.DPEngine;
 using LANTENOR.IDBAnalyzer.Shell;
 using Xunit;
 
@@ -35,6 +40,27 @@ namespace LANTENOR.IDBAnalyzer.Tests
             }
             Assert.Equal(new[] { "a1 <- 1", "a2 <- 2", "b1 <- 1" }, File.ReadAllLines(Path.Combine(target, "AppendicesApplications.R")));
             Directory.Delete(root, true);
+        }
+
+        // MainModuleViewModel (which Mono can't load) starts the engine of the chosen package and hands it to
+        // ProjectManager wrapped in its DataProviderModel, named by Contracts Resource.DataProvider_X.
+        [Theory]
+        [InlineData("SPSS")]
+        [InlineData("SAS")]
+        [InlineData("R")]
+        public void ProjectManagerSelectsEachEngineUnderTheNameTheStartScreenGivesIt(string package)
+        {
+            DataProcessingEngine engine = package == "SPSS" ? new SpssDataProcessingEngine()
+                : package == "SAS" ? (DataProcessingEngine)new SasDataProcessingEngine() : new RDataProcessingEngine();
+            engine.Start();
+            string name = package == "SPSS" ? Resource.DataProvider_SPSS : package == "SAS" ? Resource.DataProvider_SAS : Resource.DataProvider_R;
+            Type model = typeof(RConversionScriptingProcess).Assembly.GetType("DataProviderModel", true);
+            IDataProviderEngine provider = (IDataProviderEngine)Activator.CreateInstance(model, name, engine);
+
+            ProjectManager manager = new ProjectManager();
+            manager.SelectedDataProvider = provider;
+
+            Assert.Same(provider, manager.SelectedDataProvider);
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace LANTENOR.IDBAnalyzer.Shared.Properties
         }
 
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Help")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Help\\IDB Analyzer Help.txt")]
         public string HelpDirectory
         {
             get { return ((string)(this["HelpDirectory"])); }
