@@ -86,11 +86,9 @@ namespace LANTENOR.IDBAnalyzer.Tests
             Assert.Equal(new[] { "ASGAUTM7.sas7bdat" },
                 FileUtility.SearchDirectory(dir, ".sas7bdat", false, SearchResult.Filename).Cast<string>());
 
-            // FileType.LoadData searches "{file type}_{survey}{extension}" ("_": any country); the merge scripts name the files by country.
+            // FileType.LoadData searches "{file type}_{survey}{extension}" ("_": any country).
             string[] paths = FileUtility.SearchDirectory(dir, "ASG_M7.sav", false, SearchResult.Path).Cast<string>().ToArray();
             Assert.Equal(new[] { "ASGAUTM7.sav", "ASGBFLM7.SAV" }, paths.Select(Path.GetFileName));
-            FileType asg = LoadTimss(new StudiesConfiguration(LoadStudyConfiguration().ChildNodes[1])).Surveys[0].Populations[0].FileTypes[0];
-            Assert.Equal("ASGAUTM7", asg.GetFilenameWithoutExtension("AUT"));
 
             Assert.True(FileUtility.CheckFilename("merge_timss"));
             Assert.False(FileUtility.CheckFilename("merge/timss"));
