@@ -38,11 +38,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
 
             if (_isComputeWithinBenchmarksChecked)
             {
-                _Script.Append(@"%include ""bench2ND29.sps"".");
+                _Script.Append(@"insert file=""bench2ND29.sps"".");
             }
             else
             {
-                _Script.Append("%include \"bench2NEW.sps\".");
+                _Script.Append("insert file=\"bench2NEW.sps\".");
             }
             _Script.Append("dataset activate \"" + _Infile + "\" .");
 
@@ -92,7 +92,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
 
             _Script.Append("!let !pvvar=" + name + " .");
             _Script.Append("!let !pvvarA=" + nameA + " .");
-            _Script.Append("!let !study = " + ProjectManager.Instance.SelectedAnalysisType.Npv + " .");
+            _Script.Append("!let !npv = " + ProjectManager.Instance.SelectedAnalysisType.Npv + " .");
             _Script.Append(string.Format("!let !bnvars=" + SortBenchmarks() + " ."));
             _Script.Append("!let !nonclass = " + (_notClassifiedCases ? "YES" : "NO") + " .");
             _Script.Append(string.Format("!let !weight=" + _weight + " ."));

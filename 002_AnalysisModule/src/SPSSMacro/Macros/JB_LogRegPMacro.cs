@@ -49,7 +49,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
         {
             _Script.Append("BEGIN PROGRAM R.");
 
-            _Script.Append(string.Format("JB_LogRegP(infile= '{0}', ", this._Infile));
+            _Script.Append(string.Format("JB_LogRegP(infile= '{0}', ", this._Infile.Replace('\\', '/')));
             _Script.Append(string.Format("catvar = '{0}', ", this._cVar));
             _Script.Append(string.Format("conVars = '{0}', ", this._conVar));
             _Script.Append(string.Format("catVars = '{0}', ", this._catVar));

@@ -49,7 +49,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
         {
             _Script.Append("BEGIN PROGRAM R.");
 
-            _Script.Append(string.Format("JB_PCT(infile= '{0}', ", this._Infile));
+            _Script.Append(string.Format("JB_PCT(infile= '{0}', ", this._Infile.Replace('\\', '/')));
             _Script.Append(string.Format("catvar = '{0}', ", this._cVar));
             _Script.Append(string.Format("dataSource = '{0}', ", this._almanacVar));
             _Script.Append(string.Format("wt ='{0}',", _weight));
@@ -60,7 +60,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             }
             else
             {
-                _Script.Append(string.Format("rwgt = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Jkzone));
+                _Script.Append(string.Format("rwgt = '{0}',", ProjectManager.Instance.SelectedAnalysisType.Rwgt));
                 _Script.Append(string.Format("jkrep = '{0}',", ProjectManager.Instance.SelectedAnalysisType.JKrep));
 
             }

@@ -34,7 +34,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
 
         protected override void BuildScript()
         {
-            _Script.Append(@"jb_dif vars=");
+            _Script.Append(@"jb_dif");
             _Script.Append(String.Format(@"infile= '{0}'", _Infile));
             _Script.Append(String.Format(@"cvars = {0}", _cVar));
             _Script.Append(String.Format(@"cutpoints = {0}", SortCutPoints()));
