@@ -200,7 +200,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
                 switch (type)
                 {
                     case 0: //_pvVar
-                        _Script.Append(String.Format("%LET conditions = {0}", cols));
+                        _Script.Append(String.Format("%LET pvconditions = {0}", cols));
                         _Script.Append(String.Format("= {0};", newCols));
                         break;
                     case 1: //_dPVVar
@@ -217,7 +217,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             #region Other variables
 
             _Script.Append("%LET weightvars = " + ProjectManager.Instance.SelectedAnalysisType.Shrtcut + " ;");
-            _Script.Append("%LET study = " + ProjectManager.Instance.SelectedAnalysisType.Npv + " ;");
+            _Script.Append("%LET npv = " + ProjectManager.Instance.SelectedAnalysisType.Npv + " ;");
             _Script.Append("%LET method = " + ProjectManager.Instance.SelectedAnalysisType.Method + " ;");
             _Script.Append("%LET kfac = " + ProjectManager.Instance.SelectedAnalysisType.Kfac + " ;");
             _Script.Append("%LET weight = " + _weight + " ;");
@@ -256,7 +256,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("%LET decimal = " + _NbrOfDecimals + " ;");
             _Script.Append("%LET viewcode = " + ProjectManager.Instance.SelectedAnalysisType.Viewcod + " ;");
             _Script.Append(String.Format("%LET reporting = {0} ;", "YES"));
-            _Script.Append(String.Format("%LET generate_output_data_file = {0} ; %include \"../Macros/JKReg_BNoJK2GP.sas\";", ProjectManager.Instance.SelectedAnalysisType.Clean));
+            _Script.Append(String.Format("%LET generate_output_data_file = {0} ; %include \"{1}\\JKReg_BNoJK2GP.sas\";", ProjectManager.Instance.SelectedAnalysisType.Clean, Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) + global::AnalysisModule.Properties.Settings.Default.SASMacroDirectory));
 
             #endregion
         }

@@ -59,15 +59,6 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
         /// </summary>
         protected override void BuildScript()
         {
-            if (_isComputeWithinBenchmarksChecked)
-            {
-                _Script.Append("\n%NotComputeWithin1;\n");
-            }
-            else
-            {
-                _Script.Append("\n%NotComputeWithin2;\n");
-            }
-            
             _Script.Append("\n");
             _Script.Append(string.Format("FILENAME INPUTS \"{0}.sas7bdat\";\n", System.IO.Path.GetFileNameWithoutExtension(_Infile)));
             _Script.Append("\n");
@@ -141,6 +132,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append(string.Format("%let NDIGITS={0};\n", _NbrOfDecimals));
             _Script.Append(string.Format("%let SHOWCODE={0};\n", ProjectManager.Instance.SelectedAnalysisType.Viewcod));
             _Script.Append(string.Format("%let recodevalues={0};\n", ProjectManager.Instance.SelectedAnalysisType.Clean));
+            if (_isComputeWithinBenchmarksChecked)
+            {
+                _Script.Append("\n%NotComputeWithin1;\n");
+            }
+            else
+            {
+                _Script.Append("\n%NotComputeWithin2;\n");
+            }
         }
     }
 }
