@@ -105,10 +105,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _Script.Append("rcvars <- " + "c(\"" + _cVar.TrimEnd().Replace(" ", "\",\"") + "\")" + "\r\n");
             _Script.Append((String.IsNullOrEmpty(_conVar)) ? "concov <- NULL" + "\r\n" : "concov <- " + "c(\"" + _conVar.TrimEnd().Replace(" ", "\",\"") + "\")" + "\r\n");
             _Script.Append((String.IsNullOrEmpty(_catVar)) ? "catcov <- NULL" + "\r\n" : "catcov <- " + "c(\"" + _catVar.TrimEnd().Replace(" ", "\",\"") + "\")" + "\r\n");
-            _Script.Append((String.IsNullOrEmpty(_Contrast)) ? "Contrast <- NULL" + "\r\n" : "Contrast <- " + "c(\"" + _Contrast.TrimEnd().Replace(" ", "\",\"") + "\")" + "\r\n");
-            _Script.Append((String.IsNullOrEmpty(_Reference)) ? "refcat <- NULL" + "\r\n" : "refcat <- " + _Reference.TrimEnd().Replace(' ', ',') + "\r\n");
-            _Script.Append((String.IsNullOrEmpty(_Levels)) ? "levcat <- NULL" + "\r\n" : "levcat <- " + _Levels.TrimEnd().Replace(' ', ',') + "\r\n");
-            _Script.Append("if(!is.null(outvar)) {outcome <- " + _dVar.TrimEnd() + "}" + "\r\n");
+            _Script.Append((String.IsNullOrEmpty(_Contrast)) ? "Contrast <- NULL" + "\r\n" : "Contrast <- " + "c(\"" + _Contrast.TrimEnd().Replace("\n", " ").Replace(" ", "\",\"") + "\")" + "\r\n");
+            _Script.Append((String.IsNullOrEmpty(_Reference)) ? "refcat <- NULL" + "\r\n" : "refcat <- c(\"" + _Reference.TrimEnd().Replace("\n", " ").Replace(" ", "\",\"") + "\")" + "\r\n");
+            _Script.Append((String.IsNullOrEmpty(_Levels)) ? "levcat <- NULL" + "\r\n" : "levcat <- c(" + _Levels.TrimEnd().Replace('\n', ' ').Replace(' ', ',') + ")" + "\r\n");
+            _Script.Append((String.IsNullOrEmpty(_dVar)) ? "outcome <- NULL" + "\r\n" : "outcome <- \"" + _dVar.TrimEnd() + "\"" + "\r\n");
             _Script.Append("Weight <- \"" + _weight + "\"\r\n");
             _Script.Append("npw <- " + ProjectManager.Instance.SelectedAnalysisType.Nrwgt + "L" + "\r\n");
             _Script.Append((String.IsNullOrEmpty(ProjectManager.Instance.SelectedAnalysisType.Rwgt)) ? "rwgt <- \"**b0028\"" + "\r\n" : "rwgt <- \"" + ProjectManager.Instance.SelectedAnalysisType.Rwgt + "\"" + "\r\n");
