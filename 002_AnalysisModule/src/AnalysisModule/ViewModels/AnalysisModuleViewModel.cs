@@ -220,7 +220,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         public bool IsAnalysisTypesTooltipVisible => !string.IsNullOrEmpty(LastAnalyzeFilesSurvey) &&
                                                      LastAnalyzeFilesSurvey.Substring(0, 1) == Constants.NAEP;
 
-        public bool IsNumberOfCategoriesColumnVisible => SelectedStatisticType == StatisticTypeEnum.PercentagesOnly;
+        public bool IsNumberOfCategoriesColumnVisible => SelectedStatisticType == StatisticTypeEnum.Regression;
 
         public int CategoricalNameWidth
         {
@@ -228,7 +228,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 switch (SelectedStatisticType)
                 {
-                    case StatisticTypeEnum.PercentagesOnly:
+                    case StatisticTypeEnum.Regression:
                         return 110;
                     case StatisticTypeEnum.LogisticRegression:
                         return 92;
@@ -244,7 +244,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 switch (SelectedStatisticType)
                 {
-                    case StatisticTypeEnum.PercentagesOnly:
+                    case StatisticTypeEnum.Regression:
                         return 65;
                     case StatisticTypeEnum.LogisticRegression:
                         return 40;
@@ -260,7 +260,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             {
                 switch (SelectedStatisticType)
                 {
-                    case StatisticTypeEnum.PercentagesOnly:
+                    case StatisticTypeEnum.Regression:
                         return 50;
                     case StatisticTypeEnum.LogisticRegression:
                         return 70;

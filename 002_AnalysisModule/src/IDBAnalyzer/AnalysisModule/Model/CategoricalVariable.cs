@@ -20,7 +20,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
             this.analysisType = statisticType;
 
             if (analysisType == StatisticTypeEnum.Regression)
-                this.SelectedCategoricalContrastOption = CategoricalContrastOptions.FirstOrDefault(op => op.Type == CategoricalContrastOptionEnum.Deviation);
+                this.SelectedCategoricalContrastOption = CategoricalContrastOptions.FirstOrDefault(op => op.Type == CategoricalContrastOptionEnum.Deviation) ?? CategoricalContrastOptions.FirstOrDefault();
             else
                 this.SelectedCategoricalContrastOption = this.CategoricalContrastOptions.FirstOrDefault();
             this.SelectedNumberOfCategoryOption = NumberOfCategoryOptions.FirstOrDefault();

@@ -161,7 +161,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Services
             {
                 for (replicate = 0; replicate <= nbrOfReplicates; replicate++)
                 {
-                    string replicateName = selectedanalysistype.Rwgt + (replicate + 1).ToString();
+                    string replicateName = selectedanalysistype.Rwgt + (replicate + 1).ToString("00");
                     if (weightvariables.Where(v => v.Name == replicateName).FirstOrDefault() == null)
                         break;
                 }
