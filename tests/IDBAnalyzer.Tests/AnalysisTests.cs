@@ -6,6 +6,7 @@ using Aspose.Cells;
 using Contracts.Configuration;
 using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext;
 using LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter;
+using LANTENOR.IDBAnalyzer.AnalysisModule.Model;
 using LANTENOR.IDBAnalyzer.Contracts.Enums;
 using LANTENOR.IDBAnalyzer.Contracts.Model;
 using LANTENOR.IDBAnalyzer.Contracts.Model.IDBContext;
@@ -62,6 +63,18 @@ namespace IDBAnalyzer.Tests
             Assert.Equal(0, SelectAnalyzeType(AnalyzeTypeEnum.RegressionScores)[EnParameterTypeEnum.AchievementScores].MinimumCapacity);
             Assert.Equal(1, SelectAnalyzeType(AnalyzeTypeEnum.RegressionBackground)[EnParameterTypeEnum.Dependent].MaximumCapacity);
             Assert.Equal(1, SelectAnalyzeType(AnalyzeTypeEnum.GroupDifferencesByPerformance)[EnParameterTypeEnum.AnalysisGroup].MaximumCapacity);
+        }
+
+        [Fact]
+        public void CategoricalVariableOfARegression_GivesTheSyntaxItsContrastCategoriesAndReferenceCategory()
+        {
+            // AddVariableHelper makes one per categorical variable of a regression; StartAnalysis_Executed joins these texts
+            // into the macro's CONTRAST, CATEGORIES and REFCAT (the variables themselves come from the merged file).
+            CategoricalVariable variable = new CategoricalVariable(new IDBFileVariable("ASBG01", "ASBG01", 0, EnIDBFileVariableTypes.Background, null), StatisticTypeEnum.Regression);
+
+            Assert.Equal("EffectCoding", variable.ToString());
+            Assert.Equal("2", variable.NumOfCatsString);
+            Assert.Equal("1", variable.RefCatString);
         }
 
         [Fact]

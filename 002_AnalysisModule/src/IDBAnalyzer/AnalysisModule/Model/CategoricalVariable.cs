@@ -328,9 +328,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         #endregion
 
         /// <summary>
-        /// The reference category as it goes into the syntax.
+        /// The reference category as it goes into the syntax: the category's number, or First / Last / Default / None.
         /// </summary>
-        public string RefCatString => SelectedReferenceCategoryOption == null ? string.Empty : SelectedReferenceCategoryOption.Type.ToString();
+        public string RefCatString => SelectedReferenceCategoryOption == null ? string.Empty : SelectedReferenceCategoryOption.Type > ReferenceCategoryOptionsEnum.None && SelectedReferenceCategoryOption.Type < ReferenceCategoryOptionsEnum.Default ? ((int)SelectedReferenceCategoryOption.Type).ToString() : SelectedReferenceCategoryOption.Type.ToString();
 
         /// <summary>
         /// The number of categories as it goes into the syntax.
@@ -338,11 +338,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         public string NumOfCatsString => SelectedNumberOfCategoryOption == null ? string.Empty : ((int)SelectedNumberOfCategoryOption.Type).ToString();
 
         /// <summary>
-        /// The variable and its contrast as they go into the syntax.
+        /// The variable's contrast as it goes into the syntax (the macros take the categorical variables themselves in their own list).
         /// </summary>
         public override string ToString()
         {
-            return Variable.Name + (SelectedCategoricalContrastOption == null ? string.Empty : " " + SelectedCategoricalContrastOption.Type);
+            return SelectedCategoricalContrastOption == null ? string.Empty : SelectedCategoricalContrastOption.Type.ToString();
         }
     }
 }
