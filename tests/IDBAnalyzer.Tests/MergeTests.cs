@@ -78,7 +78,8 @@ namespace LANTENOR.IDBAnalyzer.Tests
         }
 
         // The TIMSS merge as BuildProcessModel builds it for ASG, ACG and ATG of two of three countries: the init step, a combine
-        // step per file type (each registers its output), the shipped match rule's step and the shipped parent-child rule's step.
+        // step per file type (each registers its output; ATG with no selected variable), the shipped match rule's step and the
+        // shipped parent-child rule's step.
         // Each package's scripting process walks it (the rules themselves need a MergeModuleService, which Mono can't build).
         [Theory]
         [InlineData(typeof(SpssMergeScriptingProcess), "File Name(s) : ASGAUTM7 ASGBFLM7*/", "\\ASGALL\".", "/DROP=IDSTUD", "\\ACGALL\".", "\\ATGALL\".", "\\ASGACG\".", "SORT CASES BY IDCNTRY IDSCHOOL.", "/FILE=\"", "\\ATGALL\"", "\\ATGACG\".", "timss_merged.sav")]
@@ -102,7 +103,7 @@ namespace LANTENOR.IDBAnalyzer.Tests
                 ft.Countries.Add(new Country("AUT", "40", "Austria") { Selected = true });
                 ft.Countries.Add(new Country("DEU", "276", "Germany"));
                 ft.Countries.Add(new Country("BFL", "956", "Belgium (Flemish)") { Selected = true });
-                ft.GetVariables().Add(new IDBFileVariable(id == "ASG" ? "IDSTUD" : "IDSCHOOL", string.Empty, 0, EnIDBFileVariableTypes.ID, ft) { Selected = true });
+                ft.GetVariables().Add(new IDBFileVariable(id == "ASG" ? "IDSTUD" : "IDSCHOOL", string.Empty, 0, EnIDBFileVariableTypes.ID, ft) { Selected = id != "ATG" });
                 ft.GetVariables().Add(new IDBFileVariable(id + "BG01", string.Empty, 1, EnIDBFileVariableTypes.Background, ft));
                 return ft;
             };

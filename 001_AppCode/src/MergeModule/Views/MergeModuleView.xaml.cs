@@ -98,7 +98,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Views
             }
         }
 
-        // Switching tabs by their headers passes the same checks as the Next and Back buttons.
+        // Switching tabs by their headers takes the same path as the Next and Back buttons (Next loads the file types).
         private void MainTab_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             TabItem tab = ItemsControl.ContainerFromElement(mainTab, e.OriginalSource as DependencyObject) as TabItem;
@@ -107,7 +107,15 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Views
                 return;
             }
             ViewModel.TriggeredByUser = true;
-            e.Handled = tab == variablesTab ? !ViewModel.CheckParticipantSelection() : !ViewModel.CheckVariableSelection();
+            e.Handled = true;
+            if (tab == countriesTab)
+            {
+                BackToFirstTab_Click(sender, e);
+            }
+            else if (ViewModel.CheckParticipantSelection())
+            {
+                ViewModel.NextCommand.Execute(null);
+            }
         }
     }
 }

@@ -2327,6 +2327,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
             }
             this.OnPropertyChanged("Image3");
             this.OnPropertyChanged("SyntaxFilename");
+            this.OnPropertyChanged("IsStartSPSSEnabled");
         }
         public void ShowVariableDetails()
         {
@@ -2451,7 +2452,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
                 this.OnPropertyChanged("Image4");
                 this.OnPropertyChanged("Image5");
                 this.OnPropertyChanged("Image6");
-                this.OnPropertyChanged("StepDone");
+                this.OnPropertyChanged("IsStartSPSSEnabled");
             }
         }
         #endregion
