@@ -276,13 +276,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
                     return VariableGroupGridWithoutExpanderTemplate;
                 case EnParameterTypeEnum.VariableGroupWithoutDependents:
                     return VariableGroupNestedGridTemplate;
-                  case EnParameterTypeEnum.Categorial:
+                  case EnParameterTypeEnum.CategoricalVariable:
                     return VariableGroupCategoricalTemplate;
                 case EnParameterTypeEnum.VariableGroupFixPriorityThreshold:
                     return VariableGroupGridWithoutExpanderTemplate;                
-                case EnParameterTypeEnum.VariableGroupInteraction:
+                case EnParameterTypeEnum.Interaction:
                     return VariableGroupInteractionTemplate;
-                case EnParameterTypeEnum.VariableGroupInteractionPV:
+                case EnParameterTypeEnum.InteractionPV:
                     return VariableGroupInteractionPVTemplate;
                 default:
                     return VariableGroupGridTemplate;

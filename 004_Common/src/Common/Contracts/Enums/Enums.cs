@@ -87,7 +87,25 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Enums
         InteractionPV,
         DependentLogisticRegression,
         AlmanacVars,
-        NOTSELECTED // this is, actually, an alternative form for UNKNOWN value.
+        NOTSELECTED, // this is, actually, an alternative form for UNKNOWN value.
+        // The template kinds that VariableGroupTemplateSelector chooses a variable group's template by
+        Grid,
+        Covariate,
+        CovariateGroup,
+        CovariateGroupWithDependents,
+        SingleControl,
+        ParametersGroup,
+        VariableGroup,
+        VariableGroupWithDependents,
+        VariableGroupWithDependentsWithPriority,
+        VariableGroupWithDependentsFixedPriority,
+        ProteinVariableGroupWithDependentsFixedPriority,
+        VariableGroupCheckPickOne,
+        DataFilter,
+        VariableGroupFixPriorityDate,
+        DevelopmentTime,
+        VariableGroupWithoutDependents,
+        VariableGroupFixPriorityThreshold
     }
 
     public enum EnIDBFileVariableSelectionTypes
