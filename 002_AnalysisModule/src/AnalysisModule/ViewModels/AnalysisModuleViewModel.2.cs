@@ -188,6 +188,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 OnPropertyChanged("IsComputePercentsWithinBenchmarksVisible");
                 OnPropertyChanged("EventValueOptionIndex");
                 OnPropertyChanged("IsLogRegSubGroupCheckBoxVisible");
+                OnPropertyChanged("IsLinkVisible");
                 IsExcludeMissingChecked = true;
                 IsOnlyTwoGroupsChecked = false;
                 IsReportCasesWithMissingsChecked = false;

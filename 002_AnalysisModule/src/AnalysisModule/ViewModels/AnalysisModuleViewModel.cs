@@ -292,15 +292,18 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                                        StatisticTypeEnum.UNKNOWN) &&
                                       SelectedStatisticType ==
                                       StatisticTypeEnum.LogisticRegression &&
-                                      (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.UsePVs ||
-                                       (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NoneUsed
-                                        && IsLogRegNonPVSelected));
+                                      (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.NoneUsed ||
+                                       (SelectedPlausibleValueOption == PlausibleValueOptionsEnum.UsePVs
+                                        && !IsLogRegPVSelected));
 
         public bool IsCutpointVisible => (SelectedStatisticType != StatisticTypeEnum.UNKNOWN) &&
                                          SelectedStatisticType ==
                                          StatisticTypeEnum.LogisticRegression &&
                                          (SelectedPlausibleValueOption ==
-                                          PlausibleValueOptionsEnum.NoneUsed) && IsLogRegPVSelected;
+                                          PlausibleValueOptionsEnum.UsePVs) && IsLogRegPVSelected;
+
+        public bool IsLogRegSubGroupCheckBoxVisible => SelectedStatisticType == StatisticTypeEnum.LogisticRegression &&
+                                                       SelectedPlausibleValueOption == PlausibleValueOptionsEnum.UsePVs;
 
         public bool IsLogRegPVSelected
         {

@@ -399,15 +399,15 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         /// <param name="selectedNumberOfVariables">The number of selected variables.</param>
         private bool CheckMaximumCapacity(EnParameterTypeEnum type, int selectedNumberOfVariables)
         {
-            var selectedVariableGroup = VariableGroups.FirstOrDefault(vg => vg.HasSubGroups == false &&
-                                                                            vg.ParentGroup != null);
+            var selectedVariableGroup = VariableGroups.FirstOrDefault(vg => vg.Type == type ||
+                                                                            vg.SubVariableGroups.Any(s => s.Type == type));
 
             if (type == EnParameterTypeEnum.NOTSELECTED) return false;
             if (selectedVariableGroup == null) return false;
 
             if (selectedVariableGroup.HasSubGroups)
             {
-                selectedVariableGroup = selectedVariableGroup.SubVariableGroups.Where(vg => vg.HasSubGroups == false)
+                selectedVariableGroup = selectedVariableGroup.SubVariableGroups.Where(vg => vg.Type == type)
                     .FirstOrDefault();
 
                 if (selectedVariableGroup == null) return false;
