@@ -189,6 +189,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 OnPropertyChanged("EventValueOptionIndex");
                 OnPropertyChanged("IsLogRegSubGroupCheckBoxVisible");
                 OnPropertyChanged("IsLinkVisible");
+                OnPropertyChanged("IsPlausibleValueOptionVisible");
+                OnPropertyChanged("IsEventVisible");
+                OnPropertyChanged("IsCutpointVisible");
                 IsExcludeMissingChecked = true;
                 IsOnlyTwoGroupsChecked = false;
                 IsReportCasesWithMissingsChecked = false;
