@@ -13,6 +13,7 @@ using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss;
 using LANTENOR.IDBAnalyzer.Shared.LogProvider;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -84,7 +85,7 @@ namespace LANTENOR.IDBAnalyzer.Tests
         [Theory]
         [InlineData(typeof(SpssMergeScriptingProcess), "File Name(s) : ASGAUTM7 ASGBFLM7*/", "\\ASGALL\".", "/DROP=IDSTUD", "\\ACGALL\".", "\\ATGALL\".", "\\ASGACG\".", "SORT CASES BY IDCNTRY IDSCHOOL.", "/FILE=\"", "\\ATGALL\"", "\\ATGACG\".", "timss_merged.sav")]
         [InlineData(typeof(SasMergeScriptingProcess), "set ASGAUTM7 ASGBFLM7;run;", "'ASGALL'", "\"IDSTUD\"", "'ACGALL'", "'ATGALL'", "'ASGACG'", ";by IDCNTRY IDSCHOOL;run;", "'ACGALL'", "'ATGALL'", "'ATGACG'", "%IELOADLABEL(timss_merged")]
-        [InlineData(typeof(RMergeScriptingProcess), "ASGAUTM7, ASGBFLM7 <-  lapply(", "\"ASGALL\" <- merge_sas(", "TYPE=IDSTUD", "\"ACGALL\"", "\"ATGALL\"", "\"ASGACG\" <- merge(", "by=c(IDCNTRY), c(IDSCHOOL)", "infiles <- \"ACGALL\"", "\"ATGALL\"", "\"ATGACG\" <- merge(", "timss_merged$COUNTRYLABEL")]
+        [InlineData(typeof(RMergeScriptingProcess), "lapply(temp, data.io::read_sas), c(\"ASGAUTM7\", \"ASGBFLM7\"))", "\"ASGALL\" <- merge_sas(", "TYPE=IDSTUD", "\"ACGALL\"", "\"ATGALL\"", "\"ASGACG\" <- merge(", "by=c(\"IDCNTRY\", \"IDSCHOOL\")", "infiles <- \"ACGALL\"", "\"ATGALL\"", "\"ATGACG\" <- merge(", "timss_merged <- ATGACG", "timss_merged$COUNTRYLABEL")]
         public void MergeSyntax_NamesTheSelectedCountriesFilesVariablesAndOutputsInStepOrder(Type package, params string[] inOrder)
         {
             XmlElement root;
@@ -150,6 +151,19 @@ namespace LANTENOR.IDBAnalyzer.Tests
                 int next = script.IndexOf(part, at + 1, StringComparison.Ordinal);
                 Assert.True(next > at, part + " after " + at + " in\n" + script);
                 at = next;
+            }
+            if (package == typeof(RMergeScriptingProcess))
+            {
+                // the R syntax parses in R
+                File.WriteAllText(outDir + ".R", script);
+                ProcessStartInfo start = new ProcessStartInfo("Rscript", "-e \"invisible(parse(file='" + outDir + ".R'))\"") { UseShellExecute = false, RedirectStandardError = true };
+                using (Process r = Process.Start(start))
+                {
+                    string errors = r.StandardError.ReadToEnd();
+                    r.WaitForExit();
+                    Assert.True(r.ExitCode == 0, errors);
+                }
+                File.Delete(outDir + ".R");
             }
         }
     }

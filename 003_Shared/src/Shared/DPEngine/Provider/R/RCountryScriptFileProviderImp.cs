@@ -9,7 +9,7 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.R
 {
     /// <summary>
     /// Writes the country labels of the selected countries as R code: the data frame Country40 (code, labels)
-    /// that the R merge scripts match with CNTRYID.
+    /// that the R merge scripts match with IDCNTRY.
     /// </summary>
     public class RCountryScriptFileProviderImp : ICountryScriptFileProvider
     {

@@ -37,9 +37,9 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R
             string type = step.FileType.Population.Survey.Study.ID + step.FileType.Population.Survey.ID;
             string countriesString = GetCountries(step.FileType).Trim();
             this.Script.Append("# Combine all the countries of the same type into a master dataset\r\n");
-            this.Script.Append(string.Format("\r\nsetwd(\"{0}\")\r\ntemp <- list.files(pattern=\"*.sas7bdat\")\r\n",step.DataSourceDir.Replace('\\', '/')));
+            this.Script.Append(string.Format("\r\nsetwd(\"{0}\")\r\ntemp <- paste0(c(\"{1}\"), \".sas7bdat\")\r\n",step.DataSourceDir.Replace('\\', '/'), countriesString.Replace(" ", "\", \"")));
             
-            this.Script.Append(string.Format("{0} <-  lapply(temp, data.io::read_sas)\r\n", countriesString.Replace(" ", ", ").TrimEnd()));
+            this.Script.Append(string.Format("list2env(setNames(lapply(temp, data.io::read_sas), c(\"{0}\")), globalenv())\r\n", countriesString.Replace(" ", "\", \"")));
             this.Script.Append(string.Format("setwd(\"{0}\")\r\n", ProjectManager.Instance.MergeOutputDirectory.Replace('\\', '/')));
             this.Script.Append(string.Format("{0} <- merge_sas(", string.Format("\"{0}\"", step.Outfile)));
             this.Script.Append(string.Format("TYPE={0}, mm=0, source='', ", GetVariables(step.FileType)));
@@ -66,10 +66,10 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R
                 }
                 Script.Append("# Prepare country specific label section \r\n");
                 Script.Append(string.Format("setwd(\"{0}\")\r\n", ProjectManager.Instance.MergeOutputDirectory.Replace('\\', '/')));
-                Script.Append(string.Format("library(data.Country40, lib={0})\r\n", string.Format("\"{0}\"", step.Outfile)));
+                Script.Append(string.Format("source(\"{0}\")\r\n{1} <- {2}\r\n", Shared.DPEngine.Provider.R.RCountryScriptFileProviderImp.FileName, Path.GetFileNameWithoutExtension(step.OutputFileName), step.Outfile));
                 Script.Append(string.Format("setwd(\"{0}\")\r\n", ProjectManager.Instance.MergeOutputDirectory.Replace('\\', '/')));
-                Script.Append(string.Format("{0}$COUNTRYLABEL40 <- Country40$labels[match({0}$CNTRYID, Country40$code)]\r\n" +
-                    "detach(package:data.Country40)\r\n" +
+                Script.Append(string.Format("{0}$COUNTRYLABEL40 <- Country40$labels[match({0}$IDCNTRY, Country40$code)]\r\n" +
+                    "rm(Country40)\r\n" +
                     "{0}$COUNTRYLABEL <- factor({0}$COUNTRYLABEL40)\r\n", Path.GetFileNameWithoutExtension(step.OutputFileName)));
             }
 

@@ -36,15 +36,15 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R
             mergeString = string.Empty;
             if (mergeAttributes.Length == 1)
             {
-                mergeString = string.Format("{0}", mergeAttributes[0].ToUpper());
+                mergeString = string.Format("\"{0}\"", mergeAttributes[0].ToUpper());
             }
             else
             {
                 foreach (string att in mergeAttributes)
                 {
-                    mergeString += "c(";
+                    mergeString += mergeString.Length == 0 ? "c(\"" : ", \"";
                     mergeString += att.ToUpper();
-                    mergeString += "), ";
+                    mergeString += "\"";
                 }
                 mergeString += ")";
             }
@@ -53,7 +53,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R
             this.Script.Append(string.Format("setwd(\"{0}\")\r\n", ProjectManager.Instance.MergeOutputDirectory.Replace('\\', '/')));
             this.Script.Append(string.Format("infiles <- c({0})\r\n", string.Format("{0}, {1}", string.Format("\"{0}\"", step.File1), string.Format("\"{0}\"", step.File2))));
             this.Script.Append(string.Format("setwd(\"{0}\")\r\n", ProjectManager.Instance.MergeOutputDirectory.Replace('\\', '/')));
-            this.Script.Append(string.Format("{0} <- merge(infiles[1], infiles[2], ", string.Format("\"{0}\"", step.Outfile)));
+            this.Script.Append(string.Format("{0} <- merge(get(infiles[1]), get(infiles[2]), ", string.Format("\"{0}\"", step.Outfile)));
             this.Script.Append(string.Format("by={0})\r\n", mergeString));
             this.Script.Append("\r\n");
 
@@ -77,10 +77,10 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R
                 }
                 Script.Append("# Prepare country specific label section \r\n");
                 Script.Append(string.Format("setwd(\"{0}\")\r\n", ProjectManager.Instance.MergeOutputDirectory.Replace('\\', '/')));
-                Script.Append(string.Format("library(data.Country40, lib={0})\r\n", string.Format("\"{0}\"", step.Outfile)));
+                Script.Append(string.Format("source(\"{0}\")\r\n{1} <- {2}\r\n", Shared.DPEngine.Provider.R.RCountryScriptFileProviderImp.FileName, Path.GetFileNameWithoutExtension(step.OutputFileName), step.Outfile));
                 Script.Append(string.Format("setwd(\"{0}\")\r\n", ProjectManager.Instance.MergeOutputDirectory.Replace('\\', '/')));
-                Script.Append(string.Format("{0}$COUNTRYLABEL40 <- Country40$labels[match({0}$CNTRYID, Country40$code)]\r\n" +
-                    "detach(package:data.Country40)\r\n" +
+                Script.Append(string.Format("{0}$COUNTRYLABEL40 <- Country40$labels[match({0}$IDCNTRY, Country40$code)]\r\n" +
+                    "rm(Country40)\r\n" +
                     "{0}$COUNTRYLABEL <- factor({0}$COUNTRYLABEL40)\r\n", Path.GetFileNameWithoutExtension(step.OutputFileName)));
             }
         }

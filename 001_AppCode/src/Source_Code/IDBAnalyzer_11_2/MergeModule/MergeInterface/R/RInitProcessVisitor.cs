@@ -47,7 +47,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R
             this.Script.Append(" ");
             this.Script.Append("\r\n#---------------------------------------------------------");
             this.Script.Append("\r\n#");
-            this.Script.Append(" ---------------------------------------------------------");
+            this.Script.Append("# ---------------------------------------------------------");
             this.Script.Append("\r\n");
             this.Script.Append("# Setting up directory structure ");
             this.Script.Append("\r\n");
