@@ -6,7 +6,5 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Helper
         public const string VARIABLE_CHOOSER = "ItemColumnChooser";
         /// <summary>Name of the grid column menu's filter editor item.</summary>
         public const string SHOW_FILTER_EDITOR = "ItemFilterEditor";
-        /// <summary>Data provider name of a PostgreSQL data base.</summary>
-        public const string POSTGRESQL_DB = "PostgreSQL";
     }
 }
