@@ -28,12 +28,12 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.R
         /// </summary>
         public static DataFile OpenFile(string filename)
         {
-            byte[] start = new byte[16];
+            byte[] start = new byte[32];
             using (Stream stream = File.OpenRead(filename))
             {
                 stream.Read(start, 0, start.Length);
             }
-            if (start.Take(12).All(b => b == 0) && start[12] == 0xC2 && start[13] == 0xEA)
+            if (Sas7bdatFile.IsSasDataSet(start))
                 return new Sas7bdatFile(filename);
             return new RDataFile(filename);
         }
