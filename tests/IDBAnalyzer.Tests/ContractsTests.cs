@@ -45,7 +45,6 @@ namespace LANTENOR.IDBAnalyzer.Tests
             Study study = LoadTimss(configuration);
 
             Assert.Equal("TIMSS", study.ID);
-            Assert.Equal(1, study.StudyID);
             Assert.Equal("M", study.AnalysisTypesAbbreviation);
             Assert.Equal("400 475 550 625", study.CutPoints[0, 0]);
             Survey survey = Assert.Single(study.Surveys);

@@ -11,7 +11,6 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
         private string _name = string.Empty;
         private string _filePattern = string.Empty;
         private bool _levels = false;
-        private int _studyID = 0;
         private bool _selected = false;
         private string[,] _variableTypePattern = null;
         private string[,] _cutPoints = null;
@@ -35,15 +34,6 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
             _variableTypePattern = configuration.GetVariableTypes(id);
             _cutPoints = configuration.GetCutPointSets(id);
 
-            string[,] studies = configuration.GetStudies();
-            for (int i = 0; i < studies.GetLength(0); i++)
-            {
-                if (studies[i, 0] == id)
-                {
-                    _studyID = i + 1;
-                }
-            }
-
             string[,] surveys = configuration.GetSurveys(id);
             for (int i = 0; i < surveys.GetLength(0); i++)
             {
@@ -61,7 +51,6 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
             _filePattern = reference.FilePattern;
             _name = reference.Name;
             _levels = reference.Levels;
-            _studyID = reference.StudyID;
             _variableTypePattern = reference.VariableTypePattern;
             _cutPoints = reference.CutPoints;
             _surveys.Add(new Survey(this, ft, filename));
@@ -72,11 +61,6 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
         public string ID
         {
             get { return _ID; }
-        }
-
-        public int StudyID
-        {
-            get { return _studyID; }
         }
 
         public string Name
