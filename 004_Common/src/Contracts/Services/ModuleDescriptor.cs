@@ -10,12 +10,8 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Services
         public ModuleDescriptor(IModuleMetadata metadata)
         {
             Name = metadata.Name;
-            DisplayName = metadata.DisplayName;
-            ImagePath = metadata.ImagePath;
         }
 
         public string Name { get; private set; }
-        public string DisplayName { get; private set; }
-        public string ImagePath { get; private set; }
     }
 }
