@@ -78,7 +78,7 @@ namespace DevExpress.Data.Filtering
         /// <summary>
         /// The value of the row's property named field, or null when the row has no such property.
         /// </summary>
-        internal static object GetFieldValue(object row, string field)
+        private static object GetFieldValue(object row, string field)
         {
             return row == null || string.IsNullOrEmpty(field) ? null : TypeDescriptor.GetProperties(row)[field]?.GetValue(row);
         }

@@ -60,7 +60,7 @@ namespace DevExpress.Xpf.Bars
         internal MenuItem CreateMenuItem()
         {
             var menuItem = new MenuItem { Header = Content };
-            menuItem.Click += (sender, e) => ItemClick?.Invoke(this, new ItemClickEventArgs(this));
+            menuItem.Click += (sender, e) => ItemClick?.Invoke(this, new ItemClickEventArgs());
             return menuItem;
         }
     }
@@ -69,14 +69,5 @@ namespace DevExpress.Xpf.Bars
 
     public class ItemClickEventArgs : EventArgs
     {
-        public ItemClickEventArgs(BarButtonItem item)
-        {
-            Item = item;
-        }
-
-        /// <summary>
-        /// The item clicked.
-        /// </summary>
-        public BarButtonItem Item { get; }
     }
 }

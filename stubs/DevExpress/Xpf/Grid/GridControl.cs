@@ -503,11 +503,10 @@ namespace DevExpress.Xpf.Grid
         private void DataGrid_SourceUpdated(object sender, DataTransferEventArgs e)
         {
             DataGridCell cell = LayoutHelper.FindParentObject<DataGridCell>(e.TargetObject);
-            GridColumn column = Columns.FirstOrDefault(candidate => candidate.DataGridColumn == cell?.Column);
 
-            if (column != null)
+            if (Columns.Any(candidate => candidate.DataGridColumn == cell?.Column))
             {
-                View?.RaiseCellValueChanged(new CellValueChangedEventArgs(cell.DataContext, column, CriteriaOperator.GetFieldValue(cell.DataContext, column.FieldName)));
+                View?.RaiseCellValueChanged(new CellValueChangedEventArgs());
             }
         }
     }

@@ -71,20 +71,5 @@ namespace DevExpress.Xpf.Grid
     /// </summary>
     public class CellValueChangedEventArgs : EventArgs
     {
-        public CellValueChangedEventArgs(object row, GridColumn column, object value)
-        {
-            Row = row;
-            Column = column;
-            Value = value;
-        }
-
-        public object Row { get; }
-
-        public GridColumn Column { get; }
-
-        /// <summary>
-        /// The row's new value in the column's field.
-        /// </summary>
-        public object Value { get; }
     }
 }
