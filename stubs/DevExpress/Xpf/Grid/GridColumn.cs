@@ -9,7 +9,6 @@ namespace DevExpress.Xpf.Grid
 {
     /// <summary>
     /// A column of a GridControl, headed by Header (else FieldName). Its cells can be edited only when AllowEditing is True.
-    /// Width is in pixels (NaN: sized to its content; 0 hides it like Visible = false).
     /// </summary>
     public class GridColumn : FrameworkContentElement
     {
@@ -21,12 +20,6 @@ namespace DevExpress.Xpf.Grid
 
         public static readonly DependencyProperty AllowEditingProperty = DependencyProperty.Register(
             "AllowEditing", typeof(DefaultBoolean), typeof(GridColumn), new PropertyMetadata(DefaultBoolean.Default, OnColumnPropertyChanged));
-
-        public static readonly DependencyProperty WidthProperty = DependencyProperty.Register(
-            "Width", typeof(double), typeof(GridColumn), new PropertyMetadata(double.NaN, OnColumnPropertyChanged));
-
-        public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register(
-            "Visible", typeof(bool), typeof(GridColumn), new PropertyMetadata(true, OnColumnPropertyChanged));
 
         private readonly ContentPresenter headerPresenter = new ContentPresenter();
 
@@ -59,18 +52,6 @@ namespace DevExpress.Xpf.Grid
             set { SetValue(AllowEditingProperty, value); }
         }
 
-        public double Width
-        {
-            get { return (double)GetValue(WidthProperty); }
-            set { SetValue(WidthProperty, value); }
-        }
-
-        public bool Visible
-        {
-            get { return (bool)GetValue(VisibleProperty); }
-            set { SetValue(VisibleProperty, value); }
-        }
-
         internal GridControl Grid { get; set; }
 
         /// <summary>
@@ -101,22 +82,9 @@ namespace DevExpress.Xpf.Grid
         private static void OnColumnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var column = (GridColumn)d;
-            DataGridTextColumn shown = column.DataGridColumn;
 
             column.headerPresenter.Content = column.Header ?? column.FieldName;
-            shown.IsReadOnly = column.AllowEditing != DefaultBoolean.True;
-            shown.Visibility = column.Visible ? Visibility.Visible : Visibility.Collapsed;
-
-            if (double.IsNaN(column.Width))
-            {
-                shown.ClearValue(System.Windows.Controls.DataGridColumn.WidthProperty);
-                shown.ClearValue(System.Windows.Controls.DataGridColumn.MinWidthProperty);
-            }
-            else
-            {
-                shown.MinWidth = 0;
-                shown.Width = new DataGridLength(column.Width);
-            }
+            column.DataGridColumn.IsReadOnly = column.AllowEditing != DefaultBoolean.True;
         }
     }
 }
