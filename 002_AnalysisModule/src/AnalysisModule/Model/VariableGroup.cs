@@ -55,8 +55,6 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
 
         public VariableGroup VariableGroupParent { get; private set; }
 
-        public VariableGroup ParentGroup => VariableGroupParent;
-
         public bool IsVariableGroupSubGroup => VariableGroupParent != null;
 
         public ObservableCollection<VariableGroup> SubVariableGroups { get; private set; }
