@@ -9,19 +9,16 @@ namespace LANTENOR.IDBAnalyzer.Shell
     /// </summary>
     public class MessageBroker : IMessageBroker
     {
-        private readonly List<Tuple<object, Type, Action<object>>> _receivers = new List<Tuple<object, Type, Action<object>>>();
+        private readonly List<Action<object>> _receivers = new List<Action<object>>();
 
         /// <summary>
         /// Sends a message to every receiver added for its type (or a type it derives from).
         /// </summary>
         public void Publish<T>(T message) where T : IMessage
         {
-            foreach (Tuple<object, Type, Action<object>> receiver in _receivers.ToArray())
+            foreach (Action<object> receive in _receivers.ToArray())
             {
-                if (receiver.Item2.IsInstanceOfType(message))
-                {
-                    receiver.Item3(message);
-                }
+                receive(message);
             }
         }
 
@@ -30,7 +27,13 @@ namespace LANTENOR.IDBAnalyzer.Shell
         /// </summary>
         public void AddReceiver<T>(object receiver, Action<T> callback)
         {
-            _receivers.Add(Tuple.Create(receiver, typeof(T), (Action<object>)(message => callback((T)message))));
+            _receivers.Add(message =>
+            {
+                if (message is T)
+                {
+                    callback((T)message);
+                }
+            });
         }
     }
 }
