@@ -68,12 +68,11 @@ namespace LANTENOR.IDBAnalyzer.MergeModule
     }
 
     /// <summary>
-    /// Data provider names (ProjectManager.SelectedDataProvider.DataProviderName)
+    /// Data provider names (ProjectManager.SelectedDataProvider.DataProviderName) that CombineRule compares with
     /// </summary>
     public static class DataProviderType
     {
-        public const string SPSS = "SPSS.NETFramework";
-        public const string SAS = "SAS/SAS7bdat.dll";
+        public const string SPSS = Contracts.Model.IDBConstants.SPSSDataProviderName;
         public const string R = "R/R_DATA";
     }
 }

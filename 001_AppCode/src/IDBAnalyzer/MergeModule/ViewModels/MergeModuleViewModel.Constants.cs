@@ -19,8 +19,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.ViewModels
         private const string CivEdStudy_Name = "CIVED";
         private const string TIPIDataExplorer_Name = Contracts.Model.IDBConstants.TIPIStudyID;
 
-        private const string SPSSFolder = DataProviderType.SPSS;
-        private const string SASFolder = DataProviderType.SAS;
+        private const string SPSSFolder = Contracts.Model.IDBConstants.SPSSDataProviderName;
+        private const string SASFolder = Contracts.Model.IDBConstants.SASDataProviderName;
         private const string Report = DataProviderType.R;
 
         // The merged data file is named "{syntax name}{Definition_Output}{.sav|.sas7bdat|.rda}" (MergeModuleService.SelectOutputFile),
