@@ -1,7 +1,5 @@
 namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext
 {
-    using System.Text;
-
     using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Processes;
     using LANTENOR.IDBAnalyzer.MergeModule.Services;
 
@@ -23,9 +21,5 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext
         void BuildProcessModel(MergeModuleService context);
         void BuildScript();
         string GetScript();
-        void Debug(ref StringBuilder sb);
-        void RunScript();
-        void StopAndQuitProcess();
-        void InterruptProcess();
     }
 }
