@@ -106,7 +106,6 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Views
             {
                 return;
             }
-            ViewModel.TriggeredByUser = true;
             e.Handled = true;
             if (tab == countriesTab)
             {
