@@ -54,6 +54,7 @@ namespace DevExpress.Xpf.Grid
             "EndSorting", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(GridControl));
 
         private readonly List<GridColumn> shownColumns = new List<GridColumn>();
+        private readonly List<GridColumn> generatedColumns = new List<GridColumn>();
         private ListCollectionView rows;
         private CriteriaOperator filter;
         private bool syncingSelection;
@@ -77,6 +78,7 @@ namespace DevExpress.Xpf.Grid
             DataGrid.SelectionChanged += DataGrid_SelectionChanged;
             DataGrid.ContextMenuOpening += DataGrid_ContextMenuOpening;
             DataGrid.CellEditEnding += DataGrid_CellEditEnding;
+            DataGrid.AutoGeneratingColumn += DataGrid_AutoGeneratingColumn;
             DataGrid.AddHandler(Binding.SourceUpdatedEvent, new EventHandler<DataTransferEventArgs>(DataGrid_SourceUpdated));
             DataGrid.AddHandler(MouseMoveEvent, new MouseEventHandler((sender, e) => View?.RaiseMouseMove(e)), true);
             DataGrid.AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler((sender, e) => View?.RaiseMouseLeftButtonDown(e)), true);
@@ -212,7 +214,7 @@ namespace DevExpress.Xpf.Grid
             var table = View as TableView;
             DataGrid.CanUserSortColumns = table?.AllowSorting ?? true;
 
-            foreach (GridColumn column in Columns)
+            foreach (GridColumn column in FilterColumns)
             {
                 column.ShowFilterBox(table != null && table.ShowAutoFilterRow, table == null || table.AllowColumnFiltering);
             }
@@ -225,7 +227,7 @@ namespace DevExpress.Xpf.Grid
         {
             if (!syncingFilterBoxes)
             {
-                SetCurrentValue(FilterStringProperty, new CriteriaOperator(Columns
+                SetCurrentValue(FilterStringProperty, new CriteriaOperator(FilterColumns
                     .Where(column => !string.IsNullOrEmpty(column.FieldName) && !string.IsNullOrEmpty(column.FilterBox.Text))
                     .Select(column => new KeyValuePair<string, string>(column.FieldName, column.FilterBox.Text))).ToString());
             }
@@ -270,7 +272,7 @@ namespace DevExpress.Xpf.Grid
 
             grid.syncingFilterBoxes = true;
 
-            foreach (GridColumn column in grid.Columns)
+            foreach (GridColumn column in grid.FilterColumns)
             {
                 column.FilterBox.Text = grid.filter?.TextFor(column.FieldName) ?? string.Empty;
             }
@@ -331,6 +333,27 @@ namespace DevExpress.Xpf.Grid
             {
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(e.Property.Name));
             }
+        }
+
+        /// <summary>
+        /// The columns with a box in the auto filter row: the declared ones, else the generated ones.
+        /// </summary>
+        private IEnumerable<GridColumn> FilterColumns => Columns.Count > 0 ? (IEnumerable<GridColumn>)Columns : generatedColumns;
+
+        /// <summary>
+        /// A column generated for a property of the rows (no Columns declared) is shown as a read-only GridColumn,
+        /// so that it has its box in the auto filter row too.
+        /// </summary>
+        private void DataGrid_AutoGeneratingColumn(object sender, DataGridAutoGeneratingColumnEventArgs e)
+        {
+            generatedColumns.RemoveAll(column => !DataGrid.Columns.Contains(column.DataGridColumn));
+
+            var generated = new GridColumn { FieldName = e.PropertyName, Grid = this };
+            generatedColumns.Add(generated);
+            e.Column = generated.DataGridColumn;
+
+            var table = View as TableView;
+            generated.ShowFilterBox(table != null && table.ShowAutoFilterRow, table == null || table.AllowColumnFiltering);
         }
 
         private void ShowColumns()
