@@ -64,7 +64,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             if (rowGroup == null) { return; }
             if (rowGroup.HasSubGroups)
             {
-                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.Weight).FirstOrDefault();
+                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.ContinuousVariable).FirstOrDefault();
                 if (rowGroup == null) { return; }
             }
 
@@ -93,7 +93,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             if (rowGroup == null || !rowGroup.IsVariableGroupExpanded) { return; }
             if (rowGroup.HasSubGroups)
             {
-                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.Weight).FirstOrDefault();
+                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.ContinuousVariable).FirstOrDefault();
                 if (rowGroup == null) { return; }
             }
 
@@ -136,7 +136,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     selectedItemList.Add(categoricalVariable);
                 }
                 variableGroup.ChangeCategoricalVariableSelection(selectedItemList);
-                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Independent)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.CategoricalVariable);
                 if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                 {
                     foreach (var interaction in intGroup.VariableGroupInteractions)
@@ -149,7 +149,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     }
                 }
 
-                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Independent)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.ContinuousVariable);
                 if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                 {
                     foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
@@ -172,9 +172,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         variableGroup.VariableGroupVariables.Add(variable);
                     }
                 }            
-                if (variableGroup.Type == EnParameterTypeEnum.Weight)
+                if (variableGroup.Type == EnParameterTypeEnum.ContinuousVariable)
                 {
-                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Independent)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.CategoricalVariable);
                     if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                     {
                         foreach (var interaction in intGroup.VariableGroupInteractions)
@@ -187,7 +187,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         }
                     }
 
-                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Independent)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.ContinuousVariable);
                     if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                     {
                         foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
@@ -225,7 +225,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 }
                 OnPropertyChanged(nameof(SelectedStatisticType));
 
-                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Independent)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.CategoricalVariable);
                 if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                 {
                     foreach (var interaction in intGroup.VariableGroupInteractions)
@@ -243,7 +243,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     }
                 }
 
-                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Independent)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.ContinuousVariable);
                 if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                 {
                     foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
@@ -270,9 +270,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         MessageBox.Show(String.Format(Resource.Msg_VariableNotDeselectable, variable.Name), Resource.Msg_Title);
                     }
                 }
-                if (variableGroup.Type == EnParameterTypeEnum.Weight)
+                if (variableGroup.Type == EnParameterTypeEnum.ContinuousVariable)
                 {
-                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Interaction);
+                    var intGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Independent)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.CategoricalVariable);
                     if (intGroup != null && intGroup.VariableGroupInteractions.Any())
                     {
                         foreach (var interaction in intGroup.VariableGroupInteractions)
@@ -289,7 +289,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                         }
                     }
 
-                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Analysis)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.InteractionPV);
+                    var intPVGroup = VariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.Independent)?.SubVariableGroups.FirstOrDefault(x => x.Type == EnParameterTypeEnum.ContinuousVariable);
                     if (intPVGroup != null && intPVGroup.VariableGroupInteractionsPV.Any())
                     {
                         foreach (var interactionPV in intPVGroup.VariableGroupInteractionsPV)
@@ -322,7 +322,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             if (rowGroup == null) { return; }
             if (rowGroup.HasSubGroups)
             {
-                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.Weight).FirstOrDefault();
+                rowGroup = rowGroup.SubVariableGroups.Where(x => x.Type == EnParameterTypeEnum.ContinuousVariable).FirstOrDefault();
                 if (rowGroup == null) { return; }
             }
 
