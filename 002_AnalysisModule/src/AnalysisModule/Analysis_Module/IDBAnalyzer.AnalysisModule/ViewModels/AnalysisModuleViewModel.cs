@@ -168,7 +168,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     split = str.Split(' ');
                     split = split.Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
-                    if (SelectedStatisticType == StatisticTypeEnum.PercentageAndMeans || SelectedStatisticType == StatisticTypeEnum.Correlations)
+                    if (SelectedStatisticType == StatisticTypeEnum.Benchmarks || SelectedStatisticType == StatisticTypeEnum.GroupDifferencesByPerformance)
                     {
                         foreach (string s in split)
                         {
@@ -234,7 +234,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 {
                     error = Resource.Error_NumercicValue;
                 }
-                else if (SelectedStatisticType == StatisticTypeEnum.PercentageAndMeans)
+                else if (SelectedStatisticType == StatisticTypeEnum.Benchmarks)
                 {
                     error = Resource.Error_NumercicValues;
                 }
