@@ -52,7 +52,7 @@ namespace LANTENOR.IDBAnalyzer.Shell
         }
 
         /// <summary>
-        /// Initializes the module at its first use and shows its view.
+        /// Initializes the module at each entry and shows its view.
         /// </summary>
         private void ShowModule(string name)
         {
@@ -64,9 +64,9 @@ namespace LANTENOR.IDBAnalyzer.Shell
             }
 
             IModule module = export.Value;
+            module.Initialize(_context);
             if (!_initializedModules.Contains(module))
             {
-                module.Initialize(_context);
                 _initializedModules.Add(module);
             }
 

@@ -92,7 +92,6 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
             {
                 _isVariableGroupSelected = value;
                 OnPropertyChanged("IsVariableGroupSelected");
-                SetDropAllowed?.Invoke(value);
             }
         }
 
@@ -111,7 +110,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Model
         public bool IsVariableGroupEnabled
         {
             get => _isVariableGroupEnabled;
-            set { _isVariableGroupEnabled = value; OnPropertyChanged("IsVariableGroupEnabled"); }
+            set { _isVariableGroupEnabled = value; OnPropertyChanged("IsVariableGroupEnabled"); SetDropAllowed?.Invoke(value); }
         }
 
         public bool IsVariableGroupExpanded

@@ -290,6 +290,32 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             }
         }
 
+        public bool IsMissingDataOptionsEnabled =>
+            SelectedStatisticType == StatisticTypeEnum.Correlations ||
+            SelectedStatisticType == StatisticTypeEnum.CorrelationsSpearman ||
+            SelectedStatisticType == StatisticTypeEnum.Regression;
+
+        public ObservableCollection<MissingDataOption> MissingDataOptions
+        {
+            get
+            {
+                if (_missingDataOptions == null)
+                {
+                    _missingDataOptions = new ObservableCollection<MissingDataOption>();
+
+                    var listwise = new MissingDataOption(MissingDataOptionsEnum.Listwise, Resource.MissingDataOption_Listwise);
+                    _missingDataOptions.Add(listwise);
+
+                    var pairwise = new MissingDataOption(MissingDataOptionsEnum.Pairwise, Resource.MissingDataOption_Pairwise);
+                    _missingDataOptions.Add(pairwise);
+
+                    var meanSubstitution = new MissingDataOption(MissingDataOptionsEnum.MeanSubstitution, Resource.MissingDataOption_MeanSubstituion);
+                    _missingDataOptions.Add(meanSubstitution);
+                }
+                return _missingDataOptions;
+            }
+        }
+
         public PlausibleValueOptionsEnum SelectedPlausibleValueOption
         {
             get { return _selectedPlausibleValueOption; }

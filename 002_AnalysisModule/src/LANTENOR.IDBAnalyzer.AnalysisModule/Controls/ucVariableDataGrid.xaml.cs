@@ -307,7 +307,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Controls
                     var datacontext = rootStackPanel1.DataContext;
                     (datacontext as AnalysisModuleViewModel).DropVariableGroup = group;
 
-                    if (group.IsVariableGroupSelected)
+                    if (group.IsVariableGroupEnabled)
                     {
                         (datacontext as AnalysisModuleViewModel).AllowDrop = true;
                         

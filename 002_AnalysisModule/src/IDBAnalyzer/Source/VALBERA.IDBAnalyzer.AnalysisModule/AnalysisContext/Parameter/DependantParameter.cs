@@ -78,6 +78,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Parameter
             switch (AnalyzeType)
             {
                 case AnalyzeTypeEnum.RegressionBackground:
+                case AnalyzeTypeEnum.LogisticRegression:
                     minimumCapacity = 1;
                     maximumCapacity = 1;
                     break;

@@ -1119,7 +1119,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                             }
                             else
                             {
-                                groupName = string.Format("{0}w", variable.Name.ToLower().Substring(0, variable.Name.Length - 2));
+                                groupName = string.Format("{0}[pv]", variable.Name.ToLower().Substring(0, variable.Name.Length - 2));
                             }
 
                             if (IDBMergeFileVariableRegistry.GETINSTANCE().Contains(groupName.ToLower()))
