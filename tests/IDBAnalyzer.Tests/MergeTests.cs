@@ -57,6 +57,7 @@ namespace LANTENOR.IDBAnalyzer.Tests
                 string[] fileTypes = population.FileTypes.Select(ft => ft.ID).ToArray();
                 string[,] combine = configuration.GetCombineRules(id, survey.ID, population.ID);
                 string[,] match = configuration.GetAttributeMergeRules(id, survey.ID, population.ID);
+                string[,] merge = configuration.GetParentChildMergeRules(id, survey.ID, population.ID);
                 Assert.True(combine.GetLength(0) > 0, id);
                 for (int i = 0; i < combine.GetLength(0); i++)
                 {
@@ -69,7 +70,46 @@ namespace LANTENOR.IDBAnalyzer.Tests
                 for (int i = 0; i < match.GetLength(0); i++)
                 {
                     Assert.Contains(match[i, 1], fileTypes);
-                    Assert.Contains(match[i, 2], fileTypes);
+                    Assert.True(fileTypes.Contains(match[i, 2]) || Enumerable.Range(0, i).Any(j => match[j, 3] == match[i, 2]), match[i, 2]);
+                }
+                // Each set of data file types that the user can select together (visible, enabled; FileType.CanBeSelected: no two
+                // list each other as not selectable with; nameid1's file type with it): the steps the rules make for it (match: MatchType
+                // selected, MatchStatus selected or produced; parent-child: both files produced; each step registers its output), and the
+                // one the scripting processes save (last parent-child step, else last match step, else last combine step) holds them all.
+                FileType[] takenIn = population.FileTypes.Where(ft => !ft.IsMergedFileType && ft.Visible && ft.Enabled).ToArray();
+                for (int bits = 1; bits < 1 << takenIn.Length; bits++)
+                {
+                    FileType[] set = takenIn.Where((ft, b) => (bits >> b & 1) == 1).ToArray();
+                    if (set.Any(a => a.SelectWith != string.Empty && !set.Any(b => b.ID == a.SelectWith) || set.Any(b => a.NotSelectableWith.Contains(b.ID) && b.NotSelectableWith.Contains(a.ID))))
+                    {
+                        continue;
+                    }
+                    FileRetriver.Instance.Clear();
+                    var holds = set.ToDictionary(ft => ft.ID, ft => new[] { ft.ID }.AsEnumerable());
+                    string saved = null, lastMatch = null, lastParentChild = null;
+                    for (int i = 0; i < combine.GetLength(0); i++)
+                    {
+                        if (holds.ContainsKey(combine[i, 1]))
+                        {
+                            holds[saved = new CombineProcessStep(set.Single(ft => ft.ID == combine[i, 1]), combine[i, 2], combine[i, 3], combine[i, 4], "", null).Outfile] = holds[combine[i, 1]];
+                        }
+                    }
+                    for (int i = 0; i < match.GetLength(0); i++)
+                    {
+                        if (set.Any(ft => ft.ID == match[i, 1]) && (set.Any(ft => ft.ID == match[i, 2]) || Common.Instance.IsFileProcessible(match[i, 2])))
+                        {
+                            holds[lastMatch = new AtttributeMergeProcessStep(set.Single(ft => ft.ID == match[i, 1]), match[i, 2], match[i, 3], match[i, 4], match[i, 5], "", null).Outfile] = holds[match[i, 1]].Union(holds[match[i, 2]]);
+                        }
+                    }
+                    for (int i = 0; i < merge.GetLength(0); i++)
+                    {
+                        if (FileRetriver.Instance.Contained(merge[i, 1]) && FileRetriver.Instance.Contained(merge[i, 2]))
+                        {
+                            holds[lastParentChild = new ParentChildMergeProcessStep(merge[i, 1], merge[i, 2], merge[i, 3], merge[i, 4], merge[i, 5], merge[i, 6], "", null).Outfile] = holds[merge[i, 1]].Union(holds[merge[i, 2]]);
+                        }
+                    }
+                    saved = lastParentChild ?? lastMatch ?? saved;
+                    Assert.True(saved != null && set.All(ft => holds[saved].Contains(ft.ID)), id + ": " + string.Join("+", set.Select(ft => ft.ID)) + " saves " + saved);
                 }
             }
             Assert.Equal(MergeModule.Constants.ICCSPopulationID, LoadStudy(configuration, IDBConstants.ICCSStudyID).Surveys.Single(s => s.ID == MergeModule.Constants.ICCSSurveyID).Populations[0].ID);
