@@ -1052,7 +1052,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to You have exceeded the number of variables allowed. The number of variables allowed here is .
+        ///   Looks up a localized string similar to You have exceeded the number of variables allowed. You can select up to 10 variables currently..
         /// </summary>
         public static string Msg_ExceedAllowedVarNumber {
             get {
