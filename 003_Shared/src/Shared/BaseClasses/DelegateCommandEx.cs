@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Input;
 
 namespace LANTENOR.IDBAnalyzer.Shared.BaseClasses
 {
@@ -7,31 +6,11 @@ namespace LANTENOR.IDBAnalyzer.Shared.BaseClasses
     /// A command with a typed parameter (e.g. the selected items of a list).
     /// Note the order of the arguments: execute first, unlike <see cref="DelegateCommand"/>.
     /// </summary>
-    public class DelegateCommandEx<T> : ICommand
+    public class DelegateCommandEx<T> : DelegateCommand
     {
-        private readonly Action<T> _execute;
-        private readonly Func<T, bool> _canExecute;
-
         public DelegateCommandEx(Action<T> execute, Func<T, bool> canExecute)
+            : base(parameter => canExecute((T)parameter), parameter => execute((T)parameter))
         {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute((T)parameter);
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute((T)parameter);
         }
     }
 }
