@@ -48,7 +48,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
             {
                 return;
             }
-            var dataFileFileType = FileTypes.FirstOrDefault(x => x.ID == indPop.ID);
+            var dataFileFileType = FileTypes.FirstOrDefault(x => x.ID == indPop.ID + "0000");
             if (dataFileFileType == null)
             {
                 isDataFilesFileTypeNull = true;
