@@ -29,7 +29,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Sas
             AtttributeMergeProcessStep atp = ps as AtttributeMergeProcessStep;
             Script.Append("proc contents data=");
             Script.Append("work._all_ out=contdat noprint memtype=data; quit;");
-            Script.Append(String.Format("data _null_;set contdat(where=(memname in ({0}))end=flag;if flag then call symput('CNTU',strip(_N_));run;\n", String.Format("{0} {1}", String.Format("'{0}'", atp.File1), String.Format("'{0}'", atp.File2))));
+            Script.Append(String.Format("data _null_;set contdat(where=(memname in ({0}))) end=flag;if flag then call symput('CNTU',strip(_N_));run;\n", String.Format("{0} {1}", String.Format("'{0}'", atp.File1), String.Format("'{0}'", atp.File2))));
             Script.Append("proc sort data=");
             Script.Append(String.Format("{0}", String.Format("'{0}'", atp.Outfile)));
             Script.Append(String.Format(";by {0};run;", atp.MergeBy));
