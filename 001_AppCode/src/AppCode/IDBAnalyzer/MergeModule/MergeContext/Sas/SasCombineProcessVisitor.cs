@@ -110,13 +110,13 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Sas
             {
                 if (item.Selected && item.IsAnalysisVariable && (!(item is IDBFileVariableGroup)))
                 {
-                    sb.Append("\"" + item.Name + "\"," + System.Environment.NewLine);
+                    sb.Append(item.Name + System.Environment.NewLine);
                 }
                 else if (item.Selected && item.IsAnalysisVariable && (item is IDBFileVariableGroup))
                 {
                     foreach (IDBFileVariable variable in (item as IDBFileVariableGroup).VariableGroup)
                     {
-                        sb.Append("\"" + variable.Name + "\"," + System.Environment.NewLine);
+                        sb.Append(variable.Name + System.Environment.NewLine);
                     }
 
                 }
