@@ -58,9 +58,9 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Sas
             Script.Append("%IDBSUGI32IALS_2023\n");
             Script.Append(@"data _null_;");
             Script.Append("run;");
-            Script.Append(")");
+            Script.Append("\n");
             Script.Append(@"/******************************************************/");
-            Script.Append(@"OPTIONS MERGENOBY = WARN");
+            Script.Append(@"OPTIONS MERGENOBY = WARN;");
             Script.Append("run;");
         }
 
