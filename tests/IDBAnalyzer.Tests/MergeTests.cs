@@ -124,7 +124,7 @@ namespace LANTENOR.IDBAnalyzer.Tests
         // Each package's scripting process walks it (the rules themselves need a MergeModuleService, which Mono can't build).
         [Theory]
         [InlineData(typeof(SpssMergeScriptingProcess), "File Name(s) : ASGAUTM7 ASGBFLM7*/", "\\ASGALL\".", "/DROP=IDSTUD", "\\ACGALL\".", "\\ATGALL\".", "\\ASGACG\".", "SORT CASES BY IDCNTRY IDSCHOOL.", "/FILE=\"", "\\ATGALL\"", "\\ATGACG\".", "timss_merged.sav")]
-        [InlineData(typeof(SasMergeScriptingProcess), "OPTIONS MERGENOBY = WARN;", "set ASGAUTM7 ASGBFLM7;run;", "'ASGALL'", ";by IDSTUD", "'ACGALL'", "'ATGALL'", "'ASG'))) end=flag;", "'ASGACG'", ";by IDCNTRY IDSCHOOL;run;", "'ACGALL'", "'ATGALL'", "'ATGACG'", "%IELOADLABEL(timss_merged")]
+        [InlineData(typeof(SasMergeScriptingProcess), "OPTIONS MERGENOBY = WARN;", "set ASGAUTM7 ASGBFLM7;run;", "'ASGALL'", ";by IDSTUD", "'ACGALL'", "'ATGALL'", "'ASG'))) end=flag;", "'ASGACG'", ";by IDCNTRY IDSCHOOL;run;", "proc contents data=", "('ACGALL'))) end=flag;", "'ATGALL'", "'ATGACG'", "%IELOADLABEL(timss_merged")]
         [InlineData(typeof(RMergeScriptingProcess), "lapply(temp, data.io::read_sas), c(\"ASGAUTM7\", \"ASGBFLM7\"))", "\"ASGALL\" <- merge_sas(", "TYPE=IDSTUD", "\"ACGALL\"", "\"ATGALL\"", "\"ASGACG\" <- merge(", "by=c(\"IDCNTRY\", \"IDSCHOOL\")", "infiles <- \"ACGALL\"", "\"ATGALL\"", "\"ATGACG\" <- merge(", "timss_merged <- ATGACG", "timss_merged$COUNTRYLABEL")]
         public void MergeSyntax_NamesTheSelectedCountriesFilesVariablesAndOutputsInStepOrder(Type package, params string[] inOrder)
         {

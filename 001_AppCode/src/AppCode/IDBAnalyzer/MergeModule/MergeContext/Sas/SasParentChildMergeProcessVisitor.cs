@@ -27,9 +27,9 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Sas
         protected override void CreateScript(ProcessStep ps)
         {
             ParentChildMergeProcessStep cps = ps as ParentChildMergeProcessStep;
-            Script.Append("data ");
+            Script.Append("proc contents data=");
             Script.Append("work._all_ out=contdat noprint memtype=data; quit;");
-            Script.Append(String.Format("data _null_;set contdat(where=(memname in ({0}))end=flag;if flag then call symput('CNTU',strip(_N_));run;\n", String.Format("'{0}'", cps.File)));
+            Script.Append(String.Format("data _null_;set contdat(where=(memname in ({0}))) end=flag;if flag then call symput('CNTU',strip(_N_));run;\n", String.Format("'{0}'", cps.File)));
             Script.Append("data _null_;if 0 then set ");
             Script.Append(String.Format("{0};", String.Format("'{0}'", cps.Table)));
             Script.Append("proc sort data=");
