@@ -266,7 +266,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     if (puf != null && puf.Selected)
                     {
                         if ((isUPBNull && isVINull) ||
-                            (!isUPBNull && !upb.Selected && !isVINull && !vi.Selected))
+                            ((upb == null || !upb.Selected) && (vi == null || !vi.Selected)))
                         {
                             puf.SetIsAnalysisVariableFlag(pufVariables, true);
                         }
