@@ -152,12 +152,12 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
 
                     if (countryFileType != null && countryFileType.Selected)
                     {
-                        internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, false);
+                        internationalFileType?.SetIsAnalysisVariableFlag(intWFilterVariables, false);
                         countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, true);
                     }
                     else
                     {
-                        internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, true);
+                        internationalFileType?.SetIsAnalysisVariableFlag(intWFilterVariables, true);
                         if (!countryIsEmpty)
                         {
                             countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, false);
@@ -174,7 +174,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     if (!studentIsEmpty)
                         countryTargetCitizenshipFileType.SetIsAnalysisVariableFlag(studentWFilterVariables, true);
 
-                    internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, false);
+                    internationalFileType?.SetIsAnalysisVariableFlag(intWFilterVariables, false);
                     if (!countryIsEmpty)
                     {
                         countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, false);
@@ -185,7 +185,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     if (!studentIsEmpty)
                         countryTargetCitizenshipFileType.SetIsAnalysisVariableFlag(studentWFilterVariables, false);
 
-                    internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, false);
+                    internationalFileType?.SetIsAnalysisVariableFlag(intWFilterVariables, false);
                     countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, true);
                 }
                 else
@@ -193,7 +193,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     if (!studentIsEmpty)
                         countryTargetCitizenshipFileType.SetIsAnalysisVariableFlag(studentWFilterVariables, false);
 
-                    internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, false);
+                    internationalFileType?.SetIsAnalysisVariableFlag(intWFilterVariables, false);
                     if (!countryIsEmpty)
                     {
                         countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, false);
@@ -239,7 +239,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                 if (selectedFileType.Selected && selectedFileType.ID != Constants.ICCSHumanWeightCountryID ||
                    (!selectedFileType.Selected && (nationalMathTargetCitizenshipFileType != null && nationalMathTargetCitizenshipFileType.Selected || nationalMathCitizenshipEmojiFileType != null && nationalMathCitizenshipEmojiFileType.Selected || nationalMathCitizenshipTopicYoungChildrenFileType != null && nationalMathCitizenshipTopicYoungChildrenFileType.Selected || nationalMathCitizenshipYoungScientistsFileType != null && nationalMathCitizenshipYoungScientistsFileType.Selected || nationalMathCitizenshipSocialMobilityFileType != null && nationalMathCitizenshipSocialMobilityFileType.Selected)))
                 {
-                    countryTargetCitizenshipFileType.SetIsAnalysisVariableFlag(studentWFilterVariables, true);
+                    countryTargetCitizenshipFileType?.SetIsAnalysisVariableFlag(studentWFilterVariables, true);
                     if (!internationalIsEmpty)
                     {
                         internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, false);
@@ -253,7 +253,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                 {
                     if (internationalFileType != null && internationalFileType.Selected)
                     {
-                        countryTargetCitizenshipFileType.SetIsAnalysisVariableFlag(studentWFilterVariables, false);
+                        countryTargetCitizenshipFileType?.SetIsAnalysisVariableFlag(studentWFilterVariables, false);
                         if (!internationalIsEmpty)
                         {
                             internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, true);
@@ -263,7 +263,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     }
                     else
                     {
-                        countryTargetCitizenshipFileType.SetIsAnalysisVariableFlag(studentWFilterVariables, false);
+                        countryTargetCitizenshipFileType?.SetIsAnalysisVariableFlag(studentWFilterVariables, false);
                         if (!internationalIsEmpty)
                         {
                             internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, false);
