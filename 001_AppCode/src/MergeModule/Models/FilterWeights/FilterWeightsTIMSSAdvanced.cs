@@ -280,7 +280,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     if (scQuestionnaireselectedFileType != null && scQuestionnaireselectedFileType.Selected)
                     {
                         if ((isAssessmentWeightVariablesEmpty && isQuestionnaireWeightVariablesEmpty)
-                            || (!isAssessmentWeightVariablesEmpty && !scAssessmentselectedFileType.Selected && !isQuestionnaireWeightVariablesEmpty && !studentselectedFileType.Selected))
+                            || ((scAssessmentselectedFileType == null || !scAssessmentselectedFileType.Selected)
+                            && (studentselectedFileType == null || !studentselectedFileType.Selected)))
                         {
                             scQuestionnaireselectedFileType.SetIsAnalysisVariableFlag(scWeightVariables.Where(fv => fv.Source.Equals(StudentLevelQuestionnairePrefix.SD)).ToList(), true);
                         }
