@@ -185,6 +185,7 @@ namespace LANTENOR.IDBAnalyzer.Tests
 
             Assert.DoesNotContain("DEU", script);
             Assert.DoesNotContain("BG01", script);
+            Assert.DoesNotContain(@"C:\IDB*/", script);
             int at = -1;
             foreach (string part in inOrder)
             {

@@ -24,7 +24,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss
             string nameCommandStr = GetFilesNameCommand(_ps.FileType).Trim();
 
             Script.Append("/*************************************************************");
-            Script.Append(string.Format(" Source Data Directory Path: {0}*/", dataSourcepath));
+            Script.Append(string.Format(" Source Data Directory Path: {0}", dataSourcepath));
             Script.Append(string.Format(" Data Source File Name(s) : {0}*/", nameCommandStr));
             Script.Append(string.Format("GET DATA/TYPE=PSAV/FILE=\"{0}\\{1}\".", ProjectManager.Instance.MergeOutputDirectory, _ps.Outfile));
             Script.Append(string.Format("ADD FILES/FILE * {0}/", GetFilesPathCommand(_ps.FileType)));
@@ -37,6 +37,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss
                     if (!string.IsNullOrEmpty(_ps.FilterCondition))
                     {
                         Script.Append(string.Format("COMPUTE _keepcase_=({0}).", _ps.FilterCondition));
+                        Script.Append("SELECT IF (_keepcase_).");
                     }
                 }
 
@@ -44,7 +45,6 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss
                 Script.Append(string.Format("SAVE OUTFILE='{0}'", _ps.OutputFileName));
                 Script.Append("/COMPRESSED.");
                 Script.Append(string.Format("FILE LABEL The merged {0} file from MergeModule.", Path.GetDirectoryName(_ps.OutputFileName).Substring(1)));
-                Script.Append("/KEEP=_keepcase_.");
             }
         }
 
