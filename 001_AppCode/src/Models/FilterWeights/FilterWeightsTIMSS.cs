@@ -407,8 +407,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     if (baseFileType != null && baseFileType.Selected)
                     {
                         if ((achvFlagSetToNone && npaFlagSetToNone && reasFlagSetToNone) ||
-                            (!achvFlagSetToNone && !achvFileType.Selected && !npaFlagSetToNone && !npaFileType.Selected &&
-                            !reasFlagSetToNone && !reasFileType.Selected))
+                            ((achvFlagSetToNone || !achvFileType.Selected) && (npaFlagSetToNone || !npaFileType.Selected) &&
+                            (reasFlagSetToNone || !reasFileType.Selected)))
                         {
                             baseFileType.SetIsAnalysisVariableFlag(baseVariables, true);
                         }
