@@ -81,7 +81,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
             _cVar = _cVar.TrimEnd().Replace(" ", ",");
             _Script.Append("#=====================================================" + "\r\n");
             _Script.Append("mfile <- readRDS(\"" + _Infile.Replace('\\', '/') + "\")\r\n");
-            _Script.Append("cvar <- colnames(mfile)[c(\"" + _cVar.Replace(",", "\",\"") + "\")]" + "\r\n");
+            _Script.Append("cvar <- colnames(mfile)[match(c(\"" + _cVar.Replace(",", "\",\"") + "\"), colnames(mfile))]" + "\r\n");
             _Script.Append("pvlist <- list(" + SortPercentiles().Trim().Replace(" ", ",") + ")"+ "\r\n");
             string[] perc = _pvVar.Split(' ');
             StringCollection pva = new StringCollection();
