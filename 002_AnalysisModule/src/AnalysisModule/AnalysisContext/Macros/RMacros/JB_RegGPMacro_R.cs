@@ -209,9 +209,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
                 //PV2
                 else if (i == 1)
                 {
-                    _Script.Append(string.IsNullOrEmpty(pvLevelsString) ? "studyConf$pvPrefixes=''\n" : string.Format("studyConf$pvPrefixes='{0}'\n", pvLevelsString.TrimEnd()));
+                    _Script.Append(string.IsNullOrEmpty(pvLevelsString) ? string.Empty : string.Format("studyConf$pvPrefixes=paste(Filter(nzchar, c(studyConf$pvPrefixes, '{0}')), collapse=',')\n", pvLevelsString.TrimEnd().Replace(' ', ',')));
 
-                    _Script.Append(string.IsNullOrEmpty(pvVarPartsString) ? "studyConf$pvVars=''\n" : string.Format("studyConf$pvVars='{0}'\n", pvVarPartsString.TrimEnd()));
+                    _Script.Append(string.IsNullOrEmpty(pvVarPartsString) ? string.Empty : string.Format("studyConf$pvVars=paste(Filter(nzchar, c(studyConf$pvVars, '{0}')), collapse=',')\n", pvVarPartsString.TrimEnd().Replace(' ', ',')));
 
                 }
             }
