@@ -172,13 +172,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     {
                         foreach (string s in split)
                         {
-                            if (numberFormatInfo.CurrencyDecimalSeparator.Equals(".") && s.Contains('.'))
+                            if (numberFormatInfo.CurrencyDecimalSeparator.Equals(".") && s.Contains(','))
                             {
                                 error = string.Format(Resource.Error_DecimalSeperator, numberFormatInfo.CurrencyDecimalSeparator);
                                 return;
                             }
 
-                            if (numberFormatInfo.CurrencyDecimalSeparator.Equals(",") && s.Contains(','))
+                            if (numberFormatInfo.CurrencyDecimalSeparator.Equals(",") && s.Contains('.'))
                             {
                                 error = string.Format(Resource.Error_DecimalSeperator, numberFormatInfo.CurrencyDecimalSeparator);
                                 return;
@@ -210,13 +210,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                             }
                             else
                             {
-                                if (numberFormatInfo.CurrencyDecimalSeparator.Equals(".") && str.Contains('.'))
+                                if (numberFormatInfo.CurrencyDecimalSeparator.Equals(".") && str.Contains(','))
                                 {
                                     error = string.Format(Resource.Error_DecimalSeperator, numberFormatInfo.CurrencyDecimalSeparator);
                                     return;
                                 }
 
-                                if (numberFormatInfo.CurrencyDecimalSeparator.Equals(",") && str.Contains(','))
+                                if (numberFormatInfo.CurrencyDecimalSeparator.Equals(",") && str.Contains('.'))
                                 {
                                     error = string.Format(Resource.Error_DecimalSeperator, numberFormatInfo.CurrencyDecimalSeparator);
                                     return;
