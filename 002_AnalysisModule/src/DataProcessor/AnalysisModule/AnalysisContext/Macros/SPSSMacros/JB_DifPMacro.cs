@@ -53,7 +53,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
                 index = tmp[0].Substring(2, tmp[0].Length - 2);
                 index = index.Substring(0, index.Length - 5);
             }
-            else if (this._File.IDBID.StartsWith("TIMSS"))
+            else if (this._File.IDBID.StartsWith("TIMSS") && !this._File.IDBID.StartsWith("TIMSSA"))
             {
                 stem = tmp[0].Substring(0, 4);
                 index = tmp[0].Substring(4, 3);
