@@ -365,7 +365,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
 
             _Script.Append(string.IsNullOrEmpty(Col1VarList) ? "pvvar <- NULL" : $"pvvar <- c(\"{Col1VarList.TrimEnd()}\")");
             _Script.Append("\r\n");
-            _Script.Append(string.IsNullOrEmpty(Col1StdDevVarList) ? "pvstddevvar <- NULL" : $"pvstddevvar <- c({Col1StdDevVarList.TrimEnd()})");
+            _Script.Append(string.IsNullOrEmpty(Col1StdDevVarList) ? "pvstddevvar <- NULL" : $"pvstddevvar <- c(\"{Col1StdDevVarList.TrimEnd()}\")");
             _Script.Append("\r\n");
 
             _Script.Append($"npv <- {(string.IsNullOrEmpty(Model.ProjectManager.Instance.SelectedAnalysisType.Npv) ? "NULL" : Model.ProjectManager.Instance.SelectedAnalysisType.Npv)}");
