@@ -146,7 +146,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
                     cutIndeces.Add(pvIndex.Substring(0, pvIndex.Length - 5));
                 }
             }
-            else if ((_File.IDBID).StartsWith("TIMSS"))
+            else if ((_File.IDBID).StartsWith("TIMSS") && !((_File.IDBID).StartsWith("TIMSSExplorer") && splitString[0].Contains("CASEQ")))
             {
                 foreach (string pv in plausibleValueColNamesCleaned)
                 {
