@@ -298,6 +298,11 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.Controls
         {
             if (m_allowDrop)
             {
+                if (!e.Data.GetDataPresent(typeof(int)))
+                {
+                    return;
+                }
+
                 int rowHandle = (int)e.Data.GetData(typeof(int));
                 var rootStackPanel = FindParentType(out StackPanel rootStackPanel1);
 
