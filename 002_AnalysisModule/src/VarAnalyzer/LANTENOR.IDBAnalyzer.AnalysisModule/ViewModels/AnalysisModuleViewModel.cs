@@ -301,7 +301,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     if (isSelected)
                         _analysisModuleService.SelectDependentNonPVVariables(selectedVariables.ToArray());
                     else
-                        _analysisModuleService.DeselectDependentPVVariables(selectedVariables.ToArray());
+                        _analysisModuleService.DeselectDependentNonPVVariables(selectedVariables.ToArray());
                     break;
 
                 case EnParameterTypeEnum.Dependent_PV:
