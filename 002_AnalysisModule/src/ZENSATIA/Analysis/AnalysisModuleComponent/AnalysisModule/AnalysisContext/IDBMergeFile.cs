@@ -1079,15 +1079,15 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                                 }
                                 else if (nepsv.Match(variable.Name.ToLower()).Success)
                                 {
-                                    groupName = string.Format("{0}avg", variable.Name.ToLower().Substring(0, 8));
+                                    groupName = string.Format("{0}avg", variable.Name.ToLower().Substring(0, 6));
                                 }
                                 else if (nagbv.Match(variable.Name.ToLower()).Success)
                                 {
-                                    groupName = string.Format("{0}avg", variable.Name.ToLower().Substring(0, 7));
+                                    groupName = string.Format("{0}avg", variable.Name.ToLower().Substring(0, 6));
                                 }
                                 else if (t2sfrp.Match(variable.Name.ToLower()).Success)
                                 {
-                                    groupName = string.Format("{0}avg", variable.Name.ToLower().Substring(0, 10));
+                                    groupName = string.Format("{0}avg", variable.Name.ToLower().Substring(0, 6));
                                 }
                             }
                             else if (ProjectManager.Instance.SelectedStudy.Equals(Resource.const_bcslPrefix))
@@ -1132,7 +1132,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
                                 {
                                     if (IDBID.EndsWith("4"))
                                     {
-                                        label = string.Format("{0}", variables[index, 1].Substring(rPosition, variables[index, 1].Length - rPosition));
+                                        if (rPosition > -1)
+                                            label = string.Format("{0}", variables[index, 1].Substring(rPosition, variables[index, 1].Length - rPosition));
                                     }
                                     else
                                     {
