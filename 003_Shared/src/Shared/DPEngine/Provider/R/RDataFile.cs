@@ -100,7 +100,7 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider.R
                 else if (levels != null)
                 {
                     info.Labels = (string[])levels.Data;
-                    ((IVariableValueInfo)info).Values = Enumerable.Range(1, info.Labels.Length).Cast<object>().ToArray();
+                    ((IVariableValueInfo)info).Values = info.Labels.Cast<object>().ToArray();
                 }
                 Match format = Regex.Match(column.Text("format.spss") ?? string.Empty, @"^([A-Z]+)(\d+)(?:\.(\d+))?$");
                 info.Type = format.Success ? format.Groups[1].Value : levels != null ? "factor" : column.TypeName;
