@@ -521,7 +521,10 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Model.StudyContext
                         if (string.IsNullOrEmpty(this.AdditionalInfo))
                         {
                             ft.GetIDAndSamplingVariables().Where(v => v.Type == EnIDBFileVariableTypes.Jacknife).FirstOrDefault().Selected = false;
-                            ft.GetIDAndSamplingVariables().Where(v => v.Type == EnIDBFileVariableTypes.Unknown).FirstOrDefault().Selected = false;
+                            foreach (IDBFileVariable unknownVariable in ft.GetIDAndSamplingVariables().Where(v => v.Type == EnIDBFileVariableTypes.Unknown))
+                            {
+                                unknownVariable.Selected = false;
+                            }
                         }
                     }
                     else if (this.ID.ToLower() == EnFileTypeIDs.sc)
