@@ -232,7 +232,7 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Configuration
                         aCountryListElement.AppendChild(aCountryListNode);
                         aCountryListNode.SetAttribute("id", _Countries[i].ID);
                         aCountryListNode.SetAttribute("ISO", _Countries[i].ISO.ToString());
-                        aCountryListNode.InnerXml = _Countries[i].Name;
+                        aCountryListNode.InnerText = _Countries[i].Name;
                     }
 
                     CountryListDocument.Save(customFileName);
