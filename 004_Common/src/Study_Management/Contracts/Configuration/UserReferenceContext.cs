@@ -219,7 +219,7 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Configuration
 
                 aUserSettingsNode = UserSettingsDocument.CreateElement("AnalysisFileSurvey"); // Element name
                 aUserSettingsElement.AppendChild(aUserSettingsNode); // Add new node
-                aUserSettingsNode.InnerXml = this.LastAnalyzeFilesSurvey;
+                aUserSettingsNode.InnerXml = "<![CDATA[" + this.LastAnalyzeFilesSurvey + "]]>";
 
                 aUserSettingsNode = UserSettingsDocument.CreateElement("SelectedSTATProgram"); // Element name
                 aUserSettingsElement.AppendChild(aUserSettingsNode); // Add new node
