@@ -31,6 +31,11 @@ namespace LANTENOR.IDBAnalyzer.Contracts.Converters
                 return DependencyProperty.UnsetValue;
             }
 
+            if (value is bool && !(bool)value)
+            {
+                return Binding.DoNothing;
+            }
+
             return Enum.Parse(targetType, EnumString);
         }
     }
