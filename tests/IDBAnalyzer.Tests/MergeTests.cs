@@ -186,6 +186,7 @@ namespace LANTENOR.IDBAnalyzer.Tests
             Assert.DoesNotContain("DEU", script);
             Assert.DoesNotContain("BG01", script);
             Assert.DoesNotContain(@"C:\IDB*/", script);
+            Assert.DoesNotContain("_keepcase_", script);
             int at = -1;
             foreach (string part in inOrder)
             {

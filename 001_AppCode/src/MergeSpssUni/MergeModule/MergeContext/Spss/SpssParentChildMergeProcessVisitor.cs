@@ -31,13 +31,13 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss
                     if (!string.IsNullOrEmpty(_ps.FilterCondition))
                     {
                         Script.Append(string.Format("COMPUTE _keepcase_=({0}).", _ps.FilterCondition));
+                        Script.Append("SELECT IF (_keepcase_).");
                     }
                 }
                 Script.Append("USE ALL.");
                 Script.Append(string.Format("SAVE OUTFILE='{0}'", _ps.OutputFileName));
                 Script.Append("/COMPRESSED.");
                 Script.Append(string.Format("FILE LABEL The merged {0} file from MergeModule.", System.IO.Path.GetDirectoryName(_ps.OutputFileName).Substring(1)));
-                Script.Append("/KEEP=_keepcase_.");
             }
         }
 
