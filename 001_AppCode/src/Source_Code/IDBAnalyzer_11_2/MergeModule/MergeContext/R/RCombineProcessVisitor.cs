@@ -59,7 +59,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R
                         "\r\n # Select the 2004 records. This is used as the basis to create the meta data \r\n " +
                         "setwd(\"{0}\")\r\n" +
                         "{1} <- subset({1} ,"
-                            , ProjectManager.Instance.MergeOutputDirectory.Replace('\\', '/'), string.Format("\"{0}\"", step.Outfile)));
+                            , ProjectManager.Instance.MergeOutputDirectory.Replace('\\', '/'), step.Outfile));
                     Script.Append(string.Format("({0}))\r\n ", step.FilterCondition));
                     Script.Append("\r\n #Just sorting a individual country-wise records\r\n ");
                     Script.Append("\r\n");
