@@ -52,7 +52,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SASMacros
             _Script.Append("********************************************/");
             _Script.Append("libname infile '" + Path.GetDirectoryName(_Infile) + "';");
             _Script.Append("");
-            _Script.Append("* SAS library for the analysis output ");
+            _Script.Append("* SAS library for the analysis output ;");
             _Script.Append("libname analout '" + _WorkingDirectory + "';");
             _Script.Append("");
             _Script.Append("title;");
