@@ -214,7 +214,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             AddInteraction_Executed(parameter as IList);
         }
 
-        private bool AddNewInteraction_CanExecute(IList parameter)
+        private bool AddInteraction_CanExecute(IList parameter)
         {
             if (VariableGroups == null)
                 return false;
@@ -269,7 +269,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             DetermineCountOfSelectedVariables();
         }
 
-        private bool AddInteraction_CanExecute(IList selectedVariables)
+        private bool DeleteSelectedInteractions_CanExecute(IList selectedVariables)
         {
             return SelectedInteractionsInGrid.Count > 0;
         }
@@ -300,7 +300,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         }
 
-        private bool DeleteSelectedInteractions_CanExecute(IList selectedVariables)
+        private bool CanAddNewInteractionPV(IList selectedVariables)
         {
             if (VariableGroups == null)
                 return false;

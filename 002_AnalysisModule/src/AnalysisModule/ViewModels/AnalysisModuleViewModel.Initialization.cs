@@ -338,10 +338,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 this.HelpCommand = new DelegateCommand(this.CanOpenHelpFile, this.OnOpenHelpFile);
                 this.SelectVariableCommand = new DelegateCommand(this.CanOpenInputFile, this.ShowVariable_Executed);
                 this.DeselectVariableCommand = new DelegateCommand(this.CanOpenInputFile, o => this.DoubleClickDeselectedVariable());
-                this.AddInteractionCommand = new DelegateCommandEx<IList>(this.AddInteraction_Executed, this.AddNewInteraction_CanExecute);
-                this.RemoveInteractionCommand = new DelegateCommandEx<IList>(this.DeleteSelectedInteractions_Executed, this.AddInteraction_CanExecute);
-                this.AddInteractionPVCommand = new DelegateCommandEx<IList>(this.OnAddNewInteractionPV, this.DeleteSelectedInteractions_CanExecute);
-                this.RemoveInteractionPVCommand = new DelegateCommandEx<IList>(this.OnDeleteInteractionPV, this.CanAddNewInteractionPV);
+                this.AddInteractionCommand = new DelegateCommandEx<IList>(this.AddInteraction_Executed, this.AddInteraction_CanExecute);
+                this.RemoveInteractionCommand = new DelegateCommandEx<IList>(this.DeleteSelectedInteractions_Executed, this.DeleteSelectedInteractions_CanExecute);
+                this.AddInteractionPVCommand = new DelegateCommandEx<IList>(this.OnAddNewInteractionPV, this.CanAddNewInteractionPV);
+                this.RemoveInteractionPVCommand = new DelegateCommandEx<IList>(this.OnDeleteInteractionPV, this.CanDeleteInteractionPV);
                 this.StartAnalysisCommand = new DelegateCommand(this.StartAnalysis_CanExecute, this.StartAnalysis_Executed);
                 this.ExitCommand = new DelegateCommand(this.NewProject_CanExecute, this.NewProject_Executed);
                 string ext = string.Empty;

@@ -56,7 +56,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             DetermineCountOfSelectedVariables();
         }
 
-        private bool CanAddNewInteractionPV(IList parameter)
+        private bool CanDeleteInteractionPV(IList parameter)
         {
             return SelectedInteractionsPVInGrid.Count > 0;
         }
