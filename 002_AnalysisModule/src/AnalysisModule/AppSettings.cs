@@ -9,7 +9,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule
     public static class AppSettings
     {
         public static string Spss_Settings => Contracts.Properties.Resource.DataProvider_SPSS;
-        public static string Ncme_Settings => Contracts.Properties.Resource.DataProvider_R;
+        public static string R_Settings => Contracts.Properties.Resource.DataProvider_R;
         public const string IncludeReferenceGroupsVariableGroup = "Independent Variables";
         public const string MCARVariableGroup = IncludeReferenceGroupsVariableGroup;
         public const string Contrast = "Categorical Variables";
@@ -30,7 +30,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule
         public const string WeighCases = ModelRf;
     }
 
-    public static class NcmeSyntaxFiles
+    public static class RSyntaxFiles
     {
         public const string ModelRf = "R";
         public const string WeighCases = ModelRf;

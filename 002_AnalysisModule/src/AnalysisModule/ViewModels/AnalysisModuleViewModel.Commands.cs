@@ -38,10 +38,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     rf = SpssSyntaxFiles.ModelRf;
                     weightsFilename = SpssSyntaxFiles.WeighCases;
                 }
-                else if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == AppSettings.Ncme_Settings)
+                else if (ProjectManager.Instance.SelectedDataProvider.DataProviderName == AppSettings.R_Settings)
                 {
-                    rf = NcmeSyntaxFiles.ModelRf;
-                    weightsFilename = NcmeSyntaxFiles.WeighCases;
+                    rf = RSyntaxFiles.ModelRf;
+                    weightsFilename = RSyntaxFiles.WeighCases;
                 }
                 else
                 {
@@ -52,7 +52,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 // Check if files are generated already, if yes warn and let the user cancel.
                 if (File.Exists(filename + rf) || File.Exists(filename + weightsFilename) || File.Exists(filename + SasSyntaxFiles.Syntax))
                 {
-                    if (MessageBox.Show((ProjectManager.Instance.SelectedDataProvider.DataProviderName == AppSettings.Spss_Settings || ProjectManager.Instance.SelectedDataProvider.DataProviderName == AppSettings.Ncme_Settings) ? Resource.Warning_StartAnalysis + Environment.NewLine + SyntaxFilename + Environment.NewLine + Resource.Warning_Continue :
+                    if (MessageBox.Show((ProjectManager.Instance.SelectedDataProvider.DataProviderName == AppSettings.Spss_Settings || ProjectManager.Instance.SelectedDataProvider.DataProviderName == AppSettings.R_Settings) ? Resource.Warning_StartAnalysis + Environment.NewLine + SyntaxFilename + Environment.NewLine + Resource.Warning_Continue :
                         Resource.Warning_StartAnalysis_SAS + Environment.NewLine + Resource.Warning_Continue, Resource.Warning_Title, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.No)
                         return;
                 }
