@@ -10,12 +10,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule
     {
         public static string Spss_Settings => Contracts.Properties.Resource.DataProvider_SPSS;
         public static string R_Settings => Contracts.Properties.Resource.DataProvider_R;
-        public const string IncludeReferenceGroupsVariableGroup = "Independent Variables";
-        public const string MCARVariableGroup = IncludeReferenceGroupsVariableGroup;
-        public const string Contrast = "Categorical Variables";
-        public const string IncludeVariablesIVG = "Continuous Variables";
-        public const string IncludeVariablesIVE = Contrast;
-        public const string IncludeVariablesIVEPV = IncludeVariablesIVG;
+        public const string IndependentVariables = "Independent Variables";
+        public const string CategoricalVariables = "Categorical Variables";
+        public const string ContinuousVariables = "Continuous Variables";
         public const string VariablesChanged = "VariableGroups";
         public const string NewAnalysisMessage = "OpenMainModuleView";
         public const string CreateSyntaxMessage = "OpenMainModuleView";

@@ -65,9 +65,9 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
                 VariableGroup contrastVariableGroup = null;
                 if (SelectedStatisticType == StatisticTypeEnum.LogisticRegression)
-                    contrastVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.Contrast);
+                    contrastVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.CategoricalVariables);
                 else if (SelectedStatisticType == StatisticTypeEnum.Regression)
-                    contrastVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.MCARVariableGroup)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.Contrast);
+                    contrastVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.CategoricalVariables);
 
                 string contrast = string.Empty;
                 string refCatsString = string.Empty;
@@ -87,8 +87,8 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                     refCatsString = String.Join("\n", contrastVariableGroup.VariableGroupCategoricalVariables.OrderBy(a => a.SortID).Select(x => x.RefCatString).ToArray());
                 }
 
-                VariableGroup iveVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVE);
-                VariableGroup iveVariableGroupPV = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
+                VariableGroup iveVariableGroup = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.CategoricalVariables);
+                VariableGroup iveVariableGroupPV = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables)?.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.ContinuousVariables);
                 var interactions = string.Empty;
                 string interactionspv = string.Empty;
                 if (iveVariableGroup != null)
@@ -188,13 +188,13 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         
         private bool ShowVariable_CanExecute(object parameter)
         {
-            var ivg = VariableGroups.Where(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup).FirstOrDefault();
+            var ivg = VariableGroups.Where(a => a.VariableGroupName == AppSettings.IndependentVariables).FirstOrDefault();
             if (ivg == null)
                 return false;
 
             if (ivg.HasSubGroups)
             {
-                ivg = ivg.SubVariableGroups.Where(s => s.VariableGroupName == AppSettings.IncludeVariablesIVG).FirstOrDefault();
+                ivg = ivg.SubVariableGroups.Where(s => s.VariableGroupName == AppSettings.ContinuousVariables).FirstOrDefault();
                 if (ivg == null)
                     return false;
             }
@@ -219,12 +219,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             if (VariableGroups == null)
                 return false;
 
-            var ive = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup);
+            var ive = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables);
             if (ive == null)
                 return false;
 
-            var ivg1 = ive.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVE);
-            var ivg2 = ive.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
+            var ivg1 = ive.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.CategoricalVariables);
+            var ivg2 = ive.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.ContinuousVariables);
             if (ivg1 == null && ivg2 == null)
                 return false;
 
@@ -246,10 +246,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         private void AddInteraction_Executed(IList selectedVariables)
         {
-            var ivgs = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup);
-            var ivg1 = ivgs.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVE);
-            var ivg2 = ivgs.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
-            var ive = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVE);
+            var ivgs = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables);
+            var ivg1 = ivgs.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.CategoricalVariables);
+            var ivg2 = ivgs.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.ContinuousVariables);
+            var ive = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.CategoricalVariables);
 
             IList<IDBFileVariable> variables = new List<IDBFileVariable>();
 
@@ -280,7 +280,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
 
         private void DeleteSelectedInteractions_Executed(IList selectedVariables)
         {
-            var ive = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVE);
+            var ive = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.CategoricalVariables);
 
             IList<Interaction> selectedInteractions = new List<Interaction>();
 
@@ -305,12 +305,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             if (VariableGroups == null)
                 return false;
 
-            var ivgs = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IncludeReferenceGroupsVariableGroup);
+            var ivgs = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables);
             if (ivgs == null)
                 return false;
 
-            var ive = ivgs.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVE);
-            var ivg2 = ivgs.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
+            var ive = ivgs.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.CategoricalVariables);
+            var ivg2 = ivgs.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.ContinuousVariables);
             if (ive == null && ivg2 == null)
                 return false;
 

@@ -42,7 +42,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private void OnAddNewInteractionPV(IList parameter)
         {
             var selectedVariableGroup = VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
-                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
+                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.ContinuousVariables);
             IList<IDBFileVariable> selectedVariableList = new List<IDBFileVariable>();
             foreach (var independentNonPV in selectedVariableGroup.VariableGroupCategoricalVariables)
                 selectedVariableList.Add(independentNonPV.Variable);
@@ -65,7 +65,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             var selectedVariableGroup =
                 VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent).SubVariableGroups
-                    .FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
+                    .FirstOrDefault(sub => sub.VariableGroupName == AppSettings.ContinuousVariables);
 
             IList<InteractionPV> list = new List<InteractionPV>();
             foreach (var t in SelectedInteractionsPVInGrid) list.Add(t);
@@ -216,7 +216,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             foreach (var variableGroupInteraction in VariableGroups
                 .FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
-                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVE)
+                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.CategoricalVariables)
                 .VariableGroupInteractions)
                 if (variableGroupInteraction.SelectedVariable1 != null &&
                     interaction.SelectedVariable1 != null
@@ -237,7 +237,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         {
             foreach (var variableGroupInteraction in VariableGroups
                 .FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
-                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVEPV)
+                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.ContinuousVariables)
                 .VariableGroupInteractionsPV)
                 if (variableGroupInteraction.SelectedVariable != null && interaction.SelectedVariable != null
                     && variableGroupInteraction.SelectedVariable == interaction.SelectedVariable)
@@ -254,14 +254,14 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
         private void NotifyChanged()
         {
             var independentVariableGroup = VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
-                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVE);
+                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.CategoricalVariables);
 
             if (independentVariableGroup != null)
                 foreach (var interaction in independentVariableGroup.VariableGroupInteractions)
                     interaction.SelectedVariable1 = interaction.SelectedVariable1;
 
             var interactionPVGroup = VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
-                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.IncludeVariablesIVEPV);
+                .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.ContinuousVariables);
             if (interactionPVGroup != null)
                 foreach (var interactionPV in interactionPVGroup.VariableGroupInteractionsPV)
                     interactionPV.SelectedVariable = interactionPV.SelectedVariable;

@@ -642,10 +642,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
                 {
                     if (independents == null)
                     {
-                        independents = new VariableGroup(AppSettings.IncludeReferenceGroupsVariableGroup, EnParameterTypeEnum.Independent);
+                        independents = new VariableGroup(AppSettings.IndependentVariables, EnParameterTypeEnum.Independent);
                         VariableGroups.Add(independents);
                     }
-                    group = new VariableGroup(type == EnParameterTypeEnum.CategoricalVariable ? AppSettings.Contrast : AppSettings.IncludeVariablesIVG, type, independents);
+                    group = new VariableGroup(type == EnParameterTypeEnum.CategoricalVariable ? AppSettings.CategoricalVariables : AppSettings.ContinuousVariables, type, independents);
                 }
                 else
                 {
