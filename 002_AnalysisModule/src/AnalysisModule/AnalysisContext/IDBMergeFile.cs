@@ -706,7 +706,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext
 
             foreach (ParameterType pt in _analyzeType.ParameterTypeCollection)
             {
-                if ((int)pt.Type == (int)modelType)
+                if (pt.Type == modelType)
                 {
                     p = pt;
                     break;

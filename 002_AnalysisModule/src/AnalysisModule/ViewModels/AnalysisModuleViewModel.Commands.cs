@@ -249,7 +249,6 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             var ivgs = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables);
             var ivg1 = ivgs.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.CategoricalVariables);
             var ivg2 = ivgs.SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.ContinuousVariables);
-            var ive = VariableGroups.FirstOrDefault(a => a.VariableGroupName == AppSettings.IndependentVariables).SubVariableGroups.FirstOrDefault(s => s.VariableGroupName == AppSettings.CategoricalVariables);
 
             IList<IDBFileVariable> variables = new List<IDBFileVariable>();
 
@@ -264,7 +263,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             }
 
             Interaction interaction = new Interaction(variables, GetInteractionDisplayName, NotifyChanged);
-            ive.VariableGroupInteractions.Add(interaction);
+            ivg1.VariableGroupInteractions.Add(interaction);
             OnPropertyChanged(AppSettings.VariablesChanged);
             DetermineCountOfSelectedVariables();
         }

@@ -353,12 +353,12 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.RMacros
 
             foreach (String col1 in Col0Arr)
             {
-                Col1VarList += (string)col1 + " ";
+                Col1VarList += col1 + " ";
             }
             String Col1StdDevVarList = string.Empty;
             foreach (String col1 in Col1Arr)
             {
-                Col1StdDevVarList += (string)col1 + " ";
+                Col1StdDevVarList += col1 + " ";
             }
             Col1VarList = Col1VarList.TrimEnd().Replace(" ", ",");
             Col1StdDevVarList = Col1StdDevVarList.TrimEnd().Replace(" ", ",");
