@@ -44,10 +44,10 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.ViewModels
             var selectedVariableGroup = VariableGroups.FirstOrDefault(vg => vg.Type == EnParameterTypeEnum.Independent)
                 .SubVariableGroups.FirstOrDefault(sub => sub.VariableGroupName == AppSettings.ContinuousVariables);
             IList<IDBFileVariable> selectedVariableList = new List<IDBFileVariable>();
-            foreach (var independentNonPV in selectedVariableGroup.VariableGroupCategoricalVariables)
-                selectedVariableList.Add(independentNonPV.Variable);
-            foreach (var dependentNonPV in selectedVariableGroup.VariableGroupVariables)
-                selectedVariableList.Add(dependentNonPV);
+            foreach (var categoricalVariable in selectedVariableGroup.VariableGroupCategoricalVariables)
+                selectedVariableList.Add(categoricalVariable.Variable);
+            foreach (var continuousVariable in selectedVariableGroup.VariableGroupVariables)
+                selectedVariableList.Add(continuousVariable);
 
             var interaction = new InteractionPV(selectedVariableList,
                 GetInteractionPVDisplayName, NotifyChanged);
