@@ -92,7 +92,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
             }
             else if (selectedFileType.ID == dataFilesType)
             {
-                var respondentFileType = FileTypes.FirstOrDefault(x => x.ID == weightADAType);
+                var respondentFileType = dataWeightsFileType;
                 if (respondentFileType == null && selectedFileType.Selected)
                 {
                     selectedFileType.SetIsAnalysisVariableFlag(dataWeightsVariables, true);
