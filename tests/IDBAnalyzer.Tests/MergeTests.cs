@@ -10,6 +10,7 @@ using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Processes;
 using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.R;
 using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Sas;
 using LANTENOR.IDBAnalyzer.MergeModule.MergeContext.Spss;
+using LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights;
 using LANTENOR.IDBAnalyzer.Shared.LogProvider;
 using System;
 using System.Collections.Generic;
@@ -116,6 +117,24 @@ namespace LANTENOR.IDBAnalyzer.Tests
             Assert.Equal(MergeModule.Constants.ICILSPopulationID, LoadStudy(configuration, IDBConstants.ICILSStudyID).Surveys.Single(s => s.ID == MergeModule.Constants.ICILSSurveyID).Populations[0].ID);
             Assert.Contains(LoadStudy(configuration, IDBConstants.TIPIStudyID).Surveys, s => s.ID == MergeModule.Constants.TIPISurveyID);
             Assert.Equal("AUT", new CountryListConfiguration(root.ChildNodes[0]).GetCountries()[0, 0]);
+        }
+
+        // The weight filters as SelectedFileType runs them when a file type is picked, for a data folder that lacks a file
+        // type (the IDB holds the file types it finds files of): PIRLS without school files, ICCS without country weights.
+        [Fact]
+        public void WeightFilters_RunForADataFolderThatLacksAFileType()
+        {
+            XmlElement root;
+            StudiesConfiguration configuration = Studies(out root);
+            ProjectManager.Instance.DataDirectory = string.Empty;
+            Study pirls = LoadStudy(configuration, IDBConstants.PIRLSStudyID);
+            pirls.Surveys[0].Selected = true;
+            List<FileType> noSchool = pirls.Surveys[0].Populations[0].FileTypes.Where(ft => ft.ID != "ACG").ToList();
+            new FilterWeightsPIRLS(pirls, noSchool).RunWeightsFiltering(noSchool.Single(ft => ft.ID == "ASG"));
+
+            Study iccs = LoadStudy(configuration, IDBConstants.ICCSStudyID);
+            List<FileType> noCountryWeights = iccs.Surveys[0].Populations[0].FileTypes.Where(ft => ft.ID != MergeModule.Constants.ICCSHumanWeightCountryID).ToList();
+            new FilterWeightsICCS(iccs, noCountryWeights).RunWeightsFiltering(noCountryWeights.Single(ft => ft.ID == MergeModule.Constants.ICCSHumanWeightID100));
         }
 
         // The TIMSS merge as BuildProcessModel builds it for ASG, ACG and ATG of two of three countries: the init step, a combine

@@ -210,7 +210,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     if (!internationalIsEmpty)
                         internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, false);
 
-                    countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, true);
+                    if (!countryIsEmpty)
+                        countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, true);
                     return;
                 }
                 else if (internationalFileType != null && internationalFileType.Selected)
@@ -219,7 +220,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                         countryTargetCitizenshipFileType.SetIsAnalysisVariableFlag(studentWFilterVariables, false);
 
                     internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, true);
-                    countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, false);
+                    if (!countryIsEmpty)
+                        countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, false);
                     return;
                 }
                 else
@@ -230,7 +232,8 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     if (!internationalIsEmpty)
                         internationalFileType.SetIsAnalysisVariableFlag(intWFilterVariables, false);
 
-                    countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, false);
+                    if (!countryIsEmpty)
+                        countryFileType.SetIsAnalysisVariableFlag(countryWFilterVariables, false);
                     return;
                 }
             }

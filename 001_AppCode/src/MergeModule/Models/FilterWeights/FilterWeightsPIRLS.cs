@@ -34,7 +34,7 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
             List<IDBFileVariable> pirls2006StudentAchievementVariables = null;
             List<IDBFileVariable> pirls2006SchoolBackgroundVariables = null;
 
-            var dataAnalysisPirls2006SchoolBackgroundFileType = FileTypes.Where(x => x.ID == Constant.TextFileID.PIRLS_2006_SCHOOL_BACKGROUND).FirstOrDefault();
+            var dataAnalysisPirls2006SchoolBackgroundFileType = FileTypes.Where(x => x.ID == Constant.TextFileID.PIRLS_2006_SCHOOL).FirstOrDefault();
             var dataAnalysisPirls2006TeacherFileType = FileTypes.Where(x => x.ID == Constant.TextFileID.PIRLS_2006_TEACHER).FirstOrDefault();
             var dataAnalysisPirls2006SchoolTeacherFileType = FileTypes.Where(x => x.ID == Constant.TextFileID.PIRLS_2006_SCHOOL_TEACHER).FirstOrDefault();
 
@@ -104,7 +104,10 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     }
                     if (dataAnalysisPirls2006SchoolTeacherFileType != null && dataAnalysisPirls2006SchoolTeacherFileType.Selected)
                     {
-                        dataAnalysisPirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006SchoolBackgroundVariables, false);
+                        if (!dataAnalysisPirls2006SchoolBackgroundFileTypeFoundIndicator)
+                        {
+                            dataAnalysisPirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006SchoolBackgroundVariables, false);
+                        }
                         if (!dataAnalysisPirls2006TeacherFileTypeFoundIndicator)
                         {
                             dataAnalysisPirls2006TeacherFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006TeacherVariables.Where(
@@ -113,7 +116,10 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     }
                     else
                     {
-                        dataAnalysisPirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006SchoolBackgroundVariables, true);
+                        if (!dataAnalysisPirls2006SchoolBackgroundFileTypeFoundIndicator)
+                        {
+                            dataAnalysisPirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006SchoolBackgroundVariables, true);
+                        }
                         if (!dataAnalysisPirls2006TeacherFileTypeFoundIndicator)
                         {
                             dataAnalysisPirls2006TeacherFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006TeacherVariables, false);
@@ -127,7 +133,10 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                 {
                     if (dataAnalysisPirls2006SchoolTeacherFileType != null && dataAnalysisPirls2006SchoolTeacherFileType.Selected)
                     {
-                        dataAnalysisPirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006SchoolBackgroundVariables, false);
+                        if (!dataAnalysisPirls2006SchoolBackgroundFileTypeFoundIndicator)
+                        {
+                            dataAnalysisPirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006SchoolBackgroundVariables, false);
+                        }
                         if (!dataAnalysisPirls2006TeacherFileTypeFoundIndicator)
                         {
                             dataAnalysisPirls2006TeacherFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006TeacherVariables.Where(x => x.Name != Constant.IDBFileVariableName.PIRLS_SCHOOLBKGRD_SCHOOL_WEIGHT).ToList(),
@@ -144,7 +153,10 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                     }
                     else
                     {
-                        dataAnalysisPirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006SchoolBackgroundVariables, false);
+                        if (!dataAnalysisPirls2006SchoolBackgroundFileTypeFoundIndicator)
+                        {
+                            dataAnalysisPirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006SchoolBackgroundVariables, false);
+                        }
                         if (!dataAnalysisPirls2006TeacherFileTypeFoundIndicator)
                         {
                             dataAnalysisPirls2006TeacherFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006TeacherVariables, false);
@@ -169,8 +181,11 @@ namespace LANTENOR.IDBAnalyzer.MergeModule.Models.FilterWeights
                 {
                     pirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(pirls2006SchoolBackgroundVariables, false);
                 }
-                dataAnalysisPirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006SchoolBackgroundVariables, false);
-                if (dataAnalysisPirls2006SchoolTeacherFileType != null && dataAnalysisPirls2006SchoolTeacherFileType.Selected)
+                if (!dataAnalysisPirls2006SchoolBackgroundFileTypeFoundIndicator)
+                {
+                    dataAnalysisPirls2006SchoolBackgroundFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006SchoolBackgroundVariables, false);
+                }
+                if (!dataAnalysisPirls2006TeacherFileTypeFoundIndicator && dataAnalysisPirls2006SchoolTeacherFileType.Selected)
                 {
                     dataAnalysisPirls2006TeacherFileType.SetIsAnalysisVariableFlag(dataAnalysisPirls2006TeacherVariables.Where(x => x.Name != Constant.IDBFileVariableName.PIRLS_SCHOOLBKGRD_SCHOOL_WEIGHT).ToList(), true);
                 }
