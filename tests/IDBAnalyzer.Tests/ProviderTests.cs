@@ -66,14 +66,19 @@ namespace IDBAnalyzer.Tests
         }
 
         [Theory]
-        [InlineData("SPSS")]
-        [InlineData("SAS")]
-        [InlineData("R")]
-        public void RefusesAFileItCannotRead(string package)
+        [InlineData("SPSS", "students.sav")]
+        [InlineData("SAS", "students.sas7bdat")]
+        [InlineData("R", "students.RData")]
+        public void RefusesAFileItCannotRead(string package, string readable)
         {
             DataProcessingEngine engine = Start(package);
             Assert.ThrowsAny<Exception>(() => ((IMetaDataProvider)engine).TestDataSource(Data("students.R")));
             Assert.ThrowsAny<Exception>(() => ((IMetaDataProvider)engine).TestDataSource(Data("none.sav")));
+            Assert.True(((IErrorProvider)engine).HasErrors());
+
+            // the error is that of the last file read: a file read after it clears it
+            ((IMetaDataProvider)engine).TestDataSource(Data(readable));
+            Assert.False(((IErrorProvider)engine).HasErrors());
         }
 
         [Fact]

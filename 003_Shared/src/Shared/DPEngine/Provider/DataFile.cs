@@ -40,10 +40,11 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider
         }
 
         /// <summary>
-        /// Keeps the file already read while it is the same and unchanged, else reads it with open.
+        /// Keeps the file already read while it is the same and unchanged, else reads it with open. The last error is that of this file.
         /// </summary>
         public static DataFile Load(DataFile current, string filename, Func<string, DataFile> open)
         {
+            ProviderLog.LastError = null;
             if (current != null && current.FileName == filename && current.TimeStamp == File.GetLastWriteTimeUtc(filename))
                 return current;
             try

@@ -11,7 +11,7 @@ namespace LANTENOR.IDBAnalyzer.Shared.DPEngine.Provider
         static readonly StringBuilder _text = new StringBuilder();
 
         public static event EventHandler ErrorOccurred;
-        public static string LastError { get; private set; }
+        public static string LastError { get; set; }
 
         public static string Text
         {
