@@ -91,7 +91,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
 
 
             _Script.Append(string.Format("PRTDESCSTAT={0} /", (LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedStudy == "NAEP" ? "*" : "")));
-            _Script.Append(string.Format("SHRTCUT={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Viewcod));
+            _Script.Append(string.Format("SHRTCUT={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Shrtcut));
 
             _Script.Append(string.Format("DIGITS={0} /", _NbrOfDecimals));
             _Script.Append(string.Format("CLEAN={0} /", LANTENOR.IDBAnalyzer.Contracts.Model.ProjectManager.Instance.SelectedAnalysisType.Clean));

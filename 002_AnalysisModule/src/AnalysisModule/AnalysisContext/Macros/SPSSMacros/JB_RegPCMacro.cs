@@ -38,7 +38,7 @@ namespace LANTENOR.IDBAnalyzer.AnalysisModule.AnalysisContext.Macros.SPSSMacros
             _Script.Append("JREGPC");
             _Script.Append(string.Format("DATAFILE=\"{0}\" /", _Infile));
             _Script.Append(string.Format("OUTCOME={0} /", _cVar));
-            _Script.Append(string.Format("GROUPVAR={0} /", _iVar));
+            _Script.Append(string.Format("INDEPVARS={0} /", _iVar));
 
             //Alter grouping variable if studies in ESCS/PIRLS/ET/ICCS
             string[] groupVariable = _dVar.Split(' ');
